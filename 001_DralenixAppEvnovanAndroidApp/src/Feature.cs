@@ -1,0 +1,10 @@
+namespace Dralenix.App.Evnovan.AndroidApp
+{
+    enum Feature
+    {
+        From,
+        To,
+        Date,
+        Time
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dralenix.App.Services.Models.Api.Request
+{
+    public class ForgotPasswordModel
+    {
+        public string UserName { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace NorvaLix.Models
+{
+	public class Lead : Contact, ILead
+	{
+		public Lead()
+		{
+		}
+
+        public Lead(IContact contact) : base(contact)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace NorvaLix.Models
+{
+    public class Proposal
+    {
+        public Proposal()
+        {
+        }
+
+        string Source { get; set; }
+    }
+}

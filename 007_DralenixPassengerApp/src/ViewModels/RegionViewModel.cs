@@ -1,0 +1,18 @@
+using Dralenix.App.Resources.Text;
+using Dralenix.App.ViewModels.Company;
+
+namespace Dralenix.PassengerApp.ViewModels
+{
+    /// <summary>
+    /// Region list with no behaviour beyond its base class.
+    /// </summary>
+    public class YourRegionViewModel
+        : ItemsViewModelBase<RegionItemViewModel>
+    {
+    }
+
+    public class YourDestinationViewModel
+        : ItemsViewModelBase<DestinationItemViewModel>
+    {
+    }
+}

@@ -1,0 +1,39 @@
+using Android.App;
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Widget;
+using Dralenix.PassengerApp.Effects;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+[assembly: ExportEffect(typeof(Dralenix.PassengerApp.Droid.Effects.SearchBarWhiteBarEffect), nameof(NoBarSearchBarEffect))]
+namespace Dralenix.PassengerApp.Droid.Effects
+{
+    /// <summary>
+    /// Registered under the NoBarSearchBarEffect name. It assumes Control is a SearchView and
+    /// throws if it is not.
+    /// </summary>
+    class SearchBarWhiteBarEffect : PlatformEffect
+    {
+        protected override void OnAttached()
+        {
+            Context context = global::Android.App.Application.Context;
+
+            var searchView = Control as SearchView;
+            // Looks up the search text field by its framework ID. The variable name does not match
+            // the view it finds.
+            int searchCloseButtonId = context.Resources.GetIdentifier("android:id/search_src_text", null, null);
+            EditText searchEditText = searchView.FindViewById<EditText>(searchCloseButtonId);
+            searchEditText.SetBackgroundColor(Color.White.ToAndroid());
+            int searchCloseIconId = context.Resources.GetIdentifier("android:id/search_plate", null, null);
+            Android.Views.View searchCloseIcon = searchView.FindViewById(searchCloseIconId);
+            // Making the search plate transparent removes the underline drawn below the text.
+            searchCloseIcon.SetBackgroundColor(Android.Graphics.Color.Transparent);
+        }
+
+        protected override void OnDetached()
+        {
+            //we do not need to code here
+        }
+    }
+}
