@@ -1,7 +1,6 @@
 using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Request;
 using Dralenix.App.Services.Models.Api.Response;
-using Dralenix.App.Services.Models.Api.Response.Buses;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

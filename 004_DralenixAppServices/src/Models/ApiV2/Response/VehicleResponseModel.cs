@@ -72,13 +72,13 @@ namespace Dralenix.App.Services.Models.ApiV2.Response
         {
             get
             {
-                // An Unknown status is reported as null, so callers only need one null check to
+                // A NotAvailable status is reported as null, so callers only need one null check to
                 // skip occupancy display.
-                if (_Occupancy == null || _Occupancy.Status == VehicleOccupancy.Unknown) return null;
+                if (_Occupancy == null || _Occupancy.Status == VehicleOccupancy.NotAvailable) return null;
                 return _Occupancy;
             }
 
-            // The raw value is kept even when Unknown; only the getter hides it.
+            // The raw value is kept even when NotAvailable; only the getter hides it.
             set => _Occupancy = value;
         }
     }

@@ -1,0 +1,6 @@
+namespace Dralenix.App.Services.Models.Api.Request
+{
+    public class SupportInputModel
+    {
+    }
+}

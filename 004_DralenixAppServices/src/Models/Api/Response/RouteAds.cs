@@ -1,0 +1,6 @@
+namespace Dralenix.App.Services.Models.Api.Response
+{
+    public class RouteAds
+    {
+    }
+}

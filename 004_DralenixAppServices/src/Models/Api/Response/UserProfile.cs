@@ -1,0 +1,10 @@
+namespace Dralenix.App.Services.Models.Api.Response
+{
+    public class UserProfile
+    {
+    }
+
+    public class FriendUser
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Dralenix.App.Services.Models.ApiV2.Response
+{
+    public class ImageModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Dralenix.App.Services.Models.Common
+{
+    public class ServiceAddress
+    {
+    }
+}
