@@ -169,5 +169,21 @@ namespace Dralenix.App.Services.Constants
         public const string FriendSendRequest = "/api/friends/sendrequest";
         public const string FriendRequests = "/api/friends/requests";
         public const string FriendApprove = "/api/friends/approve";
+
+        // routes the callers use that had no constant
+        public const string AppToken = "/api/apptoken";
+        public const string MyRewards = "/api/rewards/my";
+        public const string ClaimReward = "/api/rewards/claim";
+        public const string FriendCreate = "/api/friend/create";
+        public const string FriendDelete = "/api/friend/delete";
+        public const string AppNotifications = "/api/v2/notifications";
+        public const string NotificationSubscriptions = "/api/v2/notifications/subscriptions";
+        public const string NotificationSubscribe = "/api/v2/notifications/subscriptions/subscribe";
+        public const string NotificationUnSubscribe = "/api/v2/notifications/subscriptions/unsubscribe";
+        public const string JoinGroup = "/api/tickets/group/join";
+        public const string JoinGroupRequest = "/api/tickets/group/request";
+        public const string MyTicket = "/api/tickets/myticket";
+        public const string ApplyPromoCode = "/api/cart/ApplyPromoCode";
+        public const string RemovePromoCode = "/api/cart/RemovePromoCode";
     }
 }

@@ -6,6 +6,7 @@ namespace Dralenix.App.Services.Models.Api.Response
     public enum TicketFareType
     {
         Default,
-        DirectDebit
+        DirectDebit,
+        TermPass
     }
 }

@@ -9,6 +9,7 @@ namespace Dralenix.App.Services.Models.Api.Response
         Purchased,
         Expired,
         Pending,
-        Paused
+        Paused,
+        Cancelled
     }
 }

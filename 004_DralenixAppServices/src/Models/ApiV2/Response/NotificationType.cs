@@ -11,5 +11,6 @@ namespace Dralenix.App.Services.Models.ApiV2.Response
         Manual,
         Ticket,
         Contact,
+        Alert,
     }
 }

@@ -3,7 +3,7 @@ namespace Dralenix.App.Services.Models.ApiV2.Response
     public class TokenModel
     {
         public string Token { get; set; }
-        public System.DateTime ExpiryDate { get; set; }
+        public System.DateTime? ExpiryDate { get; set; }
     }
     /// <summary>
     /// Sends the old and new token together so the server can replace the one with the other for
