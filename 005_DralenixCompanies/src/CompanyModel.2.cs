@@ -8,7 +8,7 @@ namespace Dralenix.Companies
     /// Company, Urls and AppConfiguration as a set. Methods that build on another Seed method call
     /// it first and then override fields on top.
     /// </summary>
-    public class CompanyModel
+    public partial class CompanyModel
     {
         /// <summary>
         /// This identifies which operator the other three properties describe. Every Seed method

@@ -5,13 +5,8 @@ using MSAL;
 
 namespace Dralenix.Companies
 {
-  public class CompanyModel
+  public partial class CompanyModel
   {
-
-    public CompanyEnum Id { get; set; }
-    public CompanyInfo Company { get; set; }
-    public Urls Urls { get; set; }
-    public Apps AppConfiguration { get; set; }
 
     private void SeedWelsalor(bool isProduction)
     {
