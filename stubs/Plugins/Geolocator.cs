@@ -57,6 +57,8 @@ namespace Plugin.Geolocator.Abstractions
     public interface IGeolocator
     {
         bool IsListening { get; }
+        bool IsGeolocationAvailable { get; }
+        bool IsGeolocationEnabled { get; }
         event EventHandler<PositionErrorEventArgs> PositionError;
         event EventHandler<PositionEventArgs> PositionChanged;
         Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false);
@@ -76,6 +78,9 @@ namespace Plugin.Geolocator
     class StandInGeolocator : IGeolocator
     {
         public bool IsListening { get; private set; }
+        public bool IsGeolocationAvailable => true;
+        // Location is switched on when the device has a position to give.
+        public bool IsGeolocationEnabled => StandInDevice.Location != null;
         public event EventHandler<PositionErrorEventArgs> PositionError;
         public event EventHandler<PositionEventArgs> PositionChanged;
 

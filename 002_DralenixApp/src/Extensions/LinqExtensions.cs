@@ -17,7 +17,7 @@ namespace Dralenix.App.Extensions
         /// <param name="items">The items.</param>
         /// <param name="property">The property.</param>
         /// <returns></returns>
-        public static IEnumerable<T> DistinctBy<T, TKey>
+        public static IEnumerable<T> DistinctByProperty<T, TKey>
           (this IEnumerable<T> items, Func<T, TKey> property)
         {
           // Evaluation is deferred. The key selector runs only when the result is enumerated, and

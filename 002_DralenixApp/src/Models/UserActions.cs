@@ -1,5 +1,4 @@
 using System;
-using Dralenix.App.Models.Navigation;
 
 namespace Dralenix.App.Models
 {

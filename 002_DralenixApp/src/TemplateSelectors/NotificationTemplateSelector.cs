@@ -30,7 +30,7 @@ namespace Dralenix.App.TemplateSelectors
 
             switch (item.Type)
             {
-                case Services.Models.ApiV2.Response.NotificationType.Stop:
+                case Services.Models.ApiV2.Response.NotificationType.BusScan:
                     // A stop scan layout needs both the user and the stop; if either is missing
                     // the item falls back to the general layout rather than binding nulls.
                     if (item.Details.User == null || item.Details.Stop == null)
@@ -38,8 +38,8 @@ namespace Dralenix.App.TemplateSelectors
                         return GeneralTemplate;
                     }
 
-                    // Any event other than On, not only Off, gets the scan-off layout.
-                    if (item.Event == Services.Models.ApiV2.Response.NotificationEvent.On)
+                    // Any event other than ScanOnBus, not only ScanOffBus, gets the scan-off layout.
+                    if (item.Event == Services.Models.ApiV2.Response.NotificationEvent.ScanOnBus)
                     {
                         return BusScanOnTemplate;
                     }
@@ -49,7 +49,7 @@ namespace Dralenix.App.TemplateSelectors
                     }
 
                 case Services.Models.ApiV2.Response.NotificationType.Contact:
-                    if (item.Event == Services.Models.ApiV2.Response.NotificationEvent.BookACoachContact)
+                    if (item.Event == Services.Models.ApiV2.Response.NotificationEvent.BookACoach)
                     {
                         return BookACoachContactTemplate;
                     }
@@ -88,12 +88,12 @@ namespace Dralenix.App.TemplateSelectors
                     }
 
                     // An alert event that is neither issued nor localised still gets the service
-                    // update layout, so only Localised selects the region layout.
-                    if (item.Event == Services.Models.ApiV2.Response.NotificationEvent.ServiceUpdateIssued)
+                    // update layout, so only Region selects the region layout.
+                    if (item.Event == Services.Models.ApiV2.Response.NotificationEvent.Service)
                     {
                         return ServiceUpdateTemplate;
                     }
-                    else if (item.Event == Services.Models.ApiV2.Response.NotificationEvent.Localised)
+                    else if (item.Event == Services.Models.ApiV2.Response.NotificationEvent.Region)
                     {
                         return RegionTemplate;
                     }
@@ -101,8 +101,8 @@ namespace Dralenix.App.TemplateSelectors
                     {
                         return ServiceUpdateTemplate;
                     }
-                // Generic shares the fallback with any type not listed above.
-                case Services.Models.ApiV2.Response.NotificationType.Generic:
+                // Unknown shares the fallback with any type not listed above.
+                case Services.Models.ApiV2.Response.NotificationType.Unknown:
                 default:
                     return UnknownTemplate;
             }

@@ -25,7 +25,7 @@ namespace Dralenix.App.TemplateSelectors
             {
                 return ActiveTemplate;
             }
-            else if (((TicketPurchasedViewModel)item).Status == TicketStatus.Inactive)
+            else if (((TicketPurchasedViewModel)item).Status == TicketStatus.Purchased)
             {
                 return InactiveTemplate;
             }

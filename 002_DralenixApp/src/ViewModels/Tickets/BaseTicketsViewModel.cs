@@ -1,9 +1,5 @@
-using Dralenix.App.Services.Api;
-using Dralenix.App.Services.Api.ApiV2;
 using Dralenix.App.Extensions;
 using Dralenix.App.Services.Models.ApiV2.Response;
-using Dralenix.Models.ApiV2.Response;
-using Microsoft.AppCenter.Analytics;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -64,10 +60,8 @@ namespace Dralenix.App.ViewModels.Tickets
 		{
 			get
 			{
-				// The null check below tests _Items, not the chosen list, so split mode with a
-				// search and null SplitFareItems will throw.
 				var items = HasSplitFares ? SplitFareItems : _Items;
-				if (string.IsNullOrEmpty(SearchString) || _Items == null)
+				if (string.IsNullOrEmpty(SearchString) || items == null)
 					return items;
 				// Matching is a case-insensitive substring test on Name; each call builds a new
 				// collection.

@@ -1,7 +1,4 @@
-using Dralenix.App.Services.Api.ApiV2;
 using System.Collections.Generic;
-using Microsoft.AppCenter.Analytics;
-using Dralenix.App.Services.Api;
 
 namespace Dralenix.App.ViewModels.Tickets
 {

@@ -322,9 +322,9 @@ namespace Dralenix.App.ViewModels.Tickets
             // Gifting needs the app to allow it and the ticket not to have been gifted already.
             model.CanGift = appHasGifting && !x.HasGifted;
                         
-            // Trips whose expiry has passed are dropped. Null Trips stay null, and the getter then
-            // returns an empty list.
-            model.Trips = x.Trips?.Where(e => e.ExpiryDate >= DateTime.Now).Select(t => PaymentOrderDetailTripViewModel.Convert(t, x)).ToList();
+            // Trips whose expiry has passed are dropped. Null Trips give an empty list, so the
+            // activation window below has a list to go into.
+            model.Trips = x.Trips?.Where(e => e.ExpiryDate >= DateTime.Now).Select(t => PaymentOrderDetailTripViewModel.Convert(t, x)).ToList() ?? new List<PaymentOrderDetailTripViewModel>();
             
             if (x.Status == TicketStatus.Active)
             {

@@ -57,7 +57,7 @@ namespace Dralenix.App.ViewModels.Travel
                 // The name comes from the matching group with the most patterns, taking the
                 // FullName of its last pattern. For groups of 2 and 3 patterns, the name is the
                 // last FullName of the 3-pattern group.
-                var name = jps.Select(s=>s.JourneyPatterns).OrderByDescending(o=>o.Count).Select(jo=>jo.FullName).FirstOrDefault().LastOrDefault();
+                var name = jps.Select(s=>s.JourneyPatterns).OrderByDescending(o=>o.Count).FirstOrDefault()?.LastOrDefault()?.FullName;
 
                 this.Add(new DirectionItemViewModel(name, journeyPatternDirection, x, this, journeyPatternSectionIds, x.TimetablePdf));
             }

@@ -1,13 +1,11 @@
 using System;
 using Dralenix.App.Extensions;
 using Dralenix.App.Location.Models;
-using Dralenix.App.Location.Services;
 using Dralenix.App.Services.Helpers;
 using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.Services.Models.Api.Response.NextStop;
 using Dralenix.App.Services.Models.ApiV2.Response;
 using Dralenix.App.Services.Utils;
-using Dralenix.App.ViewModels.Services;
 using Humanizer;
 using Xamarin.Forms;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Dralenix.App.Extensions;
 using System.Collections.ObjectModel;
-using Dralenix.App.Services.Controllers;
 using Dralenix.App.Location.Models;
 using Dralenix.App.Services.Models.Api.Response.NextStop;
 using Dralenix.App.Services.Models.ApiV2.Response;

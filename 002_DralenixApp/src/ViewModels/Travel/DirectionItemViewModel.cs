@@ -44,7 +44,7 @@ namespace Dralenix.App.ViewModels.Travel
                 // Only the first entry for each LocalityOrNames value is kept.
                 return directionalJourneyPatterns
                     .Select(x => new JourneyPatternWithServiceDirection(this.ServiceItem, x, useLocalities))
-                    .DistinctBy(s => s.LocalityOrNames)
+                    .DistinctByProperty(s => s.LocalityOrNames)
                     .ToList();
             }
         }

@@ -41,8 +41,8 @@ namespace Dralenix.PassengerApp.Views.Company {
             ViewModel.IsBusy = true;
             // The choices are saved before the message goes out, so listeners that read
             // Notifications see the new values.
-            Notifications.NextStopAlertEnabled = this.ViewModel.HasNextStopNotifications;
-            Notifications.AudioAnnouncementEnabled = this.ViewModel.HasAudioAlertNotifications;
+            Dralenix.App.Utils.Notifications.NextStopAlertEnabled = this.ViewModel.HasNextStopNotifications;
+            Dralenix.App.Utils.Notifications.AudioAnnouncementEnabled = this.ViewModel.HasAudioAlertNotifications;
 
             MessagingCenter.Send(this, "Notification_Change", new NotificationEventArgs() {
                 HasAudioNotificationsOld = this.HasAudioNotificationsOriginal,

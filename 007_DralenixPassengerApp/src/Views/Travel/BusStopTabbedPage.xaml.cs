@@ -75,14 +75,14 @@ public partial class BusStopTabbedPage : CustomTabbedPage
 			// The index is kept so OnAppearing and the next-stop handler update the visible tab.
 			this.pageIndex = Children.IndexOf (this.CurrentPage);
 			
-			await ((BusStopsPage) Children[this.pageIndex]).ResetNextStop(Notifications.NextStopAlertEnabled);
+			await ((BusStopsPage) Children[this.pageIndex]).ResetNextStop(Dralenix.App.Utils.Notifications.NextStopAlertEnabled);
 			MessagingCenter.Send(this, "NextStop_Reset");
 		};
 		
 		// The handler above is attached after the tabs are added, so the first tab is reset here.
 		Device.BeginInvokeOnMainThread(async () =>
 		{
-			await ((BusStopsPage) Children[0]).ResetNextStop(Notifications.NextStopAlertEnabled);
+			await ((BusStopsPage) Children[0]).ResetNextStop(Dralenix.App.Utils.Notifications.NextStopAlertEnabled);
 		});
 	}
 }

@@ -41,7 +41,7 @@ namespace Dralenix.PassengerApp.Views.Travel
         bool isShowingPage = true;
         public BusStopsPage()
         {
-            Notifications.NextStopAlertEnabled = true;
+            Dralenix.App.Utils.Notifications.NextStopAlertEnabled = true;
             IsShowingFares();
             Title = "Service";
 
@@ -68,7 +68,7 @@ namespace Dralenix.PassengerApp.Views.Travel
 
             IsShowingFares();
 
-            Notifications.NextStopAlertEnabled = true;
+            Dralenix.App.Utils.Notifications.NextStopAlertEnabled = true;
 
             MyMap = new BusTrackerMap();
             Title = service.Service;
@@ -192,7 +192,7 @@ namespace Dralenix.PassengerApp.Views.Travel
             //if we don't recognise the recent bus stop as in the service, restart simulation-
             if (App.Current.BusStops == null || App.Current.BusStops[0].Atcocode != ViewModel.Items[0].Atcocode)
             {
-                await ResetNextStop(Notifications.NextStopAlertEnabled);
+                await ResetNextStop(Dralenix.App.Utils.Notifications.NextStopAlertEnabled);
             }
 
             // Unsubscribing before subscribing keeps one handler per message, however many times
@@ -597,7 +597,7 @@ namespace Dralenix.PassengerApp.Views.Travel
             {
                 Analytics.TrackEvent("NextStopAlertEnabled");
                 //user needs to restart aync sim, so it knows where to sim from-
-                await ResetNextStop(Notifications.NextStopAlertEnabled);
+                await ResetNextStop(Dralenix.App.Utils.Notifications.NextStopAlertEnabled);
 
                 if (await App.Current.StartLocationListeningAsync(TimeSpan.FromSeconds(3), 5, false))
                 {

@@ -58,7 +58,7 @@ namespace Dralenix.PassengerApp.Views.Travel
         {
             // Cleanup our datechanged subscription
 
-            MessagingCenter.Unsubscribe<JourneyPlannerViewModel, DateTime>(this, "dateChanged");
+            MessagingCenter.Unsubscribe<BasePlannerViewModel, DateTime>(this, "dateChanged");
 
             // Call our base
 
@@ -76,7 +76,7 @@ namespace Dralenix.PassengerApp.Views.Travel
 
             // Update our WOTD travel date on request
 
-            MessagingCenter.Subscribe<JourneyPlannerViewModel, DateTime>
+            MessagingCenter.Subscribe<BasePlannerViewModel, DateTime>
             (
                 this,
                 "dateChanged",

@@ -1,3 +1,5 @@
+using System;
+
 namespace Dralenix.App.Services.Models.Api.Response
 {
     public class TwitterViewModel
@@ -6,5 +8,11 @@ namespace Dralenix.App.Services.Models.Api.Response
 
     public class TweetModel
     {
+        public string Name { get; set; }
+        public string Username { get; set; }
+        public string Image { get; set; }
+        public string Url { get; set; }
+        public DateTime CreatedAt { get; set; }
+        public string TextWithoutHashTags { get; set; }
     }
 }

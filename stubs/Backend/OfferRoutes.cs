@@ -1,0 +1,50 @@
+// Stand-in of the Dralenix portal server: special offers of local partners.
+using System;
+using System.Globalization;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace Backend
+{
+    static class OfferRoutes
+    {
+        const double NearbyKm = 10;
+
+        static bool Running(Offer o) => !(o.StartDate > DateTime.Now) && !(o.EndDate < DateTime.Now);
+
+        static object OfferView(Offer o) => new
+        {
+            o.Id, o.Title, o.MainText, o.PromoText, o.PromoCode, o.Image, o.AddressLine1, o.TownCity, o.PostCode, o.ContactNumber, o.WebsiteAddress, o.CategoryName, o.Terms,
+            o.StartDate, o.EndDate, Location = new { Latitude = o.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = o.Longitude.ToString(CultureInfo.InvariantCulture) }
+        };
+
+        public static void Map(WebApplication app, Store store)
+        {
+            app.MapGet("/api/SpecialOffers/GetSpecialOffer", (int id) =>
+            {
+                lock (store.Lock)
+                {
+                    var offer = store.Offers.FirstOrDefault(o => o.Id == id && Running(o));
+                    return offer == null ? Api.NotFound("This offer is no longer available.") : Results.Json(OfferView(offer));
+                }
+            });
+
+            // Running offers, newest first, page by page (the first page is 1).
+            app.MapGet("/api/SpecialOffers/GetSpecialOffersFiltered", (int? page, int? take) =>
+            {
+                lock (store.Lock)
+                    return Results.Json(store.Offers.Where(Running).OrderByDescending(o => o.StartDate).Skip((Math.Max(page ?? 1, 1) - 1) * (take ?? 10)).Take(take ?? 10).Select(OfferView).ToList());
+            });
+
+            app.MapGet("/api/SpecialOffers/SpecialOffersNearby", (string latitude, string longitude) =>
+            {
+                if (!double.TryParse(latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) || !double.TryParse(longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
+                    return Api.Invalid("Latitude", "A position is needed to find offers nearby.");
+                lock (store.Lock)
+                    return Results.Json(store.Offers.Where(Running).Select(o => (o, km: StopRoutes.Km(lat, lon, o.Latitude, o.Longitude))).Where(x => x.km <= NearbyKm)
+                        .OrderBy(x => x.km).Select(x => OfferView(x.o)).ToList());
+            });
+        }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in of the Dralenix portal server: starts the minimal API on the given address, checks the
+// api-key header of every API request and maps the routes the apps call (Constants/Urls.cs in 004).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+
+namespace Backend
+{
+    public static class Server
+    {
+        public static void Main(string[] args)
+        {
+            var urls = args.SkipWhile(a => a != "--urls").Skip(1).FirstOrDefault() ?? "http://127.0.0.1:5000";
+            Start(urls, Path.Combine(AppContext.BaseDirectory, "data"), args).WaitForShutdown();
+        }
+
+        /// <summary>
+        /// Loads the seed data of dataFolder and serves it on url (e.g. http://127.0.0.1:5123);
+        /// returns once the server listens. args may carry host settings (e.g. Kestrel's certificate).
+        /// </summary>
+        public static WebApplication Start(string url, string dataFolder, params string[] args)
+        {
+            var builder = WebApplication.CreateBuilder(args);
+            builder.Logging.ClearProviders();
+            builder.WebHost.UseUrls(url);
+            builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
+            var app = builder.Build();
+            var store = Store.Load(dataFolder);
+
+            app.Use(async (context, next) =>
+            {
+                if (!context.Request.Path.StartsWithSegments("/paymentpage") && !context.Request.Path.StartsWithSegments("/images") && !store.Portal.ApiKeys.Contains((string)context.Request.Headers["api-key"]))
+                {
+                    await Api.Error(401, "Authorization has been denied for this request.").ExecuteAsync(context);
+                    return;
+                }
+                await next();
+            });
+
+            AccountRoutes.Map(app, store);
+            SocialRoutes.Map(app, store);
+            TicketRoutes.Map(app, store);
+            CartRoutes.Map(app, store);
+            StopRoutes.Map(app, store);
+            BusRoutes.Map(app, store);
+            OfferRoutes.Map(app, store);
+
+            app.StartAsync().GetAwaiter().GetResult();
+            return app;
+        }
+    }
+
+    /// <summary>
+    /// Refusals in the portal's shape: {Message, ModelState: field → messages}.
+    /// </summary>
+    static class Api
+    {
+        public static IResult Error(int status, string message, string field = null)
+        {
+            var modelState = field == null ? null : new Dictionary<string, List<string>> { [field] = new List<string> { message } };
+            return Results.Json(new { Message = field == null ? message : "The request is invalid.", ModelState = modelState }, statusCode: status);
+        }
+
+        public static IResult Invalid(string field, string message) => Error(400, message, field);
+
+        public static IResult NotFound(string message) => Error(404, message);
+
+        /// <summary>Address of the user's photo on this server, or null without one.</summary>
+        public static string PhotoUrl(User user, HttpRequest request) => user?.Photo == null ? null : $"{request.Scheme}://{request.Host}/images/users/{user.Id}.jpg";
+    }
+}

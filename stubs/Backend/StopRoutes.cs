@@ -1,0 +1,191 @@
+// Stand-in of the Dralenix portal server: bus stop departures worked out from the stored
+// timetables, stop and town suggestions, and a journey planner for direct buses.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace Backend
+{
+    static class StopRoutes
+    {
+        record DeparturesInput(string AtcoCode, DateTime? DepartureDate, bool IncludeOperators, string LineName);
+        record JourneyInput(string Origin, string Destination, DateTime DepartureDate);
+
+        /// <summary>A journey of a route calling at one of its stops.</summary>
+        public record Call(Line Line, Route Route, RouteStop Stop, DateTime Start)
+        {
+            public DateTime At => Start.AddMinutes(Stop.Minutes);
+        }
+
+        /// <summary>The timetable's day kind of a date: Weekdays, Saturday or Sunday.</summary>
+        public static string DayKind(DateTime day) => day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday ? day.DayOfWeek.ToString() : "Weekdays";
+
+        /// <summary>
+        /// Every journey of day that leaves the stop atcoCode (a route's last stop is only arrived
+        /// at), in time order.
+        /// </summary>
+        public static List<Call> Departures(Store store, string atcoCode, DateTime day) =>
+            (from line in store.Lines
+             from route in line.Routes
+             let stop = route.Stops.Take(route.Stops.Count - 1).FirstOrDefault(s => s.AtcoCode == atcoCode)
+             where stop != null && route.Timetable.ContainsKey(DayKind(day))
+             from time in route.Timetable[DayKind(day)]
+             select new Call(line, route, stop, day.Date + TimeSpan.Parse(time, CultureInfo.InvariantCulture))).OrderBy(c => c.At).ToList();
+
+        public static object OperatorView(Store store, string noc)
+        {
+            var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == noc);
+            return op == null ? null : new { Id = op.NOC, op.Name, op.NameOnLicence, TradingName = op.Name, op.NOC, op.Logo, HasLogo = op.Logo != null };
+        }
+
+        static object StopDetails(Stop s) => new
+        {
+            s.AtcoCode, s.Name, Latitude = s.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = s.Longitude.ToString(CultureInfo.InvariantCulture), s.Locality, s.Indicator, s.Bearing
+        };
+
+        static object Coords(double latitude, double longitude) => new { Latitude = latitude.ToString(CultureInfo.InvariantCulture), Longitude = longitude.ToString(CultureInfo.InvariantCulture) };
+
+        /// <summary>Great-circle distance in kilometres.</summary>
+        public static double Km(double lat1, double lon1, double lat2, double lon2)
+        {
+            double Rad(double d) => d * Math.PI / 180;
+            var a = Math.Pow(Math.Sin(Rad(lat2 - lat1) / 2), 2) + Math.Cos(Rad(lat1)) * Math.Cos(Rad(lat2)) * Math.Pow(Math.Sin(Rad(lon2 - lon1) / 2), 2);
+            return 6371 * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
+        }
+
+        /// <summary>"lat,lon", or else a stop or town name, as a position; null when unknown.</summary>
+        static (double Latitude, double Longitude)? Place(Store store, string text)
+        {
+            var parts = (text ?? "").Split(',');
+            if (parts.Length == 2 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
+                return (lat, lon);
+            var stops = store.Stops.Where(s => string.Equals(s.Name, text?.Trim(), StringComparison.OrdinalIgnoreCase) || string.Equals(s.Locality, text?.Trim(), StringComparison.OrdinalIgnoreCase)).ToList();
+            return stops.Any() ? (stops.Average(s => s.Latitude), stops.Average(s => s.Longitude)) : null;
+        }
+
+        const double WalkKm = 0.8, WalkMinutesPerKm = 12;
+
+        public static void Map(WebApplication app, Store store)
+        {
+            // The rest of the day's departures from the time asked (now when none is given), or
+            // the whole day's when upcomingDeparturesToday is false; with the day's next and last.
+            app.MapPost("/api/busstops/departures", (DeparturesInput input, bool? upcomingDeparturesToday) =>
+            {
+                lock (store.Lock)
+                {
+                    var stop = store.Stop(input.AtcoCode);
+                    if (stop == null)
+                        return Api.NotFound("Bus stop not found.");
+                    var from = input.DepartureDate ?? DateTime.Now;
+                    var day = Departures(store, stop.AtcoCode, from).Where(c => string.IsNullOrEmpty(input.LineName) || string.Equals(c.Line.LineName, input.LineName, StringComparison.OrdinalIgnoreCase)).ToList();
+                    var upcoming = day.Where(c => c.At >= from).ToList();
+                    object Times(Call c) => c == null ? null : new
+                    {
+                        LineId = c.Line.Id, c.Line.LineName, BusStopName = stop.Name, Atcocode = stop.AtcoCode, ServiceId = c.Line.Id, c.Route.Origin, c.Route.Destination,
+                        c.Line.Description, Direction = (int)c.Route.Direction, Towards = c.Route.Destination, JourneyDepartureTime = c.Start, TimeOfDepartureFromStop = c.At
+                    };
+                    return Results.Json(new
+                    {
+                        stop.AtcoCode, BusStopName = stop.Name, BusStopLocality = stop.Locality, stop.Indicator, stop.Bearing,
+                        Services = string.Join(", ", day.Select(c => c.Line.LineName).Distinct()),
+                        Operators = input.IncludeOperators ? day.Select(c => c.Line.NOC).Distinct().Select(noc => OperatorView(store, noc)).ToList() : null,
+                        DepartureInformation = (upcomingDeparturesToday ?? true ? upcoming : day).Select(c => new
+                        {
+                            RouteDepartureTime = c.Start, DepartureTime = c.At, ScheduledDepartureTime = c.At, Direction = (int)c.Route.Direction, c.Route.Origin, c.Route.Destination,
+                            Towards = c.Route.Destination, ServiceDescription = c.Line.Description, RealTime = false, RealTimeStatus = "NotAvailable",
+                            RouteDescriptions = c.Route.Stops.SkipWhile(s => s != c.Stop).Skip(1).Select(s => store.Stop(s.AtcoCode).Name).ToList(),
+                            ServiceDestination = c.Route.Destination, LineId = c.Line.Id.ToString(), c.Line.LineName, LineFriendlyName = c.Line.LineName,
+                            Operators = input.IncludeOperators ? new[] { OperatorView(store, c.Line.NOC) } : null
+                        }),
+                        NextDeparture = Times(upcoming.FirstOrDefault()),
+                        LastDeparture = Times(day.LastOrDefault())
+                    });
+                }
+            });
+
+            app.MapGet("/api/busstops/suggestions", (string searchTerm) =>
+            {
+                lock (store.Lock)
+                    return Results.Json(new
+                    {
+                        Query = searchTerm,
+                        Results = store.Stops.Where(s => !string.IsNullOrWhiteSpace(searchTerm) && $"{s.Name} {s.Locality}".Contains(searchTerm.Trim(), StringComparison.OrdinalIgnoreCase))
+                            .Select((s, i) => new { s.Name, StopIndicator = s.Indicator, StopBearing = s.Bearing, s.AtcoCode, Order = i, Source = "BusStop", Coords = Coords(s.Latitude, s.Longitude), s.Locality, Type = "BusStop" })
+                    });
+            });
+
+            app.MapGet("/api/journeyplanner/townsuggestions", (string searchTerm, string region) =>
+            {
+                lock (store.Lock)
+                {
+                    var regionStops = store.Lines.Where(l => string.IsNullOrEmpty(region) || l.Region == region).SelectMany(l => l.Routes).SelectMany(r => r.Stops).Select(s => s.AtcoCode).ToHashSet();
+                    var towns = store.Stops.Where(s => regionStops.Contains(s.AtcoCode) && !string.IsNullOrWhiteSpace(searchTerm) && s.Locality.Contains(searchTerm.Trim(), StringComparison.OrdinalIgnoreCase))
+                        .GroupBy(s => s.Locality).OrderBy(g => g.Key);
+                    return Results.Json(new
+                    {
+                        Query = searchTerm,
+                        Results = towns.Select((g, i) => new { Name = g.Key, Order = i, Source = "Locality", Coords = Coords(g.Average(s => s.Latitude), g.Average(s => s.Longitude)), Locality = g.Key, Type = "Town" })
+                    });
+                }
+            });
+
+            // Direct buses between stops within walking distance of each end, leaving after the
+            // time asked on that day; the five that arrive first.
+            app.MapPost("/api/journeyplanner/journey", (JourneyInput input) =>
+            {
+                lock (store.Lock)
+                {
+                    var origin = Place(store, input.Origin);
+                    var destination = Place(store, input.Destination);
+                    if (origin == null)
+                        return Api.Invalid("Origin", "We cannot find the place you are travelling from.");
+                    if (destination == null)
+                        return Api.Invalid("Destination", "We cannot find the place you are travelling to.");
+                    double Walk(Stop s, (double Latitude, double Longitude) p) => Km(p.Latitude, p.Longitude, s.Latitude, s.Longitude);
+
+                    var trips = from line in store.Lines
+                                from route in line.Routes
+                                from board in route.Stops
+                                let boardStop = store.Stop(board.AtcoCode)
+                                where Walk(boardStop, origin.Value) <= WalkKm
+                                from alight in route.Stops.SkipWhile(s => s != board).Skip(1)
+                                let alightStop = store.Stop(alight.AtcoCode)
+                                where Walk(alightStop, destination.Value) <= WalkKm
+                                let walkIn = Walk(boardStop, origin.Value)
+                                from call in Departures(store, board.AtcoCode, input.DepartureDate).Where(c => c.Route == route)
+                                where call.At >= input.DepartureDate.AddMinutes(walkIn * WalkMinutesPerKm)
+                                select new { line, route, board, alight, boardStop, alightStop, walkIn, walkOut = Walk(alightStop, destination.Value), call };
+                    // The best stop pair of each journey: the shortest total walk.
+                    var best = trips.GroupBy(t => (t.route, t.call.Start)).Select(g => g.OrderBy(t => t.walkIn + t.walkOut).First())
+                        .OrderBy(t => t.call.Start.AddMinutes(t.alight.Minutes)).Take(5);
+
+                    object Walking(double km) => new { WalkInKM = Math.Round((decimal)km, 2), WalkInMinutes = Math.Round((decimal)(km * WalkMinutesPerKm), 1) };
+                    return Results.Json(new
+                    {
+                        FromAddress = input.Origin, ToAddress = input.Destination, DateOfTravel = input.DepartureDate.Date, HourOfTravel = input.DepartureDate.Hour, MinuteOfTravel = input.DepartureDate.Minute,
+                        StartLocation = Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Coords(destination.Value.Latitude, destination.Value.Longitude),
+                        Routes = best.Select(t =>
+                        {
+                            var arrive = t.call.Start.AddMinutes(t.alight.Minutes);
+                            var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == t.line.NOC);
+                            return new
+                            {
+                                StartWalkDetails = Walking(t.walkIn), EndWalkDetails = Walking(t.walkOut),
+                                LineDetails = new { t.line.Id, Name = t.line.LineName, CompanyName = op?.Name, ServiceId = t.line.Id, Direction = (int)t.route.Direction, t.line.Description },
+                                FromBusStopDetails = StopDetails(t.boardStop), ToBusStopDetails = StopDetails(t.alightStop),
+                                JourneyTiming = new[] { new { LineId = t.line.Id, DepartureTime = t.call.At, ArrivalTime = arrive, OperatorID = t.line.NOC, OperatorName = op?.Name } },
+                                BusStops = t.route.Stops.SkipWhile(s => s != t.board).TakeWhile(s => s != t.alight).Append(t.alight).Select(s => StopDetails(store.Stop(s.AtcoCode))),
+                                OperatorDetails = OperatorView(store, t.line.NOC),
+                                StartLocation = Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Coords(destination.Value.Latitude, destination.Value.Longitude),
+                                DepartTime = t.call.At, ArriveTime = arrive
+                            };
+                        })
+                    });
+                }
+            });
+        }
+    }
+}
