@@ -46,7 +46,7 @@ namespace Dralenix.PassengerApp.Views.Account
                 items.Insert(0, new MasterDetailPageMenuItem { Id = 0, Title = "Your details", Icon = "fas user-circle", TargetType = typeof(YourDetailsPage), MenuScreen = false, RequiresLogin = true });
                 items.Insert(1, new MasterDetailPageMenuItem { Id = 1, Title = "Notifications", Icon = "fas bell", TargetType = typeof(NotificationsPage), MenuScreen = false, RequiresLogin = true });
 
-                if (menu.Pages.Any(page => page == AppPage.Friends))
+                if (menu.Pages.Any(page => page == AppPage.FriendsFamily))
                 {
                     items.Add(new MasterDetailPageMenuItem { Id = 0, Title = "Friends and family", Icon = "fas user-friends", TargetType = typeof(FriendsPage), MenuScreen = false, RequiresLogin = true });
                 }
@@ -56,7 +56,7 @@ namespace Dralenix.PassengerApp.Views.Account
                     items.Add(new MasterDetailPageMenuItem { Id = 0, Title = "Rewards", Icon = "fas star", TargetType = typeof(RewardsPage), MenuScreen = false, RequiresLogin = true });
                 }
 
-                if (menu.Pages.Any(page => page == AppPage.RecommendFriend))
+                if (menu.Pages.Any(page => page == AppPage.Refer))
                 {
                     items.Add(new MasterDetailPageMenuItem { Id = 0, Title = "Refer a friend", Icon = "fas user-plus", TargetType = typeof(AddFriendForm), MenuScreen = false, RequiresLogin = true });
                 }

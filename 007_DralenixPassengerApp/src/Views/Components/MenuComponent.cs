@@ -113,7 +113,7 @@ namespace Dralenix.PassengerApp.Views.Components
                 MenuScreen = true
             });
 
-            if (menu.Pages.Any(page => page == Companies.AppPage.serviceupdates))
+            if (menu.Pages.Any(page => page == Companies.AppPage.ServiceUpdates))
             {
                 company.Add(new MasterDetailPageMenuItem()
                 {
@@ -124,7 +124,7 @@ namespace Dralenix.PassengerApp.Views.Components
                     MenuScreen = false
                 });
             }
-            if (menu.Pages.Any(page => page == Companies.AppPage.twitter))
+            if (menu.Pages.Any(page => page == Companies.AppPage.Social))
             {
                 company.Add(new MasterDetailPageMenuItem()
                 {
@@ -146,7 +146,7 @@ namespace Dralenix.PassengerApp.Views.Components
 
             travel = new List<MasterDetailPageMenuItem>();
 
-            if (menu.Pages.Any(page => page == Companies.AppPage.buses))
+            if (menu.Pages.Any(page => page == Companies.AppPage.BusTracker))
             {
                 travel.Add(new MasterDetailPageMenuItem()
                 {
@@ -161,7 +161,7 @@ namespace Dralenix.PassengerApp.Views.Components
 
             // The journey planner is shown only when the page is configured and the company also
             // has a non-empty Google API key. Either one alone is not enough.
-            if ((menu.Pages.Any(page => page == Companies.AppPage.planner)) && !String.IsNullOrEmpty(App.Current.CompanyConfiguration.Company.GoogleAPIKey))
+            if ((menu.Pages.Any(page => page == Companies.AppPage.JourneyPlanner)) && !String.IsNullOrEmpty(App.Current.CompanyConfiguration.Company.GoogleAPIKey))
             {
                 travel.Add(new MasterDetailPageMenuItem()
                 {
@@ -174,7 +174,7 @@ namespace Dralenix.PassengerApp.Views.Components
                 });
             }
 
-            if (menu.Pages.Any(page => page == Companies.AppPage.timetables))
+            if (menu.Pages.Any(page => page == Companies.AppPage.BusServices))
             {
                 travel.Add(new MasterDetailPageMenuItem()
                 {
@@ -199,7 +199,7 @@ namespace Dralenix.PassengerApp.Views.Components
 
             tickets = new List<MasterDetailPageMenuItem>();
 
-            if (menu.Pages.Any(page => page == Companies.AppPage.account))
+            if (menu.Pages.Any(page => page == Companies.AppPage.MyTickets))
             {
                 tickets.Add(new MasterDetailPageMenuItem()
                 {
@@ -212,7 +212,7 @@ namespace Dralenix.PassengerApp.Views.Components
                     RequiresLogin = true
                 });
             }
-            if (menu.Pages.Any(page => page == Companies.AppPage.tickets))
+            if (menu.Pages.Any(page => page == Companies.AppPage.BuyTickets))
             {
                 tickets.Add(new MasterDetailPageMenuItem()
                 {
@@ -224,7 +224,7 @@ namespace Dralenix.PassengerApp.Views.Components
                     Group = GroupName.Tickets
                 });
             }
-            if (menu.Pages.Any(page => page == Companies.AppPage.tickets_bus_pass))
+            if (menu.Pages.Any(page => page == Companies.AppPage.BuyBusPass))
             {
                 // Link items still carry TargetType MainPage. In the selection handler a non-empty
                 // Link takes precedence, so these items open the browser and never navigate to
@@ -240,7 +240,7 @@ namespace Dralenix.PassengerApp.Views.Components
                     Group = GroupName.Tickets
                 });
             }
-            if (menu.Pages.Any(page => page == Companies.AppPage.group_tickets))
+            if (menu.Pages.Any(page => page == Companies.AppPage.GroupTickets))
             {
                 tickets.Add(new MasterDetailPageMenuItem()
                 {
@@ -294,7 +294,7 @@ namespace Dralenix.PassengerApp.Views.Components
             }
             // The basket appears if either tickets or group tickets is configured, and is added
             // only once even when both are.
-            if (menu.Pages.Any(page => page == Companies.AppPage.tickets || page == Companies.AppPage.group_tickets))
+            if (menu.Pages.Any(page => page == Companies.AppPage.BuyTickets || page == Companies.AppPage.GroupTickets))
             {
                 tickets.Add(new MasterDetailPageMenuItem()
                 {

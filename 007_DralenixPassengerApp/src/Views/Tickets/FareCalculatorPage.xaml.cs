@@ -37,7 +37,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
 			GetServices();
 
 			// Set mobile tickets visibility
-			ViewMobileTickets.Show = App.Current.CompanyConfiguration.AppConfiguration.DralenixPassenger.Menu.Pages.Any(page => page == Dralenix.Companies.AppPage.MobileTickets);
+			ViewMobileTickets.Show = App.Current.CompanyConfiguration.AppConfiguration.DralenixPassenger.Menu.Pages.Any(page => page == Dralenix.Companies.AppPage.BuyTickets);
 		}
 
 		private async void GetServices()

@@ -37,7 +37,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
             // Not awaited, so the bus pass check below runs while the groups are still loading.
             LoadFirstGroups();
 
-            ViewModel.HasBuspass = App.Current.CompanyConfiguration.AppConfiguration.DralenixPassenger.Menu.Pages.Any(page => page == Companies.AppPage.Buspass);
+            ViewModel.HasBuspass = App.Current.CompanyConfiguration.AppConfiguration.DralenixPassenger.Menu.Pages.Any(page => page == Companies.AppPage.BuyBusPass);
         }
         private async Task LoadFirstGroups()
         {

@@ -84,7 +84,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 SetRegionAndTagsText();
             });
 
-            ViewModel.HasBuspass = App.Current.CompanyConfiguration.AppConfiguration.DralenixPassenger.Menu.Pages.Any(page => page == AppPage.BusPass);
+            ViewModel.HasBuspass = App.Current.CompanyConfiguration.AppConfiguration.DralenixPassenger.Menu.Pages.Any(page => page == AppPage.BuyBusPass);
         }
 
         async void SetRegionAndTagsText()
