@@ -125,6 +125,7 @@ namespace Backend
             var line = store.Lines.First(l => l.Id == v.LineId);
             var route = line.Routes.First(r => r.Direction == v.Direction);
             var next = store.Stop(v.NextStop);
+            var current = store.Stop(route.Stops.TakeWhile(s => s.AtcoCode != v.NextStop).LastOrDefault()?.AtcoCode);
             var last = store.Stop(route.Stops.Last().AtcoCode);
             var miles = string.Equals(distanceUnit, "miles", StringComparison.OrdinalIgnoreCase);
             return new
@@ -132,7 +133,7 @@ namespace Backend
                 Latitude = v.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = v.Longitude.ToString(CultureInfo.InvariantCulture),
                 RecordedAtTime = v.RecordedAt.ToString("s", CultureInfo.InvariantCulture), LineRef = line.LineName, DirectionRef = v.Direction.ToString().ToLowerInvariant(),
                 PublishedLineName = line.LineName, OperatorRef = line.NOC, Bearing = v.Bearing.ToString(CultureInfo.InvariantCulture), TicketMachineServiceCode = line.TicketerCode,
-                v.JourneyCode, NextStopName = next?.Name, NextStopLocality = next?.Locality, StopPointRef = v.NextStop, v.VehicleRef, Destination = route.Destination,
+                v.JourneyCode, CurrentStopName = current?.Name, CurrentStopLocality = current?.Locality, NextStopName = next?.Name, NextStopLocality = next?.Locality, StopPointRef = v.NextStop, v.VehicleRef, Destination = route.Destination,
                 RouteDescription = line.Description, DestinationStopName = last.Name, DestinationStopLocality = last.Locality, LastUpdated = v.RecordedAt,
                 Distance = km == null ? null : new { DistanceInUnits = miles ? "miles" : "km", TravelDistance = Math.Round((decimal)(miles ? km.Value / 1.609344 : km.Value), 2) }
             };

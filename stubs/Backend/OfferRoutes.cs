@@ -15,7 +15,7 @@ namespace Backend
 
         static object OfferView(Offer o) => new
         {
-            o.Id, o.Title, o.MainText, o.PromoText, o.PromoCode, o.Image, o.AddressLine1, o.TownCity, o.PostCode, o.ContactNumber, o.WebsiteAddress, o.CategoryName, o.Terms,
+            o.Id, o.Title, o.MainText, o.PromoText, WidgetTitle = o.PromoText, WidgetText = o.Title, o.PromoCode, o.Image, o.AddressLine1, o.TownCity, o.PostCode, o.ContactNumber, o.WebsiteAddress, o.CategoryName, o.Terms,
             o.StartDate, o.EndDate, Location = new { Latitude = o.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = o.Longitude.ToString(CultureInfo.InvariantCulture) }
         };
 

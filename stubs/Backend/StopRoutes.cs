@@ -95,7 +95,7 @@ namespace Backend
                         DepartureInformation = (upcomingDeparturesToday ?? true ? upcoming : day).Select(c => new
                         {
                             RouteDepartureTime = c.Start, DepartureTime = c.At, ScheduledDepartureTime = c.At, Direction = (int)c.Route.Direction, c.Route.Origin, c.Route.Destination,
-                            Towards = c.Route.Destination, ServiceDescription = c.Line.Description, RealTime = false, RealTimeStatus = "NotAvailable",
+                            Towards = c.Route.Destination, ServiceDescription = c.Line.Description, DescriptionList = c.Line.Description.Split('-', StringSplitOptions.TrimEntries), RealTime = false, RealTimeStatus = "NotAvailable",
                             RouteDescriptions = c.Route.Stops.SkipWhile(s => s != c.Stop).Skip(1).Select(s => store.Stop(s.AtcoCode).Name).ToList(),
                             ServiceDestination = c.Route.Destination, LineId = c.Line.Id.ToString(), c.Line.LineName, LineFriendlyName = c.Line.LineName,
                             Operators = input.IncludeOperators ? new[] { OperatorView(store, c.Line.NOC) } : null

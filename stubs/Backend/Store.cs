@@ -258,6 +258,8 @@ namespace Backend
         public string Name { get; set; }
         public string Type { get; set; }
         public string CardEnding { get; set; }
+        /// <summary>The card number as the provider shows it: masked but for its last digits.</summary>
+        public string CardNumber => "**** **** **** " + CardEnding;
         public string ExpiryMonth { get; set; }
         public string ExpiryYear { get; set; }
     }

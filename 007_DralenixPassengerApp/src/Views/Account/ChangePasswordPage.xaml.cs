@@ -58,7 +58,7 @@ namespace Dralenix.PassengerApp.Views.Account
 
                         await Task.Run(async () =>
                         {
-                            if (App.Current.AuthenticationService.ChangePassword(App.Current.SettingsService.User.Id, ViewModel.NewPassword, ViewModel.OldPassword).Success)
+                            if (App.Current.AuthenticationService.ChangePassword(App.Current.SettingsService.User.Id, ViewModel.OldPassword, ViewModel.NewPassword).Success)
                             {
                                 ViewModel.IsBusy = false;
 
