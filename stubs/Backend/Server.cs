@@ -1,5 +1,6 @@
-// Stand-in of the Dralenix portal server: starts the minimal API on the given address, checks the
-// api-key header of every API request and maps the routes the apps call (Constants/Urls.cs in 004).
+// Stand-in of the Dralenix portal server, the NextStop API and Google's directions and places:
+// starts the minimal API on the given address, checks the api-key header of every portal request
+// and maps the routes the apps call (004 Constants/Urls.cs, 004 NextStopApi/, Google's web services).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,7 +37,9 @@ namespace Backend
 
             app.Use(async (context, next) =>
             {
-                if (!context.Request.Path.StartsWithSegments("/paymentpage") && !context.Request.Path.StartsWithSegments("/images") && !store.Portal.ApiKeys.Contains((string)context.Request.Headers["api-key"]))
+                // The NextStop API checks its own identifier header and Google its key.
+                if (!context.Request.Path.StartsWithSegments("/paymentpage") && !context.Request.Path.StartsWithSegments("/images") && !context.Request.Path.StartsWithSegments("/api/v1") && !context.Request.Path.StartsWithSegments("/maps")
+                    && !store.Portal.ApiKeys.Contains((string)context.Request.Headers["api-key"]))
                 {
                     await Api.Error(401, "Authorization has been denied for this request.").ExecuteAsync(context);
                     return;
@@ -51,6 +54,8 @@ namespace Backend
             StopRoutes.Map(app, store);
             BusRoutes.Map(app, store);
             OfferRoutes.Map(app, store);
+            NextStopRoutes.Map(app, store);
+            GoogleRoutes.Map(app, store);
 
             app.StartAsync().GetAwaiter().GetResult();
             return app;

@@ -22,6 +22,7 @@ namespace Backend
         public List<Offer> Offers;
         public List<PromoCode> PromoCodes;
         public List<Reward> Rewards;
+        public NextStopData NextStop;
         public List<Order> Orders = new List<Order>();
         public List<Enquiry> Enquiries = new List<Enquiry>();
         public List<PushToken> PushTokens = new List<PushToken>();
@@ -44,7 +45,8 @@ namespace Backend
                 Users = Read<List<User>>("users.json"),
                 Offers = Read<List<Offer>>("offers.json"),
                 PromoCodes = Read<List<PromoCode>>("promocodes.json"),
-                Rewards = Read<List<Reward>>("rewards.json")
+                Rewards = Read<List<Reward>>("rewards.json"),
+                NextStop = Read<NextStopData>("nextstop.json")
             };
         }
 

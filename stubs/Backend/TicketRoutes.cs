@@ -220,7 +220,7 @@ namespace Backend
             return new { BusTickets = Of(bus, "Bus"), Smartcards = Of(smart, "Smartcard"), MobileTickets = Of(mobile ?? true, "Mobile") ?? new List<object>() };
         }
 
-        static object TicketTypeView(TicketType t) => new
+        internal static object TicketTypeView(TicketType t) => new
         {
             t.Id, t.Name, t.Image, t.Type, t.Category, t.Colour, t.Colour2, t.Content, t.Terms, t.Order, t.CanPurchase, Active = true, t.EndDate,
             Fares = t.Fares.OrderBy(f => f.Order).Select(f => new { f.Id, f.Type, f.Price, f.Order, f.BusPoints, TicketTypeId = t.Id })

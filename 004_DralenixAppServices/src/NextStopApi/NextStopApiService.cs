@@ -513,7 +513,7 @@ namespace Dralenix.App.Services.NextStopApi
             }
         }
         /// <summary>
-        /// The handle is joined into the path without encoding. limit is not sent.
+        /// The handle is joined into the path without encoding.
         /// </summary>
         public async Task<TwitterViewModel> GetTweetsByHandle(string twitterHandle, int limit = 10)
         {
@@ -521,6 +521,7 @@ namespace Dralenix.App.Services.NextStopApi
             {
                 return await baseUrl.AppendPathSegment(PrefixTwitter + "/byHandle/" + twitterHandle)
                     .WithHeader("identifier", appIdentifier).AddBHAnalytics(BHAnalytics)
+                    .SetQueryParam("limit", limit)
                     .GetJsonAsync<TwitterViewModel>();
             }
             catch (FlurlHttpException ex)
@@ -540,6 +541,7 @@ namespace Dralenix.App.Services.NextStopApi
                             .AppendPathSegment(PrefixTwitter)
                             .WithHeader("identifier", appIdentifier).AddBHAnalytics(BHAnalytics)
                             .SetQueryParam("region", regionName, NullValueHandling.Remove)
+                            .SetQueryParam("limit", limit)
                             .GetJsonAsync<TwitterViewModel>();
             }
             catch (FlurlHttpException ex)

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 
 namespace Dralenix.App.Services.Models.Api.Response
 {
     public class TwitterViewModel
     {
+        public List<RiseTweet> Objects { get; set; }
     }
 
     public class TweetModel
