@@ -835,7 +835,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             routeActivity.PutExtra("Lon1", Convert.ToString(originLongitude));
             routeActivity.PutExtra("Lat2", Convert.ToString(latitude));
             routeActivity.PutExtra("Lon2", Convert.ToString(longitude));
-            routeActivity.PutExtra("Mode", Convert.ToString(GoogleService.TravelModes.Walking));
+            routeActivity.PutExtra("Mode", Convert.ToString(GoogleService.TravelModes.walking));
             StartActivity(routeActivity);
         }
 
