@@ -16,8 +16,6 @@ using System.Collections.Generic;
 using Android.Graphics.Drawables;
 using Android.Util;
 using Android.Graphics;
-using static Dralenix.App.Services.CatalogueService;
-using static Dralenix.App.Services.UserService;
 using Dralenix.App.Services.Models;
 using Newtonsoft.Json;
 using Android.Telephony;

@@ -29,12 +29,7 @@ using Dralenix.App.Services.Models.Api;
 using Android.Content;
 
 //added https://forums.xamarin.com/discussion/14707/floatinglabeledittext-don-t-know-how-to-use-it
-using com.refractored.fab;
 
-using Android.Support.V4.View;
-using Android.Support.V4.Widget;
-using SupportToolbar = Android.Support.V7.Widget.Toolbar;
-using Android.Support.V7.App;
 
 using System.Threading;
 
@@ -835,7 +830,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             routeActivity.PutExtra("Lon1", Convert.ToString(originLongitude));
             routeActivity.PutExtra("Lat2", Convert.ToString(latitude));
             routeActivity.PutExtra("Lon2", Convert.ToString(longitude));
-            routeActivity.PutExtra("Mode", Convert.ToString(GoogleService.TravelModes.Walking));
+            routeActivity.PutExtra("Mode", Convert.ToString(GoogleService.TravelModes.walking));
             StartActivity(routeActivity);
         }
 

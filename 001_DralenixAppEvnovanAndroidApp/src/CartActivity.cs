@@ -146,7 +146,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             StartActivity(typeof(CheckoutActivity));
         }
 
-        void LoadList(CartViewModel result, LinearLayout ll_defaultList)
+        void LoadList(CartResponseModel result, LinearLayout ll_defaultList)
         {
             RunOnUiThread(() =>
             {

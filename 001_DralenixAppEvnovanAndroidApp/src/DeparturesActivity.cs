@@ -291,7 +291,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                                 int numberVal = 0;
                                 if (int.TryParse(departureTime.Minutes, out numberVal))
                                 {
-                                    txt_duetime.SetText(App.Services.Helpers.StringHelper.ToPlural("min", numberVal), TextView.BufferType.Normal);
+                                    txt_duetime.SetText(Dralenix.App.Services.Helpers.StringHelper.ToPlural("min", numberVal), TextView.BufferType.Normal);
                                 }
                             }
 

@@ -21,11 +21,8 @@ using Dralenix.App.Services;
 using Dralenix.App.Services.Helpers;
 using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Response;
-using Dralenix.App.Services.Models.Api.Response.ABStarOneRideasService;
 using Dralenix.App.Services.Models.Api.Response.BingModels.Directions;
-using Dralenix.App.Services.Models.GoogleMapDirection;
-using Dralenix.App.Services.Models.Json;
-using Dralenix.App.Services.Service;
+using static Dralenix.App.Services.Models.GoogleMapDirection;
 
 #endregion
 

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Content;
 using Android.Content.PM;
-using Dralenix.Evnovan.Aroid.DBTableService;
 using Dralenix.App.Evnovan.AndroidApp.Service;
 using Newtonsoft.Json;
 using Dralenix.App.Services.Models.Api;

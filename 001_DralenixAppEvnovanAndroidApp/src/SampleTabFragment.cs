@@ -1,5 +1,4 @@
 using Android.OS;
-using Android.Support.V7.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;

@@ -14,7 +14,6 @@ using Dralenix.App.Services.Helpers;
 using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.Services.Models;
-using Dralenix.App.Services.Service;
 
 using Environment = System.Environment;
 using File = Java.IO.File;

@@ -12,11 +12,9 @@ using Android.Widget;
 
 using Dralenix.App.Services;
 using Dralenix.App.Services.Helpers;
-using Dralenix.App.Services.Managers;
 using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.Services.Models;
-using Dralenix.App.Services.Service;
 
 using Environment = System.Environment;
 using File = Java.IO.File;

@@ -151,7 +151,7 @@ namespace Dralenix.App.Evnovan.AndroidApp.Service
                         ticket.ExpiryDate = ticketModel.TicketDetail.ExpiryDate;
                         // Each time a known ticket is seen here it uses up one activation. The
                         // count stops at zero and never goes negative.
-                        ticket.Status = TicketStatus.Valid;
+                        ticket.Status = TicketStatus.Active;
                         if (ticket.ActivationsRemaining > 0)
                         {
                             ticket.ActivationsRemaining--;
@@ -168,7 +168,7 @@ namespace Dralenix.App.Evnovan.AndroidApp.Service
                             Activated = ticketModel.TicketDetail.Activated,
                             ActivatedDate = ticketModel.TicketDetail.ActivatedDate,
                             ExpiryDate = ticketModel.TicketDetail.ExpiryDate,                            
-                            Status = TicketStatus.Valid,
+                            Status = TicketStatus.Active,
                             ActivationsRemaining = ticketModel.TicketDetail.TicketName.Contains("10") ? 9 : 0,
                             TicketCode = ticketModel.TicketDetail.UniqueTicketId,
                             TicketName = ticketModel.TicketDetail.TicketPriceName,

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Dralenix.App.Services.Models.Api.Response;
-using Dralenix.App.Evnovan.AndroidApp.DraleNixDataService;
 using Dralenix.App.Services.Models.Api;
 
 namespace Dralenix.App.Evnovan.AndroidApp.Service
@@ -14,7 +13,7 @@ namespace Dralenix.App.Evnovan.AndroidApp.Service
         internal static ResultWithResponseModel<OperatorFeedViewModel> CompanyNewsFeed(string userId)
         {
             var result = new ResultWithResponseModel<OperatorFeedViewModel>();
-            var service = new App.Services.NewsFeedService(DralenixApp.ApiHost, DralenixApp.CompanyGuid);
+            var service = new Dralenix.App.Services.NewsFeedService(DralenixApp.ApiHost, DralenixApp.CompanyGuid);
             try
             {
                 Task t = Task.Run(async() =>

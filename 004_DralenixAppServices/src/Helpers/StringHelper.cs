@@ -114,7 +114,17 @@ namespace Dralenix.App.Services.Helpers
             BearLeft,
             TurnLeft,
             ArriveFinish,
-            KeepStraight
+            KeepStraight,
+            // The arrows the walking directions screen draws for each of the above.
+            Top = DepartStart,
+            Bottom = ArriveFinish,
+            TopLeft = BearLeft,
+            Left = TurnLeft,
+            BottomLeft = Roundabout,
+            BottomRight = RoadNameChange,
+            Straight = KeepStraight,
+            Right = TurnRight,
+            TopRight = BearRight
         }
 
         /// <summary>
@@ -139,7 +149,7 @@ namespace Dralenix.App.Services.Helpers
         /// Only the first message is returned, since the Join is over a one-element array. A null
         /// or empty list gives the generic text.
         /// </summary>
-        public static string ErrorMessage(List<string> messages)
+        public static string ErrorMessage(this List<string> messages)
         {
             if (messages == null || !messages.Any())
             {
@@ -170,7 +180,7 @@ namespace Dralenix.App.Services.Helpers
             }
         }
 
-        public static string ToPlural(string input, float? count)
+        public static string ToPlural(this string input, float? count)
         {
             // A null count is not 1, so it gets the plural form.
             return count == 1 ? input: $"{input}s";

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.Services.Helpers;
 
 namespace Dralenix.App.Services.Utils
@@ -48,6 +51,36 @@ namespace Dralenix.App.Services.Utils
             if (minutes < 60)
                 return new TimeResult { Minutes = minutes.ToString() };
             return new TimeResult { Time = departure.ToString("HH:mm") };
+        }
+    
+        /// <summary>
+        /// A journey's length as the results show it, e.g. "45 mins" or "1 hr 5 mins".
+        /// </summary>
+        public static string Time(TimeSpan span)
+        {
+            var hours = (int)span.TotalHours;
+            var minutes = span.Minutes;
+            if (hours == 0)
+                return $"{minutes} {StringHelper.ToPlural("min", minutes)}";
+            return $"{hours} {StringHelper.ToPlural("hr", hours)} {minutes} {StringHelper.ToPlural("min", minutes)}";
+        }
+
+        /// <summary>
+        /// Whole minutes from the first timing's departure to the last timing's arrival; 0 with no timings.
+        /// </summary>
+        public static int Minutes(List<Timings> timings)
+        {
+            if (timings == null || timings.Count == 0)
+                return 0;
+            return (int)(timings.Last().ArrivalTime - timings.First().DepartureTime).TotalMinutes;
+        }
+
+        /// <summary>
+        /// The time left until a local time (negative once it has passed).
+        /// </summary>
+        public static TimeSpan TimeDifference(DateTime date)
+        {
+            return date - DateTime.Now;
         }
     }
 }

@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace Dralenix.Evnovan.Aroid {
+namespace Dralenix.App.Evnovan.AndroidApp {
 	
 	
 	/// <summary>
@@ -222,6 +222,45 @@ namespace Dralenix.Evnovan.Aroid {
 			// aapt resource value: 0x7f040008
 			public const int transparent = 2130968584;
 			
+			
+			// aapt resource value: 0x7f040021
+			public const int active_bus = 2130968609;
+			
+			// aapt resource value: 0x7f040022
+			public const int black = 2130968610;
+			
+			// aapt resource value: 0x7f040023
+			public const int bottom_bar_selected = 2130968611;
+			
+			// aapt resource value: 0x7f040024
+			public const int departures_head_1 = 2130968612;
+			
+			// aapt resource value: 0x7f040025
+			public const int hardy_color_07 = 2130968613;
+			
+			// aapt resource value: 0x7f040026
+			public const int hardy_gray = 2130968614;
+			
+			// aapt resource value: 0x7f040027
+			public const int hardy_lightGray = 2130968615;
+			
+			// aapt resource value: 0x7f040028
+			public const int hardy_white = 2130968616;
+			
+			// aapt resource value: 0x7f040029
+			public const int header_border = 2130968617;
+			
+			// aapt resource value: 0x7f04002a
+			public const int primary = 2130968618;
+			
+			// aapt resource value: 0x7f04002b
+			public const int secondary = 2130968619;
+			
+			// aapt resource value: 0x7f04002c
+			public const int text_color = 2130968620;
+			
+			// aapt resource value: 0x7f04002d
+			public const int timetable_head_2 = 2130968621;
 			static Color() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -793,6 +832,210 @@ namespace Dralenix.Evnovan.Aroid {
 			// aapt resource value: 0x7f0200ba
 			public const int username_textfield = 2130837690;
 			
+			
+			// aapt resource value: 0x7f0200bb
+			public const int Profile = 2130837691;
+			
+			// aapt resource value: 0x7f0200bc
+			public const int SelectedSMBusCircle1 = 2130837692;
+			
+			// aapt resource value: 0x7f0200bd
+			public const int account = 2130837693;
+			
+			// aapt resource value: 0x7f0200be
+			public const int arrow_right = 2130837694;
+			
+			// aapt resource value: 0x7f0200bf
+			public const int arrow_right_blue = 2130837695;
+			
+			// aapt resource value: 0x7f0200c0
+			public const int arrow_right_white = 2130837696;
+			
+			// aapt resource value: 0x7f0200c1
+			public const int bg_bus_placeholder = 2130837697;
+			
+			// aapt resource value: 0x7f0200c2
+			public const int btn_trip_cart_disabled = 2130837698;
+			
+			// aapt resource value: 0x7f0200c3
+			public const int btn_trip_cart_enabled = 2130837699;
+			
+			// aapt resource value: 0x7f0200c4
+			public const int btn_trip_end_ticket_drawable = 2130837700;
+			
+			// aapt resource value: 0x7f0200c5
+			public const int btn_trip_middle_ticket_drawable = 2130837701;
+			
+			// aapt resource value: 0x7f0200c6
+			public const int btn_trip_start_ticket_drawable = 2130837702;
+			
+			// aapt resource value: 0x7f0200c7
+			public const int btn_trip_ticket_drawable = 2130837703;
+			
+			// aapt resource value: 0x7f0200c8
+			public const int busBeyond = 2130837704;
+			
+			// aapt resource value: 0x7f0200c9
+			public const int busstoppoint = 2130837705;
+			
+			// aapt resource value: 0x7f0200ca
+			public const int cartloogo = 2130837706;
+			
+			// aapt resource value: 0x7f0200cb
+			public const int cd_arrow_bottom = 2130837707;
+			
+			// aapt resource value: 0x7f0200cc
+			public const int cd_arrow_bottom_left = 2130837708;
+			
+			// aapt resource value: 0x7f0200cd
+			public const int cd_arrow_bottom_right = 2130837709;
+			
+			// aapt resource value: 0x7f0200ce
+			public const int cd_arrow_left = 2130837710;
+			
+			// aapt resource value: 0x7f0200cf
+			public const int cd_arrow_right = 2130837711;
+			
+			// aapt resource value: 0x7f0200d0
+			public const int cd_arrow_straight = 2130837712;
+			
+			// aapt resource value: 0x7f0200d1
+			public const int cd_arrow_top = 2130837713;
+			
+			// aapt resource value: 0x7f0200d2
+			public const int cd_arrow_top_left = 2130837714;
+			
+			// aapt resource value: 0x7f0200d3
+			public const int cd_arrow_top_right = 2130837715;
+			
+			// aapt resource value: 0x7f0200d4
+			public const int coach = 2130837716;
+			
+			// aapt resource value: 0x7f0200d5
+			public const int currency = 2130837717;
+			
+			// aapt resource value: 0x7f0200d6
+			public const int flap = 2130837718;
+			
+			// aapt resource value: 0x7f0200d7
+			public const int ic_bus_live_active = 2130837719;
+			
+			// aapt resource value: 0x7f0200d8
+			public const int ic_checkbox_checked = 2130837720;
+			
+			// aapt resource value: 0x7f0200d9
+			public const int ic_checkbox_unchecked = 2130837721;
+			
+			// aapt resource value: 0x7f0200da
+			public const int ic_favourites_selected = 2130837722;
+			
+			// aapt resource value: 0x7f0200db
+			public const int ic_home_selected = 2130837723;
+			
+			// aapt resource value: 0x7f0200dc
+			public const int ic_news_selected = 2130837724;
+			
+			// aapt resource value: 0x7f0200dd
+			public const int ic_tickets_selected = 2130837725;
+			
+			// aapt resource value: 0x7f0200de
+			public const int img_ticket_default = 2130837726;
+			
+			// aapt resource value: 0x7f0200df
+			public const int journey_planner = 2130837727;
+			
+			// aapt resource value: 0x7f0200e0
+			public const int left_bg_full = 2130837728;
+			
+			// aapt resource value: 0x7f0200e1
+			public const int listOff = 2130837729;
+			
+			// aapt resource value: 0x7f0200e2
+			public const int listOn = 2130837730;
+			
+			// aapt resource value: 0x7f0200e3
+			public const int mapOff = 2130837731;
+			
+			// aapt resource value: 0x7f0200e4
+			public const int mapOn = 2130837732;
+			
+			// aapt resource value: 0x7f0200e5
+			public const int map_marker = 2130837733;
+			
+			// aapt resource value: 0x7f0200e6
+			public const int map_marker_bus_current_location = 2130837734;
+			
+			// aapt resource value: 0x7f0200e7
+			public const int map_marker_bus_stop = 2130837735;
+			
+			// aapt resource value: 0x7f0200e8
+			public const int minus = 2130837736;
+			
+			// aapt resource value: 0x7f0200e9
+			public const int nearby_bus_stop = 2130837737;
+			
+			// aapt resource value: 0x7f0200ea
+			public const int nearby_location = 2130837738;
+			
+			// aapt resource value: 0x7f0200eb
+			public const int nearby_poi = 2130837739;
+			
+			// aapt resource value: 0x7f0200ec
+			public const int nearby_street = 2130837740;
+			
+			// aapt resource value: 0x7f0200ed
+			public const int news_feed = 2130837741;
+			
+			// aapt resource value: 0x7f0200ee
+			public const int not_saved = 2130837742;
+			
+			// aapt resource value: 0x7f0200ef
+			public const int orders = 2130837743;
+			
+			// aapt resource value: 0x7f0200f0
+			public const int pin_bus_48x48 = 2130837744;
+			
+			// aapt resource value: 0x7f0200f1
+			public const int pin_busstop_96x96 = 2130837745;
+			
+			// aapt resource value: 0x7f0200f2
+			public const int planLoc1 = 2130837746;
+			
+			// aapt resource value: 0x7f0200f3
+			public const int planLoc2 = 2130837747;
+			
+			// aapt resource value: 0x7f0200f4
+			public const int pod1_pressed = 2130837748;
+			
+			// aapt resource value: 0x7f0200f5
+			public const int pod1_unpressed = 2130837749;
+			
+			// aapt resource value: 0x7f0200f6
+			public const int pod2_pressed = 2130837750;
+			
+			// aapt resource value: 0x7f0200f7
+			public const int pod2_unpressed = 2130837751;
+			
+			// aapt resource value: 0x7f0200f8
+			public const int register_white = 2130837752;
+			
+			// aapt resource value: 0x7f0200f9
+			public const int round_pin = 2130837753;
+			
+			// aapt resource value: 0x7f0200fa
+			public const int saved = 2130837754;
+			
+			// aapt resource value: 0x7f0200fb
+			public const int star_orange_s = 2130837755;
+			
+			// aapt resource value: 0x7f0200fc
+			public const int ticket = 2130837756;
+			
+			// aapt resource value: 0x7f0200fd
+			public const int transport = 2130837757;
+			
+			// aapt resource value: 0x7f0200fe
+			public const int unsaved = 2130837758;
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1826,6 +2069,549 @@ namespace Dralenix.Evnovan.Aroid {
 			// aapt resource value: 0x7f080009
 			public const int wide = 2131230729;
 			
+			
+			// aapt resource value: 0x7f080155
+			public const int RelativeLayoutMapContainer = 2131231061;
+			
+			// aapt resource value: 0x7f080156
+			public const int btnLogin = 2131231062;
+			
+			// aapt resource value: 0x7f080157
+			public const int btnRegister = 2131231063;
+			
+			// aapt resource value: 0x7f080158
+			public const int btnResetForm = 2131231064;
+			
+			// aapt resource value: 0x7f080159
+			public const int btn_changePassword = 2131231065;
+			
+			// aapt resource value: 0x7f08015a
+			public const int btn_home = 2131231066;
+			
+			// aapt resource value: 0x7f08015b
+			public const int busServicesDefaultList = 2131231067;
+			
+			// aapt resource value: 0x7f08015c
+			public const int card_livebus = 2131231068;
+			
+			// aapt resource value: 0x7f08015d
+			public const int close_popuup = 2131231069;
+			
+			// aapt resource value: 0x7f08015e
+			public const int defaultList = 2131231070;
+			
+			// aapt resource value: 0x7f08015f
+			public const int direction_map_frag = 2131231071;
+			
+			// aapt resource value: 0x7f080160
+			public const int direction_map_frag_maps = 2131231072;
+			
+			// aapt resource value: 0x7f080161
+			public const int fl_live_status = 2131231073;
+			
+			// aapt resource value: 0x7f080162
+			public const int frameMessage = 2131231074;
+			
+			// aapt resource value: 0x7f080163
+			public const int frameReset = 2131231075;
+			
+			// aapt resource value: 0x7f080164
+			public const int frame_live = 2131231076;
+			
+			// aapt resource value: 0x7f080165
+			public const int from_terminus = 2131231077;
+			
+			// aapt resource value: 0x7f080166
+			public const int googleMap = 2131231078;
+			
+			// aapt resource value: 0x7f080167
+			public const int header = 2131231079;
+			
+			// aapt resource value: 0x7f080168
+			public const int ic_map = 2131231080;
+			
+			// aapt resource value: 0x7f080169
+			public const int icon_change = 2131231081;
+			
+			// aapt resource value: 0x7f08016a
+			public const int icon_change1 = 2131231082;
+			
+			// aapt resource value: 0x7f08016b
+			public const int icon_finish = 2131231083;
+			
+			// aapt resource value: 0x7f08016c
+			public const int icon_finish1 = 2131231084;
+			
+			// aapt resource value: 0x7f08016d
+			public const int icon_start2 = 2131231085;
+			
+			// aapt resource value: 0x7f08016e
+			public const int icon_start3 = 2131231086;
+			
+			// aapt resource value: 0x7f08016f
+			public const int image_pod1 = 2131231087;
+			
+			// aapt resource value: 0x7f080170
+			public const int image_pod2 = 2131231088;
+			
+			// aapt resource value: 0x7f080171
+			public const int imageview_status = 2131231089;
+			
+			// aapt resource value: 0x7f080172
+			public const int img_pin = 2131231090;
+			
+			// aapt resource value: 0x7f080173
+			public const int img_special_display = 2131231091;
+			
+			// aapt resource value: 0x7f080174
+			public const int img_timetable_pod_1 = 2131231092;
+			
+			// aapt resource value: 0x7f080175
+			public const int img_timetable_pod_2 = 2131231093;
+			
+			// aapt resource value: 0x7f080176
+			public const int include_bottom_bar = 2131231094;
+			
+			// aapt resource value: 0x7f080177
+			public const int include_footer = 2131231095;
+			
+			// aapt resource value: 0x7f080178
+			public const int indicator_end1 = 2131231096;
+			
+			// aapt resource value: 0x7f080179
+			public const int indicator_end2 = 2131231097;
+			
+			// aapt resource value: 0x7f08017a
+			public const int indicator_middle = 2131231098;
+			
+			// aapt resource value: 0x7f08017b
+			public const int indicator_middle2 = 2131231099;
+			
+			// aapt resource value: 0x7f08017c
+			public const int indicator_start_1 = 2131231100;
+			
+			// aapt resource value: 0x7f08017d
+			public const int indicator_start_2 = 2131231101;
+			
+			// aapt resource value: 0x7f08017e
+			public const int iv_bus = 2131231102;
+			
+			// aapt resource value: 0x7f08017f
+			public const int iv_from = 2131231103;
+			
+			// aapt resource value: 0x7f080180
+			public const int iv_image = 2131231104;
+			
+			// aapt resource value: 0x7f080181
+			public const int iv_logo = 2131231105;
+			
+			// aapt resource value: 0x7f080182
+			public const int iv_pod1 = 2131231106;
+			
+			// aapt resource value: 0x7f080183
+			public const int iv_pod2 = 2131231107;
+			
+			// aapt resource value: 0x7f080184
+			public const int iv_pod3 = 2131231108;
+			
+			// aapt resource value: 0x7f080185
+			public const int iv_pod4 = 2131231109;
+			
+			// aapt resource value: 0x7f080186
+			public const int iv_select = 2131231110;
+			
+			// aapt resource value: 0x7f080187
+			public const int iv_service2 = 2131231111;
+			
+			// aapt resource value: 0x7f080188
+			public const int iv_ticket = 2131231112;
+			
+			// aapt resource value: 0x7f080189
+			public const int iv_to = 2131231113;
+			
+			// aapt resource value: 0x7f08018a
+			public const int iv_to_service2 = 2131231114;
+			
+			// aapt resource value: 0x7f08018b
+			public const int iv_verticalLine = 2131231115;
+			
+			// aapt resource value: 0x7f08018c
+			public const int lat = 2131231116;
+			
+			// aapt resource value: 0x7f08018d
+			public const int layoutDistance = 2131231117;
+			
+			// aapt resource value: 0x7f08018e
+			public const int linearlayout_3 = 2131231118;
+			
+			// aapt resource value: 0x7f08018f
+			public const int linearlayout_email = 2131231119;
+			
+			// aapt resource value: 0x7f080190
+			public const int linearlayout_loading = 2131231120;
+			
+			// aapt resource value: 0x7f080191
+			public const int linearlayout_main = 2131231121;
+			
+			// aapt resource value: 0x7f080192
+			public const int linearlayout_telephone = 2131231122;
+			
+			// aapt resource value: 0x7f080193
+			public const int llHideSearch = 2131231123;
+			
+			// aapt resource value: 0x7f080194
+			public const int llShowSearch = 2131231124;
+			
+			// aapt resource value: 0x7f080195
+			public const int ll_bg = 2131231125;
+			
+			// aapt resource value: 0x7f080196
+			public const int ll_busIn = 2131231126;
+			
+			// aapt resource value: 0x7f080197
+			public const int ll_default = 2131231127;
+			
+			// aapt resource value: 0x7f080198
+			public const int ll_direction_map = 2131231128;
+			
+			// aapt resource value: 0x7f080199
+			public const int ll_fare_0 = 2131231129;
+			
+			// aapt resource value: 0x7f08019a
+			public const int ll_fare_1 = 2131231130;
+			
+			// aapt resource value: 0x7f08019b
+			public const int ll_fare_2 = 2131231131;
+			
+			// aapt resource value: 0x7f08019c
+			public const int ll_fare_3 = 2131231132;
+			
+			// aapt resource value: 0x7f08019d
+			public const int ll_forgot_password = 2131231133;
+			
+			// aapt resource value: 0x7f08019e
+			public const int ll_icon_view = 2131231134;
+			
+			// aapt resource value: 0x7f08019f
+			public const int ll_item1 = 2131231135;
+			
+			// aapt resource value: 0x7f0801a0
+			public const int ll_item2 = 2131231136;
+			
+			// aapt resource value: 0x7f0801a1
+			public const int ll_layer = 2131231137;
+			
+			// aapt resource value: 0x7f0801a2
+			public const int ll_list = 2131231138;
+			
+			// aapt resource value: 0x7f0801a3
+			public const int ll_login = 2131231139;
+			
+			// aapt resource value: 0x7f0801a4
+			public const int ll_saved_delete = 2131231140;
+			
+			// aapt resource value: 0x7f0801a5
+			public const int ll_search_list = 2131231141;
+			
+			// aapt resource value: 0x7f0801a6
+			public const int lon = 2131231142;
+			
+			// aapt resource value: 0x7f0801a7
+			public const int main = 2131231143;
+			
+			// aapt resource value: 0x7f0801a8
+			public const int mainLayout = 2131231144;
+			
+			// aapt resource value: 0x7f0801a9
+			public const int map = 2131231145;
+			
+			// aapt resource value: 0x7f0801aa
+			public const int newItemIndicator_layout = 2131231146;
+			
+			// aapt resource value: 0x7f0801ab
+			public const int out_arrive_time = 2131231147;
+			
+			// aapt resource value: 0x7f0801ac
+			public const int out_bus_linename1 = 2131231148;
+			
+			// aapt resource value: 0x7f0801ad
+			public const int out_depart_time = 2131231149;
+			
+			// aapt resource value: 0x7f0801ae
+			public const int outbus_linename1 = 2131231150;
+			
+			// aapt resource value: 0x7f0801af
+			public const int rl_2 = 2131231151;
+			
+			// aapt resource value: 0x7f0801b0
+			public const int rl_destination = 2131231152;
+			
+			// aapt resource value: 0x7f0801b1
+			public const int row_nearbysearch_label = 2131231153;
+			
+			// aapt resource value: 0x7f0801b2
+			public const int search_item_title = 2131231154;
+			
+			// aapt resource value: 0x7f0801b3
+			public const int textview_3 = 2131231155;
+			
+			// aapt resource value: 0x7f0801b4
+			public const int textview_departuretime = 2131231156;
+			
+			// aapt resource value: 0x7f0801b5
+			public const int textview_destination = 2131231157;
+			
+			// aapt resource value: 0x7f0801b6
+			public const int textview_duetime = 2131231158;
+			
+			// aapt resource value: 0x7f0801b7
+			public const int textview_email = 2131231159;
+			
+			// aapt resource value: 0x7f0801b8
+			public const int textview_line = 2131231160;
+			
+			// aapt resource value: 0x7f0801b9
+			public const int textview_origin = 2131231161;
+			
+			// aapt resource value: 0x7f0801ba
+			public const int textview_telephone = 2131231162;
+			
+			// aapt resource value: 0x7f0801bb
+			public const int textview_title = 2131231163;
+			
+			// aapt resource value: 0x7f0801bc
+			public const int title = 2131231164;
+			
+			// aapt resource value: 0x7f0801bd
+			public const int to_terminus = 2131231165;
+			
+			// aapt resource value: 0x7f0801be
+			public const int towards = 2131231166;
+			
+			// aapt resource value: 0x7f0801bf
+			public const int tvAddress = 2131231167;
+			
+			// aapt resource value: 0x7f0801c0
+			public const int tvName = 2131231168;
+			
+			// aapt resource value: 0x7f0801c1
+			public const int tv_action = 2131231169;
+			
+			// aapt resource value: 0x7f0801c2
+			public const int tv_action1 = 2131231170;
+			
+			// aapt resource value: 0x7f0801c3
+			public const int tv_action2 = 2131231171;
+			
+			// aapt resource value: 0x7f0801c4
+			public const int tv_arriveAt = 2131231172;
+			
+			// aapt resource value: 0x7f0801c5
+			public const int tv_content = 2131231173;
+			
+			// aapt resource value: 0x7f0801c6
+			public const int tv_depart = 2131231174;
+			
+			// aapt resource value: 0x7f0801c7
+			public const int tv_departAt = 2131231175;
+			
+			// aapt resource value: 0x7f0801c8
+			public const int tv_description = 2131231176;
+			
+			// aapt resource value: 0x7f0801c9
+			public const int tv_end_time = 2131231177;
+			
+			// aapt resource value: 0x7f0801ca
+			public const int tv_fromBusStop = 2131231178;
+			
+			// aapt resource value: 0x7f0801cb
+			public const int tv_info = 2131231179;
+			
+			// aapt resource value: 0x7f0801cc
+			public const int tv_live_running_no = 2131231180;
+			
+			// aapt resource value: 0x7f0801cd
+			public const int tv_name = 2131231181;
+			
+			// aapt resource value: 0x7f0801ce
+			public const int tv_no_items = 2131231182;
+			
+			// aapt resource value: 0x7f0801cf
+			public const int tv_number = 2131231183;
+			
+			// aapt resource value: 0x7f0801d0
+			public const int tv_pod1 = 2131231184;
+			
+			// aapt resource value: 0x7f0801d1
+			public const int tv_pod2 = 2131231185;
+			
+			// aapt resource value: 0x7f0801d2
+			public const int tv_pod3 = 2131231186;
+			
+			// aapt resource value: 0x7f0801d3
+			public const int tv_pod4 = 2131231187;
+			
+			// aapt resource value: 0x7f0801d4
+			public const int tv_price = 2131231188;
+			
+			// aapt resource value: 0x7f0801d5
+			public const int tv_quantity = 2131231189;
+			
+			// aapt resource value: 0x7f0801d6
+			public const int tv_result_name = 2131231190;
+			
+			// aapt resource value: 0x7f0801d7
+			public const int tv_route_des = 2131231191;
+			
+			// aapt resource value: 0x7f0801d8
+			public const int tv_route_dist = 2131231192;
+			
+			// aapt resource value: 0x7f0801d9
+			public const int tv_route_local = 2131231193;
+			
+			// aapt resource value: 0x7f0801da
+			public const int tv_service1 = 2131231194;
+			
+			// aapt resource value: 0x7f0801db
+			public const int tv_service2 = 2131231195;
+			
+			// aapt resource value: 0x7f0801dc
+			public const int tv_start = 2131231196;
+			
+			// aapt resource value: 0x7f0801dd
+			public const int tv_start_time = 2131231197;
+			
+			// aapt resource value: 0x7f0801de
+			public const int tv_ticket_name = 2131231198;
+			
+			// aapt resource value: 0x7f0801df
+			public const int tv_ticket_price = 2131231199;
+			
+			// aapt resource value: 0x7f0801e0
+			public const int tv_ticket_remaining = 2131231200;
+			
+			// aapt resource value: 0x7f0801e1
+			public const int tv_ticket_type = 2131231201;
+			
+			// aapt resource value: 0x7f0801e2
+			public const int tv_time = 2131231202;
+			
+			// aapt resource value: 0x7f0801e3
+			public const int tv_title = 2131231203;
+			
+			// aapt resource value: 0x7f0801e4
+			public const int tv_validity = 2131231204;
+			
+			// aapt resource value: 0x7f0801e5
+			public const int txtDistance = 2131231205;
+			
+			// aapt resource value: 0x7f0801e6
+			public const int txtEmail = 2131231206;
+			
+			// aapt resource value: 0x7f0801e7
+			public const int txtError = 2131231207;
+			
+			// aapt resource value: 0x7f0801e8
+			public const int txtMessage = 2131231208;
+			
+			// aapt resource value: 0x7f0801e9
+			public const int txtTest = 2131231209;
+			
+			// aapt resource value: 0x7f0801ea
+			public const int txt_atcocode = 2131231210;
+			
+			// aapt resource value: 0x7f0801eb
+			public const int txt_date = 2131231211;
+			
+			// aapt resource value: 0x7f0801ec
+			public const int txt_directions = 2131231212;
+			
+			// aapt resource value: 0x7f0801ed
+			public const int txt_expires_at = 2131231213;
+			
+			// aapt resource value: 0x7f0801ee
+			public const int txt_fare_terms = 2131231214;
+			
+			// aapt resource value: 0x7f0801ef
+			public const int txt_from = 2131231215;
+			
+			// aapt resource value: 0x7f0801f0
+			public const int txt_fullname = 2131231216;
+			
+			// aapt resource value: 0x7f0801f1
+			public const int txt_gbuses = 2131231217;
+			
+			// aapt resource value: 0x7f0801f2
+			public const int txt_help_main = 2131231218;
+			
+			// aapt resource value: 0x7f0801f3
+			public const int txt_item = 2131231219;
+			
+			// aapt resource value: 0x7f0801f4
+			public const int txt_liveTracking = 2131231220;
+			
+			// aapt resource value: 0x7f0801f5
+			public const int txt_location2 = 2131231221;
+			
+			// aapt resource value: 0x7f0801f6
+			public const int txt_name_various = 2131231222;
+			
+			// aapt resource value: 0x7f0801f7
+			public const int txt_result_time = 2131231223;
+			
+			// aapt resource value: 0x7f0801f8
+			public const int txt_section_header = 2131231224;
+			
+			// aapt resource value: 0x7f0801f9
+			public const int txt_serviceName = 2131231225;
+			
+			// aapt resource value: 0x7f0801fa
+			public const int txt_serviceNumber = 2131231226;
+			
+			// aapt resource value: 0x7f0801fb
+			public const int txt_special_main_text = 2131231227;
+			
+			// aapt resource value: 0x7f0801fc
+			public const int txt_special_number = 2131231228;
+			
+			// aapt resource value: 0x7f0801fd
+			public const int txt_special_number_text = 2131231229;
+			
+			// aapt resource value: 0x7f0801fe
+			public const int txt_special_phone = 2131231230;
+			
+			// aapt resource value: 0x7f0801ff
+			public const int txt_special_title = 2131231231;
+			
+			// aapt resource value: 0x7f080200
+			public const int txt_special_website = 2131231232;
+			
+			// aapt resource value: 0x7f080201
+			public const int txt_stop = 2131231233;
+			
+			// aapt resource value: 0x7f080202
+			public const int txt_ticket_description = 2131231234;
+			
+			// aapt resource value: 0x7f080203
+			public const int txt_ticket_title = 2131231235;
+			
+			// aapt resource value: 0x7f080204
+			public const int txt_timetabble_pod_1 = 2131231236;
+			
+			// aapt resource value: 0x7f080205
+			public const int txt_timetabble_pod_2 = 2131231237;
+			
+			// aapt resource value: 0x7f080206
+			public const int ui_edit_password = 2131231238;
+			
+			// aapt resource value: 0x7f080207
+			public const int ui_edit_username = 2131231239;
+			
+			// aapt resource value: 0x7f080208
+			public const int v_from = 2131231240;
+			
+			// aapt resource value: 0x7f080209
+			public const int v_to = 2131231241;
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -2068,6 +2854,186 @@ namespace Dralenix.Evnovan.Aroid {
 			// aapt resource value: 0x7f030048
 			public const int YourDetails = 2130903112;
 			
+			
+			// aapt resource value: 0x7f030049
+			public const int DirectionsActivity = 2130903113;
+			
+			// aapt resource value: 0x7f03004a
+			public const int DraleNixLiveLayout = 2130903114;
+			
+			// aapt resource value: 0x7f03004b
+			public const int DraleNixLiveLayoutListItem = 2130903115;
+			
+			// aapt resource value: 0x7f03004c
+			public const int DraleNixLiveSummaryLayout = 2130903116;
+			
+			// aapt resource value: 0x7f03004d
+			public const int Fragment_DatePicker_Dialog = 2130903117;
+			
+			// aapt resource value: 0x7f03004e
+			public const int InfoBoxBusMarker = 2130903118;
+			
+			// aapt resource value: 0x7f03004f
+			public const int InfoBoxMarker = 2130903119;
+			
+			// aapt resource value: 0x7f030050
+			public const int ItemDeparture = 2130903120;
+			
+			// aapt resource value: 0x7f030051
+			public const int ItemWalking = 2130903121;
+			
+			// aapt resource value: 0x7f030052
+			public const int JourneyInput = 2130903122;
+			
+			// aapt resource value: 0x7f030053
+			public const int JourneyPlanerHero = 2130903123;
+			
+			// aapt resource value: 0x7f030054
+			public const int JourneyPlannerResulstDisplay = 2130903124;
+			
+			// aapt resource value: 0x7f030055
+			public const int JpResult = 2130903125;
+			
+			// aapt resource value: 0x7f030056
+			public const int JpRowLeg = 2130903126;
+			
+			// aapt resource value: 0x7f030057
+			public const int LoginLayout = 2130903127;
+			
+			// aapt resource value: 0x7f030058
+			public const int MenuItem = 2130903128;
+			
+			// aapt resource value: 0x7f030059
+			public const int MenuItemDivider = 2130903129;
+			
+			// aapt resource value: 0x7f03005a
+			public const int MenuItemTitle = 2130903130;
+			
+			// aapt resource value: 0x7f03005b
+			public const int Message = 2130903131;
+			
+			// aapt resource value: 0x7f03005c
+			public const int NewBusTracker = 2130903132;
+			
+			// aapt resource value: 0x7f03005d
+			public const int RowJourneyPlannerResult = 2130903133;
+			
+			// aapt resource value: 0x7f03005e
+			public const int RowLineInformationNoResult = 2130903134;
+			
+			// aapt resource value: 0x7f03005f
+			public const int RowNearbySearch = 2130903135;
+			
+			// aapt resource value: 0x7f030060
+			public const int TestLayout = 2130903136;
+			
+			// aapt resource value: 0x7f030061
+			public const int activity_checkout = 2130903137;
+			
+			// aapt resource value: 0x7f030062
+			public const int bus_service_nearby_item = 2130903138;
+			
+			// aapt resource value: 0x7f030063
+			public const int bus_service_tracker = 2130903139;
+			
+			// aapt resource value: 0x7f030064
+			public const int bus_stop_nearby_item = 2130903140;
+			
+			// aapt resource value: 0x7f030065
+			public const int bus_tracker_list_item = 2130903141;
+			
+			// aapt resource value: 0x7f030066
+			public const int bus_tracker_list_maps_item = 2130903142;
+			
+			// aapt resource value: 0x7f030067
+			public const int buses = 2130903143;
+			
+			// aapt resource value: 0x7f030068
+			public const int busservice = 2130903144;
+			
+			// aapt resource value: 0x7f030069
+			public const int busservicedirection = 2130903145;
+			
+			// aapt resource value: 0x7f03006a
+			public const int cell_specialoffertile = 2130903146;
+			
+			// aapt resource value: 0x7f03006b
+			public const int change_password = 2130903147;
+			
+			// aapt resource value: 0x7f03006c
+			public const int covid_check = 2130903148;
+			
+			// aapt resource value: 0x7f03006d
+			public const int home_search_result_screen = 2130903149;
+			
+			// aapt resource value: 0x7f03006e
+			public const int item_card_payment = 2130903150;
+			
+			// aapt resource value: 0x7f03006f
+			public const int item_my_tickets = 2130903151;
+			
+			// aapt resource value: 0x7f030070
+			public const int journey_map = 2130903152;
+			
+			// aapt resource value: 0x7f030071
+			public const int journey_summary = 2130903153;
+			
+			// aapt resource value: 0x7f030072
+			public const int layout_bottom_bar = 2130903154;
+			
+			// aapt resource value: 0x7f030073
+			public const int layout_empty = 2130903155;
+			
+			// aapt resource value: 0x7f030074
+			public const int layout_popup = 2130903156;
+			
+			// aapt resource value: 0x7f030075
+			public const int layout_row_ticket = 2130903157;
+			
+			// aapt resource value: 0x7f030076
+			public const int layout_row_tickets_and_fares = 2130903158;
+			
+			// aapt resource value: 0x7f030077
+			public const int layout_special_offer = 2130903159;
+			
+			// aapt resource value: 0x7f030078
+			public const int layout_special_offers = 2130903160;
+			
+			// aapt resource value: 0x7f030079
+			public const int layout_terms = 2130903161;
+			
+			// aapt resource value: 0x7f03007a
+			public const int layout_ticket = 2130903162;
+			
+			// aapt resource value: 0x7f03007b
+			public const int layout_ticket_details = 2130903163;
+			
+			// aapt resource value: 0x7f03007c
+			public const int layout_tickets = 2130903164;
+			
+			// aapt resource value: 0x7f03007d
+			public const int layout_tickets_and_fares = 2130903165;
+			
+			// aapt resource value: 0x7f03007e
+			public const int list_item_busservice2 = 2130903166;
+			
+			// aapt resource value: 0x7f03007f
+			public const int next_bus_row = 2130903167;
+			
+			// aapt resource value: 0x7f030080
+			public const int no_results_found = 2130903168;
+			
+			// aapt resource value: 0x7f030081
+			public const int place_found = 2130903169;
+			
+			// aapt resource value: 0x7f030082
+			public const int service_found = 2130903170;
+			
+			// aapt resource value: 0x7f030083
+			public const int service_list_no_items = 2130903171;
+			
+			// aapt resource value: 0x7f030084
+			public const int tab_bottom_2 = 2130903172;
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

@@ -11,6 +11,11 @@ namespace Dralenix.App.Services.Models.Api.Response
     {
         public List<DetailModel> Tickets { get; set; }
         public DateTime? Cached { get; set; }
+        public bool HasImage { get; set; }
+        /// <summary>
+        /// The user a locally saved list belongs to.
+        /// </summary>
+        public string UserId { get; set; }
     }
 
     /// <summary>

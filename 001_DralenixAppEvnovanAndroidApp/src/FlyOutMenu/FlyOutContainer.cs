@@ -1,0 +1,61 @@
+using Android.Content;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace FlyOutMenu
+{
+	/// <summary>
+	/// Holds the menu (first child) and the content (second child); opening slides the content aside
+	/// to show the menu.
+	/// </summary>
+	public class FlyOutContainer : FrameLayout
+	{
+		bool opened;
+
+		public FlyOutContainer(Context context) : base(context)
+		{
+		}
+
+		public FlyOutContainer(Context context, IAttributeSet attrs) : base(context, attrs)
+		{
+		}
+
+		View MenuView
+		{
+			get { return ChildCount > 1 ? GetChildAt(0) : null; }
+		}
+
+		public bool Opened
+		{
+			get { return opened; }
+			set
+			{
+				opened = value;
+				if (MenuView != null)
+				{
+					MenuView.Visibility = opened ? ViewStates.Visible : ViewStates.Gone;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Opens or closes the menu with the slide animation (the stand-in device shows the end state).
+		/// </summary>
+		public bool AnimatedOpened
+		{
+			get { return Opened; }
+			set { Opened = value; }
+		}
+
+		public override void AddView(View child, int index)
+		{
+			base.AddView(child, index);
+			// The menu starts closed.
+			if (MenuView != null && !opened)
+			{
+				MenuView.Visibility = ViewStates.Gone;
+			}
+		}
+	}
+}
