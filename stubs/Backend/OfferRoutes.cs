@@ -11,9 +11,9 @@ namespace Backend
     {
         const double NearbyKm = 10;
 
-        static bool Running(Offer o) => !(o.StartDate > DateTime.Now) && !(o.EndDate < DateTime.Now);
+        internal static bool Running(Offer o) => !(o.StartDate > DateTime.Now) && !(o.EndDate < DateTime.Now);
 
-        static object OfferView(Offer o) => new
+        internal static object OfferView(Offer o) => new
         {
             o.Id, o.Title, o.MainText, o.PromoText, WidgetTitle = o.PromoText, WidgetText = o.Title, o.PromoCode, o.Image, o.AddressLine1, o.TownCity, o.PostCode, o.ContactNumber, o.WebsiteAddress, o.CategoryName, o.Terms,
             o.StartDate, o.EndDate, Location = new { Latitude = o.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = o.Longitude.ToString(CultureInfo.InvariantCulture) }

@@ -51,6 +51,7 @@ namespace Backend
             StopRoutes.Map(app, store);
             BusRoutes.Map(app, store);
             OfferRoutes.Map(app, store);
+            FeedRoutes.Map(app, store);
 
             app.StartAsync().GetAwaiter().GetResult();
             return app;
