@@ -159,6 +159,18 @@ namespace Android.App
             return Current;
         }
 
+        /// <summary>
+        /// A tap on the view, on the UI thread: the view itself or its nearest parent that takes taps
+        /// (clickable or with a listener) gets the click, as a touch does. False when none takes it.
+        /// </summary>
+        public static bool Tap(Views.View view) => Run(() =>
+        {
+            for (var v = view; v != null; v = v.Parent as Views.View)
+                if (v.Clickable || v.HasOnClickListeners)
+                    return v.Enabled && v.PerformClick();
+            return false;
+        });
+
         /// <summary>Presses the back button.</summary>
         public static void Back() => Run(() => Current?.OnBackPressed());
 

@@ -94,11 +94,11 @@ namespace Android.App
             Restart();
         }
 
+        /// <summary>Closes the activity: it is taken off the stack (next on the UI thread) and the one below resumes.</summary>
         public virtual void Finish()
         {
             if (IsFinishing) return;
             IsFinishing = true;
-            if (AndroidDevice.IsUiThread && LifecycleState == "Initialized") { AndroidDevice.Post(() => AndroidDevice.Finished(this)); return; }
             AndroidDevice.Post(() => AndroidDevice.Finished(this));
         }
 
@@ -488,6 +488,9 @@ namespace Android.App
             fragment.Tag = tag;
             fragments.Add(fragment);
         }
+
+        /// <summary>The fragments added, in order (the stand-in lets the host read them).</summary>
+        public IReadOnlyList<Fragment> Fragments => fragments.ToList();
 
         public Fragment FindFragmentById(int id) => fragments.LastOrDefault(f => f.Id == id && id != 0);
         public Fragment FindFragmentByTag(string tag) => fragments.LastOrDefault(f => f.Tag == tag);

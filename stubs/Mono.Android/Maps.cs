@@ -222,6 +222,9 @@ namespace Android.Gms.Maps
 
         public static MapFragment NewInstance() => new MapFragment();
 
+        /// <summary>The fragment's map, once GetMapAsync was called (the stand-in lets the host read it).</summary>
+        public GoogleMap Map => map;
+
         public void GetMapAsync(IOnMapReadyCallback callback)
         {
             var context = (Context)Activity ?? Application.Context;
@@ -235,6 +238,9 @@ namespace Android.Gms.Maps
 
         public MapView(Context context) : base(context) { }
         public MapView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        /// <summary>The view's map, once GetMapAsync was called.</summary>
+        public GoogleMap Map => map;
 
         public void GetMapAsync(IOnMapReadyCallback callback) =>
             AndroidDevice.Post(() => callback.OnMapReady(map ?? (map = new GoogleMap(Context))));
