@@ -40,7 +40,12 @@ namespace Android.App
         /// <summary>The assembly of the app that runs: its Resource class and its Resources folder.</summary>
         public static Assembly AppAssembly { get; set; }
         /// <summary>Where the installed app's resources are (layout/, values/...); null: the Resources folder next to its assembly.</summary>
-        public static string ResourcesFolder { get; set; }
+        public static string ResourcesFolder
+        {
+            get => resourcesFolder;
+            set { resourcesFolder = value; Content.Res.ResourceTable.Clear(); }
+        }
+        static string resourcesFolder;
 
         /// <summary>The device's position: DRALENIX_DEVICE_LOCATION ("lat,lon") until one is set.</summary>
         public static Location Location { get; private set; } = FromEnvironment();
@@ -151,7 +156,11 @@ namespace Android.App
         /// <summary>Starts an app's activity as the launcher does (a new task when none is open) and waits until it is resumed.</summary>
         public static Activity Launch(Type activityType, Intent intent = null)
         {
-            AppAssembly = AppAssembly ?? activityType.Assembly;
+            if (AppAssembly != activityType.Assembly)
+            {
+                AppAssembly = activityType.Assembly;
+                Content.Res.ResourceTable.Clear();
+            }
             Application.EnsureContext();
             intent = intent ?? new Intent(Application.Context, activityType);
             intent.ComponentType = activityType;
