@@ -29,12 +29,7 @@ using Dralenix.App.Services.Models.Api;
 using Android.Content;
 
 //added https://forums.xamarin.com/discussion/14707/floatinglabeledittext-don-t-know-how-to-use-it
-using com.refractored.fab;
 
-using Android.Support.V4.View;
-using Android.Support.V4.Widget;
-using SupportToolbar = Android.Support.V7.Widget.Toolbar;
-using Android.Support.V7.App;
 
 using System.Threading;
 
