@@ -71,9 +71,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		protected override void OnResume ()
 		{
 			base.OnResume ();
-			// Resuming only registers for the next LocationServiceConnected; it does not restart
-			// updates itself.
-			SetUpLocation ();
+			// Binding the service again starts the updates that OnPause stopped.
+			App.StartLocationService ();
 		}
 
 		protected override void OnDestroy ()

@@ -55,9 +55,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		}
 		private async Task StartInit()
 		{
-            // Init runs on a pool thread, so anything in it that touches views directly runs off
-            // the UI thread.
-            await Task.Run(()=>{ Init(); });
+            // The pool thread hands Init, which sets up the views, to the UI thread.
+            await Task.Run(()=>{ RunOnUiThread(Init); });
 		}
         private void Init()
         {

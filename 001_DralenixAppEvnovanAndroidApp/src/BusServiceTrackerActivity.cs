@@ -82,7 +82,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             // BusService screen and skips the rest of setup.
             if (String.IsNullOrEmpty(busService))
             {
-                StartActivity(typeof(BusService));
+                StartActivity(typeof(BusServiceActivity));
                 return;
             }
             else

@@ -65,7 +65,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             // and skips all setup.
             if (string.IsNullOrEmpty(serviceName))
             {
-                StartActivity(typeof(BusService));
+                StartActivity(typeof(BusServiceActivity));
                 return;
             }
 
@@ -128,10 +128,9 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
         async Task StartInit()
         {
-            // Init runs on a thread-pool thread. OnCreate does not await StartInit, so it returns
-            // before the views below are looked up. Work inside InitBottomTab and LoadList is
-            // posted back with RunOnUiThread.
-            await Task.Run(() => Init());
+            // OnCreate does not await StartInit, so it returns before Init, posted to the UI
+            // thread, looks the views up.
+            await Task.Run(() => RunOnUiThread(Init));
         }
 
         void Init()
@@ -170,20 +169,18 @@ namespace Dralenix.App.Evnovan.AndroidApp
             var intent = new Intent(this, typeof(BusServiceTrackerActivity));
             intent.PutExtra("service", Convert.ToString(serviceName));
             intent.PutExtra("serviceModel", JsonConvert.SerializeObject(service));
-            // The map receives the stops for the direction currently shown. If that list has not
-            // been loaded yet, null is serialized and passed on.
-            var stops = !JourneyUtil.IsOutbound(direction)
-                  ? inboundBusStops
-                  : outboundBusStops;
-
-            intent.PutExtra("stops", JsonConvert.SerializeObject(stops));
+            // The map opens on the direction shown, with the stops of each direction loaded so far
+            // (a list not loaded yet is serialized as null and fetched by the map).
+            intent.PutExtra("direction", direction);
+            intent.PutExtra("outboundBusStops", JsonConvert.SerializeObject(outboundBusStops));
+            intent.PutExtra("inboundBusStops", JsonConvert.SerializeObject(inboundBusStops));
             StartActivity(intent);
         }
 
         void Ll_unsave_Click(object sender, EventArgs e)
         {
             img_save.SetImageResource(Resource.Drawable.unsaved);
-            Toast.MakeText(this, string.Format("Service {0} has been removed", service.LineName), ToastLength.Short);
+            Toast.MakeText(this, string.Format("Service {0} has been removed", service.LineName), ToastLength.Short).Show();
         }
 
         void Ll_save_Click(object sender, EventArgs e)

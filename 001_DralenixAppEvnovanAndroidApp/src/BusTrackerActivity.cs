@@ -118,7 +118,6 @@ namespace Dralenix.App.Evnovan.AndroidApp
             SetUpMap();
 
             ll_map.Clickable = true;
-            map.MapClick += Map_MapClick;
 
             tab_map = FindViewById<LinearLayout>(Resource.Id.tab_map);
             tab_map.Clickable=true;
@@ -145,6 +144,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     if (map != null)
                     {
                         map.MapType = GoogleMap.MapTypeNormal;
+                        map.MapClick += Map_MapClick;
 
                         //default location in case not found
                         LatLng defaultLocation = new LatLng(51.377736, -0.475099);

@@ -236,7 +236,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
         {
             await Task.Run(() =>
             {
-                Init();
+                RunOnUiThread(Init);
             });
         }
 

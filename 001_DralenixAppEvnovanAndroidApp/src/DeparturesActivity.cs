@@ -86,7 +86,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             // With no stop code another screen is started, but loading here goes on regardless.
             if (string.IsNullOrEmpty(atcocode))
             {
-                StartActivity(typeof(BusService));
+                StartActivity(typeof(BusServiceActivity));
             }
 
             StartInit();
@@ -115,7 +115,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
         {
             await Task.Run(() =>
             {
-                Init();
+                RunOnUiThread(Init);
             });
         }
 
@@ -169,8 +169,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 });
             }
 
-            // MakeText is never followed by Show, so this toast is never displayed.
-            Toast.MakeText(this, string.Format("Service {0} has been saved", place.DisplayName), ToastLength.Short);
+            Toast.MakeText(this, string.Format("Service {0} has been saved", place.DisplayName), ToastLength.Short).Show();
         }
 
         async void InitializeList()

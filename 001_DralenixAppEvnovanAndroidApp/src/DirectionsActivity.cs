@@ -369,9 +369,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 // thread, outside the try in InitializeList, so an empty routes or legs array is
                 // not caught there.
                 Distance distance = result.routes[0].legs[0].distance;
-                // Integer division drops the remainder: a Value of 1250 gives 20, and anything
-                // under 60 gives 0.
-                int units = distance.Value / 60;
+                // The leg's duration is in seconds; whole minutes are shown.
+                int units = result.routes[0].legs[0].duration.Value / 60;
                 string units_text = StringHelper.ToPlural("min", units);
                 var test = string.Format("{0} {1}", units, units_text);
                 // The same minutes text is written to both the list summary and the map summary.

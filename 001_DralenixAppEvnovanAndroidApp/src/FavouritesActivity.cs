@@ -528,7 +528,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 			TextView txt_view_destination = (TextView)v.FindViewById (Resource.Id.txt_destination);
 			destinationSelected = txt_view_destination.Text;
 
-			var intent = new Intent (this, typeof (BusStopsActivity));
+			var intent = new Intent (this, typeof (BusServiceDirectionOverlayActivity));
 
 			intent.PutExtra ("service", Convert.ToString (serviceNameSelected));
 			intent.PutExtra ("origin", Convert.ToString (originSelected));

@@ -70,16 +70,16 @@ namespace Dralenix.App.Evnovan.AndroidApp
         }
 
         /// <summary>
-        /// Init runs inside Task.Run, so the views are looked up and the two requests start from a
-        /// worker thread; anything touching views after that goes through RunOnUiThread.
+        /// The pool thread hands Init to the UI thread, which looks the views up and starts the two
+        /// requests; anything touching views after that goes through RunOnUiThread.
         /// </summary>
         private async Task StartInit()
         {
-            await Task.Run(() =>
+            await Task.Run(() => this.RunOnUiThread(() =>
             {
                 this.Init();
                 this.InitializeDeleteButton(et_search);
-            });
+            }));
         }
 
         private void Init()

@@ -177,7 +177,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             }
             catch (System.Exception e)
             {
-                Toast.MakeText(this, e.Message, ToastLength.Long);
+                Toast.MakeText(this, e.Message, ToastLength.Long).Show();
                 this.Loaded();
             }
         }

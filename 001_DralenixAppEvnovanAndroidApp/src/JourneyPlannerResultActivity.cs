@@ -744,7 +744,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
                             // The Id set here is read back by Journey_result_click as the index
                             // into JourneyFound.Routes.
-                            view.Id = id;
+                            view.Id = JourneyFound.Routes.IndexOf(search);
 
                             // The walk markers at the start are hidden when there is no walk or
                             // the walk takes under 2 minutes, so a 1-minute walk shows no walk
@@ -828,8 +828,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             View v = (View)sender;
             var id = v.Id;
             currentJourneyId = id;
-            // The row's view Id is used as the index into JourneyFound.Routes, so a row id and its
-            // route position have to stay in step with how DisplaySearchResult assigns ids.
+            // The row's view Id is its route's index in JourneyFound.Routes.
             currentJourney = JourneyFound.Routes[id];
 
             var results = new Intent(this, typeof(JourneyPlannerResultDisplayActivity));

@@ -86,11 +86,9 @@ namespace Dralenix.App.Evnovan.AndroidApp
         /// </summary>
         private async void StartInit()
         {
-            // Init runs on a pool thread, so any view change it makes must go through
-            // RunOnUiThread.
             await System.Threading.Tasks.Task.Run(() =>
             {
-                Init();
+                RunOnUiThread(Init);
             });
         }
 

@@ -72,7 +72,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
         {
             await System.Threading.Tasks.Task.Run(() =>
             {
-                Init();
+                RunOnUiThread(Init);
             });
         }
 
@@ -92,7 +92,6 @@ namespace Dralenix.App.Evnovan.AndroidApp
         {
             try
             {
-                // Called from a pool thread, so this must be safe off the UI thread.
                 RemoveAllViews(ll_defaultList);
 
                 if (IsOnline)

@@ -321,12 +321,15 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     {
                         txt_name.Text = string.Format("{0} {1}", user.FirstName, user.LastName);
 
-                        // The profile picture and barcode are Base64 image bytes decoded without
-                        // padding.
-                        var imgBytes = Android.Util.Base64.Decode(ticket.TicketDetail.UserImage64.Uri, Android.Util.Base64Flags.NoPadding);
-                        var bitmap = Android.Graphics.BitmapFactory.DecodeByteArray(imgBytes, 0, imgBytes.Length);
-                        var d = new Android.Graphics.Drawables.BitmapDrawable(bitmap);
-                        img_profile.SetImageDrawable(d);
+                        // The profile picture (when the ticket has one) and barcode are Base64
+                        // image bytes decoded without padding.
+                        if (ticket.TicketDetail.UserImage64 != null)
+                        {
+                            var imgBytes = Android.Util.Base64.Decode(ticket.TicketDetail.UserImage64.Uri, Android.Util.Base64Flags.NoPadding);
+                            var bitmap = Android.Graphics.BitmapFactory.DecodeByteArray(imgBytes, 0, imgBytes.Length);
+                            var d = new Android.Graphics.Drawables.BitmapDrawable(bitmap);
+                            img_profile.SetImageDrawable(d);
+                        }
 
                         txt_ticket_name.Text = ticket.TicketDetail.TicketName;
                         txt_ticket_type.Text = ticket.TicketDetail.TicketPriceName;

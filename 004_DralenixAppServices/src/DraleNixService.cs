@@ -35,9 +35,17 @@ namespace Dralenix.App.Services
             public Dictionary<string, List<string>> ModelState { get; set; }
         }
 
+        /// <summary>
+        /// Addresses that answer for host names, as a hosts file maps them to a machine: a base address
+        /// whose host is listed is reached at the listed address instead. Empty in the apps; a test
+        /// maps the hosts an app names to its own server.
+        /// </summary>
+        public static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> Hosts = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
+
         public DraleNixService(string baseUrl, string key, Analytics bhAnalytics = null) : base(bhAnalytics)
         {
-            this.baseUrl = baseUrl;
+            this.baseUrl = Uri.TryCreate(baseUrl, UriKind.Absolute, out var uri) && Hosts.TryGetValue(uri.Host, out var address)
+                ? address.TrimEnd('/') + uri.PathAndQuery.TrimEnd('/') : baseUrl;
             this.key = key;
         }
 

@@ -64,6 +64,7 @@ namespace Dralenix.App.Services.Models
         {
             public Step[] steps { get; set; }
             public Distance distance { get; set; }
+            public Duration duration { get; set; }
             public Start_Location start_location { get; set; }
             public End_Location end_location { get; set; }
             public string start_address { get; set; }
