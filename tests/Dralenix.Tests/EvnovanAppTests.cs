@@ -9,36 +9,54 @@ using Dralenix.App.Evnovan.AndroidApp;
 using Dralenix.App.Evnovan.AndroidApp.Service;
 using Dralenix.App.Services.Models.Api.Response;
 using Xunit;
+using static Dralenix.Tests.EvnovanDevice;
 using R = Dralenix.App.Evnovan.AndroidApp.Resource;
 
 namespace Dralenix.Tests
 {
     /// <summary>Tests that drive the one stand-in Android device run one after another.</summary>
     [CollectionDefinition("Android device")]
-    public class AndroidDeviceCollection
+    public class AndroidDeviceCollection : ICollectionFixture<EvnovanDevice>
     {
     }
 
     /// <summary>
-    /// The Evnovan app (001) on the stand-in device: its screens are started and tapped as a user
-    /// would, on small layouts written here with the views each screen looks up. The app keeps its
-    /// files in the Personal folder, which points at a folder of the test's own.
+    /// The stand-in device for the Evnovan app (001): the app keeps its files in the Personal folder, which
+    /// points at a folder of the tests' own, and the hosts its screens name are mapped to the portal server
+    /// stand-in started in the test process, as the start script maps them to this machine.
+    /// </summary>
+    public class EvnovanDevice : PortalServerFixture
+    {
+        static readonly string[] AppHosts = { "livebus.example", "transit-api.example", "buses.example", "api.bustracker.example",
+            "api.transit.example", "tickets-api.example", "journeys.example", "transit.example", "transit.service.example" };
+
+        public EvnovanDevice()
+        {
+            var home = Path.Combine(Path.GetTempPath(), "dralenix-evnovan-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("HOME", home);
+            foreach (var host in AppHosts)
+                Dralenix.App.Services.DraleNixService.Hosts[host] = BaseUrl;
+        }
+
+        public static T View<T>(int id) where T : View => AndroidDevice.Run(() => AndroidDevice.Current.FindViewById<T>(id));
+
+        public static void Tap(View view) => Assert.True(AndroidDevice.Tap(view), "nothing takes a tap on " + view);
+
+        public static void Opens<T>() where T : Activity =>
+            Assert.True(AndroidDevice.WaitFor(() => AndroidDevice.Current is T && AndroidDevice.Current.LifecycleState == "Resumed"), "expected " + typeof(T).Name + ", shows " + AndroidDevice.Current);
+
+        public static void NoCrash() => Assert.Empty(AndroidDevice.Crashes);
+    }
+
+    /// <summary>
+    /// The Evnovan app's screens that need no server, started and tapped as a user would on the stand-in device.
     /// </summary>
     [Collection("Android device")]
     public class EvnovanAppTests : IDisposable
     {
-        static readonly string Root = Path.Combine(Path.GetTempPath(), "dralenix-evnovan-" + Guid.NewGuid().ToString("N"));
-
-        static EvnovanAppTests()
-        {
-            Directory.CreateDirectory(Path.Combine(Root, "home"));
-            Environment.SetEnvironmentVariable("HOME", Path.Combine(Root, "home"));
-            Layouts(Path.Combine(Root, "Resources"));
-        }
-
         public EvnovanAppTests()
         {
-            AndroidDevice.ResourcesFolder = Path.Combine(Root, "Resources");
             AndroidDevice.Online = true;
             AuthenticationService.SaveCurrentUser(null);
         }
@@ -48,45 +66,6 @@ namespace Dralenix.Tests
             AndroidDevice.Reset();
             AndroidDevice.Online = true;
         }
-
-        static void Layouts(string folder)
-        {
-            void Layout(string name, string views) => Write(folder, "layout", name,
-                "<LinearLayout xmlns:android=\"http://schemas.android.com/apk/res/android\" android:orientation=\"vertical\">" + views + "</LinearLayout>");
-
-            Write(folder, "values", "colors", "<resources><color name=\"bottom_bar_selected\">#0077C8</color></resources>");
-            Layout("Settings", "<LinearLayout android:id=\"@+id/ll_back\"/><LinearLayout android:id=\"@+id/ll_change_password\"><TextView android:text=\"Change password\"/></LinearLayout>"
-                + "<LinearLayout android:id=\"@+id/ll_tel\"><TextView android:text=\"Contact us\"/></LinearLayout><TextView android:id=\"@+id/txt_terms\" android:text=\"Terms\"/>");
-            Layout("change_password", "<LinearLayout android:id=\"@+id/ll_back\"/><LinearLayout android:id=\"@+id/ll_main\"><EditText android:id=\"@+id/et_oldPassword\"/>"
-                + "<EditText android:id=\"@+id/et_newPassword\"/><EditText android:id=\"@+id/et_newPasswordConfirm\"/><Button android:id=\"@+id/btn_changePassword\"/></LinearLayout>"
-                + "<LinearLayout android:id=\"@+id/ll_message\"/><LinearLayout android:id=\"@+id/ll_complete\"><Button android:id=\"@+id/btn_home\"/></LinearLayout>");
-            Layout("Contact", "<LinearLayout android:id=\"@+id/ll_back\"/><LinearLayout android:id=\"@+id/linearlayout_telephone\"><TextView android:id=\"@+id/textview_telephone\" android:text=\"01932 000000\"/></LinearLayout>"
-                + "<LinearLayout android:id=\"@+id/linearlayout_email\"><TextView android:id=\"@+id/textview_email\" android:text=\"help@evnovan.example\"/></LinearLayout>");
-            Layout("layout_terms", "<LinearLayout android:id=\"@+id/ll_back\"/><TextView android:text=\"Terms and conditions\"/>");
-            Layout("MyTickets", "<LinearLayout android:id=\"@+id/ll_back\"/><LinearLayout android:id=\"@+id/ll_main\" android:visibility=\"gone\"><LinearLayout android:id=\"@+id/ll_defaultList\"/></LinearLayout><LinearLayout android:id=\"@+id/rl_1\"/>");
-            Layout("MyTicketsItem", "<TextView android:id=\"@+id/txt_ticket_name\"/><TextView android:id=\"@+id/txt_ticket_type\"/><TextView android:id=\"@+id/txt_expiry_date\"/><TextView android:id=\"@+id/txt_remaining\"/>");
-            Layout("layout_bottom_bar", string.Concat(Enumerable.Range(1, 4).Select(i => $"<LinearLayout android:id=\"@+id/ll_pod{i}\"><ImageView android:id=\"@+id/iv_pod{i}\"/><TextView android:id=\"@+id/tv_pod{i}\"/></LinearLayout>")));
-            Layout("layout_ticket_details", "<LinearLayout android:id=\"@+id/ll_bg\"><ImageView android:id=\"@+id/iv_ticket\"/></LinearLayout><TextView android:id=\"@+id/tv_ticket_type\"/><TextView android:id=\"@+id/tv_ticket_name\"/>"
-                + "<TextView android:id=\"@+id/tv_ticket_remaining\"/><TextView android:id=\"@+id/tv_ticket_price\"/><Button android:id=\"@+id/btn_cancel\" android:text=\"Cancel\"/><Button android:id=\"@+id/btn_activate\" android:text=\"Activate\"/>");
-            Layout("layout_empty", "<TextView android:id=\"@+id/tv_title\"/>");
-            Layout("Register", "<LinearLayout android:id=\"@+id/ll_back\"/><EditText android:id=\"@+id/firstName\"/><EditText android:id=\"@+id/lastName\"/><EditText android:id=\"@+id/email\"/>"
-                + "<EditText android:id=\"@+id/et_pass\"/><EditText android:id=\"@+id/number\"/><TextView android:id=\"@+id/display_dob\"/><Button android:id=\"@+id/pick_date_button\"/><Button android:id=\"@+id/btn_register\"/>");
-        }
-
-        static void Write(string folder, string kind, string name, string xml)
-        {
-            Directory.CreateDirectory(Path.Combine(folder, kind));
-            File.WriteAllText(Path.Combine(folder, kind, name + ".xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + xml);
-        }
-
-        static T View<T>(int id) where T : View => AndroidDevice.Run(() => AndroidDevice.Current.FindViewById<T>(id));
-
-        static void Tap(View view) => AndroidDevice.Run(() => view.PerformClick());
-
-        static void Opens<T>() where T : Activity =>
-            Assert.True(AndroidDevice.WaitFor(() => AndroidDevice.Current is T && AndroidDevice.Current.LifecycleState == "Resumed"), "expected " + typeof(T).Name + ", shows " + AndroidDevice.Current);
-
-        static void NoCrash() => Assert.Empty(AndroidDevice.Crashes);
 
         [Fact]
         public void SettingsReachesChangePasswordContactAndTerms()
