@@ -26,16 +26,11 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		}
 
 		/// <summary>
-		/// Throws until the service is bound; screens wait for LocationServiceConnected.
+		/// Null until the service is bound; screens wait for LocationServiceConnected.
 		/// </summary>
 		public LocationService LocationService
 		{
-			get
-			{
-				if (locationServiceConnection.Binder == null)
-					throw new Exception("Service not bound yet");
-				return locationServiceConnection.Binder.Service;
-			}
+			get { return locationServiceConnection.Binder?.Service; }
 		}
 
 		static App()

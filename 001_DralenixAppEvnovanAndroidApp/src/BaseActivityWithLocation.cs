@@ -65,7 +65,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		{
 			base.OnPause ();
 			//asking the service to stop listening for updates as our activity is no longer in the foreground
-			App.Current.LocationService.StopLocationUpdates ();
+			App.Current.LocationService?.StopLocationUpdates ();
 		}
 
 		protected override void OnResume ()
@@ -78,7 +78,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		protected override void OnDestroy ()
 		{
 			base.OnDestroy ();
-			App.Current.LocationService.StopLocationUpdates ();
+			App.Current.LocationService?.StopLocationUpdates ();
 		}
 	}
 }

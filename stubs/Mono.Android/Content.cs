@@ -283,7 +283,49 @@ namespace Android.Content.Res
             throw new NotFoundException("String resource ID #0x" + id.ToString("x"));
         }
 
-        public Graphics.Drawables.Drawable GetDrawable(int id) => new Graphics.Drawables.ResourceDrawable(id);
+        /// <summary>
+        /// The drawable of a resource id: a colour's ColorDrawable, drawable/NAME.xml read as a GradientDrawable
+        /// (shape) or a LayerDrawable (layer-list, its items by id), else an image (ResourceDrawable).
+        /// </summary>
+        public Graphics.Drawables.Drawable GetDrawable(int id)
+        {
+            var color = ResourceTable.Name("Color", id);
+            if (color != null && ResourceTable.Colors.ContainsKey(color))
+                return new Graphics.Drawables.ColorDrawable(GetColor(id));
+            var name = ResourceTable.Name("Drawable", id);
+            var file = name == null ? null : ResourceTable.File("drawable", name);
+            return file == null ? new Graphics.Drawables.ResourceDrawable(id) : Drawable(System.Xml.Linq.XDocument.Load(file).Root) ?? new Graphics.Drawables.ResourceDrawable(id);
+        }
+
+        static Graphics.Drawables.Drawable Drawable(System.Xml.Linq.XElement e)
+        {
+            System.Xml.Linq.XNamespace android = "http://schemas.android.com/apk/res/android";
+            int Color(System.Xml.Linq.XElement c) => c == null ? 0 : Graphics.Color.ParseColor(
+                ((string)c.Attribute(android + "color")).StartsWith("@") ? ResourceTable.Colors[((string)c.Attribute(android + "color")).Split('/')[1]] : (string)c.Attribute(android + "color"));
+            if (e.Name.LocalName == "shape")
+            {
+                var shape = new Graphics.Drawables.GradientDrawable();
+                shape.SetColor(Color(e.Element("solid")));
+                var stroke = e.Element("stroke");
+                if (stroke != null)
+                    shape.SetStroke(global::Android.Views.LayoutLoader.Size((string)stroke.Attribute(android + "width")), Color(stroke));
+                var radius = (string)e.Element("corners")?.Attribute(android + "radius");
+                if (radius != null)
+                    shape.SetCornerRadius(global::Android.Views.LayoutLoader.Size(radius));
+                return shape;
+            }
+            if (e.Name.LocalName != "layer-list")
+                return null;
+            var items = e.Elements("item").ToList();
+            var layers = new Graphics.Drawables.LayerDrawable(items.Select(i => Drawable(i.Elements().First())).ToArray());
+            for (int i = 0; i < items.Count; i++)
+            {
+                var itemId = (string)items[i].Attribute(android + "id");
+                if (itemId != null)
+                    layers.SetId(i, ResourceTable.Value("Id", itemId.Split('/')[1]));
+            }
+            return layers;
+        }
         public Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 
         /// <summary>The id of a resource by its name ("android:id/x" for the framework's, "type/name" or name and type for the app's).</summary>

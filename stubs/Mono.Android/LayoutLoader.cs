@@ -94,7 +94,7 @@ namespace Android.Views
             return new ViewGroup.MarginLayoutParams(width, height);
         }
 
-        static int Size(string value)
+        internal static int Size(string value)
         {
             if (value == null || value == "wrap_content") return ViewGroup.LayoutParams.WrapContent;
             if (value == "match_parent" || value == "fill_parent") return ViewGroup.LayoutParams.MatchParent;

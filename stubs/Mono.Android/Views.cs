@@ -140,7 +140,7 @@ namespace Android.Views
         }
 
         public void SetBackgroundDrawable(Drawable drawable) { CheckThread(); background = drawable; BackgroundColor = null; }
-        public void SetBackgroundResource(int resid) { CheckThread(); BackgroundResource = resid; background = new ResourceDrawable(resid); BackgroundColor = null; }
+        public void SetBackgroundResource(int resid) { CheckThread(); BackgroundResource = resid; background = Content.Res.Resources.ForApp.GetDrawable(resid); BackgroundColor = null; }
         public virtual void SetBackgroundColor(Color color) { CheckThread(); BackgroundColor = color; background = new ColorDrawable(color); }
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public void SetMinimumHeight(int minHeight) { }

@@ -21,10 +21,13 @@ namespace Dralenix.Tests
     [Collection("Android device")]
     public class EvnovanScreensTests : IDisposable
     {
-        const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
+        const string DralenixNoc = "ABSU", SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
 
-        public EvnovanScreensTests()
+        readonly EvnovanDevice device;
+
+        public EvnovanScreensTests(EvnovanDevice device)
         {
+            this.device = device;
             AndroidDevice.Online = true;
             AuthenticationService.SaveCurrentUser(null);
         }
@@ -35,7 +38,32 @@ namespace Dralenix.Tests
 
         static void Enter(int id, string text) => AndroidDevice.Run(() => View<EditText>(id).Text = text);
 
-        static bool Shows(string text) => AndroidDevice.Toasts.Contains(text);
+        /// <summary>The rows a list shows once it has filled.</summary>
+        static View[] Rows(int listId)
+        {
+            Assert.True(AndroidDevice.WaitFor(() => View<ViewGroup>(listId)?.ChildCount > 0), "the list stays empty on " + AndroidDevice.Current);
+            return AndroidDevice.Run(() => View<ViewGroup>(listId).Children.ToArray());
+        }
+
+        static string Text(View row, int id) => AndroidDevice.Run(() => row.FindViewById<TextView>(id).Text);
+
+        void SignIn()
+        {
+            var user = device.Client().Login(SeedEmail, SeedPassword).Result.Result;
+            user.Password = SeedPassword;
+            AuthenticationService.SaveCurrentUser(user);
+        }
+
+        /// <summary>Types a place in the journey form's search and taps the first suggestion.</summary>
+        static void ChoosePlace(int fieldId, string name)
+        {
+            Tap(View<View>(fieldId));
+            Enter(R.Id.et_search, name);
+            AndroidDevice.Run(() => View<EditText>(R.Id.et_search).OnEditorAction(Android.Views.InputMethods.ImeAction.Search));
+            var suggestion = Rows(R.Id.ll_searchList).First();
+            Assert.Equal(name, Text(suggestion, R.Id.search_item_title));
+            Tap(suggestion);
+        }
 
         [Theory]
         [InlineData(SeedEmail, SeedPassword, null)]
@@ -77,6 +105,110 @@ namespace Dralenix.Tests
             var map = AndroidDevice.Run(() => ((MapFragment)AndroidDevice.Current.FragmentManager.FindFragmentById(R.Id.map)).Map);
             var buses = Seed("vehicles.json");
             Assert.True(AndroidDevice.WaitFor(() => map.Markers.Count == buses.Count), "markers: " + map.Markers.Count);
+            NoCrash();
+        }
+    
+        [Fact]
+        public void RouteFinderLeadsFromAServiceToItsStopsAndAStopsDepartures()
+        {
+            var line = Seed("services.json").Single(s => (string)s["NOC"] == DralenixNoc);
+            var stops = Seed("stops.json").ToDictionary(s => (string)s["AtcoCode"], s => (string)s["Name"]);
+            var outbound = line["Routes"].Single(r => (string)r["Direction"] == "Outbound")["Stops"].Select(s => (string)s["AtcoCode"]).ToList();
+            AndroidDevice.Launch(typeof(BusServiceActivity));
+            Opens<BusServiceActivity>();
+
+            var service = Rows(R.Id.busServicesDefaultList).Single();
+            Assert.Equal((string)line["LineName"], Text(service, R.Id.txt_origin));
+            Tap(service);
+
+            Opens<BusStopsActivity>();
+            var stopRows = Rows(R.Id.ll_defaultList);
+            Assert.Equal(outbound, stopRows.Select(r => Text(r, R.Id.txt_atcocode)));
+            Assert.All(stopRows, r => Assert.Contains(stops[Text(r, R.Id.txt_atcocode)], Text(r, R.Id.txt_stop)));
+            Tap(stopRows[1]);
+
+            Opens<DeparturesActivity>();
+            var departures = device.Client().BusStopsDepartures(outbound[1], false, null, true).Result.Result.DepartureInformation;
+            var rows = Rows(R.Id.ll_defaultList);
+            if (departures.Count > 0)
+                Assert.Equal(departures.Select(d => d.LineFriendlyName), rows.Select(r => Text(r, R.Id.textview_line)));
+            else
+                Assert.Contains((string)line["LineName"], Text(rows.Single(), R.Id.tv_title));
+            NoCrash();
+        }
+
+        [Fact]
+        public void JourneyPlannerFindsABusBetweenTwoPlacesAndShowsItsDetail()
+        {
+            var line = Seed("services.json").Single(s => (string)s["NOC"] == DralenixNoc);
+            var route = line["Routes"].Single(r => (string)r["Direction"] == "Outbound");
+            AndroidDevice.Launch(typeof(JourneyPlannerActivity));
+            Opens<JourneyPlannerActivity>();
+            ChoosePlace(R.Id.txt_from, (string)route["Origin"]);
+            ChoosePlace(R.Id.txt_to, (string)route["Destination"]);
+            Tap(View<View>(R.Id.ll_time));
+            var time = AndroidDevice.Run(() => AndroidDevice.Dialogs.OfType<TimePickerDialog>().Single());
+            AndroidDevice.Run(() => time.UpdateTime(10, 0));
+            Tap(time.GetButton((int)DialogButtonType.Positive));
+
+            Tap(View<View>(R.Id.btn_search));
+
+            Opens<JourneyPlannerResultActivity>();
+            var results = Rows(R.Id.ll_journey_result);
+            Assert.All(results, r => Assert.Equal((string)line["LineName"], Text(r, R.Id.outbus_linename1)));
+            var departs = Text(results.Last(), R.Id.out_depart_time);
+            Tap(results.Last());
+
+            Opens<JourneyPlannerResultDisplayActivity>();
+            Assert.True(AndroidDevice.WaitFor(() => View<TextView>(R.Id.tv_service1)?.Text == (string)line["LineName"]));
+            Assert.Equal(departs, View<TextView>(R.Id.tv_departAt).Text);
+            NoCrash();
+        }
+
+        [Fact]
+        public void ATicketsFareGoesThroughTheBasketToCheckoutWhereTheCardIsNotCharged()
+        {
+            SignIn();
+            var ticket = Seed("tickets.json").Single(t => (string)t["Name"] == "Evnovan Single");
+            var child = ticket["Fares"].Single(f => (string)f["Type"] == "Child");
+            AndroidDevice.Launch(typeof(TicketsActivity));
+            Opens<TicketsActivity>();
+
+            var row = Rows(R.Id.ll_defaultList).Single(r => Text(r, R.Id.txt_ticket_title) == (string)ticket["Name"]);
+            var fare = AndroidDevice.Run(() => row.FindViewById<View>(R.Id.ll_fare_1));
+            Assert.Equal((string)child["Type"], Text(fare, R.Id.txt_fare_name));
+            Tap(fare);
+            Assert.Equal(Dralenix.App.Services.Helpers.StringHelper.ToCurrency((decimal)child["Price"]), Text(row, R.Id.txt_fare_price));
+            Tap(row);
+
+            Opens<CartActivity>();
+            var item = Rows(R.Id.ll_defaultList).Last();
+            Assert.Equal(((string)ticket["Name"], (string)child["Type"]), (Text(item, R.Id.tv_validity), Text(item, R.Id.tv_name)));
+            Tap(View<View>(R.Id.txt_pay));
+
+            Opens<CheckoutActivity>();
+            Tap(Rows(R.Id.ll_defaultList).First());
+            Tap(View<View>(R.Id.btn_pay));
+
+            Assert.True(AndroidDevice.WaitFor(() => AndroidDevice.Toasts.Any()));
+            Assert.Equal("The payment was not taken. Please try another card.", AndroidDevice.Toasts.Single());
+            Assert.IsType<CheckoutActivity>(AndroidDevice.Current);
+            NoCrash();
+        }
+
+        [Fact]
+        public void SpecialOffersOpenTheOfferTapped()
+        {
+            AndroidDevice.Launch(typeof(SpecialOffersActivity));
+            Opens<SpecialOffersActivity>();
+            var tiles = Rows(R.Id.ll_list);
+            var offer = Seed("offers.json").Single(o => (int)o["Id"] == tiles.Last().Id);
+
+            Tap(tiles.Last());
+
+            Opens<SpecialOfferActivity>();
+            Assert.True(AndroidDevice.WaitFor(() => View<TextView>(R.Id.txt_special_title)?.Text == (string)offer["Title"]));
+            Assert.Equal((string)offer["ContactNumber"], View<TextView>(R.Id.txt_special_phone).Text);
             NoCrash();
         }
     }
