@@ -91,12 +91,11 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		}
 
 		/// <summary>
-		/// Init runs on a worker thread, so any view change inside it must go through
-		/// RunOnUiThread.
+		/// Init runs on the UI thread before OnResume fills the saved lists it looks up.
 		/// </summary>
 		private async Task StartInit()
 		{
-			await Task.Run (() => Init ());
+			RunOnUiThread (Init);
 		}
 
 		private void Init()

@@ -21,8 +21,8 @@ namespace Dralenix.Tests
     }
 
     /// <summary>
-    /// The stand-in device for the Evnovan app (001): the app keeps its files in the Personal folder, which
-    /// points at a folder of the tests' own, and the hosts its screens name are mapped to the portal server
+    /// The stand-in device for the Evnovan app (001): the app keeps its files in the Personal folder
+    /// ($HOME/Documents), which points at a folder of the tests' own, and the hosts its screens name are mapped to the portal server
     /// stand-in started in the test process, as the start script maps them to this machine.
     /// </summary>
     public class EvnovanDevice : PortalServerFixture
@@ -33,7 +33,7 @@ namespace Dralenix.Tests
         public EvnovanDevice()
         {
             var home = Path.Combine(Path.GetTempPath(), "dralenix-evnovan-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
+            Directory.CreateDirectory(Path.Combine(home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", home);
             foreach (var host in AppHosts)
                 Dralenix.App.Services.DraleNixService.Hosts[host] = BaseUrl;
