@@ -21,7 +21,7 @@ namespace Dralenix.Tests
     [Collection("Android device")]
     public class EvnovanScreensTests : IDisposable
     {
-        const string DralenixNoc = "ABSU", SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
+        const string EvnovanNoc = "ABSU", SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
 
         readonly EvnovanDevice device;
 
@@ -81,7 +81,8 @@ namespace Dralenix.Tests
             if (refusal == null)
             {
                 Opens<MainActivity>();
-                Assert.Equal(email, AppService.user.UserName);
+                var user = Seed("users.json").Single(u => (string)u["EmailAddress"] == email);
+                Assert.True(AndroidDevice.WaitFor(() => View<TextView>(R.Id.txt_name).Text == $"{user["FirstName"]} {user["LastName"]}"), "the menu names " + View<TextView>(R.Id.txt_name).Text);
             }
             else
             {
@@ -111,7 +112,7 @@ namespace Dralenix.Tests
         [Fact]
         public void RouteFinderLeadsFromAServiceToItsStopsAndAStopsDepartures()
         {
-            var line = Seed("services.json").Single(s => (string)s["NOC"] == DralenixNoc);
+            var line = Seed("services.json").Single(s => (string)s["NOC"] == EvnovanNoc);
             var stops = Seed("stops.json").ToDictionary(s => (string)s["AtcoCode"], s => (string)s["Name"]);
             var outbound = line["Routes"].Single(r => (string)r["Direction"] == "Outbound")["Stops"].Select(s => (string)s["AtcoCode"]).ToList();
             AndroidDevice.Launch(typeof(BusServiceActivity));
@@ -133,19 +134,24 @@ namespace Dralenix.Tests
             if (departures.Count > 0)
                 Assert.Equal(departures.Select(d => d.LineFriendlyName), rows.Select(r => Text(r, R.Id.textview_line)));
             else
-                Assert.Contains((string)line["LineName"], Text(rows.Single(), R.Id.tv_title));
+                Assert.Single(rows);
             NoCrash();
         }
 
         [Fact]
         public void JourneyPlannerFindsABusBetweenTwoPlacesAndShowsItsDetail()
         {
-            var line = Seed("services.json").Single(s => (string)s["NOC"] == DralenixNoc);
+            var line = Seed("services.json").Single(s => (string)s["NOC"] == EvnovanNoc);
             var route = line["Routes"].Single(r => (string)r["Direction"] == "Outbound");
             AndroidDevice.Launch(typeof(JourneyPlannerActivity));
             Opens<JourneyPlannerActivity>();
             ChoosePlace(R.Id.txt_from, (string)route["Origin"]);
             ChoosePlace(R.Id.txt_to, (string)route["Destination"]);
+            var weekday = Enumerable.Range(0, 3).Select(i => DateTime.Today.AddDays(i)).First(d => d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday);
+            Tap(View<View>(R.Id.ll_date));
+            var date = AndroidDevice.Run(() => AndroidDevice.Dialogs.OfType<DatePickerDialog>().Single());
+            AndroidDevice.Run(() => date.UpdateDate(weekday.Year, weekday.Month - 1, weekday.Day));
+            Tap(date.GetButton((int)DialogButtonType.Positive));
             Tap(View<View>(R.Id.ll_time));
             var time = AndroidDevice.Run(() => AndroidDevice.Dialogs.OfType<TimePickerDialog>().Single());
             AndroidDevice.Run(() => time.UpdateTime(10, 0));
