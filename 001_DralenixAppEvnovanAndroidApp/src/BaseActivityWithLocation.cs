@@ -71,8 +71,10 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		protected override void OnResume ()
 		{
 			base.OnResume ();
-			// Binding the service again starts the updates that OnPause stopped.
-			App.StartLocationService ();
+			// Resuming registers for the next LocationServiceConnected and restarts the updates
+			// that OnPause stopped (once the service is bound).
+			SetUpLocation ();
+			App.Current.LocationService?.StartLocationUpdates ();
 		}
 
 		protected override void OnDestroy ()

@@ -28,6 +28,7 @@ namespace Dralenix.Tests
         public EvnovanScreensTests(EvnovanDevice device)
         {
             this.device = device;
+            AppService._currentLocation = null;
             AndroidDevice.Online = true;
             AuthenticationService.SaveCurrentUser(null);
         }
@@ -46,6 +47,9 @@ namespace Dralenix.Tests
         }
 
         static string Text(View row, int id) => AndroidDevice.Run(() => row.FindViewById<TextView>(id).Text);
+
+        static View MenuItem(string text) => AndroidDevice.Run(() =>
+            View<ViewGroup>(R.Id.ll_menu_list).Children.Select(row => row.FindViewById<TextView>(R.Id.tv_info)).Single(label => label?.Text == text));
 
         void SignIn()
         {
@@ -109,6 +113,25 @@ namespace Dralenix.Tests
             NoCrash();
         }
     
+        [Fact]
+        public void BackOnTheHomeScreenTheAppFollowsTheDeviceAgain()
+        {
+            AndroidDevice.Launch(typeof(MainActivity));
+            Opens<MainActivity>();
+            Assert.True(AndroidDevice.WaitFor(() => Dralenix.App.Evnovan.AndroidApp.App.Current.LocationService != null));
+            Tap(MenuItem("Help"));
+            Opens<HelpActivity>();
+            AndroidDevice.Back();
+            Opens<MainActivity>();
+
+            AndroidDevice.SetLocation(51.3, -0.45);
+            Tap(MenuItem("Journey planner"));
+
+            Opens<JourneyPlannerActivity>();
+            Assert.Equal("Current Location", Text(Rows(R.Id.ll_defaultList).First(), R.Id.search_item_title));
+            NoCrash();
+        }
+
         [Fact]
         public void RouteFinderLeadsFromAServiceToItsStopsAndAStopsDepartures()
         {
