@@ -23,7 +23,7 @@ namespace Xamarin.Essentials
         public static bool operator !=(DevicePlatform a, DevicePlatform b) => !a.Equals(b);
     }
 
-    public static class DeviceInfo
+    public static partial class DeviceInfo
     {
         public static DevicePlatform Platform => DevicePlatform.Android;
     }
@@ -69,7 +69,7 @@ namespace Xamarin.Essentials
         }
     }
 
-    public class Location
+    public partial class Location
     {
         public Location() { }
         public Location(double latitude, double longitude)

@@ -4,6 +4,8 @@ using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.Services.Models.Api.Response.NextStop;
 using Dralenix.App.Services.Models.ApiV2.Response;
+using Dralenix.App.ViewModels.Account;
+using Dralenix.App.ViewModels.Notifications;
 using Dralenix.Companies.Models;
 using Newtonsoft.Json;
 using Plugin.Settings;
@@ -104,6 +106,12 @@ namespace Dralenix.App.Utils
         public ResultWithResponseModel<TicketGroupsResponseModel> SavedGroupTickets { get => Get<ResultWithResponseModel<TicketGroupsResponseModel>>(nameof(SavedGroupTickets)); set => Set(nameof(SavedGroupTickets), value); }
         public Dictionary<int, Dictionary<string, ResultWithResponseModel<TicketsViewModel>>> SavedGroupTicketsByGroupAndTag { get => Get<Dictionary<int, Dictionary<string, ResultWithResponseModel<TicketsViewModel>>>>(nameof(SavedGroupTicketsByGroupAndTag)); set => Set(nameof(SavedGroupTicketsByGroupAndTag), value); }
         public DateTime? SavedGroupTicketsDate { get => Get<DateTime?>(nameof(SavedGroupTicketsDate)); set => Set(nameof(SavedGroupTicketsDate), value); }
+        public List<Friend> SavedFriends { get => Get<List<Friend>>(nameof(SavedFriends)); set => Set(nameof(SavedFriends), value); }
+
+        /// <summary>
+        /// An empty list until the user subscribes to something.
+        /// </summary>
+        public List<SubscriptionItem> SavedSubscriptions { get => Get<List<SubscriptionItem>>(nameof(SavedSubscriptions)) ?? new List<SubscriptionItem>(); set => Set(nameof(SavedSubscriptions), value); }
         public DateTime? SavedFriendDate { get => Get<DateTime?>(nameof(SavedFriendDate)); set => Set(nameof(SavedFriendDate), value); }
     }
 }
