@@ -19,7 +19,7 @@ namespace Dralenix.App.ViewModels.Travel
         /// <summary>
         /// A field read once at construction, so it does not advance while the view model lives.
         /// </summary>
-        public DateTime MinDate = DateTime.Now;
+        public DateTime MinDate { get; set; } = DateTime.Now;
 
         public BasePlannerViewModel()
         {
