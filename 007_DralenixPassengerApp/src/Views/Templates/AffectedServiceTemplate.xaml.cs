@@ -1,5 +1,3 @@
-using Dralenix.PassengerApp.ViewModels.Stops;
-using Lottie.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
