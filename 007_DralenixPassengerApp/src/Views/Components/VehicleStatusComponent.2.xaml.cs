@@ -5,9 +5,59 @@ using Xamarin.Forms.Xaml;
 
 namespace Dralenix.PassengerApp.Views.Components
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VehicleStatusComponent : Grid
     {
+        VehicleStatusComponent CurrentPage => this;
+
+        private object LoadBusynessTemplate() => LoadDataTemplate();
+
+        private object LoadLastCleanedTemplate() => CreateLastCleanedTemplate().CreateContent();
+
+        /// <summary>
+        /// The timing status of the vehicle: an icon, the minutes late and a word for the status.
+        /// </summary>
+        private object LoadTimingStatusTemplate()
+        {
+            var layout = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 3 };
+            layout.SetBinding(BindingContextProperty, new Binding("Vehicle.TimingStatus", source: CurrentPage));
+
+            var icon = new Image { WidthRequest = 16, HeightRequest = 16 };
+            var minutes = new Label { StyleClass = new[] { "Small" }, LineBreakMode = LineBreakMode.NoWrap, VerticalTextAlignment = TextAlignment.Center, IsVisible = false };
+            minutes.SetBinding(Label.TextProperty, new Binding("Minutes", stringFormat: "{0} mins"));
+            var text = new Label { StyleClass = new[] { "Small" }, LineBreakMode = LineBreakMode.NoWrap, VerticalTextAlignment = TextAlignment.Center };
+
+            foreach (var (status, glyph, colour, word) in new[] { ("NotAvailable", "fas, ban", "ColorGrey", "Unavailable"), ("OnTime", "fas, check", "ColorSuccess", "On time"), ("Late", "fas, exclamation-triangle", "ColorDanger", "late"), ("Early", "fas, check", "ColorSuccess", "On time") })
+            {
+                var iconTrigger = new DataTrigger(typeof(Image)) { Binding = new Binding("Status"), Value = status };
+                iconTrigger.Setters.Add(new Setter { Property = Image.SourceProperty, Value = IconBinding(glyph, colour) });
+                icon.Triggers.Add(iconTrigger);
+
+                var textTrigger = new DataTrigger(typeof(Label)) { Binding = new Binding("Status"), Value = status };
+                textTrigger.Setters.Add(new Setter { Property = Label.TextProperty, Value = word });
+                if (status != "NotAvailable")
+                {
+                    textTrigger.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = GetResource<Color>(colour) });
+                }
+                text.Triggers.Add(textTrigger);
+            }
+
+            var lateTrigger = new DataTrigger(typeof(Label)) { Binding = new Binding("Status"), Value = "Late" };
+            lateTrigger.Setters.Add(new Setter { Property = IsVisibleProperty, Value = true });
+            lateTrigger.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = GetResource<Color>("ColorDanger") });
+            minutes.Triggers.Add(lateTrigger);
+
+            var oneMinuteTrigger = new MultiTrigger(typeof(Label));
+            oneMinuteTrigger.Conditions.Add(new BindingCondition { Binding = new Binding("Minutes"), Value = 1 });
+            oneMinuteTrigger.Conditions.Add(new BindingCondition { Binding = new Binding("Status"), Value = "Late" });
+            oneMinuteTrigger.Setters.Add(new Setter { Property = Label.TextProperty, Value = new Binding("Minutes", stringFormat: AppResources.MinsStringFormat) });
+            minutes.Triggers.Add(oneMinuteTrigger);
+
+            layout.Children.Add(icon);
+            layout.Children.Add(minutes);
+            layout.Children.Add(text);
+            return layout;
+        }
+
         private void InitializeComponent()
         {
             var nullToBoolConverter = GetResource<IValueConverter>("NullToBoolConverter");
@@ -32,7 +82,7 @@ namespace Dralenix.PassengerApp.Views.Components
                 IsClippedToBounds = true,
                 BackgroundColor = GetResource<Color>("ColorBackground")
             };
-            statusFrame.SetBinding(IsVisibleProperty, new Binding("HasLiveInfo", converter: nullToBoolConverter));
+            statusFrame.SetBinding(IsVisibleProperty, new Binding("HasLiveInfo"));
 
             var noStatusTrigger = new MultiTrigger(typeof(Frame));
             noStatusTrigger.Conditions.Add(new BindingCondition { Binding = HasValue("Vehicle.TimingStatus"), Value = false });

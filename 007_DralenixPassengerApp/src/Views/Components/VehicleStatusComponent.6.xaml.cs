@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Dralenix.App.Resources;
-using Dralenix.Companies.Model;
+using Dralenix.App.Services.Models.ApiV2.Response;
 
 namespace Dralenix.PassengerApp.Views.Components
 {
@@ -43,7 +43,7 @@ namespace Dralenix.PassengerApp.Views.Components
                                 // status that matches none of the four leaves the icon with no
                                 // source and its default visibility.
                                 Binding = new Binding("Status"),
-                                Value   = VehicleStatus.NotAvailable.ToString(),
+                                Value   = VehicleOccupancy.NotAvailable.ToString(),
 
                                 Setters =
                                 {
@@ -54,7 +54,7 @@ namespace Dralenix.PassengerApp.Views.Components
                             new DataTrigger(typeof(Image))
                             {
                                 Binding = new Binding("Status"),
-                                Value   = VehicleStatus.Low.ToString(),
+                                Value   = VehicleOccupancy.Low.ToString(),
 
                                 Setters =
                                 {
@@ -65,7 +65,7 @@ namespace Dralenix.PassengerApp.Views.Components
                             new DataTrigger(typeof(Image))
                             {
                                 Binding = new Binding("Status"),
-                                Value   = VehicleStatus.Medium.ToString(),
+                                Value   = VehicleOccupancy.Medium.ToString(),
 
                                 Setters =
                                 {
@@ -76,7 +76,7 @@ namespace Dralenix.PassengerApp.Views.Components
                             new DataTrigger(typeof(Image))
                             {
                                 Binding = new Binding("Status"),
-                                Value   = VehicleStatus.High.ToString(),
+                                Value   = VehicleOccupancy.High.ToString(),
 
                                 Setters =
                                 {
@@ -100,7 +100,7 @@ namespace Dralenix.PassengerApp.Views.Components
                                 // text colour; NotAvailable keeps whatever colour the label
                                 // already has.
                                 Binding = new Binding("Status"),
-                                Value   = VehicleStatus.NotAvailable.ToString(),
+                                Value   = VehicleOccupancy.NotAvailable.ToString(),
 
                                 Setters =
                                 {
@@ -111,7 +111,7 @@ namespace Dralenix.PassengerApp.Views.Components
                             new DataTrigger(typeof(Label))
                             {
                                 Binding = new Binding("Status"),
-                                Value   = VehicleStatus.Low.ToString(),
+                                Value   = VehicleOccupancy.Low.ToString(),
 
                                 Setters =
                                 {
@@ -123,7 +123,7 @@ namespace Dralenix.PassengerApp.Views.Components
                             new DataTrigger(typeof(Label))
                             {
                                 Binding = new Binding("Status"),
-                                Value   = VehicleStatus.Medium.ToString(),
+                                Value   = VehicleOccupancy.Medium.ToString(),
 
                                 Setters =
                                 {
@@ -135,7 +135,7 @@ namespace Dralenix.PassengerApp.Views.Components
                             new DataTrigger(typeof(Label))
                             {
                                 Binding = new Binding("Status"),
-                                Value   = VehicleStatus.High.ToString(),
+                                Value   = VehicleOccupancy.High.ToString(),
 
                                 Setters =
                                 {

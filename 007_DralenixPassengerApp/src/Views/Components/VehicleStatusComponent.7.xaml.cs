@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Dralenix.PassengerApp.Views.Components
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VehicleStatusComponent : Grid
     {
-        public VehicleStatusComponent()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateLastCleanedTemplate()
         {
             return new DataTemplate(() =>

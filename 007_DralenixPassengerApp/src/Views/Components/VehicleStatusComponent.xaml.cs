@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Properties = Dralenix.PassengerApp.Resx.Properties;
 using Xamarin.Essentials;
 using Dralenix.App.Services.Models.ApiV2.Response;
 using System.Linq;

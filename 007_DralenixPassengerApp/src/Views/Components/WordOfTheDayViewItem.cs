@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Dralenix.App.Helpers;
 using Dralenix.App.Services.Models.ApiV2;
 using Dralenix.App.Services.Models.ApiV2.Response;
 using Dralenix.App.Utils;

@@ -3,7 +3,6 @@ using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.ViewModels.Payment;
 using Dralenix.PassengerApp.Views.Templates;
 using Plugin.Connectivity;
-using RiseToolkit.Connectivity;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.ViewModels.Payment;
-using Dralenix.App.Services.Models.LocationAPI;
 using Dralenix.App.Resources;
 using System.Net.Sockets;
 using Dralenix.PassengerApp.Views.Tickets;

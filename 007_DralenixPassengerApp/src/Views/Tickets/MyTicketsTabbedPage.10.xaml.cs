@@ -10,6 +10,9 @@ namespace Dralenix.PassengerApp.Views.Tickets
     {
         private sealed partial class ExpiredTicketTemplate
         {
+            internal object[] parentValues;
+            internal MyTicketsTabbedPage root;
+
             /// <summary>
             /// Builds one expired-ticket card: a two-column grid whose first row holds price and
             /// details, a 1-unit separator row, and a full-width buy-again row, all inside two

@@ -2,33 +2,13 @@ using System.Collections.Generic;
 using Dralenix.App.Controls;
 using Dralenix.App.Resources;
 using Dralenix.App.Services;
-using Dralenix.PassengerApp.DependencyServices;
-using Dralenix.PassengerApp.Managers;
-using Dralenix.PassengerApp.Models;
-using Dralenix.PassengerApp.Utils;
-using Dralenix.PassengerApp.Utils.Logic;
-using Dralenix.PassengerApp.ViewModels;
-using Dralenix.PassengerApp.ViewModels.Tickets;
-using Dralenix.PassengerApp.Views.Menu;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Dralenix.PassengerApp.Views.Tickets
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyTicketsTabbedPage : CustomTabbedPage
     {
-        /// <summary>
-        /// Tab pages come from the compiled XAML; the binding context is set after
-        /// InitializeComponent so the child pages built there inherit this view model.
-        /// </summary>
-        public MyTicketsTabbedPage()
-        {
-            InitializeComponent();
-
-            BindingContext = new TicketingBaseVM();
-        }
-
         /// <summary>
         /// Row for a ticket whose type has no matching template, so the list still shows an entry
         /// instead of failing.

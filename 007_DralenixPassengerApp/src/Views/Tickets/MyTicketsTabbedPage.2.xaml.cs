@@ -11,6 +11,11 @@ namespace Dralenix.PassengerApp.Views.Tickets
 {
     public partial class MyTicketsTabbedPage : CustomTabbedPage
     {
+        new MyTicketsTabbedPage CurrentPage;
+        MenuComponent Menu;
+        ModalComponent Modal;
+        MenuComponent Menu2;
+
         private void InitializeComponent()
         {
             var menu = new MenuComponent();
@@ -32,7 +37,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
             Resources = resources;
 
             var ticketTemplateActive = new DataTemplate();
-            ((IDataTemplate)ticketTemplateActive).LoadTemplate = new TicketTemplateActiveLoader
+            ((IDataTemplate)ticketTemplateActive).LoadTemplate = new TicketTemplateLoader
             {
                 parentValues = new object[] { ticketTemplateActive, resources, this },
                 root = this
@@ -40,15 +45,11 @@ namespace Dralenix.PassengerApp.Views.Tickets
             resources.Add("TicketTemplateActive", ticketTemplateActive);
 
             var ticketTemplatePurchased = new DataTemplate();
-            ((IDataTemplate)ticketTemplatePurchased).LoadTemplate = new TicketTemplatePurchasedLoader
-            {
-                parentValues = new object[] { ticketTemplatePurchased, resources, this },
-                root = this
-            }.LoadDataTemplate;
+            ((IDataTemplate)ticketTemplatePurchased).LoadTemplate = CreateTicketCell;
             resources.Add("TicketTemplatePurchased", ticketTemplatePurchased);
 
             var ticketTemplatePending = new DataTemplate();
-            ((IDataTemplate)ticketTemplatePending).LoadTemplate = new TicketTemplatePendingLoader
+            ((IDataTemplate)ticketTemplatePending).LoadTemplate = new gl
             {
                 parentValues = new object[] { ticketTemplatePending, resources, this },
                 root = this
@@ -56,7 +57,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
             resources.Add("TicketTemplatePending", ticketTemplatePending);
 
             var ticketTemplatePaused = new DataTemplate();
-            ((IDataTemplate)ticketTemplatePaused).LoadTemplate = new TicketTemplatePausedLoader
+            ((IDataTemplate)ticketTemplatePaused).LoadTemplate = new gm
             {
                 parentValues = new object[] { ticketTemplatePaused, resources, this },
                 root = this
@@ -64,27 +65,17 @@ namespace Dralenix.PassengerApp.Views.Tickets
             resources.Add("TicketTemplatePaused", ticketTemplatePaused);
 
             var ticketTemplateExpired = new DataTemplate();
-            ((IDataTemplate)ticketTemplateExpired).LoadTemplate = new TicketTemplateExpiredLoader
+            ((IDataTemplate)ticketTemplateExpired).LoadTemplate = new ExpiredTicketTemplate
             {
                 parentValues = new object[] { ticketTemplateExpired, resources, this },
                 root = this
             }.LoadDataTemplate;
             resources.Add("TicketTemplateExpired", ticketTemplateExpired);
 
-            var ticketTemplateUnknown = new DataTemplate();
-            ((IDataTemplate)ticketTemplateUnknown).LoadTemplate = new TicketTemplateUnknownLoader
-            {
-                parentValues = new object[] { ticketTemplateUnknown, resources, this },
-                root = this
-            }.LoadDataTemplate;
+            var ticketTemplateUnknown = CreateUnknownTicketTemplate();
             resources.Add("TicketTemplateUnknown", ticketTemplateUnknown);
 
-            var listHeaderTemplate = new DataTemplate();
-            ((IDataTemplate)listHeaderTemplate).LoadTemplate = new ListHeaderTemplateLoader
-            {
-                parentValues = new object[] { listHeaderTemplate, resources, this },
-                root = this
-            }.LoadDataTemplate;
+            var listHeaderTemplate = CreateTicketHeaderTemplate();
             resources.Add("ListHeaderTemplate", listHeaderTemplate);
 
             var ticketDataTemplateSelector = new TicketDataTemplateSelector

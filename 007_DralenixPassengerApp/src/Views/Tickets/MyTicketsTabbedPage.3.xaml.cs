@@ -14,6 +14,9 @@ namespace Dralenix.PassengerApp.Views.Tickets
 
         private sealed partial class TicketTemplateLoader
         {
+            internal object[] parentValues;
+            internal MyTicketsTabbedPage root;
+
             /// <summary>
             /// Builds a fresh ViewCell per call, so no view is shared between list rows; every
             /// binding resolves against the row's ticket as its BindingContext.

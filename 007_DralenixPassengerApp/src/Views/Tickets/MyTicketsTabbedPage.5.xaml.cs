@@ -9,7 +9,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Dralenix.PassengerApp.Views.Tickets {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views/Tickets/MyTicketsTabbedPage.xaml")]
     public partial class MyTicketsTabbedPage : global::Dralenix.App.Controls.CustomTabbedPage {
 

@@ -9,6 +9,9 @@ namespace Dralenix.PassengerApp.Views.Tickets
     {
         private sealed partial class gm
         {
+            internal object[] parentValues;
+            internal MyTicketsTabbedPage root;
+
             internal object LoadDataTemplate()
             {
                 var viewCell = new ViewCell();

@@ -123,7 +123,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 ViewModel.IsLoading = true;
                 // Branch order matters: the expired-active check must run before the plain ACTIVE
                 // branch, otherwise expired tickets would be opened.
-                if (ticket.Status == TicketStatus.AVAILABLE_FOR_PURCHASE)
+                if (ticket.Status == TicketStatus.Expired)
                 {
                     // The add-to-cart work is queued on the main thread and not awaited, so IsBusy
                     // is cleared before it finishes.
@@ -132,19 +132,19 @@ namespace Dralenix.PassengerApp.Views.Tickets
                         await AddToCart(ticket);
                     });
                 }
-                else if (ticket.Status == TicketStatus.ACTIVE && ticket.ExpiryDate < DateTime.Now)
+                else if (ticket.Status == TicketStatus.Active && ticket.ExpiryDate < DateTime.Now)
                 {
                     // With more than one activation left the message says the trip is being reset;
                     // with one or none it says the whole ticket has expired.
                     var messageText = ticket.ActivationsRemaining > 1 ? "This trip has expired, we are reseting your ticket. Please refresh your screen." : "This ticket has expired, please refresh your screen.";
                     Device.BeginInvokeOnMainThread(async () => { await App.Current.DisplayErrorMessage("Expired", messageText, "OK"); }); 
                 }
-                else if (ticket.Status == TicketStatus.PROCESSING)
+                else if (ticket.Status == TicketStatus.Pending)
                 {
                     string messageText = $"This ticket is curently processing. Pull to refresh.";
                     Device.BeginInvokeOnMainThread(async () => { await App.Current.DisplayErrorMessage("Pending", messageText, "OK"); });
                 }
-                else if (ticket.Status == TicketStatus.PAUSED)
+                else if (ticket.Status == TicketStatus.Paused)
                 {
                     try
                     {
@@ -170,11 +170,11 @@ namespace Dralenix.PassengerApp.Views.Tickets
                     }
                     catch (Exception) { }
                 }
-                else if (ticket.Status == TicketStatus.ACTIVE)
+                else if (ticket.Status == TicketStatus.Active)
                 {
                     await OpenTicket(ticket.TicketCode);
                 }
-                else if (ticket.DateCanActivateState == DateCanActivateState.NEXT_PURCHASE_TODAY)
+                else if (ticket.Status == TicketStatus.Purchased && ticket.DateCanActivateState == DateCanActivateState.OK)
                 {
                     // The activation modal takes a DetailModel, so the tapped ticket's fields are
                     // copied across; Name feeds three name properties.

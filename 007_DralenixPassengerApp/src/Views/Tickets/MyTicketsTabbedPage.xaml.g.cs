@@ -6,6 +6,9 @@ using Xamarin.Forms;
 namespace Dralenix.PassengerApp.Views.Tickets {
 	public partial class MyTicketsTabbedPage {
 		private sealed partial class gl {
+			internal object[] parentValues;
+			internal MyTicketsTabbedPage root;
+
 			internal object LoadDataTemplate()
 			{
 				var ticketImage = new Image {

@@ -66,10 +66,10 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 {
                     // A successful call whose ticket is not Active shows an error and saves
                     // nothing.
-                    if (ticketResult.Result.Ticket.Status == OrderDetailStatus.Active)
+                    if (ticketResult.Result.Ticket.Status == OrderDetailStatus.Activated)
                     {
                         //save to local db
-                        DataManagementService.SaveActiveTicket(ticketResult.Result.Ticket);
+                        DataManagementService.SaveActiveTicket(ticketResult.Result.Ticket, null);
 
                         // open my ticket page
                         MyTicketViewModel vm = new MyTicketViewModel()
@@ -99,7 +99,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await App.Current.DisplayErrorMessage("Cannot activate this ticket");
+                            await App.Current.DisplayErrorMessage("", "Cannot activate this ticket");
                         });
                     }
                 }

@@ -2,7 +2,7 @@ using Dralenix.App.Services.Models.ApiV2.Response;
 using Dralenix.App.ViewModels.Tickets;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Dralenix.App.Services.NextStopApi.TicketingService;
+using static Dralenix.App.Services.NextStopApi.TicketingService;
 using System;
 using System.Linq;
 using System.Collections.Generic;

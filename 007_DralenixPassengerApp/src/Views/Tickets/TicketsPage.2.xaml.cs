@@ -3,11 +3,22 @@ using Dralenix.App.Effects;
 using Dralenix.PassengerApp.Views.Components;
 using Dralenix.PassengerApp.Views.Templates;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace Dralenix.PassengerApp.Views.Tickets
 {
     public partial class TicketsPage : ContentPage
     {
+        TicketsPage CurrentPage;
+        SearchBar Searchbar;
+        MenuComponent Menu;
+        StackLayout Modal;
+
+        /// <summary>
+        /// A ticket card, reaching the page through its name scope.
+        /// </summary>
+        private object LoadTicketTemplate() => new ia { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
+
         /// <summary>
         /// Builds the page in code; Resources is replaced here, so FindStaticResource only finds
         /// the ticket template locally and falls back to application resources.
@@ -21,6 +32,8 @@ namespace Dralenix.PassengerApp.Views.Tickets
             Title = "Buy Tickets";
 
             CurrentPage = this;
+            NameScope.SetNameScope(this, new NameScope());
+            NameScope.GetNameScope(this).RegisterName("CurrentPage", this);
             Searchbar = new SearchBar();
             Menu = new MenuComponent();
             Modal = new StackLayout();

@@ -11,6 +11,9 @@ namespace Dralenix.PassengerApp.Views.Tickets
     {
         private sealed partial class ia
         {
+            internal object[] parentValues;
+            internal TicketsPage root;
+
             /// <summary>
             /// Builds one ticket card per list item. Bindings without a source resolve against the
             /// ticket item; bindings sourced from the page reach the page's binding context, so the

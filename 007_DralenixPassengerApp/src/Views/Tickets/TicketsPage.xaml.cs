@@ -11,6 +11,7 @@ using Dralenix.App.ViewModels.Tickets;
 using Dralenix.PassengerApp.Views.Payments;
 using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Response;
+using TicketsViewModel = Dralenix.PassengerApp.ViewModels.TicketsViewModel;
 
 namespace Dralenix.PassengerApp.Views.Tickets
 {

@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
 using Dralenix.App.Controls;
-using Dralenix.App.Enums;
 using Dralenix.App.Services.Models.Api.Response.NextStop;
 using Dralenix.App.Utils;
 using Dralenix.App.ViewModels.Travel;
-using Dralenix.Companies.Enums;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -9,6 +9,12 @@ namespace Dralenix.PassengerApp.Views.Travel
 {
     public partial class JourneyPlanner : ContentPage
     {
+        SearchBar Origin;
+        SearchBar Destination;
+        WordOfTheDayComponent wordOfTheDay;
+        Grid FilteredResults;
+        MenuComponent Menu;
+
         /// <summary>
         /// The template is added to Resources before the results list reads it by key. The results
         /// grid shares a cell with the options and is added after them, so it draws on top; it
@@ -16,7 +22,7 @@ namespace Dralenix.PassengerApp.Views.Travel
         /// </summary>
         private void InitializeComponent()
         {
-            var autocompleteResultsTemplate = new DataTemplate(LoadAutocompleteResultsTemplate);
+            var autocompleteResultsTemplate = new DataTemplate(CreateDescriptionCell);
             Resources = new ResourceDictionary();
             Resources.Add("AutocompleteResultsTemplate", autocompleteResultsTemplate);
             Title = "Plan your journey";

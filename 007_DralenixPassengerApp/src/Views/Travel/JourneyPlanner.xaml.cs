@@ -8,7 +8,7 @@ namespace Dralenix.PassengerApp.Views.Travel
     using Dralenix.App.ViewModels.Travel;
     using Dralenix.PassengerApp.Helpers;
     using Dralenix.PassengerApp.Views.Components;
-    using GalroZo.GoogleServices.Entities;
+    using RiseToolkit.GoogleServices.Entities;
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using Dralenix.App.ViewModels.Travel;
-using Dralenix.Companies.Entities;
 using RiseToolkit.GoogleServices.Entities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
