@@ -174,12 +174,12 @@ namespace Dralenix.PassengerApp.Helpers
 
             if (haveOutbound)
             {
-                outboundTask.Result.Result.Direction = DirectionEnum.Inbound;
+                outboundTask.Result.Result.Direction = DirectionEnum.Outbound;
             }
             
             if (haveInbound)
             {
-                busInboundTask.Result.Result.Direction = DirectionEnum.Outbound;
+                busInboundTask.Result.Result.Direction = DirectionEnum.Inbound;
             }
             
             // With both directions available, one tabbed page shows both directions.

@@ -220,7 +220,7 @@ namespace Dralenix.PassengerApp.Views.Components
             // vehicle references.
             var changePage = new PageChangeEvent()
             {
-                TabbedPage = new HelpPage(HelpIssue.Bug, $"Service: {Vehicle.LineRef}\nVehicle: {Vehicle.VehicleRef}\n\n"),
+                TabbedPage = new HelpPage(HelpIssue.App, $"Service: {Vehicle.LineRef}\nVehicle: {Vehicle.VehicleRef}\n\n"),
                 NavigateAfterGoingToRoot = true
             };
 

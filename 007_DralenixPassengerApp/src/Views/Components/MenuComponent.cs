@@ -35,7 +35,7 @@ namespace Dralenix.PassengerApp.Views.Components
         public List<MasterDetailPageMenuItem> ticketMenu;
         public List<MasterDetailPageMenuItem> accountMenu;
 
-        public bool HasConpany => companyMenu.Any();
+        public bool HasCompany => companyMenu.Any();
         public bool HasTravel => travelMenu.Any();
         public bool HasTickets => ticketMenu.Any();
 

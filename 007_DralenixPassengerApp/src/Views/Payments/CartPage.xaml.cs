@@ -82,7 +82,8 @@ namespace Dralenix.PassengerApp.Views.Payments
                 WarningMessage = result.WarningMessage,
                 PromoCode = new Dralenix.App.Services.Models.ApiV2.Response.PromoCode
                 {
-                    Applied = result.PromoCodeApplied
+                    Applied = result.PromoCodeApplied,
+                    Message = result.PromoCodeMessage
                 }
             };
         }
@@ -172,6 +173,7 @@ namespace Dralenix.PassengerApp.Views.Payments
                 }
                 else
                 {
+                    paymentUserDetails = (await App.Current.ApiService.Cards(this.user.UserName, this.user.Password)).Result ?? new PaymentUserDetails();
                     noPhotoModal = new NoPhotoModal();
                     noPhotoModal.NoPhotoEvent += Page_NoPhotoEvent;
                     await Navigation.PushModalAsync(noPhotoModal);

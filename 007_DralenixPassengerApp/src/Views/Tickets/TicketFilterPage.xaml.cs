@@ -37,7 +37,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 {
                     var tags = new List<TicketTagViewModel>();
                     (BindingContext as TicketTagListViewModel).IsBusy = true;
-                    var response = await App.Current.NextStopApiService.TicketingService.GetTags(App.Current.SettingsService.Region?.Name , TicketCategory.Basic);
+                    var response = await App.Current.NextStopApiService.TicketingService.GetTags(App.Current.SettingsService.Region?.Name , TicketCategory.Mobile);
 
 
                     // add root tag

@@ -56,7 +56,7 @@ namespace Dralenix.PassengerApp.Views.Travel
             {
                 // When Result is null the previous Items are kept, so a failed reload leaves the
                 // last list on screen.
-                ViewModel.Items = new System.Collections.ObjectModel.ObservableCollection<BusServiceItemViewModel>(servicesResult.Result.Select(x => BusServiceItemViewModel.Convert(x)).ToList());
+                ViewModel.Items = new System.Collections.ObjectModel.ObservableCollection<BusServiceItemViewModel>(servicesResult.Result.Select(x => BusServiceItemViewModel.Convert(x, App.Current.SettingsService.Region?.Id)).ToList());
             }
 
             // Runs whether or not the load succeeded, so the loading overlay never stays up.

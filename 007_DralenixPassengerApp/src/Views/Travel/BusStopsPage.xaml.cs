@@ -104,7 +104,7 @@ namespace Dralenix.PassengerApp.Views.Travel
             // Favourites are keyed by service name and region id. Subscriptions are keyed by
             // TicketerCode.
             ViewModel.IsSaved = Favourites.IsBusServiceSaved(service.Service, App.Current.SettingsService.Region?.Id);
-            ViewModel.IsSubscribed = App.Current.SettingsService.SavedSubscriptions.Any(x => x.Type == AppNotificationActionEnum.BusService && x.Key == ViewModel.Service.TicketerCode);
+            ViewModel.IsSubscribed = App.Current.SettingsService.SavedSubscriptions.Any(x => x.Type == AppNotificationActionEnum.Service && x.Key == ViewModel.Service.TicketerCode);
 
             // SetSubscribedStatus reads ViewModel, so it must run after BindingContext is set.
             SetSubscribedStatus();
@@ -701,13 +701,13 @@ namespace Dralenix.PassengerApp.Views.Travel
                     ViewModel.IsBusy = true;
                     if (ViewModel.IsSubscribed)
                     {
-                        await ViewModels.NotificationSettingsViewModel.UnSubscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Service.Service, ViewModel.Service.TicketerCode, AppNotificationActionEnum.BusService));
+                        await ViewModels.NotificationSettingsViewModel.UnSubscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Service.Service, ViewModel.Service.TicketerCode, AppNotificationActionEnum.Service));
                         Modal.Success("Removed!", "Sucessfully removed from your subscriptions.");
                         ViewModel.IsSubscribed = false;
                     }
                     else
                     {
-                        await ViewModels.NotificationSettingsViewModel.Subscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Service.Service, ViewModel.Service.TicketerCode, AppNotificationActionEnum.BusService));
+                        await ViewModels.NotificationSettingsViewModel.Subscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Service.Service, ViewModel.Service.TicketerCode, AppNotificationActionEnum.Service));
                         Modal.Success("Saved!", "Sucessfully added to your subscriptions.");
                         ViewModel.IsSubscribed = true;
                     }

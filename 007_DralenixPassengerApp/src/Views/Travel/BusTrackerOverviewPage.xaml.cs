@@ -160,7 +160,7 @@ namespace Dralenix.PassengerApp.Views.Travel
                         ViewModel.Items = new ObservableCollection<BusServiceItemViewModel>(
                             services.Result
                                 .Where(x => x.HasLiveBusData)
-                                .Select(x => BusServiceItemViewModel.Convert(x))
+                                .Select(x => BusServiceItemViewModel.Convert(x, App.Current.SettingsService.Region?.Id))
                                 .ToList()
                         );
                     });
