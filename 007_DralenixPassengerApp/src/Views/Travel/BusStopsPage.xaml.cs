@@ -24,6 +24,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Xaml;
 using Device = Xamarin.Forms.Device;
+using BusStopModel = Dralenix.NextStop.Models.BusStopModel;
 using LocationModel = Dralenix.App.Location.Models.LocationModel;
 using Notifications = Dralenix.App.Utils.Notifications;
 using Page = Xamarin.Forms.Page;
