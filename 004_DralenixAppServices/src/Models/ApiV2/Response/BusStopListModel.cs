@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Dralenix.App.Services.Models.ApiV2.Response
 {
     /// <summary>
-    /// The stops near a place, nearest first.
+    /// Stops near a position, nearest first, each with its departures when they were asked for.
     /// </summary>
     public class BusStopListModel
     {
