@@ -111,6 +111,7 @@ namespace Xamarin.Essentials
 
         public static Task<bool> OpenAsync(string uri) => OpenAsync(uri, BrowserLaunchMode.SystemPreferred);
         public static Task<bool> OpenAsync(Uri uri) => OpenAsync(uri.ToString());
+        public static Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options) => OpenAsync(uri.ToString(), options);
         public static Task<bool> OpenAsync(string uri, BrowserLaunchMode launchMode) => OpenAsync(uri, new BrowserLaunchOptions { LaunchMode = launchMode });
         public static Task<bool> OpenAsync(string uri, BrowserLaunchOptions options)
         {
