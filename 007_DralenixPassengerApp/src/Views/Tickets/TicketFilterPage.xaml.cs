@@ -2,7 +2,7 @@ using Dralenix.App.Services.Models.ApiV2.Response;
 using Dralenix.App.ViewModels.Tickets;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Dralenix.App.Services.NextStopApi.TicketingService;
+using static Dralenix.App.Services.NextStopApi.TicketingService;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -37,7 +37,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 {
                     var tags = new List<TicketTagViewModel>();
                     (BindingContext as TicketTagListViewModel).IsBusy = true;
-                    var response = await App.Current.NextStopApiService.TicketingService.GetTags(App.Current.SettingsService.Region?.Name , TicketCategory.Basic);
+                    var response = await App.Current.NextStopApiService.TicketingService.GetTags(App.Current.SettingsService.Region?.Name , TicketCategory.Mobile);
 
 
                     // add root tag

@@ -24,6 +24,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Xaml;
 using Device = Xamarin.Forms.Device;
+using BusStopModel = Dralenix.NextStop.Models.BusStopModel;
 using LocationModel = Dralenix.App.Location.Models.LocationModel;
 using Notifications = Dralenix.App.Utils.Notifications;
 using Page = Xamarin.Forms.Page;
@@ -104,7 +105,7 @@ namespace Dralenix.PassengerApp.Views.Travel
             // Favourites are keyed by service name and region id. Subscriptions are keyed by
             // TicketerCode.
             ViewModel.IsSaved = Favourites.IsBusServiceSaved(service.Service, App.Current.SettingsService.Region?.Id);
-            ViewModel.IsSubscribed = App.Current.SettingsService.SavedSubscriptions.Any(x => x.Type == AppNotificationActionEnum.BusService && x.Key == ViewModel.Service.TicketerCode);
+            ViewModel.IsSubscribed = App.Current.SettingsService.SavedSubscriptions.Any(x => x.Type == AppNotificationActionEnum.Service && x.Key == ViewModel.Service.TicketerCode);
 
             // SetSubscribedStatus reads ViewModel, so it must run after BindingContext is set.
             SetSubscribedStatus();
@@ -701,13 +702,13 @@ namespace Dralenix.PassengerApp.Views.Travel
                     ViewModel.IsBusy = true;
                     if (ViewModel.IsSubscribed)
                     {
-                        await ViewModels.NotificationSettingsViewModel.UnSubscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Service.Service, ViewModel.Service.TicketerCode, AppNotificationActionEnum.BusService));
+                        await ViewModels.NotificationSettingsViewModel.UnSubscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Service.Service, ViewModel.Service.TicketerCode, AppNotificationActionEnum.Service));
                         Modal.Success("Removed!", "Sucessfully removed from your subscriptions.");
                         ViewModel.IsSubscribed = false;
                     }
                     else
                     {
-                        await ViewModels.NotificationSettingsViewModel.Subscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Service.Service, ViewModel.Service.TicketerCode, AppNotificationActionEnum.BusService));
+                        await ViewModels.NotificationSettingsViewModel.Subscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Service.Service, ViewModel.Service.TicketerCode, AppNotificationActionEnum.Service));
                         Modal.Success("Saved!", "Sucessfully added to your subscriptions.");
                         ViewModel.IsSubscribed = true;
                     }
