@@ -14,7 +14,6 @@ using RiseToolkit.Native;
 using Dralenix.App;
 using Dralenix.PassengerApp.Views.Notifications;
 using Dralenix.App.Utils;
-using Dralenix.PassengerApp.Views.SingleSignOn;
 using Dralenix.PassengerApp.Views.Company;
 using System.Globalization;
 using Dralenix.App.Resources;
@@ -493,7 +492,7 @@ namespace Dralenix.PassengerApp
                     return null;
                 }
 
-                var response = (new LocationModel() { Latitude = position.Latitude, Longitude = position.Longitude }
+                var response = (new Dralenix.App.Location.Models.LocationModel() { Latitude = position.Latitude, Longitude = position.Longitude }
 ); ;
 
                 return(response);

@@ -17,7 +17,7 @@ namespace Dralenix.PassengerApp
     {
         Position CurrentPosition { get; set; }
 
-        Task<LocationModel> GetLastLocationAsync(int timeout = 10);
+        Task<Dralenix.App.Location.Models.LocationModel> GetLastLocationAsync(int timeout = 10);
         bool IsLocationListening();
         Task<bool> StartLocationListeningAsync(TimeSpan minimumTime, double minimumDistance, bool includeHeading = false, ListenerSettings listenerSettings = null);
         Task<bool> StopLocationListeningAsync();

@@ -8,7 +8,8 @@ namespace Dralenix.App.Converters
     /// <summary>
     /// Turns a Font Awesome icon spec such as "fas, star" or "far bell" (style, then icon name)
     /// into a glyph image; the parameter is its colour (a Color or a colour name), white if none.
-    /// Styles: fas solid, fa and far regular, fab brands.
+    /// Styles: fas solid, fa and far regular, fab brands; the app's resources may name each
+    /// style's font file under the family key.
     /// </summary>
     public class FontAwesomeConverter : IValueConverter
     {
@@ -50,6 +51,10 @@ namespace Dralenix.App.Converters
             }
 
             var family = parts[0] == "fas" ? SolidFontFamily : parts[0] == "fab" ? BrandsFontFamily : RegularFontFamily;
+            if (Application.Current != null && Application.Current.Resources.TryGetValue(family, out var font))
+            {
+                family = font is OnPlatform<string> onPlatform ? onPlatform : font as string ?? family;
+            }
             return new FontImageSource
             {
                 FontFamily = family,

@@ -261,7 +261,7 @@ namespace Dralenix.PassengerApp.Helpers
 
         internal static async Task JourneyPlannerPage()
         {
-            await App.Current.MainPage.Navigation.PushAsync(new JourneyPlanner());
+            await App.Current.MainPage.Navigation.PushAsync(new Views.Travel.JourneyPlanner());
         }
 
         internal static async Task JourneyPlannerResultsPage(string origin, string destination, DirectionsRequestRespModel results)
@@ -287,7 +287,7 @@ namespace Dralenix.PassengerApp.Helpers
                 // A null ticket or barcode throws here and ends up in the catch below.
                 var page = new TicketPage
                 {
-                    BindingContext = new MyTicketViewModel
+                    BindingContext = new Dralenix.App.ViewModels.Tickets.v2.MyTicketViewModel
                     {
                         TripTicketID = tripId,
                         Ticket = ticket, Barcode = ticket.Barcode.Base64.Uri

@@ -3,7 +3,7 @@ using Dralenix.App.Services.Extensions;
 using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.Services.Models.ApiV2.Response;
-using Dralenix.App.Services.NextStopApi.TicketingService;
+using static Dralenix.App.Services.NextStopApi.TicketingService;
 using Dralenix.App.ViewModels.Account;
 using System;
 using System.Collections.Generic;
@@ -141,9 +141,9 @@ namespace Dralenix.PassengerApp.Service
             // time limit.
             if (myTickets != null && myTickets.Success)
             {
-                var hasUsedTickets = myTickets.Result.Tickets.FindAll(x => x.Status == TicketStatus.Used).HasItems();
-                var hasCancelledTickets = myTickets.Result.Tickets.FindAll(x => x.Status == TicketStatus.Cancellled).HasItems();
-                var hasExpiredTickets = myTickets.Result.Tickets.FindAll(x => x.Status == TicketStatus.Available && x.ExpiryDate < DateTime.Now).HasItems();
+                var hasUsedTickets = myTickets.Result.Tickets.FindAll(x => x.Status == TicketStatus.Expired).HasItems();
+                var hasCancelledTickets = myTickets.Result.Tickets.FindAll(x => x.Status == TicketStatus.Cancelled).HasItems();
+                var hasExpiredTickets = myTickets.Result.Tickets.FindAll(x => x.Status == TicketStatus.Purchased && x.ExpiryDate < DateTime.Now).HasItems();
 
                 if (!hasCancelledTickets && !hasExpiredTickets && !hasUsedTickets)
                 {
@@ -200,7 +200,7 @@ namespace Dralenix.PassengerApp.Service
             try
             {
                 // Asks for up to 1000 adult mobile tickets from the first page.
-                var results = await App.Current.NextStopApiService.TicketingService.GetTickets(1000, 0, TicketCategory.Mobile, region, new[] { t }, Dralenix.App.Services.Models.Api.Response.TicketFareType.Adult);
+                var results = await App.Current.NextStopApiService.TicketingService.GetTickets(1000, 0, TicketCategory.Mobile, region, new[] { t }, Dralenix.App.Services.Models.Api.Response.TicketFareType.Default);
                 App.Current.SettingsService.SavedTicketsByTag[tag] = results;
                 App.Current.SettingsService.SavedTicketsDate = DateTime.Now;
                 return results;

@@ -4,7 +4,6 @@ using Dralenix.App.Resources;
 using Dralenix.App.Services.Models;
 using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Response;
-using Dralenix.App.Validations;
 using Dralenix.App.ViewModels.Company;
 using Dralenix.PassengerApp.Views.Account;
 using System;

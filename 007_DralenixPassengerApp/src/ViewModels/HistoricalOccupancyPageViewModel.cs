@@ -1,5 +1,4 @@
 using Dralenix.App.Services.Extensions;
-using Dralenix.PassengerApp.LocalResources;
 using System;
 using Xamarin.Essentials;
 using Dralenix.App.ViewModels;
@@ -185,7 +184,7 @@ namespace Dralenix.PassengerApp.ViewModels
 
             var group = new WaypointGroup();
 
-            VehicleOccupancy last = VehicleOccupancy.None;
+            VehicleOccupancy last = VehicleOccupancy.NotAvailable;
 
             foreach(var vehicleMatch in vehicleMatches)
             {
@@ -205,13 +204,13 @@ namespace Dralenix.PassengerApp.ViewModels
 
                 switch(current)
                 {
-                    case VehicleOccupancy.FULL:
+                    case VehicleOccupancy.High:
                         group.Colour = "Red";
                         break;
-                    case VehicleOccupancy.MEDIUM:
+                    case VehicleOccupancy.Medium:
                         group.Colour = "Orange";
                         break;
-                    case VehicleOccupancy.LOW:
+                    case VehicleOccupancy.Low:
                         group.Colour = "Green";
                         break;
                     default:

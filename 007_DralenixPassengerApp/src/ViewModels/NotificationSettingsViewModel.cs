@@ -170,12 +170,12 @@ namespace Dralenix.PassengerApp.ViewModels
                         AppNotificationActionEnum.Region));
 
                 // A line entry uses its ticketer code as key, so subscribing sends that code to
-                // the server with the Operator type.
+                // the server with the Service type.
                 var services = serviceTask.Result.Result
                     .Select(x => new SubscriptionItem(
                         x.LineName,
                         x.TicketerCode,
-                        AppNotificationActionEnum.Operator));
+                        AppNotificationActionEnum.Service));
 
                 // The "all alerts" entry always comes first, followed by lines, then regions.
                 var list = new List<SubscriptionItem>(new[]
@@ -183,7 +183,7 @@ namespace Dralenix.PassengerApp.ViewModels
                     new SubscriptionItem(
                         NetworkHeader,
                         "anything",
-                        AppNotificationActionEnum.All),
+                        AppNotificationActionEnum.Generic),
                 }).Concat(services).Concat(regions);
 
                 Items = SetIsSubscribed(list.ToList()).ToObservableCollection();
@@ -255,7 +255,7 @@ namespace Dralenix.PassengerApp.ViewModels
                     .Select(x => new SubscriptionItem(x.GroupName, x.GroupName, x.Action));
 
             var network = converted
-                .FirstOrDefault(x => x.Type == AppNotificationActionEnum.All);
+                .FirstOrDefault(x => x.Type == AppNotificationActionEnum.Generic);
 
             if (network != null)
             {
@@ -267,7 +267,7 @@ namespace Dralenix.PassengerApp.ViewModels
                 networkConverted.Add(new SubscriptionItem(
                     NetworkHeader,
                     "anything",
-                    AppNotificationActionEnum.All));
+                    AppNotificationActionEnum.Generic));
 
                 converted = networkConverted;
             }

@@ -144,7 +144,7 @@ namespace Dralenix.PassengerApp.ViewModels
             App.Current.SettingsService.SavedServices = null;
             App.Current.SettingsService.TicketTag = null;
 
-            await NavigationHelper.DestinationOrHome(r.Destinations);
+            await NavigationHelper.DestinationOrHome(r.Destinations, false);
         }
     }
 }

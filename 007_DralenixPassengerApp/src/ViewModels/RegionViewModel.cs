@@ -1,4 +1,3 @@
-using Dralenix.App.Resources.Text;
 using Dralenix.App.ViewModels.Company;
 
 namespace Dralenix.PassengerApp.ViewModels

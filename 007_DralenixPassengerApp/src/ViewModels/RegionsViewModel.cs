@@ -52,20 +52,20 @@ namespace Dralenix.PassengerApp.ViewModels
         /// </summary>
         public static async Task<RegionResponseModel> GetRegions()
         {
-            var regions = await Dralenix.App.App.Current.NextStopApiService.GetRegionsAsync();
+            var regions = await App.Current.NextStopApiService.GetRegionsAsync();
             // Each empty list means no filtering at that step. The type filter always runs first.
-            if (Dralenix.App.App.Current.CompanyConfiguration.RegionTypesToShow.Any())
-                regions.Items = regions.Items.Where(x => Dralenix.App.App.Current.CompanyConfiguration.RegionTypesToShow.Contains(x.Type))
+            if (App.Current.CompanyConfiguration.RegionTypesToShow.Any())
+                regions.Items = regions.Items.Where(x => App.Current.CompanyConfiguration.RegionTypesToShow.Contains(x.Type))
                     .ToList();
             // RegionsToShow wins over RegionsToIgnore, which is read only when RegionsToShow is
             // empty. With show {A} and ignore {A}, region A is kept.
-            if (Dralenix.App.App.Current.CompanyConfiguration.RegionsToShow.Any())
+            if (App.Current.CompanyConfiguration.RegionsToShow.Any())
                 regions.Items =
-                    regions.Items.Where(x => Dralenix.App.App.Current.CompanyConfiguration.RegionsToShow.Contains(x.Name))
+                    regions.Items.Where(x => App.Current.CompanyConfiguration.RegionsToShow.Contains(x.Name))
                         .ToList();
-            else if (Dralenix.App.App.Current.CompanyConfiguration.RegionsToIgnore.Any())
+            else if (App.Current.CompanyConfiguration.RegionsToIgnore.Any())
                 regions.Items =
-                    regions.Items.Where(x => !Dralenix.App.App.Current.CompanyConfiguration.RegionsToIgnore.Contains(x.Name))
+                    regions.Items.Where(x => !App.Current.CompanyConfiguration.RegionsToIgnore.Contains(x.Name))
                         .ToList();
             return regions;
         }

@@ -27,6 +27,20 @@ namespace Dralenix.PassengerApp.Views
         /// Creates a new instance of the NotificationDetailPage
         /// </summary>
         /// <param name="vm"></param>
+        public NotificationDetailPage(NotificationDetailViewModel vm)
+        {
+            BindingContext = vm;
+            InitializeComponent();
+            UpdateContent.Source = new HtmlWebViewSource
+            {
+                Html = "<html><head><style>" + Application.Current.Resources["BaseHTMLStyle"] + "</style></head><body>" + (vm.Content?.Message ?? "") + "</body></html>"
+            };
+        }
+
+        /// <summary>
+        /// Creates a new instance of the NotificationDetailPage
+        /// </summary>
+        /// <param name="vm"></param>
         /// <param name="page"></param>
         public NotificationDetailPage(NotificationDetailViewModel vm, ContentPage page) : this(vm)
         {

@@ -1,4 +1,5 @@
 using System;
+using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,6 +10,21 @@ namespace Dralenix.PassengerApp.Views
     public partial class ServiceUpdatePage : ContentPage
     {
         ServiceUpdateViewModel ViewModel => (ServiceUpdateViewModel)BindingContext;
+
+        public ServiceUpdatePage(ServiceUpdateViewModel item)
+        {
+            BindingContext = item;
+            InitializeComponent();
+            // The update's HTML is shown in the app's base style, its links opened outside.
+            UpdateContent.Source = new HtmlWebViewSource
+            {
+                Html = "<html><head><style>" + Application.Current.Resources["BaseHTMLStyle"] + "</style></head><body>" + CleanString(item.Description ?? "") + "</body></html>"
+            };
+        }
+
+        public ServiceUpdatePage(RssModelModel item) : this(new ServiceUpdateViewModel(item))
+        {
+        }
 
         private string CleanString(string v)
         {

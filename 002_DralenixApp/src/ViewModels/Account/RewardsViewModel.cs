@@ -23,9 +23,7 @@ namespace Dralenix.App.ViewModels.Account
         public string Content { get; set; }
         public string Terms { get; set; }
         public int Points { get; set; }
-        public string Promocode { get; set; }
-        public DateTime? StartDate { get; set; }
-        public DateTime? ExpiryDate { get; set; }
+        public RewardPromocode Promocode { get; set; }
         public MyRewardStatus Status { get; set; }
 
         private int pointsBalance;
@@ -51,7 +49,17 @@ namespace Dralenix.App.ViewModels.Account
         /// <summary>
         /// An own reward's code can be used while it is unused and has a code.
         /// </summary>
-        public bool CanUseCode => Status == MyRewardStatus.Unused && !string.IsNullOrEmpty(Promocode);
+        public bool CanUseCode => Status == MyRewardStatus.Unused && !string.IsNullOrEmpty(Promocode?.Code);
+    }
+
+    /// <summary>
+    /// An own reward's code and the dates it can be used between.
+    /// </summary>
+    public class RewardPromocode
+    {
+        public string Code { get; set; }
+        public DateTime? StartDate { get; set; }
+        public DateTime? ExpiryDate { get; set; }
     }
 
     public class RewardItemModel
@@ -76,9 +84,7 @@ namespace Dralenix.App.ViewModels.Account
                     Content = x.Content,
                     Terms = x.Terms,
                     Points = x.Points,
-                    Promocode = x.Promocode,
-                    StartDate = x.StartDate,
-                    ExpiryDate = x.ExpiryDate,
+                    Promocode = new RewardPromocode { Code = x.Promocode, StartDate = x.StartDate, ExpiryDate = x.ExpiryDate },
                     Status = x.Status
                 }
             };

@@ -5,7 +5,6 @@ using Dralenix.App.Utils;
 using Dralenix.App.ViewModels;
 using Dralenix.App.ViewModels.Account;
 using Dralenix.App.ViewModels.Travel;
-using Dralenix.Config;
 using Dralenix.PassengerApp.Helpers;
 using Dralenix.PassengerApp.Views.Components;
 using System;

@@ -2,9 +2,8 @@ using Dralenix.App.Services.Models.Api.Request;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Dralenix.App;
-using Dralenix.App.Models.View.UserTransport;
 using Dralenix.App.ViewModels.Company;
-using Dralenix.App.ViewModels.UserTransport;
+using Dralenix.App.ViewModels.Account;
 using Dralenix.App.Services.Helpers;
 using Dralenix.PassengerApp.Views.Company;
 

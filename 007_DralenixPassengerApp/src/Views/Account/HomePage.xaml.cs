@@ -80,18 +80,18 @@ namespace Dralenix.PassengerApp.Views.Account
 
             try
             {
-                // An existing schedules or general operational subscription counts as already
+                // An existing service-update or general subscription counts as already
                 // answered, so no prompt.
-                if (App.Current.SettingsService.SavedSubscriptions.Any((x) => x.Type == AppNotificationActionEnum.Schedules || x.Type == AppNotificationActionEnum.GeneralOperational))
+                if (App.Current.SettingsService.SavedSubscriptions.Any((x) => x.Type == AppNotificationActionEnum.Service || x.Type == AppNotificationActionEnum.Generic))
                     return;
 
                 if (await App.Current.MainPage.DisplayAlert("Service Updates", $"Would you like to subscribe to service updates for {ViewModel.Region.DisplayName}. This will allow us to send you information about the bus service, including changes to timetables and any disruptions to scheduled departures.", "Yes", "No"))
                 {
-                    await NotificationSettingsViewModel.Subscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Region.DisplayName, ViewModel.Region.Name, AppNotificationActionEnum.Schedules));
+                    await NotificationSettingsViewModel.Subscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Region.DisplayName, ViewModel.Region.Name, AppNotificationActionEnum.Service));
                 }
                 else
                 {
-                    await NotificationSettingsViewModel.UnSubscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Region.DisplayName, ViewModel.Region.Name, AppNotificationActionEnum.Schedules));
+                    await NotificationSettingsViewModel.UnSubscribe(App.Current.SettingsService.User.Id, new SubscriptionItem(ViewModel.Region.DisplayName, ViewModel.Region.Name, AppNotificationActionEnum.Service));
                 }
             }
             catch (Exception) { }

@@ -5,11 +5,8 @@ using System.Collections.Generic;
 
 using Dralenix.App;
 
-using Dralenix.App.Clients;
 
-using Dralenix.App.Models.Notifications;
 
-using Dralenix.App.Models.Requests.Notifications;
 
 using Dralenix.App.Resources;
 
@@ -17,15 +14,12 @@ using Dralenix.App.Services;
 
 using Dralenix.App.TemplateSelectors;
 
-using Dralenix.App.Views;
 
-using Dralenix.Config;
 
 using Dralenix.PassengerApp.Views.Components;
 
 using Dralenix.PassengerApp.Views.Templates;
 
-using RiseToolkit.GoogleServices.Analytics.HelperClasses;
 
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using Dralenix.App.Controls;
-using Dralenix.PassengerApp.Models;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Xamarin.Essentials;
@@ -7,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Dralenix.PassengerApp.Views.Notifications {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NotificationsPage : ContentPage {
 
         private DataTemplate CreateServiceUpdateTemplate() {
@@ -91,18 +89,5 @@ namespace Dralenix.PassengerApp.Views.Notifications {
             });
         }
 
-        /// <summary>
-        /// Page resources win over application resources with the same key. A key found in neither
-        /// throws KeyNotFoundException, which surfaces when a cell is created.
-        /// </summary>
-        private object FindStaticResource(string key) {
-            if (Resources != null && Resources.TryGetValue(key, out var value)) {
-                return value;
-            }
-            if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value)) {
-                return value;
-            }
-            throw new KeyNotFoundException($"StaticResource not found for key {key}");
-        }
     }
 }

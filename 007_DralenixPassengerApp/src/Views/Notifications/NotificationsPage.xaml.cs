@@ -53,15 +53,15 @@ namespace Dralenix.PassengerApp.Views.Notifications
             if (item != null)
             {
                 ViewModel.IsLoading = true;
-                if (item.Type == NotificationType.ServiceRegistrationShare)
+                if (item.Type == NotificationType.Alert)
                 {
-                    if (item.Event == NotificationEvent.OperationalServiceUpdateCreatedByCompany)
+                    if (item.Event == NotificationEvent.Service)
                     {
                         // A service update notice without update details does nothing when tapped.
                         if (item.Details.ServiceUpdate != null)
                             await Navigation.PushAsync(new ServiceUpdatePage(item.Details.ServiceUpdate));
                     }
-                    else if (item.Event == NotificationEvent.OperationalServiceUpdateForReservation)
+                    else if (item.Event == NotificationEvent.Region)
                     {
                         if (item.Details.ServiceUpdate != null)
                             await Navigation.PushAsync(new ServiceUpdatePage(item.Details.ServiceUpdate));
@@ -71,7 +71,7 @@ namespace Dralenix.PassengerApp.Views.Notifications
                         await Navigation.PushAsync(new NotificationDetailPage(NotificationDetailViewModel.Convert(item)));
                     }
                 }
-                if (item.Type == NotificationType.TicketSale)
+                if (item.Type == NotificationType.Ticket)
                 {
                     // TicketSale items are expected to carry a ticket.
                     await ViewModel.AddToCart(item.Details.Ticket.TicketId);

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Dralenix.PassengerApp.Views.Templates
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RewardUnknownDefaultTemplate : TextCell
+    {
+        public RewardUnknownDefaultTemplate()
+        {
+            InitializeComponent();
+        }
+    }
+}
