@@ -526,7 +526,7 @@ namespace Dralenix.PassengerApp
                         PauseLocationUpdatesAutomatically = true
                     };
                 }
-                var result = await CrossGeolocator.Current.StartListeningAsync(minimumTime, minimumDistance, includeHeading, listenerSettings: null);
+                var result = await CrossGeolocator.Current.StartListeningAsync(minimumTime, minimumDistance, includeHeading, listenerSettings: listenerSettings);
 
                 // A quick 100 ms fix seeds CurrentPosition so StartNextStop can place the rider
                 // before the first PositionChanged event.
@@ -686,6 +686,7 @@ namespace Dralenix.PassengerApp
                 {
                     result.AnounceMe = false;
                 }
+                MessagingCenter.Send(this, "NextStop_Changed", result);
             }
         }
 
@@ -711,7 +712,7 @@ namespace Dralenix.PassengerApp
 
                     if (Dralenix.App.Utils.Notifications.AudioAnnouncementEnabled)
                     {
-                        var speech = "Your stop " + e.Details.BusStop.Atcocode + " is approaching.";
+                        var speech = "Your stop " + e.Details.BusStop.Name + " is approaching.";
                         await CrossTextToSpeech.Current.Speak(speech);
                     }
                     //display a modal with a countdown
@@ -786,7 +787,7 @@ namespace Dralenix.PassengerApp
                 NotificationsPage notificationsPage = new NotificationsPage();
                 // Replaces the whole navigation root, so Back from notifications returns to
                 // HomePage.
-                Current.MainPage = new NavigationPage(new Views.Account.HomePage());
+                Current.MainPage = new NavigationPage(new Views.Account.HomePage(false));
                 Current.MainPage.Navigation.PushAsync(notificationsPage);
             }
         }
