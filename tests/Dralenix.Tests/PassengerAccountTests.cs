@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Dralenix.App.Extensions;
+using Dralenix.App.Services;
+using Dralenix.App.Services.Models.Api.Request;
+using Dralenix.App.Services.Models.ApiV2.Response;
+using Dralenix.App.Utils;
+using Dralenix.App.ViewModels;
+using Dralenix.App.ViewModels.Account;
+using Dralenix.App.ViewModels.Notifications;
+using Xunit;
+
+namespace Dralenix.Tests
+{
+    /// <summary>
+    /// The account screens' jobs (sign up, passwords, help, rewards, alert choices) through the
+    /// forms' view models and the services the pages hand them to, against stubs/Backend.
+    /// </summary>
+    public class PassengerAccountTests : IClassFixture<PortalServerFixture>
+    {
+        const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
+        readonly DraleNixService api;
+        readonly AuthenticationService auth;
+
+        public PassengerAccountTests(PortalServerFixture portal)
+        {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DRALENIX_DATA_DIR")))
+                Environment.SetEnvironmentVariable("DRALENIX_DATA_DIR", Path.Combine(Path.GetTempPath(), "dralenix-tests-" + Guid.NewGuid()));
+            api = portal.Client();
+            auth = new AuthenticationService(api);
+        }
+
+        /// <summary>As RegisterPage does: register the form, then sign in with the same form.</summary>
+        RegisterViewModel SignUp(string password = "bus-pass-1")
+        {
+            var form = new RegisterViewModel { Firstname = "Rhys", Lastname = "Evans", MobileNumber = "07700 900321", Username = $"rhys-{Guid.NewGuid():N}@example.com", Password = password };
+            Assert.True(auth.Register(form).Success);
+            return form;
+        }
+
+        [Fact]
+        public void SignUpFormRegistersAndSignsIn()
+        {
+            var form = SignUp();
+
+            var login = auth.Login(form);
+
+            Assert.True(login.Success);
+            Assert.Equal((form.Firstname, form.Lastname, form.Username), (login.Result.FirstName, login.Result.LastName, login.Result.EmailAddress));
+        }
+
+        [Fact]
+        public void LoginWithTheWrongPasswordIsRefused()
+        {
+            var login = auth.Login(new LoginViewModel { Username = SeedEmail, Password = "not-" + SeedPassword });
+
+            Assert.False(login.Success);
+            Assert.Contains("The user name or password is incorrect.", login.Messages);
+        }
+
+        [Fact]
+        public void ChangePasswordFormReplacesTheOldPassword()
+        {
+            var account = SignUp("first-pass");
+            var user = auth.Login(account).Result;
+            var form = new ChangePasswordViewModel { OldPassword = "first-pass", NewPassword = "second-pass", ConfirmNewPassword = "second-pass" };
+
+            Assert.False(auth.ChangePassword(user.Id, "wrong-pass", form.NewPassword).Success);
+            Assert.True(auth.ChangePassword(user.Id, form.OldPassword, form.NewPassword).Success);
+
+            Assert.False(auth.Login(new LoginViewModel { Username = account.Username, Password = form.OldPassword }).Success);
+            Assert.True(auth.Login(new LoginViewModel { Username = account.Username, Password = form.NewPassword }).Success);
+        }
+
+        [Theory]
+        [InlineData(SeedEmail, true)]
+        [InlineData("nobody@example.com", false)]
+        public void ForgotPasswordFormSendsAReminderToAKnownAddressOnly(string email, bool sent)
+        {
+            var form = new ForgotPasswordViewModel { Username = email };
+
+            Assert.Equal(sent, auth.ForgotPassword(form.Username).Success);
+        }
+
+        [Fact]
+        public void HelpFormSendsTheIssueItWasOpenedWith()
+        {
+            var form = new HelpViewModel(HelpIssue.LostProperty) { Username = "visitor@example.com", FirstName = "Sam", LastName = "Lee", Message = "I left a blue umbrella on the 7." };
+
+            // As HelpPage.Send_Clicked builds the request from the form.
+            var sent = api.Support(new SupportInputModel
+            {
+                Message = form.Message, EmailAddress = form.Username, EnquiryTypeCode = form.Reason.Item1, EnquiryType = form.Reason.Item2,
+                FirstName = form.FirstName, LastName = form.LastName, MobileNumber = form.MobileNumber
+            }).Result;
+            var empty = api.Support(new SupportInputModel { EmailAddress = form.Username, EnquiryTypeCode = form.Reason.Item1, EnquiryType = form.Reason.Item2 }).Result;
+
+            Assert.Equal(HelpIssue.LostProperty, form.Reason.Item1);
+            Assert.Contains(form.Reason, form.Issues);
+            Assert.True(sent.Success);
+            Assert.False(empty.Success);
+        }
+
+        [Fact]
+        public void RewardsShowWhatThePointsCanClaimAndAClaimedRewardMovesToMyRewards()
+        {
+            var user = auth.Login(new LoginViewModel { Username = SeedEmail, Password = SeedPassword }).Result;
+            // As RewardsPage loads its three lists.
+            var rewards = new RewardsViewModel
+            {
+                PointsBalance = api.Points(user.Id).Result.Result.CurrentBalance ?? 0,
+                Items = api.Rewards(user.Id).Result.Result.Objects.Select(RewardItemModel.Convert).ToObservableCollection()
+            };
+
+            Assert.All(rewards.Rewards, r => Assert.Equal(RewardType.Reward, r.Type));
+            Assert.All(rewards.Rewards, r => Assert.Equal(r.Reward.Points <= rewards.PointsBalance, r.Reward.CanClaim));
+            var claimable = rewards.Rewards.First(r => r.Reward.CanClaim).Reward;
+            var tooDear = rewards.Rewards.First(r => !r.Reward.CanClaim).Reward;
+            Assert.Equal(tooDear.Points - rewards.PointsBalance, tooDear.RewardPointsNeeded);
+
+            var heldBefore = api.MyRewards(user.Id).Result.Result.Objects.Count;
+            Assert.True(api.ClaimRewards(user.Id, claimable.Id).Result.Success);
+            rewards.MyItems = api.MyRewards(user.Id).Result.Result.Objects.Select(RewardItemModel.Convert).ToObservableCollection();
+            rewards.SetTab_Command.Execute(true);
+
+            // The newest of my rewards comes first.
+            var mine = rewards.Rewards.First();
+            Assert.Equal((RewardType.MyReward, MyRewardStatus.Unused, claimable.Id), (mine.Type, mine.Status, mine.Reward.Id));
+            Assert.True(mine.Reward.CanUseCode);
+            Assert.Equal(heldBefore + 1, rewards.MyRewardsCount);
+        }
+
+        [Fact]
+        public void SavedAlertChoicesAreMatchedByKeyAndKindAfterAReload()
+        {
+            var line = new SubscriptionItem("X1 Northtown - Hillvale", "X1", AppNotificationActionEnum.Service);
+            new SettingsService { SavedSubscriptions = new List<SubscriptionItem> { line } };
+
+            var saved = new SettingsService().SavedSubscriptions;
+
+            // The settings list marks an entry as subscribed with Contains, and merges with Distinct.
+            Assert.Contains(new SubscriptionItem("X1", "X1", AppNotificationActionEnum.Service), saved);
+            Assert.DoesNotContain(new SubscriptionItem("X1", "X1", AppNotificationActionEnum.Region), saved);
+            Assert.Single(saved.Concat(new[] { new SubscriptionItem(line.Name, line.Key, line.Type) }).Distinct());
+        }
+    }
+}
