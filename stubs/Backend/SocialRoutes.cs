@@ -58,7 +58,8 @@ namespace Backend
                 Objects = user.Notifications.OrderByDescending(n => n.Date).Select(n => new
                 {
                     n.Id, n.Type, n.Event, n.Date, Subject = n.Title, Content = n.Message,
-                    Details = n.FareId == null ? null : new { Ticket = new { TicketId = n.FareId, TicketName = store.TicketOf(store.Fare(n.FareId.Value)).Name, store.Fare(n.FareId.Value).Price } }
+                    // Details always comes, holding what the notification is about (the app reads it unchecked).
+                    Details = new { Ticket = n.FareId == null ? null : new { TicketId = n.FareId, TicketName = store.TicketOf(store.Fare(n.FareId.Value)).Name, store.Fare(n.FareId.Value).Price } }
                 })
             })));
 

@@ -6,10 +6,12 @@ using Dralenix.App.Extensions;
 using Dralenix.App.Services;
 using Dralenix.App.Services.Models.Api.Request;
 using Dralenix.App.Services.Models.ApiV2.Response;
+using Dralenix.App.TemplateSelectors;
 using Dralenix.App.Utils;
 using Dralenix.App.ViewModels;
 using Dralenix.App.ViewModels.Account;
 using Dralenix.App.ViewModels.Notifications;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Dralenix.Tests
@@ -144,6 +146,42 @@ namespace Dralenix.Tests
             Assert.Contains(new SubscriptionItem("X1", "X1", AppNotificationActionEnum.Service), saved);
             Assert.DoesNotContain(new SubscriptionItem("X1", "X1", AppNotificationActionEnum.Region), saved);
             Assert.Single(saved.Concat(new[] { new SubscriptionItem(line.Name, line.Key, line.Type) }).Distinct());
+        }
+
+        [Fact]
+        public void NotificationsListNewestFirstEachInItsCellAndATicketOneBuysItsFare()
+        {
+            var user = auth.Login(new LoginViewModel { Username = SeedEmail, Password = SeedPassword }).Result;
+            DataTemplate ticket = new DataTemplate(typeof(ViewCell)), general = new DataTemplate(typeof(ViewCell)), unknown = new DataTemplate(typeof(ViewCell));
+            var selector = new NotificationTemplateSelector { TicketTemplate = ticket, GeneralTemplate = general, UnknownTemplate = unknown };
+
+            // As NotificationsViewModel.GetItemsCommandAsync fills the list.
+            var items = api.NotificationsAsync(user.Id).Result.Objects.Select(x => new NotificationItemViewModelV2(x)).OrderByDescending(x => x.Date).ToList();
+
+            Assert.Equal(items.Select(x => x.Date).OrderByDescending(d => d), items.Select(x => x.Date));
+            var sale = items.Single(x => x.Type == NotificationType.Ticket);
+            Assert.Same(ticket, selector.SelectTemplate(sale, null));
+            Assert.Same(general, selector.SelectTemplate(items.Single(x => x.Type == NotificationType.Alert && x.Details?.ServiceUpdate == null), null));
+
+            // Tapping the ticket notification adds its fare to the basket (NotificationsViewModel.AddToCart).
+            var cart = api.AddToCart(user.Id, sale.Details.Ticket.TicketId).Result;
+            Assert.True(cart.Success);
+            Assert.Contains(api.Cart(user.Id).Result.Result.Details, line => line.TicketPriceId == sale.Details.Ticket.TicketId);
+        }
+
+        [Fact]
+        public void AlertSubscriptionToggledOnTheServerIsTheOneTheSettingsListMarks()
+        {
+            var user = auth.Login(SignUp()).Result;
+            var line = new SubscriptionItem("X1 Northtown - Hillvale", "X1", AppNotificationActionEnum.Service);
+
+            // As NotificationSettingsViewModel.Subscribe, then UpdateLocalSubscriptions reading the server back.
+            api.NotificationSubscribeToGroupAsync(user.Id, line.Key, line.Type).Wait();
+            var onServer = api.NotificationSubscriptionsAsync(user.Id).Result.Objects.Select(x => new SubscriptionItem(x.GroupName, x.GroupName, x.Action)).ToList();
+            Assert.Contains(line, onServer);
+
+            api.NotificationUnSubscribeToGroupAsync(user.Id, line.Key, line.Type).Wait();
+            Assert.DoesNotContain(line, api.NotificationSubscriptionsAsync(user.Id).Result.Objects.Select(x => new SubscriptionItem(x.GroupName, x.GroupName, x.Action)));
         }
     }
 }
