@@ -1,0 +1,367 @@
+// The stand-in device's part for Xamarin.Forms apps: prints the page on screen (title, texts,
+// entries with their placeholders, buttons, list rows, tabs, toolbar and menu items) and hands a
+// typed tap or text to the view that shows it, as a touch would.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace AndroidHost
+{
+    class FormsScreen
+    {
+        /// <summary>One thing shown: its text, and what a tap on it does (null: nothing).</summary>
+        class Shown
+        {
+            public string Text;
+            public string Line;
+            public int Depth;
+            public Element Element;
+            public Action Tap;
+        }
+
+        static readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+        static readonly ConditionalWeakTable<View, object> itemOf = new ConditionalWeakTable<View, object>();
+
+        public static bool HasPage => Application.Current?.MainPage != null;
+
+        public void Print(TextWriter o)
+        {
+            var page = Screen.VisiblePage(Application.Current);
+            if (page == null)
+            {
+                o.WriteLine("(no page)");
+                return;
+            }
+            var modal = Application.Current.MainPage.Navigation.ModalStack.Count > 0 ? " (modal)" : "";
+            o.WriteLine($"=== {Title(page)}{modal} ===");
+            foreach (var s in Collect(page).Where(s => s.Line != null))
+                o.WriteLine(new string(' ', 2 * s.Depth) + s.Line);
+        }
+
+        static string Title(Page page)
+        {
+            var titles = new List<string>();
+            for (Element e = page; e != null && !(e is Application); e = e.Parent)
+                if (e is Page p && !string.IsNullOrEmpty(p.Title) && !titles.Contains(p.Title))
+                    titles.Insert(0, p.Title);
+            return titles.Count == 0 ? page.GetType().Name : string.Join(" > ", titles);
+        }
+
+        /// <summary>What the page on screen shows, in order: tabs, toolbar, content, then the menu.</summary>
+        List<Shown> Collect(Page page)
+        {
+            var all = new List<Shown>();
+            for (Element e = page; e != null && !(e is Application); e = e.Parent)
+                if (e is TabbedPage tabbed)
+                {
+                    var tabs = tabbed.Children.Select(c => new Shown
+                    {
+                        Text = c.Title, Element = c, Line = c == tabbed.CurrentPage ? $"*{c.Title}*" : c.Title,
+                        Tap = () => tabbed.CurrentPage = c
+                    }).ToList();
+                    all.Add(new Shown { Line = "tabs: " + string.Join(" | ", tabs.Select(t => t.Line)) });
+                    all.AddRange(tabs.Select(t => { t.Line = null; return t; }));
+                }
+            var toolbar = new List<ToolbarItem>();
+            for (Element e = page; e != null && !(e is Application); e = e.Parent)
+                if (e is Page p)
+                    toolbar.AddRange(p.ToolbarItems.Where(t => !toolbar.Contains(t)));
+            if (toolbar.Count > 0)
+            {
+                all.Add(new Shown { Line = "toolbar: " + string.Join(" | ", toolbar.Select(t => t.Text ?? t.IconImageSource?.ToString())) });
+                all.AddRange(toolbar.Select(t => new Shown { Text = t.Text ?? t.IconImageSource?.ToString(), Element = t, Tap = () => ((IMenuItemController)t).Activate() }));
+            }
+            Walk(page, 0, all);
+            var menu = Menu(page);
+            if (menu != null)
+            {
+                var items = new List<Shown>();
+                Walk(menu, 1, items);
+                all.Add(new Shown { Line = "menu:" });
+                all.AddRange(items);
+            }
+            return all;
+        }
+
+        static Page Menu(Page page)
+        {
+            for (Element e = page; e != null && !(e is Application); e = e.Parent)
+            {
+                if (e is FlyoutPage f && !f.IsPresented) return f.Flyout;
+#pragma warning disable CS0618
+                if (e is MasterDetailPage m && !m.IsPresented) return m.Master;
+#pragma warning restore CS0618
+            }
+            return null;
+        }
+
+        static void Walk(Element element, int depth, List<Shown> all)
+        {
+            if (element is VisualElement v && !v.IsVisible)
+                return;
+            var text = TextOf(element);
+            if (text != null)
+                all.Add(new Shown { Text = text.Item1, Line = text.Item2, Depth = depth, Element = element, Tap = TapOf(element) });
+
+            if (element is ListView list)
+            {
+                foreach (var child in ((IElementController)list).LogicalChildren)
+                    Walk(child, depth, all);
+                Rows(list, depth, all);
+                return;
+            }
+            if (element is ItemsView items)
+            {
+                Items(items, depth, all);
+                return;
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                Walk(child, depth, all);
+        }
+
+        static void Rows(ListView list, int depth, List<Shown> all)
+        {
+            var templated = list.TemplatedItems;
+            if (list.IsGroupingEnabled)
+            {
+                for (var g = 0; g < templated.Count; g++)
+                {
+                    var group = ((ITemplatedItemsList<Cell>)templated).GetGroup(g);
+                    Row(group.HeaderContent, depth, all, null);
+                    for (var i = 0; i < group.Count; i++)
+                    {
+                        var (gi, ii) = (g, i);
+                        Row(group[i], depth + 1, all, cell => list.NotifyRowTapped(gi, ii, cell));
+                    }
+                }
+                return;
+            }
+            for (var i = 0; i < templated.Count; i++)
+            {
+                var index = i;
+                Row(templated[i], depth, all, cell => list.NotifyRowTapped(index, cell));
+            }
+        }
+
+        static void Row(Cell cell, int depth, List<Shown> all, Action<Cell> tap)
+        {
+            if (cell == null || !cell.IsEnabled && tap == null)
+                return;
+            var inside = new List<Shown>();
+            Walk(cell, depth + 1, inside);
+            var texts = inside.Where(s => !string.IsNullOrWhiteSpace(s.Text)).Select(s => s.Text).ToList();
+            all.Add(new Shown { Text = string.Join(" | ", texts), Line = "- " + string.Join(" | ", texts), Depth = depth, Element = cell, Tap = tap == null ? null : () => tap(cell) });
+            foreach (var s in inside)
+            {
+                s.Line = null;
+                s.Tap ??= tap == null ? null : () => tap(cell);
+            }
+            all.AddRange(inside);
+        }
+
+        static void Items(ItemsView items, int depth, List<Shown> all)
+        {
+            var source = items.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            if (source.Count == 0)
+            {
+                if (items.EmptyView is string empty) all.Add(new Shown { Text = empty, Line = empty, Depth = depth });
+                else if (items.EmptyView is View emptyView) Walk(emptyView, depth, all);
+                return;
+            }
+            var grouped = items is GroupableItemsView g && g.IsGrouped;
+            foreach (var item in source)
+            {
+                if (grouped)
+                {
+                    ItemRow(items, ((GroupableItemsView)items).GroupHeaderTemplate, item, depth, all, false);
+                    foreach (var inner in ((IEnumerable)item).Cast<object>())
+                        ItemRow(items, items.ItemTemplate, inner, depth + 1, all, true);
+                }
+                else
+                    ItemRow(items, items.ItemTemplate, item, depth, all, true);
+            }
+        }
+
+        static void ItemRow(ItemsView items, DataTemplate template, object item, int depth, List<Shown> all, bool selectable)
+        {
+            View view;
+            var views = itemViews.GetOrCreateValue(items);
+            if (!views.TryGetValue(item, out view))
+            {
+                if (template is DataTemplateSelector selector)
+                    template = selector.SelectTemplate(item, items);
+                view = template?.CreateContent() as View ?? new Label { Text = item?.ToString() };
+                view.BindingContext = item;
+                items.AddLogicalChild(view);
+                views[item] = view;
+                itemOf.Add(view, item);
+            }
+            Action tap = null;
+            if (selectable && items is SelectableItemsView s && s.SelectionMode != SelectionMode.None)
+                tap = () =>
+                {
+                    if (s.SelectionMode == SelectionMode.Multiple) s.SelectedItems.Add(item);
+                    else s.SelectedItem = item;
+                };
+            var inside = new List<Shown>();
+            Walk(view, depth + 1, inside);
+            var texts = inside.Where(x => !string.IsNullOrWhiteSpace(x.Text)).Select(x => x.Text).ToList();
+            all.Add(new Shown { Text = string.Join(" | ", texts), Line = "- " + string.Join(" | ", texts), Depth = depth, Element = view, Tap = TapOf(view) ?? tap });
+            foreach (var x in inside)
+            {
+                x.Line = null;
+                x.Tap ??= tap;
+            }
+            all.AddRange(inside);
+        }
+
+        /// <summary>The text an element shows (to match a typed action) and its printed line; null for containers.</summary>
+        static Tuple<string, string> TextOf(Element e)
+        {
+            switch (e)
+            {
+                case Label l:
+                    var label = l.FormattedText?.ToString() ?? l.Text;
+                    return string.IsNullOrWhiteSpace(label) ? null : Tuple.Create(label.Trim(), "\"" + label.Trim() + "\"");
+                case Button b:
+                    return Tuple.Create(b.Text, $"<{b.Text}>");
+                case ImageButton ib:
+                    var name = ib.AutomationId ?? ib.Source?.ToString();
+                    return Tuple.Create(name, $"<{name}>");
+                case Entry en:
+                    return Tuple.Create(en.Placeholder, $"[{en.Placeholder}: {(en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text)}]");
+                case Editor ed:
+                    return Tuple.Create(ed.Placeholder, $"[{ed.Placeholder}: {ed.Text}]");
+                case SearchBar sb:
+                    return Tuple.Create(sb.Placeholder, $"[search {sb.Placeholder}: {sb.Text}]");
+                case Picker p:
+                    return Tuple.Create(p.Title, $"[{p.Title}: {p.SelectedItem} ({string.Join(", ", Choices(p))})]");
+                case DatePicker dp:
+                    return Tuple.Create(dp.AutomationId ?? "date", $"[{dp.AutomationId ?? "date"}: {dp.Date:yyyy-MM-dd}]");
+                case TimePicker tp:
+                    return Tuple.Create(tp.AutomationId ?? "time", $"[{tp.AutomationId ?? "time"}: {tp.Time}]");
+                case Switch sw:
+                    return Tuple.Create(sw.AutomationId, sw.IsToggled ? "(on)" : "(off)");
+                case CheckBox cb:
+                    return Tuple.Create(cb.AutomationId, cb.IsChecked ? "[x]" : "[ ]");
+                case RadioButton rb:
+                    return Tuple.Create(rb.Content?.ToString(), (rb.IsChecked ? "(o) " : "( ) ") + rb.Content);
+                case TextCell tc:
+                    var cell = string.IsNullOrEmpty(tc.Detail) ? tc.Text : tc.Text + " | " + tc.Detail;
+                    return Tuple.Create(cell, cell);
+                case SwitchCell sc:
+                    return Tuple.Create(sc.Text, $"{sc.Text} {(sc.On ? "(on)" : "(off)")}");
+                case EntryCell ec:
+                    return Tuple.Create(ec.Placeholder ?? ec.Label, $"{ec.Label} [{ec.Placeholder}: {ec.Text}]");
+                case Image i when Tappable(i):
+                    var image = i.AutomationId ?? i.Source?.ToString();
+                    return Tuple.Create(image, $"<{image}>");
+                default:
+                    return null;
+            }
+        }
+
+        static IEnumerable<string> Choices(Picker p) =>
+            p.ItemsSource == null ? p.Items : p.ItemsSource.Cast<object>().Select(i => p.ItemDisplayBinding == null ? i?.ToString() : Display(p, i));
+
+        static string Display(Picker p, object item)
+        {
+            var probe = new Label { BindingContext = item };
+            probe.SetBinding(Label.TextProperty, p.ItemDisplayBinding);
+            return probe.Text;
+        }
+
+        static bool Tappable(View v) => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
+        /// <summary>What a tap on the element does, as a touch would: the element's own action, else the nearest tap handler around it.</summary>
+        static Action TapOf(Element e)
+        {
+            switch (e)
+            {
+                case Button b: return () => b.SendClicked();
+                case ImageButton ib: return () => ((IButtonController)ib).SendClicked();
+                case Switch sw: return () => sw.IsToggled = !sw.IsToggled;
+                case CheckBox cb: return () => cb.IsChecked = !cb.IsChecked;
+                case RadioButton rb: return () => rb.IsChecked = true;
+                case SwitchCell sc: return () => sc.On = !sc.On;
+            }
+            if (e is Label l && l.FormattedText != null)
+                foreach (var span in l.FormattedText.Spans)
+                    foreach (var g in span.GestureRecognizers.OfType<TapGestureRecognizer>())
+                        return () => g.SendTapped(l);
+            for (var x = e; x != null && !(x is Page) && !(x is Cell) && !(x is ItemsView); x = x.Parent)
+            {
+                if (x is View v)
+                {
+                    var tap = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+                    if (tap != null)
+                        return () => tap.SendTapped(v);
+                    if (x != e && itemOf.TryGetValue(v, out _))
+                        return null;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Taps what shows text: an exact match first, else the first that contains it.</summary>
+        public string Tap(string text)
+        {
+            var all = Collect(Screen.VisiblePage(Application.Current)).Where(s => s.Tap != null && !string.IsNullOrWhiteSpace(s.Text)).ToList();
+            var hit = all.FirstOrDefault(s => string.Equals(s.Text.Trim(), text, StringComparison.OrdinalIgnoreCase))
+                ?? all.FirstOrDefault(s => s.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+            if (hit == null)
+                return $"nothing to tap shows \"{text}\"";
+            hit.Tap();
+            return null;
+        }
+
+        /// <summary>Types into the entry whose placeholder (or title) starts the line; the rest is the text.</summary>
+        public string Enter(string line)
+        {
+            var fields = Collect(Screen.VisiblePage(Application.Current))
+                .Where(s => s.Element is InputView || s.Element is SearchBar || s.Element is Picker || s.Element is DatePicker || s.Element is TimePicker || s.Element is EntryCell)
+                .Where(s => !string.IsNullOrEmpty(s.Text) && line.StartsWith(s.Text + " ", StringComparison.OrdinalIgnoreCase) || line.Equals(s.Text, StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(s => s.Text.Length).ToList();
+            if (fields.Count == 0)
+                return $"no entry to type in: \"{line}\"";
+            var field = fields[0];
+            var text = line.Length > field.Text.Length ? line.Substring(field.Text.Length + 1) : "";
+            switch (field.Element)
+            {
+                case SearchBar sb:
+                    sb.Text = text;
+                    sb.OnSearchButtonPressed();
+                    break;
+                case InputView input:
+                    input.SetValue(input is Entry ? Entry.TextProperty : Editor.TextProperty, text);
+                    break;
+                case Picker p:
+                    var index = Choices(p).ToList().FindIndex(c => string.Equals(c, text, StringComparison.OrdinalIgnoreCase));
+                    if (index < 0)
+                        return $"\"{field.Text}\" has no choice \"{text}\"";
+                    p.SelectedIndex = index;
+                    break;
+                case DatePicker dp:
+                    dp.Date = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+                    break;
+                case TimePicker tp:
+                    tp.Time = TimeSpan.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+                    break;
+                case EntryCell ec:
+                    ec.Text = text;
+                    break;
+            }
+            return null;
+        }
+
+        public bool Back()
+        {
+            return Screen.BackPressed(Application.Current);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+// Stand-in of Xamarin.Forms' Android activity: LoadApplication sets and starts the application and
+// follows the activity's lifecycle (start, sleep, resume, back button) as the real one does.
+using Android.OS;
+using AndroidX.AppCompat.App;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public class FormsAppCompatActivity : AppCompatActivity
+    {
+        Application application;
+        bool started;
+        bool stopped;
+
+        protected void LoadApplication(Application application)
+        {
+            this.application = application;
+            Application.SetCurrentApplication(application);
+            Screen.Watch(application);
+        }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+        }
+
+        protected override void OnStart()
+        {
+            base.OnStart();
+            if (application == null)
+                return;
+            if (!started)
+                application.SendStart();
+            else if (stopped)
+                application.SendResume();
+            started = true;
+            stopped = false;
+        }
+
+        protected override void OnStop()
+        {
+            base.OnStop();
+            if (application == null)
+                return;
+            stopped = true;
+            application.SendSleep();
+        }
+
+        public override void OnBackPressed()
+        {
+            if (Screen.BackPressed(application))
+                return;
+            base.OnBackPressed();
+        }
+    }
+}

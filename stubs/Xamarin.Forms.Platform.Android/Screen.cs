@@ -1,0 +1,100 @@
+// Stand-in of the Android platform's page handling: it finds the page on screen (modal stack,
+// navigation stack, flyout, tabs), tells pages they appear and disappear as the renderers do, and
+// marks them as shown so their alerts go out. Not a part of the real library's public surface.
+using System.Linq;
+using System.Reflection;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public static class Screen
+    {
+        static readonly PropertyInfo isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        static Page shown;
+
+        /// <summary>The page a user sees: the top modal page, else the main page, down through its navigation stack, flyout and tabs.</summary>
+        public static Page VisiblePage(Application application)
+        {
+            var page = application?.MainPage;
+            if (page == null)
+                return null;
+            var modal = page.Navigation.ModalStack.LastOrDefault();
+            return Inner(modal ?? page);
+        }
+
+        public static Page Inner(Page page)
+        {
+            while (true)
+            {
+                if (page is NavigationPage navigation && navigation.CurrentPage != null)
+                    page = navigation.CurrentPage;
+                else if (page is FlyoutPage flyout && flyout.Detail != null)
+                    page = flyout.IsPresented ? flyout.Flyout : flyout.Detail;
+#pragma warning disable CS0618
+                else if (page is MasterDetailPage masterDetail && masterDetail.Detail != null)
+                    page = masterDetail.IsPresented ? masterDetail.Master : masterDetail.Detail;
+#pragma warning restore CS0618
+                else if (page is TabbedPage tabbed && tabbed.CurrentPage != null)
+                    page = tabbed.CurrentPage;
+                else if (page is CarouselPage carousel && carousel.CurrentPage != null)
+                    page = carousel.CurrentPage;
+                else
+                    return page;
+            }
+        }
+
+        /// <summary>Sends Appearing to the page now on screen and Disappearing to the one before, as the renderers do.</summary>
+        public static void Refresh()
+        {
+            var page = VisiblePage(Application.Current);
+            if (page == shown)
+                return;
+            var before = shown;
+            shown = page;
+            if (before != null)
+                ((IPageController)before).SendDisappearing();
+            for (Element e = page; e != null; e = e.Parent)
+                if (e is VisualElement v)
+                    isPlatformEnabled.SetValue(v, true);
+            ((IPageController)page)?.SendAppearing();
+        }
+
+        /// <summary>Watches the application's pages so each change of the page on screen is followed by Refresh.</summary>
+        internal static void Watch(Application application)
+        {
+            application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) Changed(); };
+            application.ModalPushed += (s, e) => Changed();
+            application.ModalPopped += (s, e) => Changed();
+            application.DescendantAdded += (s, e) => { Follow(e.Element); Changed(); };
+            application.DescendantRemoved += (s, e) => Changed();
+            Changed();
+        }
+
+        static void Follow(Element element)
+        {
+            if (element is Page page && (page is NavigationPage || page is MultiPage<Page> || page is FlyoutPage || page is MasterDetailPage))
+                page.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == "CurrentPage" || e.PropertyName == "Detail" || e.PropertyName == "IsPresented")
+                        Changed();
+                };
+        }
+
+        static void Changed() => MainLoop.Post(Refresh);
+
+        /// <summary>The device's back button: the top modal page, else the main page, handles it; false when the app should close.</summary>
+        public static bool BackPressed(Application application)
+        {
+            var page = application?.MainPage;
+            if (page == null)
+                return false;
+            var modal = page.Navigation.ModalStack.LastOrDefault();
+            if (modal != null)
+            {
+                if (!modal.SendBackButtonPressed())
+                    page.Navigation.PopModalAsync();
+                return true;
+            }
+            return page.SendBackButtonPressed();
+        }
+    }
+}
