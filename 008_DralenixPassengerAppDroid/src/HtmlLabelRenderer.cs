@@ -4,6 +4,7 @@ using Android.OS;
 using Xamarin.Forms.Platform.Android;
 using label = Xamarin.Forms.Label;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Dralenix.App.Controls.HtmlLabel), typeof(Dralenix.PassengerApp.Droid.HtmlLabelRenderer))]
 namespace Dralenix.PassengerApp.Droid;
 
 /// <summary>

@@ -33,8 +33,10 @@ public class MainActivityBase : Xamarin.Forms.Platform.Android.FormsAppCompatAct
     public void Init(Bundle bundle)
     {
         SetTheme(Resource.Style.MainTheme);
-        DependencyService.Register<PlatformSpecific>();
+        DependencyService.Register<Helpers.CrossPlatform.PlatformSpecific>();
         DependencyService.Register<NativeImplementation>();
+        DependencyService.Register<LocalNfcImplementation>();
+        DependencyService.Register<Services.FirebaseMessagingBackgroundDependency_Android>();
         Xamarin.Forms.Forms.Init(this, bundle);
 
         // The cast requires INfc to resolve to LocalNfcImplementation. Resolving depends on the
@@ -97,7 +99,7 @@ public class MainActivityBase : Xamarin.Forms.Platform.Android.FormsAppCompatAct
                 data.Add(new Tuple<string, string>(key, value));
             }
 
-            App.App.Current.HandleExtraInformation(data);
+            App.Current.HandleExtraInformation(data);
         }
     }
 

@@ -2,13 +2,14 @@ using Android.App;
 using Dralenix.Companies;
 using Dralenix.Companies.Models;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Dralenix.AppConfiguration.Droid.LocalMothershipImplementation))]
 namespace Dralenix.AppConfiguration.Droid
 {
     public class LocalMothershipImplementation : RegionShowingImplementation, IMothership
     {
         Activity baseActivity;
 
-        public Configuration AppConfiguration { get; private set; }
+        public Dralenix.Companies.Configuration AppConfiguration { get; private set; }
 
         /// <summary>
         /// Replaces any earlier configuration on each call; an empty company list still builds one.
@@ -16,7 +17,7 @@ namespace Dralenix.AppConfiguration.Droid
         public void Init(Activity context, bool isProduction, params CompanyEnum[] companys)
         {
             baseActivity = context;
-            AppConfiguration = new Configuration(isProduction, companys);
+            AppConfiguration = new Dralenix.Companies.Configuration(isProduction, companys);
         }
 
         /// <summary>

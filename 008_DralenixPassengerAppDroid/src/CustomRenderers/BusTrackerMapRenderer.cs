@@ -12,6 +12,7 @@ using System.ComponentModel;
 using System.Linq;
 using LatLng = Android.Gms.Maps.Model.LatLng;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(BusTrackerMap), typeof(Dralenix.PassengerApp.Droid.CustomRenderers.BusTrackerMapRenderer))]
 namespace Dralenix.PassengerApp.Droid.CustomRenderers
 {
     class BusTrackerMapRenderer : Xamarin.Forms.Maps.Android.MapRenderer

@@ -38,20 +38,20 @@ namespace Dralenix.PassengerApp.Droid.Services
 
         public override void OnMessageReceived(RemoteMessage message)
         {
-            // This is null for data-only messages, and then the Body read below throws.
+            // This is null for data-only messages, which post a notification with their data alone.
             var notification = message.GetNotification();
             var data = message.Data;
-            Log.Debug(TAG, "Notification Message Body: " + notification.Body);
+            Log.Debug(TAG, "Notification Message Body: " + notification?.Body);
             SendLocalNotification(notification, data);
         }
 
         void SendLocalNotification(RemoteMessage.Notification notification, IDictionary<string, string> data)
         {
-            // The intent targets this service while PendingIntent.GetActivity below expects an
-            // activity.
-            var intent = new Intent(this, typeof(FirebaseMsgService));
-            intent.AddFlags(ActivityFlags.ClearTop);
-            intent.PutExtra("message", notification.Body);
+            // The tap opens the app's launch activity; SingleTop hands the extras to the running
+            // one through OnNewIntent.
+            var intent = PackageManager.GetLaunchIntentForPackage(PackageName);
+            intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
+            intent.PutExtra("message", notification?.Body);
             foreach (var d in data)
             {
                 // Data entries are added after "message", so a data key named "message" replaces
@@ -66,8 +66,8 @@ namespace Dralenix.PassengerApp.Droid.Services
                 PendingIntentFlags.OneShot);
 
             var notificationBuilder = new NotificationCompat.Builder(this, CHANNEL_ID)
-                .SetContentTitle(notification.Title)
-                .SetContentText(notification.Body)
+                .SetContentTitle(notification?.Title)
+                .SetContentText(notification?.Body)
                 .SetSmallIcon(Resource.Drawable.noti)
                 .SetAutoCancel(true)
                 .SetShowWhen(false)
