@@ -3,14 +3,11 @@ using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.App.ViewModels;
 using System;
 using Dralenix.App;
-using Dralenix.PassengerApp.Views.General;
-using Dralenix.PassengerApp.Views.Plan;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Dralenix.Companies.Models;
 using Dralenix.App.Events;
 using Dralenix.PassengerApp.Helpers;
-using Dralenix.App.Bootstrap;
 using Dralenix.PassengerApp.Views.Account;
 using Dralenix.App.Services.Models.Api.Request;
 using Xamarin.Forms.Xaml;
@@ -223,7 +220,7 @@ namespace Dralenix.PassengerApp.Views.Components
             // vehicle references.
             var changePage = new PageChangeEvent()
             {
-                TabbedPage = new HelpPage(HelpIssue.Bug, $"Service: {Vehicle.LineRef}\nVehicle: {Vehicle.VehicleRef}\n\n"),
+                TabbedPage = new HelpPage(HelpIssue.App, $"Service: {Vehicle.LineRef}\nVehicle: {Vehicle.VehicleRef}\n\n"),
                 NavigateAfterGoingToRoot = true
             };
 
