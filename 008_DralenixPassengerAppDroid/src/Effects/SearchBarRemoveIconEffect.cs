@@ -1,12 +1,12 @@
 using Android.App;
 using Android.Content;
 using Android.Widget;
-using Dralenix.PassengerApp.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Application = Xamarin.Forms.Application;
 
-[assembly: ExportEffect(typeof(Dralenix.PassengerApp.Droid.Effects.SearchBarRemoveIconEffect), nameof(RemoveIconSearchBarEffect))]
+[assembly: ResolutionGroupName("Dralenix")]
+[assembly: ExportEffect(typeof(Dralenix.PassengerApp.Droid.Effects.SearchBarRemoveIconEffect), "RemoveIconSearchBarEffect")]
 namespace Dralenix.PassengerApp.Droid.Effects
 {
     /// <summary>

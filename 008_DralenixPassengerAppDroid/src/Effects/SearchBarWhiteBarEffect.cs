@@ -2,11 +2,10 @@ using Android.App;
 using Android.Content;
 using Android.Graphics.Drawables;
 using Android.Widget;
-using Dralenix.PassengerApp.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportEffect(typeof(Dralenix.PassengerApp.Droid.Effects.SearchBarWhiteBarEffect), nameof(NoBarSearchBarEffect))]
+[assembly: ExportEffect(typeof(Dralenix.PassengerApp.Droid.Effects.SearchBarWhiteBarEffect), "NoBarSearchBarEffect")]
 namespace Dralenix.PassengerApp.Droid.Effects
 {
     /// <summary>
