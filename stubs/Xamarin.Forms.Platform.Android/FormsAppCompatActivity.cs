@@ -10,12 +10,12 @@ namespace Xamarin.Forms.Platform.Android
         Application application;
         bool started;
         bool stopped;
+        bool shown;
 
         protected void LoadApplication(Application application)
         {
             this.application = application;
             Application.SetCurrentApplication(application);
-            Screen.Watch(application);
         }
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -34,6 +34,15 @@ namespace Xamarin.Forms.Platform.Android
                 application.SendResume();
             started = true;
             stopped = false;
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            // The pages appear once the activity's window is shown, as their renderers attach.
+            if (application != null && !shown)
+                Screen.Watch(application);
+            shown = application != null;
         }
 
         protected override void OnStop()
