@@ -1,12 +1,11 @@
-// The stand-in device's part: loads an app assembly, creates its MainLauncher activity and runs its
-// lifecycle, prints what is on screen, then takes the user's actions typed on standard input, one a
-// line (tap TEXT, enter FIELD TEXT, back, show, quit), and prints the screen after each.
+// The stand-in device's part: loads an app assembly, starts its MainLauncher activity on the
+// stand-in device, prints what is on screen, then takes the user's actions typed on standard input,
+// one a line (tap TEXT, enter FIELD TEXT, back, show, quit), and prints the screen after each.
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Loader;
-using Xamarin.Forms.Platform.Android;
+using Android.App;
 
 namespace AndroidHost
 {
@@ -29,7 +28,8 @@ namespace AndroidHost
                 return File.Exists(file) ? context.LoadFromAssemblyPath(file) : null;
             };
             var app = AssemblyLoadContext.Default.LoadFromAssemblyPath(path);
-            var launcher = app.GetTypes().FirstOrDefault(IsLauncher);
+            var launcher = app.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t)
+                && ((ActivityAttribute)Attribute.GetCustomAttribute(t, typeof(ActivityAttribute)))?.MainLauncher == true);
             if (launcher == null)
             {
                 Console.Error.WriteLine($"{app.GetName().Name} has no MainLauncher activity");
@@ -37,11 +37,8 @@ namespace AndroidHost
             }
 
             Settle.Watch();
-            MainLoop.Crashed += e => Console.WriteLine("[the app threw] " + e);
-            MainLoop.Start();
             Console.WriteLine($"starting {launcher.FullName}");
-            MainLoop.Post(() => Launcher.Start(launcher));
-            Settle.Wait();
+            AndroidDevice.Launch(launcher);
             Print();
 
             string line;
@@ -62,13 +59,13 @@ namespace AndroidHost
                     case "show":
                         break;
                     case "tap":
-                        MainLoop.Invoke(() => error = forms.Tap(rest));
+                        AndroidDevice.Run(() => error = forms.Tap(rest));
                         break;
                     case "enter":
-                        MainLoop.Invoke(() => error = forms.Enter(rest));
+                        AndroidDevice.Run(() => error = forms.Enter(rest));
                         break;
                     case "back":
-                        MainLoop.Invoke(() => Launcher.Back());
+                        AndroidDevice.Back();
                         break;
                     default:
                         error = "actions: tap TEXT, enter FIELD TEXT, back, show, quit";
@@ -76,26 +73,29 @@ namespace AndroidHost
                 }
                 if (error != null)
                     Console.WriteLine(error);
-                Settle.Wait();
                 Print();
             }
             return 0;
         }
 
-        static bool IsLauncher(Type type) =>
-            type.GetCustomAttributesData().Any(a => a.AttributeType.Name == "ActivityAttribute"
-                && a.NamedArguments.Any(n => n.MemberName == "MainLauncher" && Equals(n.TypedValue.Value, true)));
+        static string Screen()
+        {
+            var text = new StringWriter();
+            AndroidDevice.Run(() =>
+            {
+                if (FormsScreen.HasPage)
+                    forms.Print(text);
+                else
+                    text.WriteLine("(nothing on screen)");
+            });
+            return text.ToString();
+        }
 
         static void Print()
         {
+            Settle.Wait(Screen);
             Console.WriteLine();
-            MainLoop.Invoke(() =>
-            {
-                if (FormsScreen.HasPage)
-                    forms.Print(Console.Out);
-                else
-                    Console.WriteLine("(nothing on screen)");
-            });
+            Console.Write(Screen());
             Console.WriteLine();
         }
     }

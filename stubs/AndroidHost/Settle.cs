@@ -1,10 +1,9 @@
-// The stand-in device's part: waits until the app is idle (nothing queued on the main thread, no
-// web request under way) so the screen is printed once the page has loaded its data.
+// The stand-in device's part: waits until the app is idle (no web request under way and the screen
+// unchanged for a moment) so the screen is printed once the page has loaded its data.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
-using Xamarin.Forms.Platform.Android;
 
 namespace AndroidHost
 {
@@ -25,14 +24,17 @@ namespace AndroidHost
             }));
         }
 
-        /// <summary>Returns once the app has been idle for a moment, or after a time limit.</summary>
-        public static void Wait(int quietMs = 400, int limitMs = 20000)
+        /// <summary>Returns once no request is under way and screen() has not changed for a moment, or after a time limit.</summary>
+        public static void Wait(Func<string> screen, int quietMs = 500, int limitMs = 20000)
         {
+            var last = screen();
             var quiet = 0;
-            for (var waited = 0; quiet < quietMs && waited < limitMs; waited += 50)
+            for (var waited = 0; quiet < quietMs && waited < limitMs; waited += 100)
             {
-                Thread.Sleep(50);
-                quiet = MainLoop.IsBusy || Volatile.Read(ref requests) > 0 ? 0 : quiet + 50;
+                Thread.Sleep(100);
+                var now = screen();
+                quiet = now != last || Volatile.Read(ref requests) > 0 ? 0 : quiet + 100;
+                last = now;
             }
         }
 

@@ -10,6 +10,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Android.App;
 using Android.Content;
 using Android.OS;
 using Xamarin.Forms.Internals;
@@ -85,13 +86,13 @@ namespace Xamarin.Forms
         {
             static readonly HttpClient http = new HttpClient();
 
-            public bool IsInvokeRequired => MainLoop.IsRunning && !MainLoop.IsOnLoop;
+            public bool IsInvokeRequired => !AndroidDevice.IsUiThread;
 
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
             public string RuntimePlatform => Device.Android;
 
-            public void BeginInvokeOnMainThread(Action action) => MainLoop.Post(action);
+            public void BeginInvokeOnMainThread(Action action) => AndroidDevice.Post(action);
 
             public Ticker CreateTicker() => new StandInTicker();
 
@@ -126,7 +127,7 @@ namespace Xamarin.Forms
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
                 Timer timer = null;
-                timer = new Timer(_ => MainLoop.Post(() =>
+                timer = new Timer(_ => AndroidDevice.Post(() =>
                 {
                     if (callback())
                         timer.Change(interval, Timeout.InfiniteTimeSpan);
@@ -146,7 +147,7 @@ namespace Xamarin.Forms
         {
             public override bool SystemEnabled => false;
 
-            protected override void EnableTimer() => MainLoop.Post(SendFinish);
+            protected override void EnableTimer() => AndroidDevice.Post(SendFinish);
 
             protected override void DisableTimer() { }
         }

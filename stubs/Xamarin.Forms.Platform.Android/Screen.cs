@@ -2,6 +2,7 @@
 // navigation stack, flyout, tabs), tells pages they appear and disappear as the renderers do, and
 // marks them as shown so their alerts go out. Not a part of the real library's public surface.
 using System.Linq;
+using Android.App;
 using System.Reflection;
 
 namespace Xamarin.Forms.Platform.Android
@@ -12,7 +13,7 @@ namespace Xamarin.Forms.Platform.Android
         static Page shown;
 
         /// <summary>The page a user sees: the top modal page, else the main page, down through its navigation stack, flyout and tabs.</summary>
-        public static Page VisiblePage(Application application)
+        public static Page VisiblePage(Xamarin.Forms.Application application)
         {
             var page = application?.MainPage;
             if (page == null)
@@ -45,7 +46,7 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Sends Appearing to the page now on screen and Disappearing to the one before, as the renderers do.</summary>
         public static void Refresh()
         {
-            var page = VisiblePage(Application.Current);
+            var page = VisiblePage(Xamarin.Forms.Application.Current);
             if (page == shown)
                 return;
             var before = shown;
@@ -59,7 +60,7 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>Watches the application's pages so each change of the page on screen is followed by Refresh.</summary>
-        internal static void Watch(Application application)
+        internal static void Watch(Xamarin.Forms.Application application)
         {
             application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) Changed(); };
             application.ModalPushed += (s, e) => Changed();
@@ -79,10 +80,10 @@ namespace Xamarin.Forms.Platform.Android
                 };
         }
 
-        static void Changed() => MainLoop.Post(Refresh);
+        static void Changed() => AndroidDevice.Post(Refresh);
 
         /// <summary>The device's back button: the top modal page, else the main page, handles it; false when the app should close.</summary>
-        public static bool BackPressed(Application application)
+        public static bool BackPressed(Xamarin.Forms.Application application)
         {
             var page = application?.MainPage;
             if (page == null)
