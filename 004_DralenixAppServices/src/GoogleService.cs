@@ -1,56 +1,59 @@
 using System;
-using System.Globalization;
 using System.Threading.Tasks;
-using Dralenix.App.Services.Base;
 using Dralenix.App.Services.Models;
 using Dralenix.App.Services.Models.Api.Response;
-using Newtonsoft.Json;
+using Flurl;
+using Flurl.Http;
 
 namespace Dralenix.App.Services
 {
     /// <summary>
-    /// Client of the Google Maps Directions API with the company's key.
+    /// Client for Google's directions web service; HTTP failures are rethrown with the response
+    /// body as the message.
     /// </summary>
-    public class GoogleService : BaseService
+    public class GoogleService
     {
-        public const string DirectionsUrl = "https://maps.googleapis.com/maps/api/directions/json";
-
-        readonly string key;
-
         /// <summary>
-        /// Travel modes as the API names them.
+        /// Google's travel modes, named as the mode query value.
         /// </summary>
         public enum TravelModes
         {
-            driving,
-            walking,
-            bicycling,
-            transit
-        }
-
-        public GoogleService(string key)
-        {
-            this.key = key;
+            walking
         }
 
         /// <summary>
-        /// Directions between two points; null when the API gives no usable answer.
+        /// Address of Google's web services; a test sets it to its own server.
+        /// </summary>
+        public static string BaseUrl = "https://maps.googleapis.com";
+
+        readonly string apiKey;
+
+        public GoogleService(string apiKey)
+        {
+            this.apiKey = apiKey;
+        }
+
+        /// <summary>
+        /// Directions from one position to another by the travel mode; null when Google finds no
+        /// route.
         /// </summary>
         public async Task<GoogleMapDirection.Rootobject> Direction(LatitudeLongitude from, LatitudeLongitude to, TravelModes mode)
         {
-            var url = string.Format(CultureInfo.InvariantCulture, "{0}?origin={1},{2}&destination={3},{4}&mode={5}&key={6}",
-                DirectionsUrl, from.Latitude, from.Longitude, to.Latitude, to.Longitude, mode, Uri.EscapeDataString(key ?? ""));
-            var response = await Get(url);
-            if (!response.IsSuccessStatusCode)
-                return null;
             try
             {
-                var result = JsonConvert.DeserializeObject<GoogleMapDirection.Rootobject>(await response.Content.ReadAsStringAsync());
-                return result != null && result.status == "OK" ? result : null;
+                var result = await BaseUrl
+                    .AppendPathSegment("maps/api/directions/json")
+                    .SetQueryParam("origin", from.ToString())
+                    .SetQueryParam("destination", to.ToString())
+                    .SetQueryParam("mode", mode.ToString())
+                    .SetQueryParam("key", apiKey)
+                    .GetJsonAsync<GoogleMapDirection.Rootobject>();
+
+                return result.status == "OK" ? result : null;
             }
-            catch (JsonException)
+            catch (FlurlHttpException ex)
             {
-                return null;
+                throw new Exception(await ex.GetResponseStringAsync());
             }
         }
     }
