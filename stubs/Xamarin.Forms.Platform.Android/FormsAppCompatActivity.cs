@@ -7,15 +7,15 @@ namespace Xamarin.Forms.Platform.Android
 {
     public class FormsAppCompatActivity : AppCompatActivity
     {
-        Application application;
+        Xamarin.Forms.Application application;
         bool started;
         bool stopped;
         bool shown;
 
-        protected void LoadApplication(Application application)
+        protected void LoadApplication(Xamarin.Forms.Application application)
         {
             this.application = application;
-            Application.SetCurrentApplication(application);
+            Xamarin.Forms.Application.SetCurrentApplication(application);
         }
 
         protected override void OnCreate(Bundle savedInstanceState)

@@ -49,7 +49,7 @@ namespace Dralenix.PassengerApp.Droid.Services
         {
             // The tap opens the app's launch activity; SingleTop hands the extras to the running
             // one through OnNewIntent.
-            var intent = PackageManager.GetLaunchIntentForPackage(PackageName);
+            var intent = this.PackageManager.GetLaunchIntentForPackage(PackageName);
             intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
             intent.PutExtra("message", notification?.Body);
             foreach (var d in data)
