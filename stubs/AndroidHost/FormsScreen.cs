@@ -73,8 +73,8 @@ namespace AndroidHost
                     toolbar.AddRange(p.ToolbarItems.Where(t => !toolbar.Contains(t)));
             if (toolbar.Count > 0)
             {
-                all.Add(new Shown { Line = "toolbar: " + string.Join(" | ", toolbar.Select(t => t.Text ?? t.IconImageSource?.ToString())) });
-                all.AddRange(toolbar.Select(t => new Shown { Text = t.Text ?? t.IconImageSource?.ToString(), Element = t, Tap = () => ((IMenuItemController)t).Activate() }));
+                all.Add(new Shown { Line = "toolbar: " + string.Join(" | ", toolbar.Select(t => t.Text ?? ImageName(t.IconImageSource))) });
+                all.AddRange(toolbar.Select(t => new Shown { Text = t.Text ?? ImageName(t.IconImageSource), Element = t, Tap = () => ((IMenuItemController)t).Activate() }));
             }
             Walk(page, 0, all);
             var menu = Menu(page);
@@ -231,7 +231,7 @@ namespace AndroidHost
                 case Button b:
                     return Tuple.Create(b.Text, $"<{b.Text}>");
                 case ImageButton ib:
-                    var name = ib.AutomationId ?? ib.Source?.ToString();
+                    var name = ib.AutomationId ?? ImageName(ib.Source);
                     return Tuple.Create(name, $"<{name}>");
                 case Entry en:
                     return Tuple.Create(en.Placeholder, $"[{en.Placeholder}: {(en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text)}]");
@@ -259,12 +259,14 @@ namespace AndroidHost
                 case EntryCell ec:
                     return Tuple.Create(ec.Placeholder ?? ec.Label, $"{ec.Label} [{ec.Placeholder}: {ec.Text}]");
                 case Image i when Tappable(i):
-                    var image = i.AutomationId ?? i.Source?.ToString();
+                    var image = i.AutomationId ?? ImageName(i.Source);
                     return Tuple.Create(image, $"<{image}>");
                 default:
                     return null;
             }
         }
+
+        static string ImageName(ImageSource source) => source is FileImageSource file ? file.File : "icon";
 
         static IEnumerable<string> Choices(Picker p) =>
             p.ItemsSource == null ? p.Items : p.ItemsSource.Cast<object>().Select(i => p.ItemDisplayBinding == null ? i?.ToString() : Display(p, i));

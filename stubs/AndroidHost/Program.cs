@@ -81,13 +81,21 @@ namespace AndroidHost
         static string Screen()
         {
             var text = new StringWriter();
-            AndroidDevice.Run(() =>
+            try
             {
-                if (FormsScreen.HasPage)
-                    forms.Print(text);
-                else
-                    text.WriteLine("(nothing on screen)");
-            });
+                AndroidDevice.Run(() =>
+                {
+                    if (FormsScreen.HasPage)
+                        forms.Print(text);
+                    else
+                        text.WriteLine("(nothing on screen)");
+                });
+            }
+            catch (Exception e)
+            {
+                // On a device the renderer drawing this would close the app.
+                text.WriteLine("[the screen could not be drawn] " + e.GetType().Name + ": " + e.Message);
+            }
             return text.ToString();
         }
 
