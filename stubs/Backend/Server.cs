@@ -56,6 +56,7 @@ namespace Backend
             OfferRoutes.Map(app, store);
             NextStopRoutes.Map(app, store);
             GoogleRoutes.Map(app, store);
+            FeedRoutes.Map(app, store);
 
             app.StartAsync().GetAwaiter().GetResult();
             return app;
