@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using Dralenix.App.Services.Models.ApiV2.Response;
+using Dralenix.App.ViewModels.Notifications;
+using Dralenix.PassengerApp;
+using Dralenix.PassengerApp.ViewModels;
+using Dralenix.PassengerApp.Views.Account;
+using Dralenix.PassengerApp.Views.Company;
+using Xamarin.Forms;
+using Xunit;
+using AndroidDevice = Android.App.AndroidDevice;
+using Passenger = Dralenix.PassengerApp.App;
+
+// The app keeps its settings in the stand-in device's data folder, one for the whole process
+// (DRALENIX_DATA_DIR); tests that sign in and out there must not run beside each other.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Dralenix.Tests
+{
+    /// <summary>
+    /// The passenger app (012 MainActivity, NorvaNex) started on the stand-in device against
+    /// stubs/Backend, its start, account and notification screens used as a rider does.
+    /// </summary>
+    [Collection("Android device")]
+    public class PassengerAppTests : IClassFixture<PortalServerFixture>, IDisposable
+    {
+        const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
+        readonly PortalServerFixture portal;
+
+        public PassengerAppTests(PortalServerFixture portal)
+        {
+            this.portal = portal;
+            // A device of its own for each test: settings start empty.
+            Environment.SetEnvironmentVariable("DRALENIX_DATA_DIR", Path.Combine(Path.GetTempPath(), "dralenix-passenger-" + Guid.NewGuid().ToString("N")));
+            AndroidDevice.Launch(typeof(global::PassengerApp.Droid.MainActivity));
+            AndroidDevice.Run(() =>
+            {
+                Passenger.Current.CompanyConfiguration.Urls.DralenixBase = portal.BaseUrl;
+                Passenger.Current.CompanyConfiguration.Urls.NextStopBase = portal.BaseUrl;
+            });
+        }
+
+        public void Dispose() => AndroidDevice.Reset();
+
+        static Page Top() => AndroidDevice.Run(() =>
+        {
+            var navigation = Passenger.Current.MainPage.Navigation;
+            var top = navigation.ModalStack.LastOrDefault() ?? navigation.NavigationStack.LastOrDefault();
+            return top is NavigationPage modal ? modal.CurrentPage : top;
+        });
+
+        static T Find<T>(Element root, Func<T, bool> match) where T : Element
+        {
+            if (root is T found && match(found))
+                return found;
+            return ((IElementController)root).LogicalChildren.Select(child => Find(child, match)).FirstOrDefault(x => x != null);
+        }
+
+        static void Tap(string text) => AndroidDevice.Run(() => ((IButtonController)Find<Button>(Top(), b => b.Text == text)).SendClicked());
+
+        static void Enter(string placeholder, string text) => AndroidDevice.Run(() => Find<Entry>(Top(), e => e.Placeholder == placeholder).Text = text);
+
+        void LogIn(string email, string password)
+        {
+            Tap("LOG IN");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is LoginPage));
+            Enter("Email address", email);
+            Enter("Password", password);
+            Tap("Log in");
+        }
+
+        [Fact]
+        public void LogInOpensTheRegionChoiceOfTheCompany()
+        {
+            var regions = Passenger.Current.NextStopApiService.GetRegionsAsync().Result.Items;
+
+            LogIn(SeedEmail, SeedPassword);
+
+            Assert.True(AndroidDevice.WaitFor(() => Top() is RegionPage));
+            Assert.Equal(SeedEmail, Passenger.Current.SettingsService.User.EmailAddress);
+            var shown = AndroidDevice.Run(() => ((RegionsViewModel)Top().BindingContext).Items.Select(x => x.Region).ToList());
+            Assert.Equal(regions.Select(x => x.Name), shown);
+        }
+
+        [Fact]
+        public void LogInWithTheWrongPasswordSaysSoAndStaysSignedOut()
+        {
+            LogIn(SeedEmail, "not-" + SeedPassword);
+
+            Assert.True(AndroidDevice.WaitFor(() => Top() is GenericTextModal));
+            Assert.Null(Passenger.Current.SettingsService.User);
+            Assert.Equal("Login Failed", AndroidDevice.Run(() => ((Dralenix.App.ViewModels.GenericTextViewModel)Top().BindingContext).Title));
+        }
+
+        [Fact]
+        public void LogInWithEmptyFieldsSendsNothing()
+        {
+            LogIn("", "");
+
+            Assert.False(AndroidDevice.WaitFor(() => !(Top() is LoginPage), 1000));
+            Assert.Null(Passenger.Current.SettingsService.User);
+        }
+
+        [Fact]
+        public void ChosenRegionIsKeptAndSubscribedToAndHomeOpens()
+        {
+            LogIn(SeedEmail, SeedPassword);
+            Assert.True(AndroidDevice.WaitFor(() => Top() is RegionPage));
+            var region = AndroidDevice.Run(() => ((RegionsViewModel)Top().BindingContext).Items.Last());
+
+            // The stand-in answers the "Service Updates" question with Yes.
+            AndroidDevice.Run(() => region.SelectedCommand.Execute(region));
+
+            Assert.True(AndroidDevice.WaitFor(() => Top() is HomePage));
+            Assert.Equal(region.Region, Passenger.Current.SettingsService.Region.Name);
+            var subscriptions = Passenger.Current.ApiService.NotificationSubscriptionsAsync(Passenger.Current.SettingsService.User.Id).Result.Objects;
+            Assert.Contains(subscriptions, s => s.GroupName == region.Region && s.Action == AppNotificationActionEnum.Service);
+        }
+
+        [Fact]
+        public void NotificationsListTheRidersNotificationsNewestFirst()
+        {
+            LogIn(SeedEmail, SeedPassword);
+            Assert.True(AndroidDevice.WaitFor(() => Passenger.Current.SettingsService.User != null));
+            var expected = Passenger.Current.ApiService.NotificationsAsync(Passenger.Current.SettingsService.User.Id).Result.Objects.OrderByDescending(x => x.Date).Select(x => x.Subject);
+
+            var notifications = new NotificationsViewModel();
+            notifications.GetItemsCommandAsync().Wait();
+
+            Assert.Equal(expected, notifications.Items.Select(x => x.Subject));
+        }
+
+        [Fact]
+        public void SubscriptionToggledInTheSettingsIsKeptOnTheServerAndTheDevice()
+        {
+            LogIn(SeedEmail, SeedPassword);
+            Assert.True(AndroidDevice.WaitFor(() => Passenger.Current.SettingsService.User != null));
+            var settings = new NotificationSettingsViewModel();
+            AndroidDevice.Run(() => settings.GetSubsAsync());
+            Assert.True(AndroidDevice.WaitFor(() => settings.Items?.Count > 1));
+            var line = AndroidDevice.Run(() => settings.Items.First(x => x.Type == AppNotificationActionEnum.Service && !x.IsSubscribed));
+
+            AndroidDevice.Run(() => settings.ToggleSubscribeCommand.Execute(line));
+            Assert.True(AndroidDevice.WaitFor(() => settings.MyItems?.Contains(line) == true));
+            var onServer = Passenger.Current.ApiService.NotificationSubscriptionsAsync(Passenger.Current.SettingsService.User.Id).Result.Objects;
+
+            Assert.Contains(onServer, s => s.GroupName == line.Key && s.Action == line.Type);
+            Assert.Contains(line, Passenger.Current.SettingsService.SavedSubscriptions);
+            Assert.True(AndroidDevice.Run(() => settings.Items.Single(x => x.Equals(line)).IsSubscribed));
+        }
+    }
+}
