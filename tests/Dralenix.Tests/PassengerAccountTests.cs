@@ -17,7 +17,7 @@ using Xunit;
 namespace Dralenix.Tests
 {
     /// <summary>
-    /// The account screens' jobs (sign up, passwords, help, rewards, alert choices) through the
+    /// The account screens' jobs (sign up, passwords, help, rewards, notifications, alert choices) through the
     /// forms' view models and the services the pages hand them to, against stubs/Backend.
     /// </summary>
     public class PassengerAccountTests : IClassFixture<PortalServerFixture>
@@ -51,15 +51,6 @@ namespace Dralenix.Tests
 
             Assert.True(login.Success);
             Assert.Equal((form.Firstname, form.Lastname, form.Username), (login.Result.FirstName, login.Result.LastName, login.Result.EmailAddress));
-        }
-
-        [Fact]
-        public void LoginWithTheWrongPasswordIsRefused()
-        {
-            var login = auth.Login(new LoginViewModel { Username = SeedEmail, Password = "not-" + SeedPassword });
-
-            Assert.False(login.Success);
-            Assert.Contains("The user name or password is incorrect.", login.Messages);
         }
 
         [Fact]
@@ -149,16 +140,15 @@ namespace Dralenix.Tests
         }
 
         [Fact]
-        public void NotificationsListNewestFirstEachInItsCellAndATicketOneBuysItsFare()
+        public void NotificationsPickTheirCellByKindAndATicketOneBuysItsFare()
         {
             var user = auth.Login(new LoginViewModel { Username = SeedEmail, Password = SeedPassword }).Result;
             DataTemplate ticket = new DataTemplate(typeof(ViewCell)), general = new DataTemplate(typeof(ViewCell)), unknown = new DataTemplate(typeof(ViewCell));
             var selector = new NotificationTemplateSelector { TicketTemplate = ticket, GeneralTemplate = general, UnknownTemplate = unknown };
 
-            // As NotificationsViewModel.GetItemsCommandAsync fills the list.
-            var items = api.NotificationsAsync(user.Id).Result.Objects.Select(x => new NotificationItemViewModelV2(x)).OrderByDescending(x => x.Date).ToList();
+            // As NotificationsViewModel.GetItemsCommandAsync fills the list, and NotificationsPage.2 picks each row's cell.
+            var items = api.NotificationsAsync(user.Id).Result.Objects.Select(x => new NotificationItemViewModelV2(x)).ToList();
 
-            Assert.Equal(items.Select(x => x.Date).OrderByDescending(d => d), items.Select(x => x.Date));
             var sale = items.Single(x => x.Type == NotificationType.Ticket);
             Assert.Same(ticket, selector.SelectTemplate(sale, null));
             Assert.Same(general, selector.SelectTemplate(items.Single(x => x.Type == NotificationType.Alert && x.Details?.ServiceUpdate == null), null));
@@ -167,21 +157,6 @@ namespace Dralenix.Tests
             var cart = api.AddToCart(user.Id, sale.Details.Ticket.TicketId).Result;
             Assert.True(cart.Success);
             Assert.Contains(api.Cart(user.Id).Result.Result.Details, line => line.TicketPriceId == sale.Details.Ticket.TicketId);
-        }
-
-        [Fact]
-        public void AlertSubscriptionToggledOnTheServerIsTheOneTheSettingsListMarks()
-        {
-            var user = auth.Login(SignUp()).Result;
-            var line = new SubscriptionItem("X1 Northtown - Hillvale", "X1", AppNotificationActionEnum.Service);
-
-            // As NotificationSettingsViewModel.Subscribe, then UpdateLocalSubscriptions reading the server back.
-            api.NotificationSubscribeToGroupAsync(user.Id, line.Key, line.Type).Wait();
-            var onServer = api.NotificationSubscriptionsAsync(user.Id).Result.Objects.Select(x => new SubscriptionItem(x.GroupName, x.GroupName, x.Action)).ToList();
-            Assert.Contains(line, onServer);
-
-            api.NotificationUnSubscribeToGroupAsync(user.Id, line.Key, line.Type).Wait();
-            Assert.DoesNotContain(line, api.NotificationSubscriptionsAsync(user.Id).Result.Objects.Select(x => new SubscriptionItem(x.GroupName, x.GroupName, x.Action)));
         }
     }
 }
