@@ -92,10 +92,10 @@ namespace Dralenix.PassengerApp.Views.Tickets
 		{
 			var origin = ViewModel.Origin;
 			ViewModel.Origin = ViewModel.Destination;
-			// The pickers are set by hand because their selection is not bound to the view model.
-			// Each assignment raises SelectedIndexChanged, which may fetch fares mid-swap.
-			Origin.SelectedItem = ViewModel.Destination;
 			ViewModel.Destination = origin;
+			// The pickers are set by hand because their selection is not bound to the view model.
+			// Both ends are swapped first, so each SelectedIndexChanged fetches the swapped fares.
+			Origin.SelectedItem = ViewModel.Origin;
 			Destination.SelectedItem = origin;
 		}
 
