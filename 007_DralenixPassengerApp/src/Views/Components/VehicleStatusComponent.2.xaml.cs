@@ -1,6 +1,7 @@
 using System;
 using Dralenix.App.Resources;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace Dralenix.PassengerApp.Views.Components
@@ -60,6 +61,8 @@ namespace Dralenix.PassengerApp.Views.Components
 
         private void InitializeComponent()
         {
+            NameScope.SetNameScope(this, new NameScope());
+            NameScope.GetNameScope(this).RegisterName("CurrentPage", this);
             var nullToBoolConverter = GetResource<IValueConverter>("NullToBoolConverter");
 
             var timingStatus = new ControlTemplate(LoadTimingStatusTemplate);
