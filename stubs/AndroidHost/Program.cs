@@ -1,0 +1,110 @@
+// The stand-in device's part: loads an app assembly, starts its MainLauncher activity on the
+// stand-in device, prints what is on screen, then takes the user's actions typed on standard input,
+// one a line (tap TEXT, enter FIELD TEXT, back, show, quit), and prints the screen after each.
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Loader;
+using Android.App;
+
+namespace AndroidHost
+{
+    static class Program
+    {
+        static readonly FormsScreen forms = new FormsScreen();
+
+        static int Main(string[] args)
+        {
+            if (args.Length != 1)
+            {
+                Console.Error.WriteLine("usage: AndroidHost APP-ASSEMBLY.dll");
+                return 2;
+            }
+            var path = Path.GetFullPath(args[0]);
+            var folder = Path.GetDirectoryName(path);
+            AssemblyLoadContext.Default.Resolving += (context, name) =>
+            {
+                var file = Path.Combine(folder, name.Name + ".dll");
+                return File.Exists(file) ? context.LoadFromAssemblyPath(file) : null;
+            };
+            var app = AssemblyLoadContext.Default.LoadFromAssemblyPath(path);
+            var launcher = app.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t)
+                && ((ActivityAttribute)Attribute.GetCustomAttribute(t, typeof(ActivityAttribute)))?.MainLauncher == true);
+            if (launcher == null)
+            {
+                Console.Error.WriteLine($"{app.GetName().Name} has no MainLauncher activity");
+                return 2;
+            }
+
+            Settle.Watch();
+            Console.WriteLine($"starting {launcher.FullName}");
+            AndroidDevice.Launch(launcher);
+            Print();
+
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0)
+                    continue;
+                var space = line.IndexOf(' ');
+                var verb = space < 0 ? line : line.Substring(0, space);
+                var rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+                Console.WriteLine("> " + line);
+                string error = null;
+                switch (verb.ToLowerInvariant())
+                {
+                    case "quit":
+                        return 0;
+                    case "show":
+                        break;
+                    case "tap":
+                        AndroidDevice.Run(() => error = forms.Tap(rest));
+                        break;
+                    case "enter":
+                        AndroidDevice.Run(() => error = forms.Enter(rest));
+                        break;
+                    case "back":
+                        AndroidDevice.Back();
+                        break;
+                    default:
+                        error = "actions: tap TEXT, enter FIELD TEXT, back, show, quit";
+                        break;
+                }
+                if (error != null)
+                    Console.WriteLine(error);
+                Print();
+            }
+            return 0;
+        }
+
+        static string Screen()
+        {
+            var text = new StringWriter();
+            try
+            {
+                AndroidDevice.Run(() =>
+                {
+                    if (FormsScreen.HasPage)
+                        forms.Print(text);
+                    else
+                        text.WriteLine("(nothing on screen)");
+                });
+            }
+            catch (Exception e)
+            {
+                // On a device the renderer drawing this would close the app.
+                text.WriteLine("[the screen could not be drawn] " + e.GetType().Name + ": " + e.Message);
+            }
+            return text.ToString();
+        }
+
+        static void Print()
+        {
+            Settle.Wait(Screen);
+            Console.WriteLine();
+            Console.Write(Screen());
+            Console.WriteLine();
+        }
+    }
+}
