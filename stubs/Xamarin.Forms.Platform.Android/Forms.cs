@@ -120,7 +120,7 @@ namespace Xamarin.Forms
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No image cache on the stand-in device.");
+            public IIsolatedStorageFile GetUserStoreForApplication() => new StandInImageCache();
 
             public void OpenUriAction(Uri uri) => Alerts.Out.WriteLine($"[opens {uri}]");
 

@@ -43,21 +43,21 @@ namespace Dralenix.Tests
 
         public void Dispose() => AndroidDevice.Reset();
 
-        static Page Top() => AndroidDevice.Run(() =>
+        internal static Page Top() => AndroidDevice.Run(() =>
         {
             var navigation = Passenger.Current.MainPage.Navigation;
             var top = navigation.ModalStack.LastOrDefault() ?? navigation.NavigationStack.LastOrDefault();
             return top is NavigationPage modal ? modal.CurrentPage : top;
         });
 
-        static T Find<T>(Element root, Func<T, bool> match) where T : Element
+        internal static T Find<T>(Element root, Func<T, bool> match) where T : Element
         {
             if (root is T found && match(found))
                 return found;
             return ((IElementController)root).LogicalChildren.Select(child => Find(child, match)).FirstOrDefault(x => x != null);
         }
 
-        static void Tap(string text) => AndroidDevice.Run(() => ((IButtonController)Find<Button>(Top(), b => b.Text == text)).SendClicked());
+        internal static void Tap(string text) => AndroidDevice.Run(() => ((IButtonController)Find<Button>(Top(), b => b.Text == text)).SendClicked());
 
         static void Enter(string placeholder, string text) => AndroidDevice.Run(() => Find<Entry>(Top(), e => e.Placeholder == placeholder).Text = text);
 
