@@ -168,8 +168,17 @@ namespace Dralenix.Tests
             Assert.Equal(expired, tickets.ItemsExpired.SelectMany(g => g).Select(t => t.TicketCode));
             Assert.Equal(seed.Where(t => (bool?)t["Paused"] == true).Select(t => (string)t["Code"]), tickets.ItemsActiveAndPurchased.SelectMany(g => g).Where(t => t.Status == TicketStatus.Paused).Select(t => t.TicketCode));
 
+            // The row of a purchased ticket is the purchased card; its ACTIVATE opens the activation.
             var carnet = tickets.ItemsActiveAndPurchased.SelectMany(g => g).First(t => t.Status == TicketStatus.Purchased && t.ActivationsRemaining > 0);
-            AndroidDevice.Run(() => page.TicketTapped_Command.Execute(carnet));
+            AndroidDevice.Run(() =>
+            {
+                var list = Find<ListView>(page, l => l.ItemsSource == tickets.ItemsActiveAndPurchased);
+                var cell = (ViewCell)((DataTemplateSelector)list.ItemTemplate).SelectTemplate(carnet, list).CreateContent();
+                cell.BindingContext = carnet;
+                var activate = Find<Layout<View>>(cell.View, l => l.GestureRecognizers.Any() && Find<Label>(l, x => x.Text == Dralenix.App.Resources.AppResources.ActivateTrip.ToUpper() || x.Text == Dralenix.App.Resources.AppResources.ActivateTicket.ToUpper()) != null);
+                var tap = (TapGestureRecognizer)activate.GestureRecognizers.Single();
+                tap.Command.Execute(tap.CommandParameter);
+            });
             Assert.True(Wait(() => Top() is TicketActivationModal));
             Tap("ACTIVATE");
 

@@ -87,13 +87,13 @@ namespace Dralenix.PassengerApp.Views.Tickets
                     Value = "0"
                 };
                 var headerStringConverterSetter = new Setter();
-                headerTitle.Triggers.Add(headerStringConverter);
                 headerStringConverterSetter.Property = Label.TextProperty;
                 // The binding path "." with an explicit source binds to the resource string
                 // itself, so the text is the "free" string passed through the upper-case
                 // converter, not a ticket property.
                 headerStringConverterSetter.Value = new Binding(".", converter: (IValueConverter) Application.Current.Resources["stringToUpperCaseStringConverter"], source: AppResources.Free);
                 headerStringConverter.Setters.Add(headerStringConverterSetter);
+                headerTitle.Triggers.Add(headerStringConverter);
                 // The price label sits in the left column under the logo, not in the right-hand
                 // stack.
                 headerLeftArea.Children.Add(headerTitle);
