@@ -153,6 +153,25 @@ namespace Dralenix.Tests
         }
 
         [Fact]
+        public void CheckoutWithoutAPhotoAsksForOneAndTheDetailsPageThenGoesOnToPayment()
+        {
+            var email = $"rider-{Guid.NewGuid():N}@example.com";
+            var api = Passenger.Current.ApiService;
+            Assert.True(api.Register("Rider", "Test", "07700 900123", email, "secret-pass", "", "", true, null).Result.Success);
+            var user = SignIn(email, "secret-pass");
+            Assert.True(api.AddToCart(user.Id, (int)Seed("tickets.json")[0]["Fares"][0]["Id"]).Result.Success);
+
+            var basket = Open(() => new CartPage());
+            Assert.True(Wait(() => Model<CartViewModel>(basket).HasItems));
+            Handle(basket, "Checkout_Clicked", null, EventArgs.Empty);
+            Assert.True(Wait(() => Top() is NoPhotoModal));
+            Tap("Upload");
+
+            Assert.True(Wait(() => Top() is YourDetailsPage));
+            Assert.NotNull(((YourDetailsPage)Top()).PaymentUserDetails);
+        }
+
+        [Fact]
         public void MyTicketsAreSortedByStatusAndAnActivatedTicketOpensWithItsBarcode()
         {
             var user = SignIn();
