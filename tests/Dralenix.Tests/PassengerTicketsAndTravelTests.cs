@@ -210,6 +210,14 @@ namespace Dralenix.Tests
             Assert.True(Wait(() => Model<TicketsPurchasedViewModel>(page).ItemsActiveAndPurchased.SelectMany(g => g).Any(t => t.TicketCode == carnet.TicketCode && t.Status == TicketStatus.Active)));
             var active = Model<TicketsPurchasedViewModel>(page).ItemsActiveAndPurchased.SelectMany(g => g).Single(t => t.TicketCode == carnet.TicketCode);
             Assert.Equal(carnet.ActivationsRemaining - 1, active.ActivationsRemaining);
+            var activeCard = AndroidDevice.Run(() =>
+            {
+                var list = Find<ListView>(page, l => l.ItemsSource == Model<TicketsPurchasedViewModel>(page).ItemsActiveAndPurchased);
+                var cell = (ViewCell)((DataTemplateSelector)list.ItemTemplate).SelectTemplate(active, list).CreateContent();
+                cell.BindingContext = active;
+                return cell.View;
+            });
+            Assert.NotNull(Find<Label>(activeCard, l => l.Text == active.Name));
         }
 
         [Fact]
