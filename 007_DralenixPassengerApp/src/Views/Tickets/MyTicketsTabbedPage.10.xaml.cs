@@ -10,6 +10,9 @@ namespace Dralenix.PassengerApp.Views.Tickets
     {
         private sealed partial class ExpiredTicketTemplate
         {
+            internal object[] parentValues;
+            internal MyTicketsTabbedPage root;
+
             /// <summary>
             /// Builds one expired-ticket card: a two-column grid whose first row holds price and
             /// details, a 1-unit separator row, and a full-width buy-again row, all inside two
@@ -132,7 +135,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 {
                     TextColor = (Color)FindResource ("ColorPrimary"),
                     CharacterSpacing = 1d,
-                    FontFamily = (string)FindResource ("FontDefaultBold")
+                    FontFamily = (OnPlatform<string>)FindResource ("FontDefaultBold")
                 };
                 buyAgainLabel.SetBinding (Label.TextProperty, new Binding (".", converter: (IValueConverter)FindResource ("stringToUpperCaseStringConverter"), source: AppResources.BuyTicketAgain));
 

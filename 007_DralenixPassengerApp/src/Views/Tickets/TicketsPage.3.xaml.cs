@@ -11,6 +11,9 @@ namespace Dralenix.PassengerApp.Views.Tickets
     {
         private sealed partial class ia
         {
+            internal object[] parentValues;
+            internal TicketsPage root;
+
             /// <summary>
             /// Builds one ticket card per list item. Bindings without a source resolve against the
             /// ticket item; bindings sourced from the page reach the page's binding context, so the
@@ -161,7 +164,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 {
                     TextColor = (Color)FindResource("ColorPrimary"),
                     CharacterSpacing = 1,
-                    FontFamily = (string)FindResource("FontDefaultBold")
+                    FontFamily = (OnPlatform<string>)FindResource("FontDefaultBold")
                 };
                 // The default text is the localised "view fares" string in upper case; the trigger
                 // below swaps it for "BUY TICKET" when the page has split fares.
@@ -198,7 +201,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 {
                     TextColor = (Color)FindResource("ColorDanger"),
                     CharacterSpacing = 1,
-                    FontFamily = (string)FindResource("FontDefaultBold")
+                    FontFamily = (OnPlatform<string>)FindResource("FontDefaultBold")
                 };
                 soldOutLabel.SetBinding(Label.TextProperty, new Binding(".", converter: (IValueConverter)FindResource("stringToUpperCaseStringConverter"), source: AppResources.SoldOut));
                 soldOutStack.Children.Add(soldOutLabel);
