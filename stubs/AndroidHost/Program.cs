@@ -12,6 +12,7 @@ namespace AndroidHost
     static class Program
     {
         static readonly FormsScreen forms = new FormsScreen();
+        static readonly ViewsScreen views = new ViewsScreen();
 
         static int Main(string[] args)
         {
@@ -59,13 +60,13 @@ namespace AndroidHost
                     case "show":
                         break;
                     case "tap":
-                        AndroidDevice.Run(() => error = forms.Tap(rest));
+                        AndroidDevice.Run(() => error = FormsScreen.HasPage ? forms.Tap(rest) : views.Tap(rest));
                         break;
                     case "enter":
-                        AndroidDevice.Run(() => error = forms.Enter(rest));
+                        AndroidDevice.Run(() => error = FormsScreen.HasPage ? forms.Enter(rest) : views.Enter(rest));
                         break;
                     case "back":
-                        AndroidDevice.Back();
+                        AndroidDevice.Run(() => views.Back());
                         break;
                     default:
                         error = "actions: tap TEXT, enter FIELD TEXT, back, show, quit";
@@ -87,6 +88,8 @@ namespace AndroidHost
                 {
                     if (FormsScreen.HasPage)
                         forms.Print(text);
+                    else if (ViewsScreen.HasActivity)
+                        views.Print(text);
                     else
                         text.WriteLine("(nothing on screen)");
                 });
@@ -105,6 +108,7 @@ namespace AndroidHost
             Console.WriteLine();
             Console.Write(Screen());
             Console.WriteLine();
+            views.ToastsSeen();
         }
     }
 }
