@@ -107,7 +107,7 @@ namespace AndroidHost
                     {
                         var texts = inside.Where(s => !string.IsNullOrWhiteSpace(s.Text)).Select(s => s.Text.Trim()).ToList();
                         all.Add(new Shown { Text = string.Join(" | ", texts), Id = id, Line = $"- {(texts.Count > 0 ? string.Join(" | ", texts) : id)}", Depth = depth, View = view, Tap = TapOf(view) });
-                        foreach (var s in inside.Where(s => s.Tap == null))
+                        foreach (var s in inside.Where(s => s.Tap == null || s.View is TextView && !(s.View is Button) && !(s.View is EditText)))
                             s.Line = null;
                     }
                     all.AddRange(inside);
