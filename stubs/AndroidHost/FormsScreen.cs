@@ -155,7 +155,9 @@ namespace AndroidHost
             var inside = new List<Shown>();
             Walk(cell, depth + 1, inside);
             var texts = inside.Where(s => !string.IsNullOrWhiteSpace(s.Text)).Select(s => s.Text).ToList();
-            all.Add(new Shown { Text = string.Join(" | ", texts), Line = "- " + string.Join(" | ", texts), Depth = depth, Element = cell, Tap = tap == null ? null : () => tap(cell) });
+            // A tap handler on the cell's own view takes the touch before the list does.
+            var own = cell is ViewCell viewCell && viewCell.View != null && Tappable(viewCell.View) ? TapOf(viewCell.View) : null;
+            all.Add(new Shown { Text = string.Join(" | ", texts), Line = "- " + string.Join(" | ", texts), Depth = depth, Element = cell, Tap = own ?? (tap == null ? null : () => tap(cell)) });
             foreach (var s in inside)
             {
                 s.Line = null;
