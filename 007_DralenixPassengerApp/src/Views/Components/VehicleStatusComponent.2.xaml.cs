@@ -60,6 +60,10 @@ namespace Dralenix.PassengerApp.Views.Components
 
         private void InitializeComponent()
         {
+            // The XAML root's x:Name, in its name scope: the last-cleaned template finds the component by it.
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("CurrentPage", this);
             var nullToBoolConverter = GetResource<IValueConverter>("NullToBoolConverter");
 
             var timingStatus = new ControlTemplate(LoadTimingStatusTemplate);
