@@ -115,6 +115,12 @@ namespace AndroidHost
                 Rows(list, depth, all);
                 return;
             }
+            if (element is Xamarin.Forms.Maps.Map map)
+            {
+                all.Add(new Shown { Line = $"map: {map.Pins.Count} pins", Depth = depth });
+                foreach (var pin in map.Pins.ToList())
+                    all.Add(new Shown { Text = pin.Label, Line = $"* {pin.Label}{(string.IsNullOrEmpty(pin.Address) ? "" : " (" + pin.Address + ")")}", Depth = depth + 1, Element = pin, Tap = () => pin.SendMarkerClick() });
+            }
             if (element is ItemsView items)
             {
                 Items(items, depth, all);
