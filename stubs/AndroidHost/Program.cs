@@ -97,7 +97,8 @@ namespace AndroidHost
             catch (Exception e)
             {
                 // On a device the renderer drawing this would close the app.
-                text.WriteLine("[the screen could not be drawn] " + e.GetType().Name + ": " + e.Message);
+                e = e.GetBaseException();
+                text.WriteLine("[the screen could not be drawn] " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split(new[] { "\n" }, StringSplitOptions.None).FirstOrDefault()?.Trim());
             }
             return text.ToString();
         }

@@ -120,7 +120,7 @@ namespace Xamarin.Forms
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No image cache on the stand-in device.");
+            public IIsolatedStorageFile GetUserStoreForApplication() => new AppStore();
 
             public void OpenUriAction(Uri uri) => Alerts.Out.WriteLine($"[opens {uri}]");
 
@@ -140,6 +140,30 @@ namespace Xamarin.Forms
 
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
                 new SizeRequest(new Size(Math.Min(widthConstraint, 100), Math.Min(heightConstraint, 40)));
+        }
+
+        /// <summary>The app's own files (Forms keeps its image cache there): a folder of the stand-in device.</summary>
+        class AppStore : IIsolatedStorageFile
+        {
+            static readonly string root = Path.Combine(Environment.GetEnvironmentVariable("DRALENIX_DATA_DIR") ?? Path.GetTempPath(), "forms-store");
+
+            static string Full(string path) => Path.Combine(root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
+                return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+            }
         }
 
         /// <summary>Animations end at once: there is no screen to draw their frames on.</summary>

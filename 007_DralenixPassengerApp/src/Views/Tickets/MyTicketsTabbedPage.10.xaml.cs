@@ -135,7 +135,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 {
                     TextColor = (Color)FindResource ("ColorPrimary"),
                     CharacterSpacing = 1d,
-                    FontFamily = (string)FindResource ("FontDefaultBold")
+                    FontFamily = (string)(OnPlatform<string>)FindResource ("FontDefaultBold")
                 };
                 buyAgainLabel.SetBinding (Label.TextProperty, new Binding (".", converter: (IValueConverter)FindResource ("stringToUpperCaseStringConverter"), source: AppResources.BuyTicketAgain));
 

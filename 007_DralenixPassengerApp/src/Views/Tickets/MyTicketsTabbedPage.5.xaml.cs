@@ -38,7 +38,7 @@ namespace Dralenix.PassengerApp.Views.Tickets {
             var fontAwesomeConverter = (IValueConverter)GetStaticResource("FontAwesomeConverter");
             var colorPrimary = (Color)GetStaticResource("ColorPrimary");
             var colorSeperator = (Color)GetStaticResource("ColorSeperator");
-            var fontDefaultBold = (string)GetStaticResource("FontDefaultBold");
+            var fontDefaultBold = (string)(OnPlatform<string>)GetStaticResource("FontDefaultBold");
 
             var cell = new ViewCell();
             var container = new StackLayout { Spacing = 0 };

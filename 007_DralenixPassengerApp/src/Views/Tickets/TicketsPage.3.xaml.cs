@@ -164,7 +164,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 {
                     TextColor = (Color)FindResource("ColorPrimary"),
                     CharacterSpacing = 1,
-                    FontFamily = (string)FindResource("FontDefaultBold")
+                    FontFamily = (string)(OnPlatform<string>)FindResource("FontDefaultBold")
                 };
                 // The default text is the localised "view fares" string in upper case; the trigger
                 // below swaps it for "BUY TICKET" when the page has split fares.
@@ -201,7 +201,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 {
                     TextColor = (Color)FindResource("ColorDanger"),
                     CharacterSpacing = 1,
-                    FontFamily = (string)FindResource("FontDefaultBold")
+                    FontFamily = (string)(OnPlatform<string>)FindResource("FontDefaultBold")
                 };
                 soldOutLabel.SetBinding(Label.TextProperty, new Binding(".", converter: (IValueConverter)FindResource("stringToUpperCaseStringConverter"), source: AppResources.SoldOut));
                 soldOutStack.Children.Add(soldOutLabel);
