@@ -115,6 +115,8 @@ namespace AndroidHost
                 Rows(list, depth, all);
                 return;
             }
+            if (element is WebView web)
+                Web(web, depth, all);
             if (element is Xamarin.Forms.Maps.Map map)
             {
                 all.Add(new Shown { Line = $"map: {map.Pins.Count} pins", Depth = depth });
@@ -226,6 +228,61 @@ namespace AndroidHost
                 x.Tap ??= tap;
             }
             all.AddRange(inside);
+        }
+
+        class WebPage
+        {
+            public string Url;
+            public string Html;
+        }
+
+        static readonly ConditionalWeakTable<WebView, WebPage> webPages = new ConditionalWeakTable<WebView, WebPage>();
+        static readonly System.Net.Http.HttpClient browser = new System.Net.Http.HttpClient();
+
+        /// <summary>A web view shows its page as text, its links to tap; it loads the page as its renderer would.</summary>
+        static void Web(WebView web, int depth, List<Shown> all)
+        {
+            var url = (web.Source as UrlWebViewSource)?.Url;
+            var page = webPages.GetOrCreateValue(web);
+            if (url != null && page.Url != url)
+            {
+                page.Url = url;
+                page.Html = null;
+                Load(web, page, url);
+            }
+            var html = url == null ? (web.Source as HtmlWebViewSource)?.Html : page.Html;
+            all.Add(new Shown { Line = html == null ? $"[web page {url}: loading]" : $"[web page {url}]", Depth = depth });
+            if (html == null)
+                return;
+            var links = System.Text.RegularExpressions.Regex.Matches(html, "<a [^>]*href=\"([^\"]*)\"[^>]*>(.*?)</a>");
+            var text = System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html, "<a .*?</a>|<title>.*?</title>", ""), "<[^>]+>", "\n");
+            foreach (var line in text.Split('\n').Select(l => System.Net.WebUtility.HtmlDecode(l).Trim()).Where(l => l.Length > 0))
+                all.Add(new Shown { Text = line, Line = $"\"{line}\"", Depth = depth + 1 });
+            foreach (System.Text.RegularExpressions.Match link in links)
+            {
+                var href = System.Net.WebUtility.HtmlDecode(link.Groups[1].Value);
+                var name = System.Net.WebUtility.HtmlDecode(link.Groups[2].Value);
+                all.Add(new Shown { Text = name, Line = $"<{name}>", Depth = depth + 1, Element = web, Tap = () => web.Source = new UrlWebViewSource { Url = href } });
+            }
+        }
+
+        static async void Load(WebView web, WebPage page, string url)
+        {
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url);
+            web.SendNavigating(navigating);
+            if (navigating.Cancel)
+                return;
+            string html;
+            var result = WebNavigationResult.Success;
+            try { html = await browser.GetStringAsync(url); }
+            catch (Exception e) { html = "<p>" + System.Net.WebUtility.HtmlEncode(e.Message) + "</p>"; result = WebNavigationResult.Failure; }
+            Android.App.AndroidDevice.Post(() =>
+            {
+                if (page.Url != url)
+                    return;
+                page.Html = html;
+                web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, result));
+            });
         }
 
         /// <summary>The text an element shows (to match a typed action) and its printed line; null for containers.</summary>
