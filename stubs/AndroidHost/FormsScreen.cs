@@ -387,17 +387,32 @@ namespace AndroidHost
             return null;
         }
 
+        static readonly BindablePropertyKey isFocusedKey = (BindablePropertyKey)typeof(VisualElement)
+            .GetField("IsFocusedPropertyKey", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        VisualElement focused;
+
         /// <summary>Types into the entry whose placeholder (or title) starts the line; the rest is the text.</summary>
         public string Enter(string line)
         {
+            // A placeholder is matched with or without its trailing dots ("Origin..." or "Origin").
             var fields = Collect(Screen.VisiblePage(Application.Current))
                 .Where(s => s.Element is InputView || s.Element is SearchBar || s.Element is Picker || s.Element is DatePicker || s.Element is TimePicker || s.Element is EntryCell)
-                .Where(s => !string.IsNullOrEmpty(s.Text) && line.StartsWith(s.Text + " ", StringComparison.OrdinalIgnoreCase) || line.Equals(s.Text, StringComparison.OrdinalIgnoreCase))
-                .OrderByDescending(s => s.Text.Length).ToList();
+                .Where(s => !string.IsNullOrEmpty(s.Text))
+                .SelectMany(s => new[] { s.Text, s.Text.TrimEnd('.', '\u2026', ':', ' ') }.Distinct().Select(name => (Name: name, Shown: s)))
+                .Where(f => line.StartsWith(f.Name + " ", StringComparison.OrdinalIgnoreCase) || line.Equals(f.Name, StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(f => f.Name.Length).ToList();
             if (fields.Count == 0)
                 return $"no entry to type in: \"{line}\"";
-            var field = fields[0];
-            var text = line.Length > field.Text.Length ? line.Substring(field.Text.Length + 1) : "";
+            var field = fields[0].Shown;
+            var text = line.Length > fields[0].Name.Length ? line.Substring(fields[0].Name.Length + 1) : "";
+            // The finger first lands on the field: it takes the focus from the one before.
+            if (field.Element is VisualElement touched && touched != focused)
+            {
+                if (focused != null)
+                    ((IElementController)focused).SetValueFromRenderer(isFocusedKey, false);
+                ((IElementController)touched).SetValueFromRenderer(isFocusedKey, true);
+                focused = touched;
+            }
             switch (field.Element)
             {
                 case SearchBar sb:
