@@ -82,7 +82,8 @@ namespace AndroidHost
             switch (view)
             {
                 case EditText edit:
-                    all.Add(new Shown { Text = edit.Hint, Id = id, Line = $"[{edit.Hint ?? id}: {edit.Text}]", Depth = depth, View = view });
+                    var password = (edit.InputType & Android.Text.InputTypes.TextVariationVisiblePassword) == Android.Text.InputTypes.TextVariationPassword;
+                    all.Add(new Shown { Text = edit.Hint, Id = id, Line = $"[{edit.Hint ?? id}: {(password ? new string('*', edit.Text?.Length ?? 0) : edit.Text)}]", Depth = depth, View = view });
                     return;
                 case CompoundButton check:
                     all.Add(new Shown { Text = check.Text, Id = id, Line = $"{(check.Checked ? "[x]" : "[ ]")} {check.Text}", Depth = depth, View = view, Tap = TapOf(view) });
