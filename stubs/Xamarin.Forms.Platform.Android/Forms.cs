@@ -124,6 +124,9 @@ namespace Xamarin.Forms
 
             public void OpenUriAction(Uri uri) => Alerts.Out.WriteLine($"[opens {uri}]");
 
+            // Timers are held until they end, or the collector could take one before it fires.
+            static readonly HashSet<Timer> timers = new HashSet<Timer>();
+
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
                 Timer timer = null;
@@ -132,8 +135,13 @@ namespace Xamarin.Forms
                     if (callback())
                         timer.Change(interval, Timeout.InfiniteTimeSpan);
                     else
+                    {
+                        lock (timers) timers.Remove(timer);
                         timer.Dispose();
-                }), null, interval, Timeout.InfiniteTimeSpan);
+                    }
+                }), null, Timeout.InfiniteTimeSpan, Timeout.InfiniteTimeSpan);
+                lock (timers) timers.Add(timer);
+                timer.Change(interval, Timeout.InfiniteTimeSpan);
             }
 
             public void QuitApplication() => Alerts.Out.WriteLine("[the app quits]");
