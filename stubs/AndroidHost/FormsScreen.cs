@@ -105,6 +105,9 @@ namespace AndroidHost
             if (element is VisualElement v && !v.IsVisible)
                 return;
             var text = TextOf(element);
+            // A field with no placeholder goes by the label shown just before it.
+            if (text != null && string.IsNullOrEmpty(text.Item1) && (element is InputView || element is Picker) && all.LastOrDefault()?.Element is Label label)
+                text = Tuple.Create(label.Text, "[" + label.Text + text.Item2.Substring(text.Item2.IndexOf(':')));
             if (text != null)
                 all.Add(new Shown { Text = text.Item1, Line = text.Item2, Depth = depth, Element = element, Tap = TapOf(element) });
 
@@ -338,8 +341,10 @@ namespace AndroidHost
 
         static string Display(Picker p, object item)
         {
+            // A binding serves one target: the picker's own is copied for the probe.
+            var binding = (Binding)p.ItemDisplayBinding;
             var probe = new Label { BindingContext = item };
-            probe.SetBinding(Label.TextProperty, p.ItemDisplayBinding);
+            probe.SetBinding(Label.TextProperty, new Binding(binding.Path, BindingMode.OneWay, binding.Converter, binding.ConverterParameter, binding.StringFormat));
             return probe.Text;
         }
 
@@ -399,12 +404,12 @@ namespace AndroidHost
                 .Where(s => s.Element is InputView || s.Element is SearchBar || s.Element is Picker || s.Element is DatePicker || s.Element is TimePicker || s.Element is EntryCell)
                 .Where(s => !string.IsNullOrEmpty(s.Text))
                 .SelectMany(s => new[] { s.Text, s.Text.TrimEnd('.', '\u2026', ':', ' ') }.Distinct().Select(name => (Name: name, Shown: s)))
-                .Where(f => line.StartsWith(f.Name + " ", StringComparison.OrdinalIgnoreCase) || line.Equals(f.Name, StringComparison.OrdinalIgnoreCase))
+                .Where(f => line.StartsWith(f.Name + " ", StringComparison.OrdinalIgnoreCase) || line.StartsWith(f.Name + ": ", StringComparison.OrdinalIgnoreCase) || line.Equals(f.Name, StringComparison.OrdinalIgnoreCase))
                 .OrderByDescending(f => f.Name.Length).ToList();
             if (fields.Count == 0)
                 return $"no entry to type in: \"{line}\"";
             var field = fields[0].Shown;
-            var text = line.Length > fields[0].Name.Length ? line.Substring(fields[0].Name.Length + 1) : "";
+            var text = line.Length > fields[0].Name.Length ? line.Substring(fields[0].Name.Length).TrimStart(':').Substring(1) : "";
             // The finger first lands on the field: it takes the focus from the one before.
             if (field.Element is VisualElement touched && touched != focused)
             {
