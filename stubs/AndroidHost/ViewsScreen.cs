@@ -141,6 +141,8 @@ namespace AndroidHost
         /// <summary>Taps what shows the text or has the id: an exact match first, else the first that contains it.</summary>
         public string Tap(string text)
         {
+            if (AndroidDevice.Current == null)
+                return "nothing on screen";
             var all = Collect(AndroidDevice.Current).Where(s => s.Tap != null).ToList();
             var hit = all.FirstOrDefault(s => string.Equals(s.Text?.Trim(), text, StringComparison.OrdinalIgnoreCase) || string.Equals(s.Id, text, StringComparison.OrdinalIgnoreCase))
                 ?? all.FirstOrDefault(s => s.Text?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
@@ -153,6 +155,8 @@ namespace AndroidHost
         /// <summary>Types into the edit field whose hint (or id) starts the line; the rest is the text.</summary>
         public string Enter(string line)
         {
+            if (AndroidDevice.Current == null)
+                return "nothing on screen";
             var fields = Collect(AndroidDevice.Current).Where(s => s.View is EditText)
                 .SelectMany(s => new[] { s.Text, s.Id }.Where(n => !string.IsNullOrEmpty(n)).Select(n => (Name: n, View: (EditText)s.View)))
                 .Where(f => line.StartsWith(f.Name + " ", StringComparison.OrdinalIgnoreCase) || line.Equals(f.Name, StringComparison.OrdinalIgnoreCase))
