@@ -105,6 +105,9 @@ namespace AndroidHost
             if (element is VisualElement v && !v.IsVisible)
                 return;
             var text = TextOf(element);
+            // A field with no placeholder goes by the label shown just before it.
+            if (text != null && string.IsNullOrEmpty(text.Item1) && (element is InputView || element is Picker) && all.LastOrDefault()?.Element is Label label)
+                text = Tuple.Create(label.Text, "[" + label.Text + text.Item2.Substring(text.Item2.IndexOf(':')));
             if (text != null)
                 all.Add(new Shown { Text = text.Item1, Line = text.Item2, Depth = depth, Element = element, Tap = TapOf(element) });
 
@@ -114,6 +117,14 @@ namespace AndroidHost
                     Walk(child, depth, all);
                 Rows(list, depth, all);
                 return;
+            }
+            if (element is WebView web)
+                Web(web, depth, all);
+            if (element is Xamarin.Forms.Maps.Map map)
+            {
+                all.Add(new Shown { Line = $"map: {map.Pins.Count} pins", Depth = depth });
+                foreach (var pin in map.Pins.ToList())
+                    all.Add(new Shown { Text = pin.Label, Line = $"* {pin.Label}{(string.IsNullOrEmpty(pin.Address) ? "" : " (" + pin.Address + ")")}", Depth = depth + 1, Element = pin, Tap = () => pin.SendMarkerClick() });
             }
             if (element is ItemsView items)
             {
@@ -155,7 +166,9 @@ namespace AndroidHost
             var inside = new List<Shown>();
             Walk(cell, depth + 1, inside);
             var texts = inside.Where(s => !string.IsNullOrWhiteSpace(s.Text)).Select(s => s.Text).ToList();
-            all.Add(new Shown { Text = string.Join(" | ", texts), Line = "- " + string.Join(" | ", texts), Depth = depth, Element = cell, Tap = tap == null ? null : () => tap(cell) });
+            // A tap handler on the cell's own view takes the touch before the list does.
+            var own = cell is ViewCell viewCell && viewCell.View != null && Tappable(viewCell.View) ? TapOf(viewCell.View) : null;
+            all.Add(new Shown { Text = string.Join(" | ", texts), Line = "- " + string.Join(" | ", texts), Depth = depth, Element = cell, Tap = own ?? (tap == null ? null : () => tap(cell)) });
             foreach (var s in inside)
             {
                 s.Line = null;
@@ -220,6 +233,61 @@ namespace AndroidHost
             all.AddRange(inside);
         }
 
+        class WebPage
+        {
+            public string Url;
+            public string Html;
+        }
+
+        static readonly ConditionalWeakTable<WebView, WebPage> webPages = new ConditionalWeakTable<WebView, WebPage>();
+        static readonly System.Net.Http.HttpClient browser = new System.Net.Http.HttpClient();
+
+        /// <summary>A web view shows its page as text, its links to tap; it loads the page as its renderer would.</summary>
+        static void Web(WebView web, int depth, List<Shown> all)
+        {
+            var url = (web.Source as UrlWebViewSource)?.Url;
+            var page = webPages.GetOrCreateValue(web);
+            if (url != null && page.Url != url)
+            {
+                page.Url = url;
+                page.Html = null;
+                Load(web, page, url);
+            }
+            var html = url == null ? (web.Source as HtmlWebViewSource)?.Html : page.Html;
+            all.Add(new Shown { Line = html == null ? $"[web page {url}: loading]" : $"[web page {url}]", Depth = depth });
+            if (html == null)
+                return;
+            var links = System.Text.RegularExpressions.Regex.Matches(html, "<a [^>]*href=\"([^\"]*)\"[^>]*>(.*?)</a>");
+            var text = System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html, "<a .*?</a>|<title>.*?</title>", ""), "<[^>]+>", "\n");
+            foreach (var line in text.Split('\n').Select(l => System.Net.WebUtility.HtmlDecode(l).Trim()).Where(l => l.Length > 0))
+                all.Add(new Shown { Text = line, Line = $"\"{line}\"", Depth = depth + 1 });
+            foreach (System.Text.RegularExpressions.Match link in links)
+            {
+                var href = System.Net.WebUtility.HtmlDecode(link.Groups[1].Value);
+                var name = System.Net.WebUtility.HtmlDecode(link.Groups[2].Value);
+                all.Add(new Shown { Text = name, Line = $"<{name}>", Depth = depth + 1, Element = web, Tap = () => web.Source = new UrlWebViewSource { Url = href } });
+            }
+        }
+
+        static async void Load(WebView web, WebPage page, string url)
+        {
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url);
+            web.SendNavigating(navigating);
+            if (navigating.Cancel)
+                return;
+            string html;
+            var result = WebNavigationResult.Success;
+            try { html = await browser.GetStringAsync(url); }
+            catch (Exception e) { html = "<p>" + System.Net.WebUtility.HtmlEncode(e.Message) + "</p>"; result = WebNavigationResult.Failure; }
+            Android.App.AndroidDevice.Post(() =>
+            {
+                if (page.Url != url)
+                    return;
+                page.Html = html;
+                web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, result));
+            });
+        }
+
         /// <summary>The text an element shows (to match a typed action) and its printed line; null for containers.</summary>
         static Tuple<string, string> TextOf(Element e)
         {
@@ -273,8 +341,10 @@ namespace AndroidHost
 
         static string Display(Picker p, object item)
         {
+            // A binding serves one target: the picker's own is copied for the probe.
+            var binding = (Binding)p.ItemDisplayBinding;
             var probe = new Label { BindingContext = item };
-            probe.SetBinding(Label.TextProperty, p.ItemDisplayBinding);
+            probe.SetBinding(Label.TextProperty, new Binding(binding.Path, BindingMode.OneWay, binding.Converter, binding.ConverterParameter, binding.StringFormat));
             return probe.Text;
         }
 
@@ -322,17 +392,32 @@ namespace AndroidHost
             return null;
         }
 
+        static readonly BindablePropertyKey isFocusedKey = (BindablePropertyKey)typeof(VisualElement)
+            .GetField("IsFocusedPropertyKey", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        VisualElement focused;
+
         /// <summary>Types into the entry whose placeholder (or title) starts the line; the rest is the text.</summary>
         public string Enter(string line)
         {
+            // A placeholder is matched with or without its trailing dots ("Origin..." or "Origin").
             var fields = Collect(Screen.VisiblePage(Application.Current))
                 .Where(s => s.Element is InputView || s.Element is SearchBar || s.Element is Picker || s.Element is DatePicker || s.Element is TimePicker || s.Element is EntryCell)
-                .Where(s => !string.IsNullOrEmpty(s.Text) && line.StartsWith(s.Text + " ", StringComparison.OrdinalIgnoreCase) || line.Equals(s.Text, StringComparison.OrdinalIgnoreCase))
-                .OrderByDescending(s => s.Text.Length).ToList();
+                .Where(s => !string.IsNullOrEmpty(s.Text))
+                .SelectMany(s => new[] { s.Text, s.Text.TrimEnd('.', '\u2026', ':', ' ') }.Distinct().Select(name => (Name: name, Shown: s)))
+                .Where(f => line.StartsWith(f.Name + " ", StringComparison.OrdinalIgnoreCase) || line.StartsWith(f.Name + ": ", StringComparison.OrdinalIgnoreCase) || line.Equals(f.Name, StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(f => f.Name.Length).ToList();
             if (fields.Count == 0)
                 return $"no entry to type in: \"{line}\"";
-            var field = fields[0];
-            var text = line.Length > field.Text.Length ? line.Substring(field.Text.Length + 1) : "";
+            var field = fields[0].Shown;
+            var text = line.Length > fields[0].Name.Length ? line.Substring(fields[0].Name.Length).TrimStart(':').Substring(1) : "";
+            // The finger first lands on the field: it takes the focus from the one before.
+            if (field.Element is VisualElement touched && touched != focused)
+            {
+                if (focused != null)
+                    ((IElementController)focused).SetValueFromRenderer(isFocusedKey, false);
+                ((IElementController)touched).SetValueFromRenderer(isFocusedKey, true);
+                focused = touched;
+            }
             switch (field.Element)
             {
                 case SearchBar sb:
