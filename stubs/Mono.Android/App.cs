@@ -167,7 +167,6 @@ namespace Android.App
         public string Title { get; set; }
         public void Hide() { }
         public void Show() { }
-        public void SetDisplayHomeAsUpEnabled(bool value) { }
 
         public class LayoutParams : ViewGroup.MarginLayoutParams
         {
@@ -196,7 +195,6 @@ namespace Android.App
         public virtual void OnCreate() { }
         public virtual StartCommandResult OnStartCommand(Intent intent, [Runtime.GeneratedEnum] StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
         public virtual IBinder OnBind(Intent intent) => null;
-        public virtual bool OnUnbind(Intent intent) => false;
         public virtual void OnDestroy() { }
         public void StopSelf() { }
     }
@@ -210,30 +208,16 @@ namespace Android.App
         public string Label { get; set; }
         public string Icon { get; set; }
         public string Theme { get; set; }
-        public string Name { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
-        public bool Exported { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
-        public LaunchMode LaunchMode { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ApplicationAttribute : Attribute
-    {
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
-        public string Name { get; set; }
-        public bool Exported { get; set; }
-        public bool Enabled { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -242,24 +226,10 @@ namespace Android.App
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; }
         public string[] Categories { get; set; }
-        public string DataHost { get; set; }
         public string[] DataHosts { get; set; }
-        public string DataScheme { get; set; }
         public string[] DataSchemes { get; set; }
-        public string DataPathPrefix { get; set; }
         public string[] DataPathPrefixes { get; set; }
         public bool AutoVerify { get; set; }
-        public int Priority { get; set; }
-        public string Label { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class MetaDataAttribute : Attribute
-    {
-        public MetaDataAttribute(string name) { Name = name; }
-        public string Name { get; }
-        public string Value { get; set; }
-        public string Resource { get; set; }
     }
 
     // ---- dialogs ----
@@ -279,15 +249,12 @@ namespace Android.App
         public bool IsShowing { get; private set; }
         public string Title { get; set; }
         public View ContentView => root.ChildCount > 0 ? root.GetChildAt(0) : null;
-        public event EventHandler DismissEvent;
 
         public void SetTitle(string title) => Title = title;
         public void SetContentView(View view) { root.RemoveAllViews(); root.AddView(view); }
         public void SetContentView(int layoutResID) { root.RemoveAllViews(); LayoutInflater.From(Context).Inflate(layoutResID, root, true); }
         public View FindViewById(int id) => root.FindViewById(id);
         public T FindViewById<T>(int id) where T : View => root.FindViewById<T>(id);
-        public void SetCancelable(bool flag) { }
-        public void SetCanceledOnTouchOutside(bool flag) { }
 
         public virtual void Show()
         {
@@ -301,7 +268,6 @@ namespace Android.App
         public void Dismiss()
         {
             if (!Close()) return;
-            DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public void Cancel() => Dismiss();
@@ -324,7 +290,6 @@ namespace Android.App
         protected AlertDialog(Context context) : base(context) { }
 
         public string Message { get; set; }
-        public void SetMessage(string message) => Message = message;
         public void SetView(View view) => SetContentView(view);
 
         public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
@@ -352,14 +317,10 @@ namespace Android.App
             public Builder(Context context) { dialog = new AlertDialog(context); }
 
             public Builder SetTitle(string title) { dialog.Title = title; return this; }
-            public Builder SetMessage(string message) { dialog.Message = message; return this; }
             public Builder SetView(View view) { dialog.SetView(view); return this; }
             public Builder SetView(int layoutResId) { dialog.SetContentView(layoutResId); return this; }
-            public Builder SetCancelable(bool cancelable) => this;
             public Builder SetIcon(int iconId) => this;
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton((int)DialogButtonType.Positive, text, handler); return this; }
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton((int)DialogButtonType.Negative, text, handler); return this; }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton((int)DialogButtonType.Neutral, text, handler); return this; }
             public AlertDialog Create() => dialog;
             public AlertDialog Show() { dialog.Show(); return dialog; }
         }
@@ -377,10 +338,8 @@ namespace Android.App
         }
 
         public static ProgressDialog Show(Context context, string title, string message) => Show(context, title, message, false);
-        public void SetProgressStyle(ProgressDialogStyle style) { }
     }
 
-    public enum ProgressDialogStyle { Spinner = 0, Horizontal = 1 }
 
     public class DatePickerDialog : AlertDialog
     {
@@ -493,8 +452,6 @@ namespace Android.App
         public IReadOnlyList<Fragment> Fragments => fragments.ToList();
 
         public Fragment FindFragmentById(int id) => fragments.LastOrDefault(f => f.Id == id && id != 0);
-        public Fragment FindFragmentByTag(string tag) => fragments.LastOrDefault(f => f.Tag == tag);
-        public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
         internal void Place(int containerViewId, Fragment fragment, string tag)
         {
@@ -505,20 +462,6 @@ namespace Android.App
             fragment.View = view;
             if (view != null && container != null) { container.RemoveAllViews(); container.AddView(view); }
         }
-    }
-
-    public class FragmentTransaction : Java.Lang.Object
-    {
-        readonly FragmentManager manager;
-        readonly List<Action> steps = new List<Action>();
-
-        internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
-
-        public FragmentTransaction Add(int containerViewId, Fragment fragment) { steps.Add(() => manager.Place(containerViewId, fragment, null)); return this; }
-        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) { steps.Add(() => manager.Place(containerViewId, fragment, tag)); return this; }
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Add(containerViewId, fragment);
-        public FragmentTransaction AddToBackStack(string name) => this;
-        public int Commit() { foreach (var step in steps) step(); return 0; }
     }
 
     // ---- notifications ----
@@ -600,7 +543,6 @@ namespace Android
             public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
             public const string Internet = "android.permission.INTERNET";
             public const string Camera = "android.permission.CAMERA";
-            public const string CallPhone = "android.permission.CALL_PHONE";
         }
     }
 }

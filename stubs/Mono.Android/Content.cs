@@ -21,8 +21,6 @@ namespace Android.Content
         public const string NotificationService = "notification";
         public const string LocationService = "location";
         public const string LayoutInflaterService = "layout_inflater";
-        public const string TelephonyService = "phone";
-        public const string VibratorService = "vibrator";
 
         public virtual Resources Resources => Resources.ForApp;
         public virtual Context ApplicationContext => Application.Context;
@@ -36,7 +34,6 @@ namespace Android.Content
         public virtual ComponentName StartService(Intent service) => ServiceHost.Start(this, service);
         public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags) => ServiceHost.Bind(this, service, conn);
         public virtual void UnbindService(IServiceConnection conn) => ServiceHost.Unbind(conn);
-        public virtual bool StopService(Intent service) => ServiceHost.Stop(service);
 
         public Permission CheckSelfPermission(string permission) =>
             AndroidDevice.GrantedPermissions.Contains(permission) ? Permission.Granted : Permission.Denied;
@@ -85,19 +82,10 @@ namespace Android.Content
     {
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionDial = "android.intent.action.DIAL";
-        public const string ActionCall = "android.intent.action.CALL";
         public const string ActionSend = "android.intent.action.SEND";
-        public const string ActionSendto = "android.intent.action.SENDTO";
-        public const string ActionMain = "android.intent.action.MAIN";
-        public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
-        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
-        public const string ExtraSubject = "android.intent.extra.SUBJECT";
-        public const string ExtraText = "android.intent.extra.TEXT";
-        public const string ExtraIntent = "android.intent.extra.INTENT";
-        public const string ExtraTitle = "android.intent.extra.TITLE";
 
         readonly Bundle extras = new Bundle();
 
@@ -115,10 +103,6 @@ namespace Android.Content
         public List<string> Categories { get; } = new List<string>();
         public Bundle Extras => extras.Size() == 0 ? null : extras;
 
-        public Intent SetAction(string action) { Action = action; return this; }
-        public Intent SetData(Net.Uri data) { Data = data; return this; }
-        public Intent SetType(string type) { Type = type; return this; }
-        public Intent AddCategory(string category) { Categories.Add(category); return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 
@@ -128,22 +112,9 @@ namespace Android.Content
         public Intent PutExtra(string name, long value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, double value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, bool value) { extras.Put(name, value); return this; }
-        public Intent PutExtras(Bundle bundle) { foreach (var key in bundle.KeySet()) extras.Put(key, bundle.Get(key)); return this; }
 
-        public bool HasExtra(string name) => extras.ContainsKey(name);
         public string GetStringExtra(string name) => extras.GetString(name);
-        public string[] GetStringArrayExtra(string name) => extras.Get(name) as string[];
         public int GetIntExtra(string name, int defaultValue) => extras.Get(name) is int i ? i : defaultValue;
-        public long GetLongExtra(string name, long defaultValue) => extras.Get(name) is long l ? l : defaultValue;
-        public double GetDoubleExtra(string name, double defaultValue) => extras.Get(name) is double d ? d : defaultValue;
-        public bool GetBooleanExtra(string name, bool defaultValue) => extras.Get(name) is bool b ? b : defaultValue;
-
-        public static Intent CreateChooser(Intent target, string title)
-        {
-            var chooser = new Intent(ActionChooser);
-            chooser.Target = target;
-            return chooser;
-        }
 
         internal Intent Target { get; set; }
 
@@ -255,7 +226,6 @@ namespace Android.Content.PM
     [Flags]
     public enum ConfigChanges { Orientation = 0x80, KeyboardHidden = 0x20, ScreenSize = 0x400, Keyboard = 0x10, UiMode = 0x200, SmallestScreenSize = 0x800, Locale = 0x4 }
 
-    public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
 }
 
 namespace Android.Content.Res
@@ -489,16 +459,10 @@ namespace Android.OS
         public bool ContainsKey(string key) { lock (values) return values.ContainsKey(key); }
         public ICollection<string> KeySet() { lock (values) return values.Keys.ToList(); }
         public int Size() { lock (values) return values.Count; }
-        public bool IsEmpty => Size() == 0;
 
         public void PutString(string key, string value) => Put(key, value);
-        public void PutInt(string key, int value) => Put(key, value);
-        public void PutBoolean(string key, bool value) => Put(key, value);
-        public void PutStringArray(string key, string[] value) => Put(key, value);
         public string GetString(string key) => Get(key) as string;
         public string GetString(string key, string defaultValue) => Get(key) as string ?? defaultValue;
-        public int GetInt(string key, int defaultValue = 0) => Get(key) is int i ? i : defaultValue;
-        public bool GetBoolean(string key, bool defaultValue = false) => Get(key) is bool b ? b : defaultValue;
     }
 
     public enum BuildVersionCodes { Lollipop = 21, M = 23, N = 24, NMr1 = 25, O = 26, P = 28, Q = 29, R = 30, S = 31, Tiramisu = 33 }
@@ -512,14 +476,11 @@ namespace Android.OS
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.Tiramisu;
-            public static string Release => "13";
         }
     }
 
     public sealed class Looper : Java.Lang.Object
     {
-        public static Looper MainLooper { get; } = new Looper();
-        public static Looper MyLooper() => AndroidDevice.IsUiThread ? MainLooper : null;
     }
 
     public class Handler : Java.Lang.Object

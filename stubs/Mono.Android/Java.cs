@@ -43,7 +43,6 @@ namespace Java.Lang
         public Throwable(string message) : base(message) { }
     }
 
-    public interface IRunnable { void Run(); }
 }
 
 namespace Java.IO
@@ -120,7 +119,6 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.All)]
     public class PreserveAttribute : Attribute
     {
-        public bool AllMembers { get; set; }
     }
 
     public static class ResourceIdManager

@@ -20,11 +20,7 @@ namespace Android.Gms.Maps
 
     public sealed class GoogleMap : Java.Lang.Object
     {
-        public const int MapTypeNone = 0;
         public const int MapTypeNormal = 1;
-        public const int MapTypeSatellite = 2;
-        public const int MapTypeTerrain = 3;
-        public const int MapTypeHybrid = 4;
 
         readonly List<Marker> markers = new List<Marker>();
         readonly List<Polyline> polylines = new List<Polyline>();
@@ -77,8 +73,6 @@ namespace Android.Gms.Maps
         }
 
         public void SetInfoWindowAdapter(IInfoWindowAdapter adapter) => infoWindowAdapter = adapter;
-        public void SetOnMarkerClickListener(IOnMarkerClickListener listener) => MarkerClick += (s, e) => e.Handled = listener.OnMarkerClick(e.Marker);
-        public void SetOnInfoWindowClickListener(IOnInfoWindowClickListener listener) => InfoWindowClick += (s, e) => listener.OnInfoWindowClick(e.Marker);
 
         public void MoveCamera(CameraUpdate update)
         {
@@ -114,16 +108,6 @@ namespace Android.Gms.Maps
             marker.ShowInfoWindow();
         }
 
-        /// <summary>A tap on the open info window of the marker.</summary>
-        public void PerformInfoWindowClick(Marker marker) => InfoWindowClick?.Invoke(this, new InfoWindowClickEventArgs(marker));
-
-        /// <summary>A tap on the map away from the markers: the open info window closes.</summary>
-        public void PerformMapClick(LatLng point)
-        {
-            InfoWindowMarker = null;
-            InfoWindowView = null;
-            MapClick?.Invoke(this, new MapClickEventArgs(point));
-        }
 
         public interface IInfoWindowAdapter : Runtime.IJavaObject
         {
@@ -170,12 +154,6 @@ namespace Android.Gms.Maps
     {
         public bool ZoomControlsEnabled { get; set; }
         public bool CompassEnabled { get; set; }
-        public bool MyLocationButtonEnabled { get; set; }
-        public bool MapToolbarEnabled { get; set; }
-        public bool ZoomGesturesEnabled { get; set; } = true;
-        public bool ScrollGesturesEnabled { get; set; } = true;
-        public bool RotateGesturesEnabled { get; set; } = true;
-        public void SetAllGesturesEnabled(bool enabled) { ZoomGesturesEnabled = ScrollGesturesEnabled = RotateGesturesEnabled = enabled; }
     }
 
     public sealed class CameraUpdate : Java.Lang.Object
@@ -189,10 +167,6 @@ namespace Android.Gms.Maps
     {
         public static CameraUpdate NewLatLng(LatLng latLng) => new CameraUpdate(c => new CameraPosition(latLng, c.Zoom, c.Tilt, c.Bearing));
         public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) => new CameraUpdate(c => new CameraPosition(latLng, zoom, c.Tilt, c.Bearing));
-        public static CameraUpdate NewCameraPosition(CameraPosition position) => new CameraUpdate(c => position);
-        public static CameraUpdate ZoomTo(float zoom) => new CameraUpdate(c => new CameraPosition(c.Target, zoom, c.Tilt, c.Bearing));
-        public static CameraUpdate ZoomIn() => new CameraUpdate(c => new CameraPosition(c.Target, c.Zoom + 1, c.Tilt, c.Bearing));
-        public static CameraUpdate ZoomOut() => new CameraUpdate(c => new CameraPosition(c.Target, c.Zoom - 1, c.Tilt, c.Bearing));
 
         /// <summary>Moves by pixels at the current zoom (256 px per world tile at zoom 0).</summary>
         public static CameraUpdate ScrollBy(float xPixel, float yPixel) => new CameraUpdate(c =>
@@ -220,7 +194,6 @@ namespace Android.Gms.Maps
     {
         GoogleMap map;
 
-        public static MapFragment NewInstance() => new MapFragment();
 
         /// <summary>The fragment's map, once GetMapAsync was called (the stand-in lets the host read it).</summary>
         public GoogleMap Map => map;
@@ -251,10 +224,6 @@ namespace Android.Gms.Maps
         public void OnDestroy() { }
     }
 
-    public static class MapsInitializer
-    {
-        public static int Initialize(Context context) => 0;
-    }
 }
 
 namespace Android.Gms.Maps.Model
@@ -314,15 +283,10 @@ namespace Android.Gms.Maps.Model
 
     public static class BitmapDescriptorFactory
     {
-        public const float HueRed = 0f;
-        public const float HueAzure = 210f;
-        public const float HueBlue = 240f;
-        public const float HueGreen = 120f;
 
         public static BitmapDescriptor FromResource(int resourceId) =>
             new BitmapDescriptor(Content.Res.ResourceTable.Name("Drawable", resourceId) ?? "drawable#" + resourceId);
 
-        public static BitmapDescriptor FromBitmap(Graphics.Bitmap image) => new BitmapDescriptor("bitmap");
         public static BitmapDescriptor DefaultMarker() => new BitmapDescriptor("default");
         public static BitmapDescriptor DefaultMarker(float hue) => new BitmapDescriptor("default " + hue);
     }
@@ -342,10 +306,6 @@ namespace Android.Gms.Maps.Model
         public MarkerOptions SetIcon(BitmapDescriptor icon) { Icon = icon; return this; }
         public MarkerOptions Anchor(float u, float v) => this;
         public MarkerOptions InvokeZIndex(float zIndex) { ZIndex = zIndex; return this; }
-        public MarkerOptions Flat(bool flat) => this;
-        public MarkerOptions InvokeRotation(float rotation) => this;
-        public MarkerOptions Draggable(bool draggable) => this;
-        public MarkerOptions InvokeVisible(bool visible) { Visible = visible; return this; }
     }
 
     public sealed class Marker : Java.Lang.Object
@@ -373,7 +333,6 @@ namespace Android.Gms.Maps.Model
         public bool Visible { get; set; }
         public Java.Lang.Object Tag { get; set; }
         internal bool Removed { get; set; }
-        public bool IsInfoWindowShown => map.InfoWindowMarker == this;
 
         public void SetIcon(BitmapDescriptor icon) => Icon = icon;
         public void ShowInfoWindow() => map.ShowInfoWindow(this);
@@ -395,17 +354,12 @@ namespace Android.Gms.Maps.Model
         public float Width { get; private set; } = 10;
         public int Color { get; private set; } = unchecked((int)0xff000000);
         public Cap EndCap { get; private set; }
-        public Cap StartCap { get; private set; }
 
         public PolylineOptions Add(LatLng point) { Points.Add(point); return this; }
         public PolylineOptions Add(params LatLng[] points) { Points.AddRange(points); return this; }
-        public PolylineOptions AddAll(IEnumerable<LatLng> points) { Points.AddRange(points); return this; }
         public PolylineOptions InvokeWidth(float width) { Width = width; return this; }
         public PolylineOptions InvokeColor(int color) { Color = color; return this; }
         public PolylineOptions InvokeEndCap(Cap cap) { EndCap = cap; return this; }
-        public PolylineOptions InvokeStartCap(Cap cap) { StartCap = cap; return this; }
-        public PolylineOptions InvokeJointType(int jointType) => this;
-        public PolylineOptions Geodesic(bool geodesic) => this;
     }
 
     public sealed class Polyline : Java.Lang.Object

@@ -68,11 +68,6 @@ namespace Android.Text
         public IEditable Editable { get; }
     }
 
-    public static class TextUtils
-    {
-        public static bool IsEmpty(string s) => string.IsNullOrEmpty(s);
-        public enum TruncateAt { End = 3, Marquee = 4, Middle = 2, Start = 1 }
-    }
 }
 
 namespace Android.Text.Method
@@ -112,8 +107,6 @@ namespace Android.Util
         public int DensityDpi { get; set; }
         public int WidthPixels { get; set; }
         public int HeightPixels { get; set; }
-        public float Xdpi => DensityDpi;
-        public float Ydpi => DensityDpi;
     }
 
     public static class Log
@@ -123,10 +116,8 @@ namespace Android.Util
         public static int Debug(string tag, string format, params object[] args) => Write("D", tag, string.Format(format, args));
         public static int Info(string tag, string msg) => Write("I", tag, msg);
         public static int Info(string tag, string format, params object[] args) => Write("I", tag, string.Format(format, args));
-        public static int Warn(string tag, string msg) => Write("W", tag, msg);
         public static int Error(string tag, string msg) => Write("E", tag, msg);
         public static int Error(string tag, string format, params object[] args) => Write("E", tag, string.Format(format, args));
-        public static int Verbose(string tag, string msg) => Write("V", tag, msg);
     }
 
     [Flags] public enum Base64Flags { Default = 0, NoPadding = 1, NoWrap = 2, Crlf = 4, UrlSafe = 8 }
@@ -142,12 +133,6 @@ namespace Android.Util
             return Convert.FromBase64String(s);
         }
 
-        public static string EncodeToString(byte[] input, Base64Flags flags)
-        {
-            var s = Convert.ToBase64String(input);
-            if ((flags & Base64Flags.NoPadding) != 0) s = s.TrimEnd('=');
-            return s;
-        }
     }
 }
 
@@ -165,7 +150,6 @@ namespace Android.Net
     public class NetworkInfo : Java.Lang.Object
     {
         public bool IsConnected => AndroidDevice.Online;
-        public bool IsConnectedOrConnecting => AndroidDevice.Online;
     }
 
     public class ConnectivityManager : Java.Lang.Object
@@ -183,10 +167,8 @@ namespace Android.Locations
         public string Provider { get; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public double Altitude { get; set; }
         public float Accuracy { get; set; } = 5;
         public float Bearing { get; set; }
-        public float Speed { get; set; }
         public long Time { get; set; }
     }
 
@@ -253,9 +235,7 @@ namespace Android.Locations
         ILocationListener[] Listeners { get { lock (listeners) return listeners.ToArray(); } }
 
         public IList<string> AllProviders => new List<string> { GpsProvider, NetworkProvider };
-        public bool IsProviderEnabled(string provider) => true;
         public string GetBestProvider(Criteria criteria, bool enabledOnly) => GpsProvider;
-        public Location GetLastKnownLocation(string provider) => AndroidDevice.Location;
 
         public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
         {

@@ -190,9 +190,6 @@ namespace AndroidX.Core.App
 {
     public static class NotificationCompat
     {
-        public const int PriorityDefault = 0;
-        public const int PriorityHigh = 1;
-        public const int PriorityMax = 2;
 
         public class Builder : Java.Lang.Object
         {
@@ -205,7 +202,6 @@ namespace AndroidX.Core.App
             public Builder SetSmallIcon(int icon) { notification.SmallIcon = icon; return this; }
             public Builder SetAutoCancel(bool autoCancel) { notification.AutoCancel = autoCancel; return this; }
             public Builder SetShowWhen(bool show) => this;
-            public Builder SetPriority(int priority) => this;
             public Builder SetContentIntent(PendingIntent intent) { notification.ContentIntent = intent; return this; }
             public Notification Build() => notification;
         }

@@ -118,21 +118,6 @@ namespace Android.Views
             set { CheckThread(); enabled = value; }
         }
 
-        /// <summary>Shown: visible itself and all its parents.</summary>
-        public bool IsShown
-        {
-            get
-            {
-                View v = this;
-                while (v != null)
-                {
-                    if (v.visibility != ViewStates.Visible) return false;
-                    v = v.Parent as View;
-                }
-                return true;
-            }
-        }
-
         public Drawable Background
         {
             get => background;
@@ -143,24 +128,12 @@ namespace Android.Views
         public void SetBackgroundResource(int resid) { CheckThread(); BackgroundResource = resid; background = Content.Res.Resources.ForApp.GetDrawable(resid); BackgroundColor = null; }
         public virtual void SetBackgroundColor(Color color) { CheckThread(); BackgroundColor = color; background = new ColorDrawable(color); }
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
-        public void SetMinimumHeight(int minHeight) { }
-        public void SetMinimumWidth(int minWidth) { }
-        public void Invalidate() { CheckThread(); }
-        public void RequestLayout() { CheckThread(); }
-        public void BringToFront() { }
 
         public bool RequestFocus()
         {
             IsFocused = true;
             FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
             return true;
-        }
-
-        public void ClearFocus()
-        {
-            if (!IsFocused) return;
-            IsFocused = false;
-            FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
         }
 
         public bool Post(Action action) { AndroidDevice.Post(action); return true; }
@@ -192,32 +165,6 @@ namespace Android.Views
             if (clickListener != null) { clickListener.OnClick(this); handled = true; }
             if (Click != null) { Click(this, EventArgs.Empty); handled = true; }
             return handled;
-        }
-
-        /// <summary>A long press on the view; true when a handler took it.</summary>
-        public virtual bool PerformLongClick()
-        {
-            if (LongClick == null) return false;
-            var args = new LongClickEventArgs(true);
-            LongClick(this, args);
-            return args.Handled;
-        }
-
-        /// <summary>A key pressed while the view has the focus; true when a handler took it.</summary>
-        public bool DispatchKeyEvent(KeyEvent e)
-        {
-            if (KeyPress == null) return false;
-            var args = new KeyEventArgs(true, e.KeyCode, e);
-            KeyPress(this, args);
-            return args.Handled;
-        }
-
-        public bool DispatchTouchEvent(MotionEvent e)
-        {
-            if (Touch == null) return false;
-            var args = new TouchEventArgs(true, e);
-            Touch(this, args);
-            return args.Handled;
         }
 
         public interface IOnClickListener : Runtime.IJavaObject
@@ -298,15 +245,6 @@ namespace Android.Views
             child.Parent = this;
         }
 
-        public virtual void RemoveView(View view)
-        {
-            CheckThread();
-            lock (children)
-                if (!children.Remove(view)) return;
-            view.Parent = null;
-        }
-
-        public void RemoveViewAt(int index) { var v = GetChildAt(index); if (v != null) RemoveView(v); }
 
         public virtual void RemoveAllViews()
         {
@@ -332,7 +270,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height) { Width = width; Height = height; }
@@ -343,13 +280,7 @@ namespace Android.Views
         public class MarginLayoutParams : LayoutParams
         {
             public MarginLayoutParams(int width, int height) : base(width, height) { }
-            public int LeftMargin { get; set; }
-            public int TopMargin { get; set; }
-            public int RightMargin { get; set; }
-            public int BottomMargin { get; set; }
             public int MarginStart { get; set; }
-            public int MarginEnd { get; set; }
-            public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
     }
 
@@ -361,13 +292,9 @@ namespace Android.Views
 
         public View DecorView { get; }
         public WindowManagerFlags Flags { get; private set; }
-        public SoftInput SoftInputMode { get; private set; }
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
         public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
-        public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
-        public void SetStatusBarColor(Color color) { }
-        public void RequestFeature(WindowFeatures feature) { }
     }
 
     public interface IWindowManager : Runtime.IJavaObject
@@ -433,7 +360,5 @@ namespace Android.Views.InputMethods
         /// <summary>Whether the soft keyboard is shown.</summary>
         public bool IsKeyboardShown { get; private set; }
         public bool HideSoftInputFromWindow(OS.IBinder windowToken, HideSoftInputFlags flags) { var was = IsKeyboardShown; IsKeyboardShown = false; return was; }
-        public bool ShowSoftInput(View view, ShowFlags flags) { IsKeyboardShown = true; return true; }
-        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) => IsKeyboardShown = !IsKeyboardShown;
     }
 }

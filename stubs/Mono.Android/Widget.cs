@@ -65,40 +65,8 @@ namespace Android.Widget
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public void ScrollTo(int x, int y) { }
-        public bool FullScroll(FocusSearchDirection direction) => true;
     }
 
-    public enum FocusSearchDirection { Up = 33, Down = 130 }
-
-    public class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context context) : base(context) { }
-        public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
-    public class GridLayout : ViewGroup
-    {
-        public GridLayout(Context context) : base(context) { }
-        public GridLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
-    public class TableLayout : LinearLayout
-    {
-        public TableLayout(Context context) : base(context) { }
-        public TableLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
-    public class TableRow : LinearLayout
-    {
-        public TableRow(Context context) : base(context) { }
-        public TableRow(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
-    public class CardView : FrameLayout
-    {
-        public CardView(Context context) : base(context) { }
-        public CardView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
 
     public class TextView : View
     {
@@ -132,9 +100,7 @@ namespace Android.Widget
         public ImeAction ImeOptions { get; set; }
         public InputTypes InputType { get; set; }
         public bool LinksClickable { get; set; }
-        public Text.Method.IMovementMethod MovementMethod { get; set; }
         public int MaxLines { get; private set; }
-        public TextUtils.TruncateAt Ellipsize { get; set; }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
         public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
@@ -156,15 +122,12 @@ namespace Android.Widget
         public void Append(string value) => Text += value;
         public void SetTextColor(Color color) { CheckThread(); TextColor = color; }
         public void SetTextSize(ComplexUnitType unit, float size) { CheckThread(); TextSize = size; }
-        public void SetTypeface(Typeface tf, TypefaceStyle style) { Typeface = tf; }
         public void SetLines(int lines) { MaxLines = lines; }
         public void SetMaxLines(int maxLines) { MaxLines = maxLines; }
         public void SetSingleLine(bool singleLine) { if (singleLine) MaxLines = 1; }
         public void SetSingleLine() => SetSingleLine(true);
         public void SetRawInputType(InputTypes type) { InputType = type; }
-        public void SetHint(string value) => Hint = value;
         public void SetGravity(GravityFlags gravity) { }
-        public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom) { }
 
         /// <summary>The keyboard's action key pressed in this field; true when a handler took it.</summary>
         public void OnEditorAction(ImeAction actionCode)
@@ -190,14 +153,6 @@ namespace Android.Widget
     {
         public EditText(Context context) : base(context) { Focusable = true; }
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = true; }
-        public void SetSelection(int index) { }
-        public void SelectAll() { }
-    }
-
-    public class AutoCompleteTextView : EditText
-    {
-        public AutoCompleteTextView(Context context) : base(context) { }
-        public AutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class Button : TextView
@@ -271,25 +226,14 @@ namespace Android.Widget
         public void SetImageResource(int resId) { CheckThread(); ImageResource = resId; ImageBitmap = null; Drawable = resId == 0 ? null : new ResourceDrawable(resId); }
         public void SetImageBitmap(Bitmap bm) { CheckThread(); ImageBitmap = bm; ImageResource = 0; Drawable = bm == null ? null : new BitmapDrawable(bm); }
         public void SetImageDrawable(Drawable drawable) { CheckThread(); Drawable = drawable; ImageResource = (drawable as ResourceDrawable)?.ResourceId ?? 0; ImageBitmap = (drawable as BitmapDrawable)?.Bitmap; }
-        public void SetScaleType(ScaleType scaleType) { }
         public void SetColorFilter(Color color) { }
 
-        public enum ScaleType { CenterCrop, CenterInside, FitCenter, FitXy, Center }
     }
 
     public class ImageButton : ImageView
     {
         public ImageButton(Context context) : base(context) { Clickable = true; }
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
-    }
-
-    public class ProgressBar : View
-    {
-        public ProgressBar(Context context) : base(context) { }
-        public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public int Progress { get; set; }
-        public int Max { get; set; } = 100;
-        public bool Indeterminate { get; set; }
     }
 
     public class DatePicker : FrameLayout
@@ -332,8 +276,6 @@ namespace Android.Widget
         public SearchView(Context context, IAttributeSet attrs) : this(context) { }
 
         public string Query => query.Text;
-        public void SetQuery(string value, bool submit) => query.Text = value;
-        public string QueryHint { get => query.Hint; set => query.Hint = value; }
     }
 
     public class Toast : Java.Lang.Object
@@ -366,7 +308,5 @@ namespace Android.Webkit
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public string Url { get; private set; }
         public string Data { get; private set; }
-        public void LoadUrl(string url) => Url = url;
-        public void LoadData(string data, string mimeType, string encoding) => Data = data;
     }
 }
