@@ -28,7 +28,6 @@ namespace Android.App
 
         public Intent Intent { get; set; }
         public Window Window { get; }
-        public IWindowManager WindowManager => (IWindowManager)GetSystemService(WindowService);
         public LayoutInflater LayoutInflater => inflater ?? (inflater = LayoutInflater.From(this));
         public FragmentManager FragmentManager => fragmentManager ?? (fragmentManager = new FragmentManager(this));
         public string Title { get; set; }
@@ -46,7 +45,6 @@ namespace Android.App
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
-        protected virtual void OnRestart() { }
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
@@ -72,7 +70,7 @@ namespace Android.App
 
         internal void Restart()
         {
-            if (LifecycleState == "Stopped") { OnRestart(); OnStart(); }
+            if (LifecycleState == "Stopped") OnStart();
             if (LifecycleState != "Resumed") { OnResume(); LifecycleState = "Resumed"; }
         }
 
@@ -339,7 +337,6 @@ namespace Android.App
 
         public static ProgressDialog Show(Context context, string title, string message) => Show(context, title, message, false);
     }
-
 
     public class DatePickerDialog : AlertDialog
     {

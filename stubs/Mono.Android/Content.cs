@@ -109,9 +109,6 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, string[] value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, int value) { extras.Put(name, value); return this; }
-        public Intent PutExtra(string name, long value) { extras.Put(name, value); return this; }
-        public Intent PutExtra(string name, double value) { extras.Put(name, value); return this; }
-        public Intent PutExtra(string name, bool value) { extras.Put(name, value); return this; }
 
         public string GetStringExtra(string name) => extras.GetString(name);
         public int GetIntExtra(string name, int defaultValue) => extras.Get(name) is int i ? i : defaultValue;
@@ -236,9 +233,7 @@ namespace Android.Content.Res
 
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics { Density = 2f, WidthPixels = 1080, HeightPixels = 1920, DensityDpi = 320 };
 
-        public Graphics.Color GetColor(int id) => GetColor(id, null);
-
-        public Graphics.Color GetColor(int id, Theme theme)
+        public Graphics.Color GetColor(int id)
         {
             var name = ResourceTable.Name("Color", id);
             if (name != null && ResourceTable.Colors.TryGetValue(name, out var value))
@@ -296,7 +291,6 @@ namespace Android.Content.Res
             }
             return layers;
         }
-        public Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 
         /// <summary>The id of a resource by its name ("android:id/x" for the framework's, "type/name" or name and type for the app's).</summary>
         public int GetIdentifier(string name, string defType, string defPackage)
@@ -310,8 +304,6 @@ namespace Android.Content.Res
             if (defType == null) return 0;
             return ResourceTable.Value(char.ToUpperInvariant(defType[0]) + defType.Substring(1), name);
         }
-
-        public class Theme : Java.Lang.Object { }
 
         public class NotFoundException : Java.Lang.RuntimeException
         {
@@ -479,14 +471,9 @@ namespace Android.OS
         }
     }
 
-    public sealed class Looper : Java.Lang.Object
-    {
-    }
-
     public class Handler : Java.Lang.Object
     {
         public Handler() { }
-        public Handler(Looper looper) { }
         public bool Post(Action action) { AndroidDevice.Post(action); return true; }
         public bool PostDelayed(Action action, long delayMillis)
         {

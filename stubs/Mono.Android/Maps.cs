@@ -108,7 +108,6 @@ namespace Android.Gms.Maps
             marker.ShowInfoWindow();
         }
 
-
         public interface IInfoWindowAdapter : Runtime.IJavaObject
         {
             View GetInfoContents(Marker marker);
@@ -193,7 +192,6 @@ namespace Android.Gms.Maps
     public class MapFragment : Fragment
     {
         GoogleMap map;
-
 
         /// <summary>The fragment's map, once GetMapAsync was called (the stand-in lets the host read it).</summary>
         public GoogleMap Map => map;
@@ -287,8 +285,6 @@ namespace Android.Gms.Maps.Model
         public static BitmapDescriptor FromResource(int resourceId) =>
             new BitmapDescriptor(Content.Res.ResourceTable.Name("Drawable", resourceId) ?? "drawable#" + resourceId);
 
-        public static BitmapDescriptor DefaultMarker() => new BitmapDescriptor("default");
-        public static BitmapDescriptor DefaultMarker(float hue) => new BitmapDescriptor("default " + hue);
     }
 
     public sealed class MarkerOptions : Java.Lang.Object

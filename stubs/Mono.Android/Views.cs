@@ -25,20 +25,12 @@ namespace Android.Views
     [Flags] public enum WindowManagerFlags { Secure = 0x2000, Fullscreen = 0x400, KeepScreenOn = 0x80, DrawsSystemBarBackgrounds = unchecked((int)0x80000000), TranslucentStatus = 0x4000000 }
     public enum KeyEventActions { Down = 0, Up = 1 }
     public enum Keycode { Back = 4, Enter = 66, Del = 67, Search = 84 }
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
-    public enum GravityFlags { Center = 17, CenterVertical = 16, CenterHorizontal = 1, Left = 3, Right = 5, Top = 48, Bottom = 80, Start = 8388611, End = 8388613 }
 
     public class KeyEvent : Java.Lang.Object
     {
         public KeyEvent(KeyEventActions action, Keycode code) { Action = action; KeyCode = code; }
         public KeyEventActions Action { get; }
         public Keycode KeyCode { get; }
-    }
-
-    public class MotionEvent : Java.Lang.Object
-    {
-        public MotionEvent(MotionEventActions action) { Action = action; }
-        public MotionEventActions Action { get; }
     }
 
     public interface IViewParent : Runtime.IJavaObject
@@ -146,8 +138,6 @@ namespace Android.Views
         public event EventHandler Click;
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
-        public event EventHandler<TouchEventArgs> Touch;
-        public event EventHandler<KeyEventArgs> KeyPress;
         IOnClickListener clickListener;
 
         public bool HasOnClickListeners => Click != null || clickListener != null;
@@ -190,13 +180,6 @@ namespace Android.Views
             public bool Handled { get; set; }
             public Keycode KeyCode { get; }
             public KeyEvent Event { get; }
-        }
-
-        public class TouchEventArgs : EventArgs
-        {
-            public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
-            public bool Handled { get; set; }
-            public MotionEvent Event { get; }
         }
 
         // ---- lookup ----
@@ -244,7 +227,6 @@ namespace Android.Views
             }
             child.Parent = this;
         }
-
 
         public virtual void RemoveAllViews()
         {

@@ -21,14 +21,12 @@ namespace Android.Widget
         public LinearLayout(Context context) : base(context) { }
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public Orientation Orientation { get; set; }
-        public void SetGravity(GravityFlags gravity) { }
 
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
             public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
             public float Weight { get; set; }
-            public GravityFlags Gravity { get; set; }
         }
     }
 
@@ -40,12 +38,8 @@ namespace Android.Widget
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
-            public void AddRule(LayoutRules verb) { }
-            public void AddRule(LayoutRules verb, int subject) { }
         }
     }
-
-    public enum LayoutRules { AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15, Below = 3, Above = 2, RightOf = 1, LeftOf = 0 }
 
     public class FrameLayout : ViewGroup
     {
@@ -55,8 +49,6 @@ namespace Android.Widget
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
-            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) { Gravity = gravity; }
-            public GravityFlags Gravity { get; set; }
         }
     }
 
@@ -66,7 +58,6 @@ namespace Android.Widget
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public void ScrollTo(int x, int y) { }
     }
-
 
     public class TextView : View
     {
@@ -127,7 +118,6 @@ namespace Android.Widget
         public void SetSingleLine(bool singleLine) { if (singleLine) MaxLines = 1; }
         public void SetSingleLine() => SetSingleLine(true);
         public void SetRawInputType(InputTypes type) { InputType = type; }
-        public void SetGravity(GravityFlags gravity) { }
 
         /// <summary>The keyboard's action key pressed in this field; true when a handler took it.</summary>
         public void OnEditorAction(ImeAction actionCode)
