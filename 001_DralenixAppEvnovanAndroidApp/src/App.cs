@@ -40,7 +40,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
 		protected App()
 		{
-			locationServiceConnection = new LocationServiceConnection(null);
+			locationServiceConnection = new LocationServiceConnection();
 
 			locationServiceConnection.ServiceConnected += (object sender, ServiceConnectedEventArgs e) =>
 			{
@@ -61,19 +61,6 @@ namespace Dralenix.App.Evnovan.AndroidApp
 				Intent locationServiceIntent = new Intent(Android.App.Application.Context, typeof(LocationService));
 				Android.App.Application.Context.BindService(locationServiceIntent, locationServiceConnection, Bind.AutoCreate);
 			}).Start();
-		}
-
-		public static void StopLocationService()
-		{
-			if (locationServiceConnection != null)
-			{
-				Android.App.Application.Context.UnbindService(locationServiceConnection);
-			}
-
-			if (Current.LocationService != null)
-			{
-				Current.LocationService.StopSelf();
-			}
 		}
 	}
 }

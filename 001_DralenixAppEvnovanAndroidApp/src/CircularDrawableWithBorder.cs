@@ -30,11 +30,6 @@ namespace Dralenix.App.Evnovan.AndroidApp
 			borderPaint.Color = borderColor;
 		}
 
-		public Bitmap Bitmap
-		{
-			get { return bitmap; }
-		}
-
 		protected override void OnBoundsChange(Rect bounds)
 		{
 			base.OnBoundsChange(bounds);
@@ -64,16 +59,6 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		public override void SetColorFilter(ColorFilter cf)
 		{
 			paint.SetColorFilter(cf);
-		}
-
-		public override int IntrinsicWidth
-		{
-			get { return bitmap.Width; }
-		}
-
-		public override int IntrinsicHeight
-		{
-			get { return bitmap.Height; }
 		}
 	}
 }

@@ -92,8 +92,6 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		}
 		protected LocationService service;
 
-		public bool IsBound { get; set; }
-
 		public LocationServiceBinder(LocationService service)
 		{
 			this.service = service;
@@ -107,17 +105,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		public LocationServiceBinder Binder
 		{
 			get { return this.binder; }
-			set { this.binder = value; }
 		}
 		protected LocationServiceBinder binder;
-
-		public LocationServiceConnection(LocationServiceBinder binder)
-		{
-			if (binder != null)
-			{
-				this.binder = binder;
-			}
-		}
 
 		public void OnServiceConnected(ComponentName name, IBinder service)
 		{
@@ -125,7 +114,6 @@ namespace Dralenix.App.Evnovan.AndroidApp
 			if (serviceBinder != null)
 			{
 				this.binder = serviceBinder;
-				this.binder.IsBound = true;
 
 				this.ServiceConnected(this, new ServiceConnectedEventArgs() { Binder = serviceBinder });
 			}
@@ -133,7 +121,6 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
 		public void OnServiceDisconnected(ComponentName name)
 		{
-			this.binder.IsBound = false;
 		}
 	}
 

@@ -194,7 +194,6 @@ namespace Android.App
         public virtual StartCommandResult OnStartCommand(Intent intent, [Runtime.GeneratedEnum] StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
         public virtual IBinder OnBind(Intent intent) => null;
         public virtual void OnDestroy() { }
-        public void StopSelf() { }
     }
 
     public enum StartCommandResult { NotSticky = 2, Sticky = 1, RedeliverIntent = 3 }

@@ -33,7 +33,6 @@ namespace Android.Content
 
         public virtual ComponentName StartService(Intent service) => ServiceHost.Start(this, service);
         public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags) => ServiceHost.Bind(this, service, conn);
-        public virtual void UnbindService(IServiceConnection conn) => ServiceHost.Unbind(conn);
 
         public Permission CheckSelfPermission(string permission) =>
             AndroidDevice.GrantedPermissions.Contains(permission) ? Permission.Granted : Permission.Denied;
@@ -161,7 +160,6 @@ namespace Android.Content
     static class ServiceHost
     {
         static readonly Dictionary<Type, Service> running = new Dictionary<Type, Service>();
-        static readonly Dictionary<IServiceConnection, Type> bound = new Dictionary<IServiceConnection, Type>();
 
         static Service Ensure(Intent intent)
         {
@@ -190,26 +188,8 @@ namespace Android.Content
             AndroidDevice.Post(() =>
             {
                 var binder = Ensure(intent).OnBind(intent);
-                lock (bound) bound[conn] = intent.ComponentType;
                 conn.OnServiceConnected(new ComponentName(context, intent.ComponentType), binder);
             });
-            return true;
-        }
-
-        public static void Unbind(IServiceConnection conn)
-        {
-            lock (bound) bound.Remove(conn);
-        }
-
-        public static bool Stop(Intent intent)
-        {
-            Service service;
-            lock (running)
-            {
-                if (!running.TryGetValue(intent.ComponentType, out service)) return false;
-                running.Remove(intent.ComponentType);
-            }
-            AndroidDevice.Post(service.OnDestroy);
             return true;
         }
     }

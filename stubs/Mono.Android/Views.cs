@@ -211,9 +211,6 @@ namespace Android.Views
         public IReadOnlyList<View> Children { get { lock (children) return children.ToList(); } }
 
         public virtual void AddView(View child) => AddView(child, -1);
-        public void AddView(View child, ViewGroup.LayoutParams lp) { child.LayoutParameters = lp; AddView(child, -1); }
-        public void AddView(View child, int width, int height) => AddView(child, new LayoutParams(width, height));
-        public void AddView(View child, int index, ViewGroup.LayoutParams lp) { child.LayoutParameters = lp; AddView(child, index); }
 
         public virtual void AddView(View child, int index)
         {

@@ -13,10 +13,6 @@ namespace FlyOutMenu
 	{
 		bool opened;
 
-		public FlyOutContainer(Context context) : base(context)
-		{
-		}
-
 		public FlyOutContainer(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 		}
@@ -26,7 +22,10 @@ namespace FlyOutMenu
 			get { return ChildCount > 1 ? GetChildAt(0) : null; }
 		}
 
-		public bool Opened
+		/// <summary>
+		/// Opens or closes the menu with the slide animation (the stand-in device shows the end state).
+		/// </summary>
+		public bool AnimatedOpened
 		{
 			get { return opened; }
 			set
@@ -37,15 +36,6 @@ namespace FlyOutMenu
 					MenuView.Visibility = opened ? ViewStates.Visible : ViewStates.Gone;
 				}
 			}
-		}
-
-		/// <summary>
-		/// Opens or closes the menu with the slide animation (the stand-in device shows the end state).
-		/// </summary>
-		public bool AnimatedOpened
-		{
-			get { return Opened; }
-			set { Opened = value; }
 		}
 
 		public override void AddView(View child, int index)
