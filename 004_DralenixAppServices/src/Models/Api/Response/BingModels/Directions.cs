@@ -28,7 +28,6 @@ namespace Dralenix.App.Services.Models.Api.Response.BingModels.Directions
     public class Instruction
     {
         public string text { get; set; }
-        public string maneuverType { get; set; }
     }
 
     public class Detail
