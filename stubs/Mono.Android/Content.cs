@@ -420,8 +420,6 @@ namespace Android.OS
 
     public class Binder : Java.Lang.Object, IBinder { }
 
-    public interface IParcelable : Runtime.IJavaObject { }
-
     public class Bundle : Java.Lang.Object
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();

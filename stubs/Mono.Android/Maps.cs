@@ -114,9 +114,6 @@ namespace Android.Gms.Maps
             View GetInfoWindow(Marker marker);
         }
 
-        public interface IOnMarkerClickListener : Runtime.IJavaObject { bool OnMarkerClick(Marker marker); }
-        public interface IOnInfoWindowClickListener : Runtime.IJavaObject { void OnInfoWindowClick(Marker marker); }
-
         public interface ICancelableCallback : Runtime.IJavaObject
         {
             void OnCancel();
@@ -342,7 +339,6 @@ namespace Android.Gms.Maps.Model
 
     public class Cap : Java.Lang.Object { }
     public sealed class RoundCap : Cap { }
-    public sealed class ButtCap : Cap { }
 
     public sealed class PolylineOptions : Java.Lang.Object
     {

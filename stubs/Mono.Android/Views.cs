@@ -38,11 +38,6 @@ namespace Android.Views
         IViewParent Parent { get; }
     }
 
-    public interface IMenuItem : Runtime.IJavaObject
-    {
-        int ItemId { get; }
-    }
-
     public class View : Java.Lang.Object
     {
         static int nextGeneratedId = 0x00ff0001;
@@ -332,7 +327,6 @@ namespace Android.Views.InputMethods
 {
     public enum ImeAction { ImeNull = 0, Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6, Previous = 7 }
     [Flags] public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
-    [Flags] public enum ShowFlags { Implicit = 1, Forced = 2 }
 
     public class InputMethodManager : Java.Lang.Object
     {
