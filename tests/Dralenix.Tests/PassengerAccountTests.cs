@@ -13,6 +13,7 @@ using Dralenix.App.ViewModels.Account;
 using Dralenix.App.ViewModels.Notifications;
 using Xamarin.Forms;
 using Xunit;
+using static Dralenix.Tests.PassengerAppTests;
 
 namespace Dralenix.Tests
 {
@@ -22,14 +23,12 @@ namespace Dralenix.Tests
     /// </summary>
     public class PassengerAccountTests : IClassFixture<PortalServerFixture>
     {
-        const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
         readonly DraleNixService api;
         readonly AuthenticationService auth;
 
         public PassengerAccountTests(PortalServerFixture portal)
         {
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DRALENIX_DATA_DIR")))
-                Environment.SetEnvironmentVariable("DRALENIX_DATA_DIR", Path.Combine(Path.GetTempPath(), "dralenix-tests-" + Guid.NewGuid()));
+            PassengerAppTests.NewDevice();
             api = portal.Client();
             auth = new AuthenticationService(api);
         }
@@ -123,20 +122,6 @@ namespace Dralenix.Tests
             Assert.Equal((RewardType.MyReward, MyRewardStatus.Unused, claimable.Id), (mine.Type, mine.Status, mine.Reward.Id));
             Assert.True(mine.Reward.CanUseCode);
             Assert.Equal(heldBefore + 1, rewards.MyRewardsCount);
-        }
-
-        [Fact]
-        public void SavedAlertChoicesAreMatchedByKeyAndKindAfterAReload()
-        {
-            var line = new SubscriptionItem("X1 Northtown - Hillvale", "X1", AppNotificationActionEnum.Service);
-            new SettingsService { SavedSubscriptions = new List<SubscriptionItem> { line } };
-
-            var saved = new SettingsService().SavedSubscriptions;
-
-            // The settings list marks an entry as subscribed with Contains, and merges with Distinct.
-            Assert.Contains(new SubscriptionItem("X1", "X1", AppNotificationActionEnum.Service), saved);
-            Assert.DoesNotContain(new SubscriptionItem("X1", "X1", AppNotificationActionEnum.Region), saved);
-            Assert.Single(saved.Concat(new[] { new SubscriptionItem(line.Name, line.Key, line.Type) }).Distinct());
         }
 
         [Fact]

@@ -25,14 +25,23 @@ namespace Dralenix.Tests
     [Collection("Android device")]
     public class PassengerAppTests : IClassFixture<PortalServerFixture>, IDisposable
     {
-        const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
-        readonly PortalServerFixture portal;
+        internal const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
 
         public PassengerAppTests(PortalServerFixture portal)
         {
-            this.portal = portal;
-            // A device of its own for each test: settings start empty.
+            NewDevice();
+            Launch(portal);
+        }
+
+        public void Dispose() => AndroidDevice.Reset();
+
+        /// <summary>A device of its own for each test: settings start empty.</summary>
+        internal static void NewDevice() =>
             Environment.SetEnvironmentVariable("DRALENIX_DATA_DIR", Path.Combine(Path.GetTempPath(), "dralenix-passenger-" + Guid.NewGuid().ToString("N")));
+
+        /// <summary>Starts the app from its launcher, its servers pointed at the test's Backend.</summary>
+        internal static void Launch(PortalServerFixture portal)
+        {
             AndroidDevice.Launch(typeof(global::PassengerApp.Droid.MainActivity));
             AndroidDevice.Run(() =>
             {
@@ -40,8 +49,6 @@ namespace Dralenix.Tests
                 Passenger.Current.CompanyConfiguration.Urls.NextStopBase = portal.BaseUrl;
             });
         }
-
-        public void Dispose() => AndroidDevice.Reset();
 
         internal static Page Top() => AndroidDevice.Run(() =>
         {

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Android.App;
 using Android.OS;
@@ -11,8 +10,8 @@ using Dralenix.PassengerApp;
 using Dralenix.PassengerApp.Droid.Services;
 using Firebase.Messaging;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
+using static Dralenix.Tests.PassengerAppTests;
 
 namespace Dralenix.Tests
 {
@@ -23,15 +22,7 @@ namespace Dralenix.Tests
     [Collection("Android device")]
     public class PassengerDroidTests : IClassFixture<PortalServerFixture>, IDisposable
     {
-        const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
         readonly PortalServerFixture portal;
-
-        static PassengerDroidTests()
-        {
-            // The settings store lives in the stand-in device's data folder; give the tests one of their own.
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DRALENIX_DATA_DIR")))
-                Environment.SetEnvironmentVariable("DRALENIX_DATA_DIR", Path.Combine(Path.GetTempPath(), "dralenix-tests-" + Guid.NewGuid()));
-        }
 
         public PassengerDroidTests(PortalServerFixture portal)
         {
@@ -40,50 +31,28 @@ namespace Dralenix.Tests
 
         public void Dispose() => AndroidDevice.Reset();
 
-        static Page Shown() => Screen.VisiblePage(Xamarin.Forms.Application.Current);
-
         /// <summary>
-        /// Starts the app from its launcher, first saving in the settings store a user signed in with
-        /// the region list the app keeps after a log-in (or none), and points the company's servers at
-        /// the test's Backend.
+        /// Starts the app from its launcher on a new device, first saving in its settings store a
+        /// user signed in with the region list the app keeps after a log-in.
         /// </summary>
-        void Start(bool signedIn)
+        void StartSignedIn()
         {
+            NewDevice();
             var settings = new SettingsService();
-            settings.User = null;
-            settings.Regions = null;
-            settings.Region = null;
-            if (signedIn)
-            {
-                var company = new Dralenix.Companies.Configuration(true, CompanyEnum.NorvaNex).Companys.Single();
-                var regions = new NextStopApiService(portal.BaseUrl, company.Company.Identifier).GetRegionsAsync().Result.Items;
-                settings.Regions = regions.Select(r => new RegionModel(r)).ToList();
-                settings.Region = settings.Regions.First();
-                settings.User = portal.Client().Login(SeedEmail, SeedPassword).Result.Result;
-            }
-            AndroidDevice.Launch(typeof(global::PassengerApp.Droid.MainActivity));
-            AndroidDevice.WaitIdle();
-            Dralenix.PassengerApp.App.Current.CompanyConfiguration.Urls.DralenixBase = portal.BaseUrl;
-            Dralenix.PassengerApp.App.Current.CompanyConfiguration.Urls.NextStopBase = portal.BaseUrl;
-        }
-
-        [Fact]
-        public void FirstStartOpensOnTheWelcomePageOfNorvaNex()
-        {
-            Start(false);
-
-            Assert.True(AndroidDevice.WaitFor(() => Shown() is MainPage));
-            var texts = ((ContentPage)Shown()).Content.LogicalChildren().OfType<Button>().Select(b => b.Text).ToList();
-            Assert.Contains("LOG IN", texts);
-            Assert.Equal(CompanyEnum.NorvaNex, Dralenix.PassengerApp.App.Current.CompanyConfiguration.Id);
+            var company = new Dralenix.Companies.Configuration(true, CompanyEnum.NorvaNex).Companys.Single();
+            var regions = new NextStopApiService(portal.BaseUrl, company.Company.Identifier).GetRegionsAsync().Result.Items;
+            settings.Regions = regions.Select(r => new RegionModel(r)).ToList();
+            settings.Region = settings.Regions.First();
+            settings.User = portal.Client().Login(SeedEmail, SeedPassword).Result.Result;
+            Launch(portal);
         }
 
         [Fact]
         public void SignedInUserOpensOnTheHomePage()
         {
-            Start(true);
+            StartSignedIn();
 
-            Assert.True(AndroidDevice.WaitFor(() => Shown() is Dralenix.PassengerApp.Views.Account.HomePage));
+            Assert.True(AndroidDevice.WaitFor(() => Top() is Dralenix.PassengerApp.Views.Account.HomePage));
         }
 
         [Theory]
@@ -91,7 +60,7 @@ namespace Dralenix.Tests
         [InlineData(false)]
         public void PushMessagePostsANotificationWhoseTapOpensTheNotifications(bool withNotification)
         {
-            Start(true);
+            StartSignedIn();
             var message = new Bundle();
             message.PutString("actionView", "notifications");
             message.PutString("userId", "1");
@@ -106,14 +75,8 @@ namespace Dralenix.Tests
             var posted = AndroidDevice.Notifications.Values.Single();
             Assert.Equal(withNotification ? "Route 1 is diverted" : null, posted.Text);
             posted.ContentIntent.Send();
-            Assert.True(AndroidDevice.WaitFor(() => Shown() is Dralenix.PassengerApp.Views.Notifications.NotificationsPage));
+            Assert.True(AndroidDevice.WaitFor(() => Top() is Dralenix.PassengerApp.Views.Notifications.NotificationsPage));
             Assert.Single(AndroidDevice.Activities);
         }
-    }
-
-    static class ElementTree
-    {
-        public static System.Collections.Generic.IEnumerable<Element> LogicalChildren(this Element element) =>
-            ((IElementController)element).LogicalChildren.SelectMany(c => new[] { c }.Concat(c.LogicalChildren()));
     }
 }

@@ -34,18 +34,13 @@ namespace Dralenix.Tests
     [Collection("Android device")]
     public class PassengerTicketsAndTravelTests : IClassFixture<PortalServerFixture>, IDisposable
     {
-        const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!", Region = "Northtown";
+        const string Region = "Northtown";
 
         public PassengerTicketsAndTravelTests(PortalServerFixture portal)
         {
-            Environment.SetEnvironmentVariable("DRALENIX_DATA_DIR", Path.Combine(Path.GetTempPath(), "dralenix-passenger-" + Guid.NewGuid().ToString("N")));
-            AndroidDevice.Launch(typeof(global::PassengerApp.Droid.MainActivity));
+            NewDevice();
+            Launch(portal);
             RiseToolkit.GoogleServices.GoogleService.BaseUrl = portal.BaseUrl;
-            AndroidDevice.Run(() =>
-            {
-                Passenger.Current.CompanyConfiguration.Urls.DralenixBase = portal.BaseUrl;
-                Passenger.Current.CompanyConfiguration.Urls.NextStopBase = portal.BaseUrl;
-            });
         }
 
         public void Dispose() => AndroidDevice.Reset();
@@ -60,6 +55,17 @@ namespace Dralenix.Tests
             app.SettingsService.User = user;
             app.SettingsService.Region = app.NextStopApiService.GetRegionsAsync().Result.Items.Single(r => r.Name == Region);
             return user;
+        }
+
+        /// <summary>A new rider, registered (with a photo, if given) and signed in.</summary>
+        static APIUser SignInNewRider(byte[] photo = null)
+        {
+            var email = $"rider-{Guid.NewGuid():N}@example.com";
+            var api = Passenger.Current.ApiService;
+            Assert.True(api.Register("Rider", "Test", "07700 900123", email, "secret-pass", "", "", true, null).Result.Success);
+            if (photo != null)
+                Assert.True(api.UpdatePhoto(api.Login(email, "secret-pass").Result.Result.Id, new MemoryStream(photo)).Result.Success);
+            return SignIn(email, "secret-pass");
         }
 
         static T Open<T>(Func<T> page) where T : Page => AndroidDevice.Run(() =>
@@ -105,12 +111,8 @@ namespace Dralenix.Tests
         [Fact]
         public void BasketTakesAQuantityAndAPromoCodeAndAFreeBasketChecksOutIntoMyTickets()
         {
-            var email = $"rider-{Guid.NewGuid():N}@example.com";
             var api = Passenger.Current.ApiService;
-            Assert.True(api.Register("Rider", "Test", "07700 900123", email, "secret-pass", "", "", true, null).Result.Success);
-            var registered = api.Login(email, "secret-pass").Result.Result;
-            Assert.True(api.UpdatePhoto(registered.Id, new MemoryStream(new byte[] { 1, 2, 3 })).Result.Success);
-            SignIn(email, "secret-pass");
+            var registered = SignInNewRider(new byte[] { 1, 2, 3 });
             var single = Seed("tickets.json").Single(t => (string)t["Name"] == "Single");
             var adult = single["Fares"].Single(f => (string)f["Type"] == "Adult");
 
@@ -155,10 +157,8 @@ namespace Dralenix.Tests
         [Fact]
         public void CheckoutWithoutAPhotoAsksForOneAndTheDetailsPageThenGoesOnToPayment()
         {
-            var email = $"rider-{Guid.NewGuid():N}@example.com";
             var api = Passenger.Current.ApiService;
-            Assert.True(api.Register("Rider", "Test", "07700 900123", email, "secret-pass", "", "", true, null).Result.Success);
-            var user = SignIn(email, "secret-pass");
+            var user = SignInNewRider();
             Assert.True(api.AddToCart(user.Id, (int)Seed("tickets.json")[0]["Fares"][0]["Id"]).Result.Success);
 
             var basket = Open(() => new CartPage());
