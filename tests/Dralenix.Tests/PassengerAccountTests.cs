@@ -18,7 +18,7 @@ using static Dralenix.Tests.PassengerAppTests;
 namespace Dralenix.Tests
 {
     /// <summary>
-    /// The account screens' jobs (sign up, passwords, help, rewards, notifications, alert choices) through the
+    /// The account screens' jobs (sign up, forgotten password, rewards, notifications) through the
     /// forms' view models and the services the pages hand them to, against stubs/Backend.
     /// </summary>
     public class PassengerAccountTests : IClassFixture<PortalServerFixture>
@@ -33,37 +33,17 @@ namespace Dralenix.Tests
             auth = new AuthenticationService(api);
         }
 
-        /// <summary>As RegisterPage does: register the form, then sign in with the same form.</summary>
-        RegisterViewModel SignUp(string password = "bus-pass-1")
-        {
-            var form = new RegisterViewModel { Firstname = "Rhys", Lastname = "Evans", MobileNumber = "07700 900321", Username = $"rhys-{Guid.NewGuid():N}@example.com", Password = password };
-            Assert.True(auth.Register(form).Success);
-            return form;
-        }
-
         [Fact]
         public void SignUpFormRegistersAndSignsIn()
         {
-            var form = SignUp();
+            var form = new RegisterViewModel { Firstname = "Rhys", Lastname = "Evans", MobileNumber = "07700 900321", Username = $"rhys-{Guid.NewGuid():N}@example.com", Password = "bus-pass-1" };
 
+            // As RegisterPage does: register the form, then sign in with the same form.
+            Assert.True(auth.Register(form).Success);
             var login = auth.Login(form);
 
             Assert.True(login.Success);
             Assert.Equal((form.Firstname, form.Lastname, form.Username), (login.Result.FirstName, login.Result.LastName, login.Result.EmailAddress));
-        }
-
-        [Fact]
-        public void ChangePasswordFormReplacesTheOldPassword()
-        {
-            var account = SignUp("first-pass");
-            var user = auth.Login(account).Result;
-            var form = new ChangePasswordViewModel { OldPassword = "first-pass", NewPassword = "second-pass", ConfirmNewPassword = "second-pass" };
-
-            Assert.False(auth.ChangePassword(user.Id, "wrong-pass", form.NewPassword).Success);
-            Assert.True(auth.ChangePassword(user.Id, form.OldPassword, form.NewPassword).Success);
-
-            Assert.False(auth.Login(new LoginViewModel { Username = account.Username, Password = form.OldPassword }).Success);
-            Assert.True(auth.Login(new LoginViewModel { Username = account.Username, Password = form.NewPassword }).Success);
         }
 
         [Theory]
@@ -74,25 +54,6 @@ namespace Dralenix.Tests
             var form = new ForgotPasswordViewModel { Username = email };
 
             Assert.Equal(sent, auth.ForgotPassword(form.Username).Success);
-        }
-
-        [Fact]
-        public void HelpFormSendsTheIssueItWasOpenedWith()
-        {
-            var form = new HelpViewModel(HelpIssue.LostProperty) { Username = "visitor@example.com", FirstName = "Sam", LastName = "Lee", Message = "I left a blue umbrella on the 7." };
-
-            // As HelpPage.Send_Clicked builds the request from the form.
-            var sent = api.Support(new SupportInputModel
-            {
-                Message = form.Message, EmailAddress = form.Username, EnquiryTypeCode = form.Reason.Item1, EnquiryType = form.Reason.Item2,
-                FirstName = form.FirstName, LastName = form.LastName, MobileNumber = form.MobileNumber
-            }).Result;
-            var empty = api.Support(new SupportInputModel { EmailAddress = form.Username, EnquiryTypeCode = form.Reason.Item1, EnquiryType = form.Reason.Item2 }).Result;
-
-            Assert.Equal(HelpIssue.LostProperty, form.Reason.Item1);
-            Assert.Contains(form.Reason, form.Issues);
-            Assert.True(sent.Success);
-            Assert.False(empty.Success);
         }
 
         [Fact]

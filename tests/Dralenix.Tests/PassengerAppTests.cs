@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using Dralenix.App.Services.Models.Api.Request;
 using Dralenix.App.Services.Models.ApiV2.Response;
+using Dralenix.App.ViewModels.Account;
 using Dralenix.App.ViewModels.Notifications;
 using Dralenix.PassengerApp;
 using Dralenix.PassengerApp.ViewModels;
@@ -107,6 +109,65 @@ namespace Dralenix.Tests
 
             Assert.False(AndroidDevice.WaitFor(() => !(Top() is LoginPage), 1000));
             Assert.Null(Passenger.Current.SettingsService.User);
+        }
+
+        [Fact]
+        public void HelpOpenedForAnIssueIsSentOnceTheRiderSaysWhoTheyAre()
+        {
+            var help = AndroidDevice.Run(() =>
+            {
+                var page = new HelpPage(HelpIssue.LostProperty, "I left a blue umbrella on the 7.");
+                Passenger.Current.MainPage.Navigation.PushAsync(page);
+                return page;
+            });
+            var form = AndroidDevice.Run(() => (HelpViewModel)help.BindingContext);
+            Assert.Equal(HelpIssue.LostProperty, AndroidDevice.Run(() => ((Tuple<HelpIssue, string>)help.FindByName<Picker>("picker").SelectedItem).Item1));
+
+            Tap("SEND MESSAGE");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is GenericTextModal));
+            Assert.Equal("Form incomplete", AndroidDevice.Run(() => ((Dralenix.App.ViewModels.GenericTextViewModel)Top().BindingContext).Title));
+            AndroidDevice.Run(() => Passenger.Current.MainPage.Navigation.PopModalAsync());
+            Assert.True(AndroidDevice.WaitFor(() => Top() == help));
+
+            AndroidDevice.Run(() =>
+            {
+                form.Username = "visitor@example.com";
+                form.FirstName = "Sam";
+                form.LastName = "Lee";
+            });
+            Tap("SEND MESSAGE");
+
+            Assert.True(AndroidDevice.WaitFor(() => Top() is MessageModal));
+        }
+
+        [Fact]
+        public void ChangePasswordPageKeepsTheOldPasswordUntilItIsGivenRightly()
+        {
+            var rider = PassengerTicketsAndTravelTests.SignInNewRider();
+            var page = AndroidDevice.Run(() =>
+            {
+                var opened = new ChangePasswordPage();
+                Passenger.Current.MainPage.Navigation.PushAsync(opened);
+                return opened;
+            });
+            string Told() => AndroidDevice.Run(() => (Top().BindingContext as Dralenix.App.ViewModels.GenericTextViewModel)?.Message);
+
+            foreach (var (old, told) in new[] { ("wrong-pass", "Your password has not been changed. Please check it is secure enough"), ("secret-pass", "Your password has successfully changed") })
+            {
+                AndroidDevice.Run(() =>
+                {
+                    var form = (ChangePasswordViewModel)page.BindingContext;
+                    form.OldPassword = old;
+                    form.NewPassword = "second-pass";
+                    page.FindByName<Entry>("PasswordConfirm").Text = "second-pass";
+                });
+                Tap("Change password");
+                Assert.True(AndroidDevice.WaitFor(() => Told() == told));
+                AndroidDevice.Run(() => Passenger.Current.MainPage.Navigation.PopModalAsync());
+            }
+
+            Assert.False(Passenger.Current.ApiService.Login(rider.EmailAddress, "secret-pass").Result.Success);
+            Assert.True(Passenger.Current.ApiService.Login(rider.EmailAddress, "second-pass").Result.Success);
         }
 
         [Fact]

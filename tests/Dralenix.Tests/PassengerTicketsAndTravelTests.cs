@@ -48,7 +48,7 @@ namespace Dralenix.Tests
         static JArray Seed(string file) => JArray.Parse(File.ReadAllText(Path.Combine(PortalServerFixture.DataFolder, file)));
 
         /// <summary>Signed in and in the region, as the log-in and region pages leave the app.</summary>
-        static APIUser SignIn(string email = SeedEmail, string password = SeedPassword)
+        internal static APIUser SignIn(string email = SeedEmail, string password = SeedPassword)
         {
             var app = Passenger.Current;
             var user = app.ApiService.Login(email, password).Result.Result;
@@ -58,7 +58,7 @@ namespace Dralenix.Tests
         }
 
         /// <summary>A new rider, registered (with a photo, if given) and signed in.</summary>
-        static APIUser SignInNewRider(byte[] photo = null)
+        internal static APIUser SignInNewRider(byte[] photo = null)
         {
             var email = $"rider-{Guid.NewGuid():N}@example.com";
             var api = Passenger.Current.ApiService;
