@@ -18,7 +18,7 @@ using static Dralenix.Tests.PassengerAppTests;
 namespace Dralenix.Tests
 {
     /// <summary>
-    /// The account screens' jobs (sign up, forgotten password, rewards, notifications) through the
+    /// The account screens' jobs (sign up, forgotten password, notifications) through the
     /// forms' view models and the services the pages hand them to, against stubs/Backend.
     /// </summary>
     public class PassengerAccountTests : IClassFixture<PortalServerFixture>
@@ -54,35 +54,6 @@ namespace Dralenix.Tests
             var form = new ForgotPasswordViewModel { Username = email };
 
             Assert.Equal(sent, auth.ForgotPassword(form.Username).Success);
-        }
-
-        [Fact]
-        public void RewardsShowWhatThePointsCanClaimAndAClaimedRewardMovesToMyRewards()
-        {
-            var user = auth.Login(new LoginViewModel { Username = SeedEmail, Password = SeedPassword }).Result;
-            // As RewardsPage loads its three lists.
-            var rewards = new RewardsViewModel
-            {
-                PointsBalance = api.Points(user.Id).Result.Result.CurrentBalance ?? 0,
-                Items = api.Rewards(user.Id).Result.Result.Objects.Select(RewardItemModel.Convert).ToObservableCollection()
-            };
-
-            Assert.All(rewards.Rewards, r => Assert.Equal(RewardType.Reward, r.Type));
-            Assert.All(rewards.Rewards, r => Assert.Equal(r.Reward.Points <= rewards.PointsBalance, r.Reward.CanClaim));
-            var claimable = rewards.Rewards.First(r => r.Reward.CanClaim).Reward;
-            var tooDear = rewards.Rewards.First(r => !r.Reward.CanClaim).Reward;
-            Assert.Equal(tooDear.Points - rewards.PointsBalance, tooDear.RewardPointsNeeded);
-
-            var heldBefore = api.MyRewards(user.Id).Result.Result.Objects.Count;
-            Assert.True(api.ClaimRewards(user.Id, claimable.Id).Result.Success);
-            rewards.MyItems = api.MyRewards(user.Id).Result.Result.Objects.Select(RewardItemModel.Convert).ToObservableCollection();
-            rewards.SetTab_Command.Execute(true);
-
-            // The newest of my rewards comes first.
-            var mine = rewards.Rewards.First();
-            Assert.Equal((RewardType.MyReward, MyRewardStatus.Unused, claimable.Id), (mine.Type, mine.Status, mine.Reward.Id));
-            Assert.True(mine.Reward.CanUseCode);
-            Assert.Equal(heldBefore + 1, rewards.MyRewardsCount);
         }
 
         [Fact]

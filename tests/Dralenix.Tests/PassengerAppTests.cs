@@ -171,6 +171,39 @@ namespace Dralenix.Tests
         }
 
         [Fact]
+        public void RewardsShowWhatThePointsCanClaimAndAClaimedRewardMovesToMyRewards()
+        {
+            var user = PassengerTicketsAndTravelTests.SignIn();
+            var api = Passenger.Current.ApiService;
+            var balance = api.Points(user.Id).Result.Result.CurrentBalance ?? 0;
+            var heldBefore = api.MyRewards(user.Id).Result.Result.Objects.Count;
+
+            var page = AndroidDevice.Run(() =>
+            {
+                var opened = new RewardsPage();
+                Passenger.Current.MainPage.Navigation.PushAsync(opened);
+                return opened;
+            });
+            var rewards = AndroidDevice.Run(() => (RewardsViewModel)page.BindingContext);
+            Assert.True(AndroidDevice.WaitFor(() => !rewards.IsBusy && rewards.Items != null && rewards.MyItems != null));
+
+            Assert.Equal(balance, rewards.PointsBalance);
+            Assert.All(rewards.Rewards, r => Assert.Equal(RewardType.Reward, r.Type));
+            Assert.All(rewards.Rewards, r => Assert.Equal(r.Reward.Points <= balance, r.Reward.CanClaim));
+            var claimable = rewards.Rewards.First(r => r.Reward.CanClaim).Reward;
+            var tooDear = rewards.Rewards.First(r => !r.Reward.CanClaim).Reward;
+            Assert.Equal(tooDear.Points - balance, tooDear.RewardPointsNeeded);
+
+            AndroidDevice.Run(() => rewards.ClaimReward_Command.Execute(claimable));
+
+            // The page reloads and turns to my rewards, the newest first.
+            Assert.True(AndroidDevice.WaitFor(() => rewards.IsMyRewards && rewards.MyRewardsCount == heldBefore + 1));
+            var mine = rewards.Rewards.First();
+            Assert.Equal((RewardType.MyReward, MyRewardStatus.Unused, claimable.Id), (mine.Type, mine.Status, mine.Reward.Id));
+            Assert.True(mine.Reward.CanUseCode);
+        }
+
+        [Fact]
         public void ChosenRegionIsKeptAndSubscribedToAndHomeOpens()
         {
             LogIn(SeedEmail, SeedPassword);
