@@ -18,7 +18,7 @@ using static Dralenix.Tests.PassengerAppTests;
 namespace Dralenix.Tests
 {
     /// <summary>
-    /// The account screens' jobs (sign up, forgotten password, notifications) through the
+    /// The account screens' jobs (sign up, forgotten password) through the
     /// forms' view models and the services the pages hand them to, against stubs/Backend.
     /// </summary>
     public class PassengerAccountTests : IClassFixture<PortalServerFixture>
@@ -54,26 +54,6 @@ namespace Dralenix.Tests
             var form = new ForgotPasswordViewModel { Username = email };
 
             Assert.Equal(sent, auth.ForgotPassword(form.Username).Success);
-        }
-
-        [Fact]
-        public void NotificationsPickTheirCellByKindAndATicketOneBuysItsFare()
-        {
-            var user = auth.Login(new LoginViewModel { Username = SeedEmail, Password = SeedPassword }).Result;
-            DataTemplate ticket = new DataTemplate(typeof(ViewCell)), general = new DataTemplate(typeof(ViewCell)), unknown = new DataTemplate(typeof(ViewCell));
-            var selector = new NotificationTemplateSelector { TicketTemplate = ticket, GeneralTemplate = general, UnknownTemplate = unknown };
-
-            // As NotificationsViewModel.GetItemsCommandAsync fills the list, and NotificationsPage.2 picks each row's cell.
-            var items = api.NotificationsAsync(user.Id).Result.Objects.Select(x => new NotificationItemViewModelV2(x)).ToList();
-
-            var sale = items.Single(x => x.Type == NotificationType.Ticket);
-            Assert.Same(ticket, selector.SelectTemplate(sale, null));
-            Assert.Same(general, selector.SelectTemplate(items.Single(x => x.Type == NotificationType.Alert && x.Details?.ServiceUpdate == null), null));
-
-            // Tapping the ticket notification adds its fare to the basket (NotificationsViewModel.AddToCart).
-            var cart = api.AddToCart(user.Id, sale.Details.Ticket.TicketId).Result;
-            Assert.True(cart.Success);
-            Assert.Contains(api.Cart(user.Id).Result.Result.Details, line => line.TicketPriceId == sale.Details.Ticket.TicketId);
         }
     }
 }

@@ -9,6 +9,7 @@ using Dralenix.PassengerApp;
 using Dralenix.PassengerApp.ViewModels;
 using Dralenix.PassengerApp.Views.Account;
 using Dralenix.PassengerApp.Views.Company;
+using Dralenix.PassengerApp.Views.Notifications;
 using Xamarin.Forms;
 using Xunit;
 using AndroidDevice = Android.App.AndroidDevice;
@@ -220,16 +221,36 @@ namespace Dralenix.Tests
         }
 
         [Fact]
-        public void NotificationsListTheRidersNotificationsNewestFirst()
+        public void NotificationsListTheRidersNotificationsNewestFirstEachInTheCellOfItsKind()
         {
-            LogIn(SeedEmail, SeedPassword);
-            Assert.True(AndroidDevice.WaitFor(() => Passenger.Current.SettingsService.User != null));
-            var expected = Passenger.Current.ApiService.NotificationsAsync(Passenger.Current.SettingsService.User.Id).Result.Objects.OrderByDescending(x => x.Date).Select(x => x.Subject);
+            var user = PassengerTicketsAndTravelTests.SignIn();
+            var api = Passenger.Current.ApiService;
+            var expected = api.NotificationsAsync(user.Id).Result.Objects.OrderByDescending(x => x.Date).Select(x => x.Subject);
 
-            var notifications = new NotificationsViewModel();
-            notifications.GetItemsCommandAsync().Wait();
-
+            var page = AndroidDevice.Run(() =>
+            {
+                var opened = new NotificationsPage();
+                Passenger.Current.MainPage.Navigation.PushAsync(opened);
+                return opened;
+            });
+            var notifications = AndroidDevice.Run(() => (NotificationsViewModel)page.BindingContext);
+            Assert.True(AndroidDevice.WaitFor(() => !notifications.IsLoading && notifications.Items?.Any() == true));
             Assert.Equal(expected, notifications.Items.Select(x => x.Subject));
+
+            var list = AndroidDevice.Run(() => Find<ListView>(page, l => true));
+            var sale = notifications.Items.Single(x => x.Type == NotificationType.Ticket);
+            var bare = notifications.Items.Single(x => x.Type == NotificationType.Alert && x.Details?.ServiceUpdate == null);
+            AndroidDevice.Run(() =>
+            {
+                var selector = (DataTemplateSelector)list.ItemTemplate;
+                Assert.Same(page.Resources["TicketTemplate"], selector.SelectTemplate(sale, list));
+                Assert.Same(page.Resources["GeneralTemplate"], selector.SelectTemplate(bare, list));
+            });
+
+            // Tapping the ticket notification puts its fare in the basket and opens it.
+            AndroidDevice.Run(() => list.SelectedItem = sale);
+            Assert.True(AndroidDevice.WaitFor(() => Top() is Dralenix.PassengerApp.Views.Payments.CartPage));
+            Assert.Contains(api.Cart(user.Id).Result.Result.Details, line => line.TicketPriceId == sale.Details.Ticket.TicketId);
         }
 
         [Fact]
