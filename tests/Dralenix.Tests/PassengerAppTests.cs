@@ -113,6 +113,40 @@ namespace Dralenix.Tests
         }
 
         [Fact]
+        public void SignUpCreatesTheAccountSignsInAndWelcomesOnTheRegionChoice()
+        {
+            var email = $"rhys-{Guid.NewGuid():N}@example.com";
+            Tap("SIGN UP");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is RegisterPage));
+            Enter("First name", "Rhys");
+            Enter("Last name", "Evans");
+            Enter("Mobile number", "07700 900321");
+            Enter("Email address", email);
+            Enter("Password", "bus-pass-1");
+            Tap("Create account");
+
+            // The region choice opens with a welcome for the new account over it.
+            Assert.True(AndroidDevice.WaitFor(() => Top() is RegisteredModal));
+            Assert.IsType<RegionPage>(AndroidDevice.Run(() => Passenger.Current.MainPage.Navigation.NavigationStack.Last()));
+            var user = Passenger.Current.SettingsService.User;
+            Assert.Equal(("Rhys", "Evans", email), (user.FirstName, user.LastName, user.EmailAddress));
+        }
+
+        [Fact]
+        public void ForgottenPasswordSendsAReminderAndGoesBack()
+        {
+            Tap("LOG IN");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is LoginPage));
+            Tap("Forgot password");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is ForgotPasswordPage));
+            Enter("Email address", SeedEmail);
+            Tap("Submit");
+
+            Assert.True(AndroidDevice.WaitFor(() => Top() is GenericTextModal));
+            Assert.Equal("Password reminder has been sent", AndroidDevice.Run(() => ((Dralenix.App.ViewModels.GenericTextViewModel)Top().BindingContext).Title));
+        }
+
+        [Fact]
         public void HelpOpenedForAnIssueIsSentOnceTheRiderSaysWhoTheyAre()
         {
             var help = AndroidDevice.Run(() =>
