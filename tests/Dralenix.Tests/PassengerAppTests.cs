@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Dralenix.App.Services.Models.Api.Request;
+using APIUser = Dralenix.App.Services.Models.Api.Response.APIUser;
 using Dralenix.App.Services.Models.ApiV2.Response;
 using Dralenix.App.ViewModels.Account;
 using Dralenix.App.ViewModels.Notifications;
@@ -14,6 +15,7 @@ using Xamarin.Forms;
 using Xunit;
 using AndroidDevice = Android.App.AndroidDevice;
 using Passenger = Dralenix.PassengerApp.App;
+using GenericTextViewModel = Dralenix.App.ViewModels.GenericTextViewModel;
 
 // The app keeps its settings in the stand-in device's data folder, one for the whole process
 // (DRALENIX_DATA_DIR); tests that sign in and out there must not run beside each other.
@@ -28,7 +30,7 @@ namespace Dralenix.Tests
     [Collection("Android device")]
     public class PassengerAppTests : IClassFixture<PortalServerFixture>, IDisposable
     {
-        internal const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
+        internal const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!", SeedRegion = "Northtown";
 
         public PassengerAppTests(PortalServerFixture portal)
         {
@@ -53,6 +55,27 @@ namespace Dralenix.Tests
             });
         }
 
+        /// <summary>Signed in and in the region, as the log-in and region pages leave the app.</summary>
+        internal static APIUser SignIn(string email = SeedEmail, string password = SeedPassword)
+        {
+            var app = Passenger.Current;
+            var user = app.ApiService.Login(email, password).Result.Result;
+            app.SettingsService.User = user;
+            app.SettingsService.Region = app.NextStopApiService.GetRegionsAsync().Result.Items.Single(r => r.Name == SeedRegion);
+            return user;
+        }
+
+        /// <summary>A new rider, registered (with a photo, if given) and signed in.</summary>
+        internal static APIUser SignInNewRider(byte[] photo = null)
+        {
+            var email = $"rider-{Guid.NewGuid():N}@example.com";
+            var api = Passenger.Current.ApiService;
+            Assert.True(api.Register("Rider", "Test", "07700 900123", email, "secret-pass", "", "", true, null).Result.Success);
+            if (photo != null)
+                Assert.True(api.UpdatePhoto(api.Login(email, "secret-pass").Result.Result.Id, new MemoryStream(photo)).Result.Success);
+            return SignIn(email, "secret-pass");
+        }
+
         internal static Page Top() => AndroidDevice.Run(() =>
         {
             var navigation = Passenger.Current.MainPage.Navigation;
@@ -66,6 +89,16 @@ namespace Dralenix.Tests
                 return found;
             return ((IElementController)root).LogicalChildren.Select(child => Find(child, match)).FirstOrDefault(x => x != null);
         }
+
+        /// <summary>The page built and pushed, as the menu opens it.</summary>
+        internal static T Open<T>(Func<T> page) where T : Page => AndroidDevice.Run(() =>
+        {
+            var opened = page();
+            Passenger.Current.MainPage.Navigation.PushAsync(opened);
+            return opened;
+        });
+
+        internal static T Model<T>(Page page) where T : class => AndroidDevice.Run(() => page.BindingContext as T);
 
         internal static void Tap(string text) => AndroidDevice.Run(() => ((IButtonController)Find<Button>(Top(), b => b.Text == text)).SendClicked());
 
@@ -100,7 +133,7 @@ namespace Dralenix.Tests
 
             Assert.True(AndroidDevice.WaitFor(() => Top() is GenericTextModal));
             Assert.Null(Passenger.Current.SettingsService.User);
-            Assert.Equal("Login Failed", AndroidDevice.Run(() => ((Dralenix.App.ViewModels.GenericTextViewModel)Top().BindingContext).Title));
+            Assert.Equal("Login Failed", Model<GenericTextViewModel>(Top()).Title);
         }
 
         [Fact]
@@ -143,24 +176,19 @@ namespace Dralenix.Tests
             Tap("Submit");
 
             Assert.True(AndroidDevice.WaitFor(() => Top() is GenericTextModal));
-            Assert.Equal("Password reminder has been sent", AndroidDevice.Run(() => ((Dralenix.App.ViewModels.GenericTextViewModel)Top().BindingContext).Title));
+            Assert.Equal("Password reminder has been sent", Model<GenericTextViewModel>(Top()).Title);
         }
 
         [Fact]
         public void HelpOpenedForAnIssueIsSentOnceTheRiderSaysWhoTheyAre()
         {
-            var help = AndroidDevice.Run(() =>
-            {
-                var page = new HelpPage(HelpIssue.LostProperty, "I left a blue umbrella on the 7.");
-                Passenger.Current.MainPage.Navigation.PushAsync(page);
-                return page;
-            });
-            var form = AndroidDevice.Run(() => (HelpViewModel)help.BindingContext);
+            var help = Open(() => new HelpPage(HelpIssue.LostProperty, "I left a blue umbrella on the 7."));
+            var form = Model<HelpViewModel>(help);
             Assert.Equal(HelpIssue.LostProperty, AndroidDevice.Run(() => ((Tuple<HelpIssue, string>)help.FindByName<Picker>("picker").SelectedItem).Item1));
 
             Tap("SEND MESSAGE");
             Assert.True(AndroidDevice.WaitFor(() => Top() is GenericTextModal));
-            Assert.Equal("Form incomplete", AndroidDevice.Run(() => ((Dralenix.App.ViewModels.GenericTextViewModel)Top().BindingContext).Title));
+            Assert.Equal("Form incomplete", Model<GenericTextViewModel>(Top()).Title);
             AndroidDevice.Run(() => Passenger.Current.MainPage.Navigation.PopModalAsync());
             Assert.True(AndroidDevice.WaitFor(() => Top() == help));
 
@@ -178,14 +206,9 @@ namespace Dralenix.Tests
         [Fact]
         public void ChangePasswordPageKeepsTheOldPasswordUntilItIsGivenRightly()
         {
-            var rider = PassengerTicketsAndTravelTests.SignInNewRider();
-            var page = AndroidDevice.Run(() =>
-            {
-                var opened = new ChangePasswordPage();
-                Passenger.Current.MainPage.Navigation.PushAsync(opened);
-                return opened;
-            });
-            string Told() => AndroidDevice.Run(() => (Top().BindingContext as Dralenix.App.ViewModels.GenericTextViewModel)?.Message);
+            var rider = SignInNewRider();
+            var page = Open(() => new ChangePasswordPage());
+            string Told() => Model<GenericTextViewModel>(Top())?.Message;
 
             foreach (var (old, told) in new[] { ("wrong-pass", "Your password has not been changed. Please check it is secure enough"), ("secret-pass", "Your password has successfully changed") })
             {
@@ -208,18 +231,13 @@ namespace Dralenix.Tests
         [Fact]
         public void RewardsShowWhatThePointsCanClaimAndAClaimedRewardMovesToMyRewards()
         {
-            var user = PassengerTicketsAndTravelTests.SignIn();
+            var user = SignIn();
             var api = Passenger.Current.ApiService;
             var balance = api.Points(user.Id).Result.Result.CurrentBalance ?? 0;
             var heldBefore = api.MyRewards(user.Id).Result.Result.Objects.Count;
 
-            var page = AndroidDevice.Run(() =>
-            {
-                var opened = new RewardsPage();
-                Passenger.Current.MainPage.Navigation.PushAsync(opened);
-                return opened;
-            });
-            var rewards = AndroidDevice.Run(() => (RewardsViewModel)page.BindingContext);
+            var page = Open(() => new RewardsPage());
+            var rewards = Model<RewardsViewModel>(page);
             Assert.True(AndroidDevice.WaitFor(() => !rewards.IsBusy && rewards.Items != null && rewards.MyItems != null));
 
             Assert.Equal(balance, rewards.PointsBalance);
@@ -257,17 +275,12 @@ namespace Dralenix.Tests
         [Fact]
         public void NotificationsListTheRidersNotificationsNewestFirstEachInTheCellOfItsKind()
         {
-            var user = PassengerTicketsAndTravelTests.SignIn();
+            var user = SignIn();
             var api = Passenger.Current.ApiService;
             var expected = api.NotificationsAsync(user.Id).Result.Objects.OrderByDescending(x => x.Date).Select(x => x.Subject);
 
-            var page = AndroidDevice.Run(() =>
-            {
-                var opened = new NotificationsPage();
-                Passenger.Current.MainPage.Navigation.PushAsync(opened);
-                return opened;
-            });
-            var notifications = AndroidDevice.Run(() => (NotificationsViewModel)page.BindingContext);
+            var page = Open(() => new NotificationsPage());
+            var notifications = Model<NotificationsViewModel>(page);
             Assert.True(AndroidDevice.WaitFor(() => !notifications.IsLoading && notifications.Items?.Any() == true));
             Assert.Equal(expected, notifications.Items.Select(x => x.Subject));
 

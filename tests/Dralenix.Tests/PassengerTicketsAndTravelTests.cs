@@ -34,8 +34,6 @@ namespace Dralenix.Tests
     [Collection("Android device")]
     public class PassengerTicketsAndTravelTests : IClassFixture<PortalServerFixture>, IDisposable
     {
-        const string Region = "Northtown";
-
         public PassengerTicketsAndTravelTests(PortalServerFixture portal)
         {
             NewDevice();
@@ -47,34 +45,6 @@ namespace Dralenix.Tests
 
         static JArray Seed(string file) => JArray.Parse(File.ReadAllText(Path.Combine(PortalServerFixture.DataFolder, file)));
 
-        /// <summary>Signed in and in the region, as the log-in and region pages leave the app.</summary>
-        internal static APIUser SignIn(string email = SeedEmail, string password = SeedPassword)
-        {
-            var app = Passenger.Current;
-            var user = app.ApiService.Login(email, password).Result.Result;
-            app.SettingsService.User = user;
-            app.SettingsService.Region = app.NextStopApiService.GetRegionsAsync().Result.Items.Single(r => r.Name == Region);
-            return user;
-        }
-
-        /// <summary>A new rider, registered (with a photo, if given) and signed in.</summary>
-        internal static APIUser SignInNewRider(byte[] photo = null)
-        {
-            var email = $"rider-{Guid.NewGuid():N}@example.com";
-            var api = Passenger.Current.ApiService;
-            Assert.True(api.Register("Rider", "Test", "07700 900123", email, "secret-pass", "", "", true, null).Result.Success);
-            if (photo != null)
-                Assert.True(api.UpdatePhoto(api.Login(email, "secret-pass").Result.Result.Id, new MemoryStream(photo)).Result.Success);
-            return SignIn(email, "secret-pass");
-        }
-
-        static T Open<T>(Func<T> page) where T : Page => AndroidDevice.Run(() =>
-        {
-            var opened = page();
-            Passenger.Current.MainPage.Navigation.PushAsync(opened);
-            return opened;
-        });
-
         static void Handle(object page, string handler, params object[] args) => AndroidDevice.Run(() =>
             page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, args));
 
@@ -84,15 +54,13 @@ namespace Dralenix.Tests
 
         static void Activate(Page page, string toolbarText) => AndroidDevice.Run(() => ((IMenuItemController)page.ToolbarItems.First(t => t.Text == toolbarText)).Activate());
 
-        static T Model<T>(Page page) where T : class => AndroidDevice.Run(() => page.BindingContext as T);
-
         static bool Wait(Func<bool> condition) => AndroidDevice.WaitFor(() => AndroidDevice.Run(condition));
 
         [Fact]
         public void TicketsOnSaleAreTheRegionsMobileTicketsAndAChosenTagNarrowsThem()
         {
             SignIn();
-            var tickets = Seed("tickets.json").Where(t => (string)t["Region"] == Region && (string)t["Category"] == "Mobile" && t["Fares"].Any(f => (string)f["Type"] == "Adult")).ToList();
+            var tickets = Seed("tickets.json").Where(t => (string)t["Region"] == SeedRegion && (string)t["Category"] == "Mobile" && t["Fares"].Any(f => (string)f["Type"] == "Adult")).ToList();
 
             var page = Open(() => new TicketsPage());
             var shown = Model<BaseTicketsViewModel>(page);
@@ -238,7 +206,7 @@ namespace Dralenix.Tests
         public void FareCalculatorPricesATripByTheStagesBetweenTheTwoStopsEitherWay()
         {
             SignIn();
-            var line = Seed("services.json").First(l => (string)l["Region"] == Region);
+            var line = Seed("services.json").First(l => (string)l["Region"] == SeedRegion);
             var stages = line["FareStages"].ToList();
 
             var services = Open(() => new BusServicesPage(true));
@@ -271,7 +239,7 @@ namespace Dralenix.Tests
         {
             SignIn();
             var stops = Seed("stops.json").ToDictionary(s => (string)s["AtcoCode"], s => (string)s["Name"]);
-            var line = Seed("services.json").First(l => (string)l["Region"] == Region);
+            var line = Seed("services.json").First(l => (string)l["Region"] == SeedRegion);
 
             var services = Open(() => new BusServicesPage());
             var list = Model<BusServicesViewModel>(services);
@@ -306,7 +274,7 @@ namespace Dralenix.Tests
             SignIn();
             var now = DateTime.Now;
             var day = now.DayOfWeek == DayOfWeek.Saturday || now.DayOfWeek == DayOfWeek.Sunday ? now.DayOfWeek.ToString() : "Weekdays";
-            var line = Seed("services.json").First(l => (string)l["Region"] == Region);
+            var line = Seed("services.json").First(l => (string)l["Region"] == SeedRegion);
             var route = line["Routes"].First(r => (string)r["Direction"] == "Outbound");
             var stop = route["Stops"][1];
             var expected = route["Timetable"][day]
