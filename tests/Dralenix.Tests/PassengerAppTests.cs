@@ -1,16 +1,21 @@
 using System;
 using System.IO;
 using System.Linq;
+using Dralenix.App.Services.Models.Api.Request;
+using APIUser = Dralenix.App.Services.Models.Api.Response.APIUser;
 using Dralenix.App.Services.Models.ApiV2.Response;
+using Dralenix.App.ViewModels.Account;
 using Dralenix.App.ViewModels.Notifications;
 using Dralenix.PassengerApp;
 using Dralenix.PassengerApp.ViewModels;
 using Dralenix.PassengerApp.Views.Account;
 using Dralenix.PassengerApp.Views.Company;
+using Dralenix.PassengerApp.Views.Notifications;
 using Xamarin.Forms;
 using Xunit;
 using AndroidDevice = Android.App.AndroidDevice;
 using Passenger = Dralenix.PassengerApp.App;
+using GenericTextViewModel = Dralenix.App.ViewModels.GenericTextViewModel;
 
 // The app keeps its settings in the stand-in device's data folder, one for the whole process
 // (DRALENIX_DATA_DIR); tests that sign in and out there must not run beside each other.
@@ -25,14 +30,23 @@ namespace Dralenix.Tests
     [Collection("Android device")]
     public class PassengerAppTests : IClassFixture<PortalServerFixture>, IDisposable
     {
-        const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
-        readonly PortalServerFixture portal;
+        internal const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!", SeedRegion = "Northtown";
 
         public PassengerAppTests(PortalServerFixture portal)
         {
-            this.portal = portal;
-            // A device of its own for each test: settings start empty.
+            NewDevice();
+            Launch(portal);
+        }
+
+        public void Dispose() => AndroidDevice.Reset();
+
+        /// <summary>A device of its own for each test: settings start empty.</summary>
+        internal static void NewDevice() =>
             Environment.SetEnvironmentVariable("DRALENIX_DATA_DIR", Path.Combine(Path.GetTempPath(), "dralenix-passenger-" + Guid.NewGuid().ToString("N")));
+
+        /// <summary>Starts the app from its launcher, its servers pointed at the test's Backend.</summary>
+        internal static void Launch(PortalServerFixture portal)
+        {
             AndroidDevice.Launch(typeof(global::PassengerApp.Droid.MainActivity));
             AndroidDevice.Run(() =>
             {
@@ -41,7 +55,26 @@ namespace Dralenix.Tests
             });
         }
 
-        public void Dispose() => AndroidDevice.Reset();
+        /// <summary>Signed in and in the region, as the log-in and region pages leave the app.</summary>
+        internal static APIUser SignIn(string email = SeedEmail, string password = SeedPassword)
+        {
+            var app = Passenger.Current;
+            var user = app.ApiService.Login(email, password).Result.Result;
+            app.SettingsService.User = user;
+            app.SettingsService.Region = app.NextStopApiService.GetRegionsAsync().Result.Items.Single(r => r.Name == SeedRegion);
+            return user;
+        }
+
+        /// <summary>A new rider, registered (with a photo, if given) and signed in.</summary>
+        internal static APIUser SignInNewRider(byte[] photo = null)
+        {
+            var email = $"rider-{Guid.NewGuid():N}@example.com";
+            var api = Passenger.Current.ApiService;
+            Assert.True(api.Register("Rider", "Test", "07700 900123", email, "secret-pass", "", "", true, null).Result.Success);
+            if (photo != null)
+                Assert.True(api.UpdatePhoto(api.Login(email, "secret-pass").Result.Result.Id, new MemoryStream(photo)).Result.Success);
+            return SignIn(email, "secret-pass");
+        }
 
         internal static Page Top() => AndroidDevice.Run(() =>
         {
@@ -56,6 +89,16 @@ namespace Dralenix.Tests
                 return found;
             return ((IElementController)root).LogicalChildren.Select(child => Find(child, match)).FirstOrDefault(x => x != null);
         }
+
+        /// <summary>The page built and pushed, as the menu opens it.</summary>
+        internal static T Open<T>(Func<T> page) where T : Page => AndroidDevice.Run(() =>
+        {
+            var opened = page();
+            Passenger.Current.MainPage.Navigation.PushAsync(opened);
+            return opened;
+        });
+
+        internal static T Model<T>(Page page) where T : class => AndroidDevice.Run(() => page.BindingContext as T);
 
         internal static void Tap(string text) => AndroidDevice.Run(() => ((IButtonController)Find<Button>(Top(), b => b.Text == text)).SendClicked());
 
@@ -90,7 +133,7 @@ namespace Dralenix.Tests
 
             Assert.True(AndroidDevice.WaitFor(() => Top() is GenericTextModal));
             Assert.Null(Passenger.Current.SettingsService.User);
-            Assert.Equal("Login Failed", AndroidDevice.Run(() => ((Dralenix.App.ViewModels.GenericTextViewModel)Top().BindingContext).Title));
+            Assert.Equal("Login Failed", Model<GenericTextViewModel>(Top()).Title);
         }
 
         [Fact]
@@ -100,6 +143,117 @@ namespace Dralenix.Tests
 
             Assert.False(AndroidDevice.WaitFor(() => !(Top() is LoginPage), 1000));
             Assert.Null(Passenger.Current.SettingsService.User);
+        }
+
+        [Fact]
+        public void SignUpCreatesTheAccountSignsInAndWelcomesOnTheRegionChoice()
+        {
+            var email = $"rhys-{Guid.NewGuid():N}@example.com";
+            Tap("SIGN UP");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is RegisterPage));
+            Enter("First name", "Rhys");
+            Enter("Last name", "Evans");
+            Enter("Mobile number", "07700 900321");
+            Enter("Email address", email);
+            Enter("Password", "bus-pass-1");
+            Tap("Create account");
+
+            // The region choice opens with a welcome for the new account over it.
+            Assert.True(AndroidDevice.WaitFor(() => Top() is RegisteredModal));
+            Assert.IsType<RegionPage>(AndroidDevice.Run(() => Passenger.Current.MainPage.Navigation.NavigationStack.Last()));
+            var user = Passenger.Current.SettingsService.User;
+            Assert.Equal(("Rhys", "Evans", email), (user.FirstName, user.LastName, user.EmailAddress));
+        }
+
+        [Fact]
+        public void ForgottenPasswordSendsAReminderAndGoesBack()
+        {
+            Tap("LOG IN");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is LoginPage));
+            Tap("Forgot password");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is ForgotPasswordPage));
+            Enter("Email address", SeedEmail);
+            Tap("Submit");
+
+            Assert.True(AndroidDevice.WaitFor(() => Top() is GenericTextModal));
+            Assert.Equal("Password reminder has been sent", Model<GenericTextViewModel>(Top()).Title);
+        }
+
+        [Fact]
+        public void HelpOpenedForAnIssueIsSentOnceTheRiderSaysWhoTheyAre()
+        {
+            var help = Open(() => new HelpPage(HelpIssue.LostProperty, "I left a blue umbrella on the 7."));
+            var form = Model<HelpViewModel>(help);
+            Assert.Equal(HelpIssue.LostProperty, AndroidDevice.Run(() => ((Tuple<HelpIssue, string>)help.FindByName<Picker>("picker").SelectedItem).Item1));
+
+            Tap("SEND MESSAGE");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is GenericTextModal));
+            Assert.Equal("Form incomplete", Model<GenericTextViewModel>(Top()).Title);
+            AndroidDevice.Run(() => Passenger.Current.MainPage.Navigation.PopModalAsync());
+            Assert.True(AndroidDevice.WaitFor(() => Top() == help));
+
+            AndroidDevice.Run(() =>
+            {
+                form.Username = "visitor@example.com";
+                form.FirstName = "Sam";
+                form.LastName = "Lee";
+            });
+            Tap("SEND MESSAGE");
+
+            Assert.True(AndroidDevice.WaitFor(() => Top() is MessageModal));
+        }
+
+        [Fact]
+        public void ChangePasswordPageKeepsTheOldPasswordUntilItIsGivenRightly()
+        {
+            var rider = SignInNewRider();
+            var page = Open(() => new ChangePasswordPage());
+            string Told() => Model<GenericTextViewModel>(Top())?.Message;
+
+            foreach (var (old, told) in new[] { ("wrong-pass", "Your password has not been changed. Please check it is secure enough"), ("secret-pass", "Your password has successfully changed") })
+            {
+                AndroidDevice.Run(() =>
+                {
+                    var form = (ChangePasswordViewModel)page.BindingContext;
+                    form.OldPassword = old;
+                    form.NewPassword = "second-pass";
+                    page.FindByName<Entry>("PasswordConfirm").Text = "second-pass";
+                });
+                Tap("Change password");
+                Assert.True(AndroidDevice.WaitFor(() => Told() == told));
+                AndroidDevice.Run(() => Passenger.Current.MainPage.Navigation.PopModalAsync());
+            }
+
+            Assert.False(Passenger.Current.ApiService.Login(rider.EmailAddress, "secret-pass").Result.Success);
+            Assert.True(Passenger.Current.ApiService.Login(rider.EmailAddress, "second-pass").Result.Success);
+        }
+
+        [Fact]
+        public void RewardsShowWhatThePointsCanClaimAndAClaimedRewardMovesToMyRewards()
+        {
+            var user = SignIn();
+            var api = Passenger.Current.ApiService;
+            var balance = api.Points(user.Id).Result.Result.CurrentBalance ?? 0;
+            var heldBefore = api.MyRewards(user.Id).Result.Result.Objects.Count;
+
+            var page = Open(() => new RewardsPage());
+            var rewards = Model<RewardsViewModel>(page);
+            Assert.True(AndroidDevice.WaitFor(() => !rewards.IsBusy && rewards.Items != null && rewards.MyItems != null));
+
+            Assert.Equal(balance, rewards.PointsBalance);
+            Assert.All(rewards.Rewards, r => Assert.Equal(RewardType.Reward, r.Type));
+            Assert.All(rewards.Rewards, r => Assert.Equal(r.Reward.Points <= balance, r.Reward.CanClaim));
+            var claimable = rewards.Rewards.First(r => r.Reward.CanClaim).Reward;
+            var tooDear = rewards.Rewards.First(r => !r.Reward.CanClaim).Reward;
+            Assert.Equal(tooDear.Points - balance, tooDear.RewardPointsNeeded);
+
+            AndroidDevice.Run(() => rewards.ClaimReward_Command.Execute(claimable));
+
+            // The page reloads and turns to my rewards, the newest first.
+            Assert.True(AndroidDevice.WaitFor(() => rewards.IsMyRewards && rewards.MyRewardsCount == heldBefore + 1));
+            var mine = rewards.Rewards.First();
+            Assert.Equal((RewardType.MyReward, MyRewardStatus.Unused, claimable.Id), (mine.Type, mine.Status, mine.Reward.Id));
+            Assert.True(mine.Reward.CanUseCode);
         }
 
         [Fact]
@@ -119,16 +273,31 @@ namespace Dralenix.Tests
         }
 
         [Fact]
-        public void NotificationsListTheRidersNotificationsNewestFirst()
+        public void NotificationsListTheRidersNotificationsNewestFirstEachInTheCellOfItsKind()
         {
-            LogIn(SeedEmail, SeedPassword);
-            Assert.True(AndroidDevice.WaitFor(() => Passenger.Current.SettingsService.User != null));
-            var expected = Passenger.Current.ApiService.NotificationsAsync(Passenger.Current.SettingsService.User.Id).Result.Objects.OrderByDescending(x => x.Date).Select(x => x.Subject);
+            var user = SignIn();
+            var api = Passenger.Current.ApiService;
+            var expected = api.NotificationsAsync(user.Id).Result.Objects.OrderByDescending(x => x.Date).Select(x => x.Subject);
 
-            var notifications = new NotificationsViewModel();
-            notifications.GetItemsCommandAsync().Wait();
-
+            var page = Open(() => new NotificationsPage());
+            var notifications = Model<NotificationsViewModel>(page);
+            Assert.True(AndroidDevice.WaitFor(() => !notifications.IsLoading && notifications.Items?.Any() == true));
             Assert.Equal(expected, notifications.Items.Select(x => x.Subject));
+
+            var list = AndroidDevice.Run(() => Find<ListView>(page, l => true));
+            var sale = notifications.Items.Single(x => x.Type == NotificationType.Ticket);
+            var bare = notifications.Items.Single(x => x.Type == NotificationType.Alert && x.Details?.ServiceUpdate == null);
+            AndroidDevice.Run(() =>
+            {
+                var selector = (DataTemplateSelector)list.ItemTemplate;
+                Assert.Same(page.Resources["TicketTemplate"], selector.SelectTemplate(sale, list));
+                Assert.Same(page.Resources["GeneralTemplate"], selector.SelectTemplate(bare, list));
+            });
+
+            // Tapping the ticket notification puts its fare in the basket and opens it.
+            AndroidDevice.Run(() => list.SelectedItem = sale);
+            Assert.True(AndroidDevice.WaitFor(() => Top() is Dralenix.PassengerApp.Views.Payments.CartPage));
+            Assert.Contains(api.Cart(user.Id).Result.Result.Details, line => line.TicketPriceId == sale.Details.Ticket.TicketId);
         }
 
         [Fact]
