@@ -83,8 +83,8 @@ namespace Backend
                 }
             });
 
-            // Starts a payment of the basket on the payment page; a stored or new card is charged
-            // by the billing service at once.
+            // Starts a payment of the basket on the payment page. A stored or new card would be
+            // charged at once, but the billing stand-in takes no card payment.
             app.MapPost("/api/payment/", (Credentials input, HttpRequest request) =>
             {
                 lock (store.Lock)
@@ -94,14 +94,9 @@ namespace Backend
                         return AccountRoutes.WrongPassword();
                     if (!user.Cart.Any())
                         return Api.Error(400, "Your basket is empty.");
-                    var order = NewOrder(store, user);
                     if (input.CardId != null || input.StripeToken != null || input.Card != null)
-                    {
-                        if (!Billing.IsPaid(order.Ref))
-                            return Api.Error(402, "The payment was not taken. Please try another card.");
-                        Issue(store, order);
-                        return Results.Json(order.Id);
-                    }
+                        return Api.Error(402, "The payment was not taken. Please try another card.");
+                    var order = NewOrder(store, user);
                     return Results.Json(new { PaymentOptions = new { PaymentUrl = $"{request.Scheme}://{request.Host}/paymentpage/{order.Ref}", SuccessUrl = "", Token = order.Ref } });
                 }
             });

@@ -189,12 +189,6 @@ namespace Backend
             app.MapGet("/api/v1/region", (HttpRequest request) => ForApp(request, a =>
                 Results.Json(new { Items = Regions(store, a).Select(r => RegionView(store, r)) })));
 
-            app.MapGet("/api/v1/region/{id:int}", (int id, HttpRequest request) => ForApp(request, a =>
-            {
-                var region = Regions(store, a).FirstOrDefault(r => r.Id == id);
-                return region == null ? Error(404, "Region not found.") : Results.Json(RegionView(store, region));
-            }));
-
             app.MapPost("/api/v1/region/{id:int}/auth", (int id, PinInput input, HttpRequest request) => ForApp(request, a =>
             {
                 var region = Regions(store, a).FirstOrDefault(r => r.Id == id);
