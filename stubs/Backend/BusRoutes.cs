@@ -61,7 +61,7 @@ namespace Backend
                         return Api.NotFound("Service not found.");
                     var route = line.Routes.First(r => r.Direction == (outbound ?? true ? Direction.Outbound : Direction.Inbound));
                     var stops = route.Stops.Select(s => store.Stop(s.AtcoCode)).ToList();
-                    LatLon Position(Stop s) => new LatLon(s.Latitude.ToString(CultureInfo.InvariantCulture), s.Longitude.ToString(CultureInfo.InvariantCulture));
+                    object Position(Stop s) => Api.Coords(s.Latitude, s.Longitude);
                     return Results.Json(new
                     {
                         HasSelected = true, DefaultLocation = Position(stops[0]), Color = line.Colour, Direction = route.Direction.ToString(),
@@ -87,7 +87,7 @@ namespace Backend
             // Stored vehicles within reach of a position, nearest first, optionally of one service.
             app.MapGet("/api/buses/livebuses", (string latitude, string longitude, string service, string distanceUnit) =>
             {
-                if (!double.TryParse(latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) || !double.TryParse(longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
+                if (!Api.TryPosition(latitude, longitude, out var lat, out var lon))
                     return Api.Invalid("Latitude", "A position is needed.");
                 lock (store.Lock)
                     return Results.Json(store.Vehicles
@@ -116,8 +116,6 @@ namespace Backend
                 }
             });
         }
-
-        record LatLon(string Latitude, string Longitude);
 
         /// <summary>A stored vehicle with its service and next stop; distance only when a position was given.</summary>
         static object LiveBus(Store store, Vehicle v, double? km, string distanceUnit)

@@ -29,7 +29,7 @@ namespace Backend
                 return stop == null ? null : new Place(StopAddress(stop), stop.Latitude, stop.Longitude);
             }
             var parts = text.Split(',');
-            return parts.Length == 2 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lon)
+            return parts.Length == 2 && Api.TryPosition(parts[0], parts[1], out var lat, out var lon)
                 ? new Place(text, lat, lon) : null;
         }
 

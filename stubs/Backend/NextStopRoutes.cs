@@ -106,9 +106,6 @@ namespace Backend
             return store.NextStop.Regions.Where(r => names.Contains(r.Name)).ToList();
         }
 
-        static object Position(double latitude, double longitude) =>
-            new { Latitude = latitude.ToString(CultureInfo.InvariantCulture), Longitude = longitude.ToString(CultureInfo.InvariantCulture) };
-
         /// <summary>A region with its centre, the middle of the stops its services call at.</summary>
         static object RegionView(Store store, NextStopRegion r)
         {
@@ -116,7 +113,7 @@ namespace Backend
             return new
             {
                 r.Id, r.Name, r.DisplayName, r.Type, r.Country, r.PrimaryColor, r.TwitterHandle, HasPin = r.Pin != null,
-                HasBookableService = false, Location = stops.Any() ? Position(stops.Average(s => s.Latitude), stops.Average(s => s.Longitude)) : null
+                HasBookableService = false, Location = stops.Any() ? Api.Coords(stops.Average(s => s.Latitude), stops.Average(s => s.Longitude)) : null
             };
         }
 
@@ -137,7 +134,7 @@ namespace Backend
             var last = upcoming.Any() ? null : Enumerable.Range(0, 8).Select(d => StopRoutes.Departures(store, stop.AtcoCode, now.Date.AddDays(-d)).LastOrDefault(c => c.At < now)).FirstOrDefault(c => c != null);
             return new
             {
-                Atcocode = stop.AtcoCode, stop.Name, stop.Locality, stop.Indicator, stop.Bearing, Location = Position(stop.Latitude, stop.Longitude),
+                Atcocode = stop.AtcoCode, stop.Name, stop.Locality, stop.Indicator, stop.Bearing, Location = Api.Coords(stop.Latitude, stop.Longitude),
                 Items = includeDepartures ? upcoming.Select(DepartureItem).ToList() : new List<object>(),
                 NextDeparture = includeDepartures ? DepartureItem(next) : null,
                 LastDeparture = includeDepartures ? DepartureItem(last) : null
@@ -203,7 +200,7 @@ namespace Backend
             // The stops nearest the position, nearest first.
             app.MapGet("/api/v1/busstop/nearby", (string latitude, string longitude, bool? includeDepartures, int? take, HttpRequest request) => ForApp(request, a =>
             {
-                if (!double.TryParse(latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) || !double.TryParse(longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
+                if (!Api.TryPosition(latitude, longitude, out var lat, out var lon))
                     return Error(400, "A position is needed.");
                 var now = DateTime.Now;
                 return Results.Json(new

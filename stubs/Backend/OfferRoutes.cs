@@ -1,6 +1,5 @@
 // Stand-in of the Dralenix portal server: special offers of local partners.
 using System;
-using System.Globalization;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -16,7 +15,7 @@ namespace Backend
         internal static object OfferView(Offer o) => new
         {
             o.Id, o.Title, o.MainText, o.PromoText, WidgetTitle = o.PromoText, WidgetText = o.Title, o.PromoCode, o.Image, o.AddressLine1, o.TownCity, o.PostCode, o.ContactNumber, o.WebsiteAddress, o.CategoryName, o.Terms,
-            o.StartDate, o.EndDate, Location = new { Latitude = o.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = o.Longitude.ToString(CultureInfo.InvariantCulture) }
+            o.StartDate, o.EndDate, Location = Api.Coords(o.Latitude, o.Longitude)
         };
 
         public static void Map(WebApplication app, Store store)
@@ -39,7 +38,7 @@ namespace Backend
 
             app.MapGet("/api/SpecialOffers/SpecialOffersNearby", (string latitude, string longitude) =>
             {
-                if (!double.TryParse(latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) || !double.TryParse(longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
+                if (!Api.TryPosition(latitude, longitude, out var lat, out var lon))
                     return Api.Invalid("Latitude", "A position is needed to find offers nearby.");
                 lock (store.Lock)
                     return Results.Json(store.Offers.Where(Running).Select(o => (o, km: StopRoutes.Km(lat, lon, o.Latitude, o.Longitude))).Where(x => x.km <= NearbyKm)

@@ -3,6 +3,7 @@
 // and maps the routes the apps call (004 Constants/Urls.cs, 004 NextStopApi/, Google's web services).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -77,6 +78,16 @@ namespace Backend
         public static IResult Invalid(string field, string message) => Error(400, message, field);
 
         public static IResult NotFound(string message) => Error(404, message);
+
+        /// <summary>A position as the apps read it: latitude and longitude as invariant text.</summary>
+        public static object Coords(double latitude, double longitude) => new { Latitude = latitude.ToString(CultureInfo.InvariantCulture), Longitude = longitude.ToString(CultureInfo.InvariantCulture) };
+
+        /// <summary>Reads a position given as latitude and longitude texts (invariant numbers).</summary>
+        public static bool TryPosition(string latitude, string longitude, out double lat, out double lon)
+        {
+            lon = 0;
+            return double.TryParse(latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out lat) && double.TryParse(longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out lon);
+        }
 
         /// <summary>Address of the user's photo on this server, or null without one.</summary>
         public static string PhotoUrl(User user, HttpRequest request) => user?.Photo == null ? null : $"{request.Scheme}://{request.Host}/images/users/{user.Id}.jpg";

@@ -46,8 +46,6 @@ namespace Backend
             s.AtcoCode, s.Name, Latitude = s.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = s.Longitude.ToString(CultureInfo.InvariantCulture), s.Locality, s.Indicator, s.Bearing
         };
 
-        static object Coords(double latitude, double longitude) => new { Latitude = latitude.ToString(CultureInfo.InvariantCulture), Longitude = longitude.ToString(CultureInfo.InvariantCulture) };
-
         /// <summary>Great-circle distance in kilometres.</summary>
         public static double Km(double lat1, double lon1, double lat2, double lon2)
         {
@@ -60,7 +58,7 @@ namespace Backend
         static (double Latitude, double Longitude)? Place(Store store, string text)
         {
             var parts = (text ?? "").Split(',');
-            if (parts.Length == 2 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
+            if (parts.Length == 2 && Api.TryPosition(parts[0], parts[1], out var lat, out var lon))
                 return (lat, lon);
             var stops = store.Stops.Where(s => string.Equals(s.Name, text?.Trim(), StringComparison.OrdinalIgnoreCase) || string.Equals(s.Locality, text?.Trim(), StringComparison.OrdinalIgnoreCase)).ToList();
             return stops.Any() ? (stops.Average(s => s.Latitude), stops.Average(s => s.Longitude)) : null;
@@ -113,7 +111,7 @@ namespace Backend
                     {
                         Query = searchTerm,
                         Results = store.Stops.Where(s => !string.IsNullOrWhiteSpace(searchTerm) && $"{s.Name} {s.Locality}".Contains(searchTerm.Trim(), StringComparison.OrdinalIgnoreCase))
-                            .Select((s, i) => new { s.Name, StopIndicator = s.Indicator, StopBearing = s.Bearing, s.AtcoCode, Order = i, Source = "BusStop", Coords = Coords(s.Latitude, s.Longitude), s.Locality, Type = "BusStop" })
+                            .Select((s, i) => new { s.Name, StopIndicator = s.Indicator, StopBearing = s.Bearing, s.AtcoCode, Order = i, Source = "BusStop", Coords = Api.Coords(s.Latitude, s.Longitude), s.Locality, Type = "BusStop" })
                     });
             });
 
@@ -127,7 +125,7 @@ namespace Backend
                     return Results.Json(new
                     {
                         Query = searchTerm,
-                        Results = towns.Select((g, i) => new { Name = g.Key, Order = i, Source = "Locality", Coords = Coords(g.Average(s => s.Latitude), g.Average(s => s.Longitude)), Locality = g.Key, Type = "Town" })
+                        Results = towns.Select((g, i) => new { Name = g.Key, Order = i, Source = "Locality", Coords = Api.Coords(g.Average(s => s.Latitude), g.Average(s => s.Longitude)), Locality = g.Key, Type = "Town" })
                     });
                 }
             });
@@ -166,7 +164,7 @@ namespace Backend
                     return Results.Json(new
                     {
                         FromAddress = input.Origin, ToAddress = input.Destination, DateOfTravel = input.DepartureDate.Date, HourOfTravel = input.DepartureDate.Hour, MinuteOfTravel = input.DepartureDate.Minute,
-                        StartLocation = Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Coords(destination.Value.Latitude, destination.Value.Longitude),
+                        StartLocation = Api.Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Api.Coords(destination.Value.Latitude, destination.Value.Longitude),
                         Routes = best.Select(t =>
                         {
                             var arrive = t.call.Start.AddMinutes(t.alight.Minutes);
@@ -179,7 +177,7 @@ namespace Backend
                                 JourneyTiming = new[] { new { LineId = t.line.Id, DepartureTime = t.call.At, ArrivalTime = arrive, OperatorID = t.line.NOC, OperatorName = op?.Name } },
                                 BusStops = t.route.Stops.SkipWhile(s => s != t.board).TakeWhile(s => s != t.alight).Append(t.alight).Select(s => StopDetails(store.Stop(s.AtcoCode))),
                                 OperatorDetails = OperatorView(store, t.line.NOC),
-                                StartLocation = Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Coords(destination.Value.Latitude, destination.Value.Longitude),
+                                StartLocation = Api.Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Api.Coords(destination.Value.Latitude, destination.Value.Longitude),
                                 DepartTime = t.call.At, ArriveTime = arrive
                             };
                         })
