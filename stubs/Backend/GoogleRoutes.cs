@@ -13,8 +13,6 @@ namespace Backend
 {
     static class GoogleRoutes
     {
-        const double WalkKm = 0.8, WalkMinutesPerKm = 12;
-
         record Place(string Address, double Latitude, double Longitude);
 
         static string StopAddress(Stop s) => $"{s.Name}, {s.Locality}";
@@ -52,7 +50,7 @@ namespace Backend
         static object Walk(string to, double fromLat, double fromLon, double toLat, double toLon) => new
         {
             travel_mode = "WALKING", html_instructions = $"Walk to {to}",
-            distance = Distance(StopRoutes.Km(fromLat, fromLon, toLat, toLon)), duration = Duration(TimeSpan.FromMinutes(StopRoutes.Km(fromLat, fromLon, toLat, toLon) * WalkMinutesPerKm)),
+            distance = Distance(StopRoutes.Km(fromLat, fromLon, toLat, toLon)), duration = Duration(TimeSpan.FromMinutes(StopRoutes.Km(fromLat, fromLon, toLat, toLon) * StopRoutes.WalkMinutesPerKm)),
             start_location = Location(fromLat, fromLon), end_location = Location(toLat, toLon)
         };
 
@@ -69,55 +67,44 @@ namespace Backend
         /// </summary>
         static List<object> BusRoutes(Store store, Place origin, Place destination, DateTime when, bool arrive)
         {
-            var trips = (from line in store.Lines
-                         from route in line.Routes
-                         from board in route.Stops
-                         let boardStop = store.Stop(board.AtcoCode)
-                         where Km(origin, boardStop.Latitude, boardStop.Longitude) <= WalkKm
-                         from alight in route.Stops.SkipWhile(s => s != board).Skip(1)
-                         let alightStop = store.Stop(alight.AtcoCode)
-                         where Km(destination, alightStop.Latitude, alightStop.Longitude) <= WalkKm
-                         let walkIn = TimeSpan.FromMinutes(Km(origin, boardStop.Latitude, boardStop.Longitude) * WalkMinutesPerKm)
-                         let walkOut = TimeSpan.FromMinutes(Km(destination, alightStop.Latitude, alightStop.Longitude) * WalkMinutesPerKm)
-                         from day in new[] { when.Date.AddDays(-1), when.Date, when.Date.AddDays(1) }
-                         from call in StopRoutes.Departures(store, board.AtcoCode, day).Where(c => c.Route == route)
-                         let departs = call.At - walkIn
-                         let arrives = call.Start.AddMinutes(alight.Minutes) + walkOut
+            var trips = (from r in StopRoutes.Rides(store, (origin.Latitude, origin.Longitude), (destination.Latitude, destination.Longitude), new[] { when.Date.AddDays(-1), when.Date, when.Date.AddDays(1) })
+                         let departs = r.Call.At - TimeSpan.FromMinutes(r.WalkInKm * StopRoutes.WalkMinutesPerKm)
+                         let arrives = r.Call.Start.AddMinutes(r.Alight.Minutes) + TimeSpan.FromMinutes(r.WalkOutKm * StopRoutes.WalkMinutesPerKm)
                          where arrive ? arrives <= when : departs >= when
-                         select new { line, route, board, alight, boardStop, alightStop, call, departs, arrives }).ToList();
+                         select new { r.Line, r.Route, r.Board, r.Alight, r.BoardStop, r.AlightStop, r.WalkInKm, r.WalkOutKm, r.Call, departs, arrives }).ToList();
             // One trip per journey: the stop pair reached soonest and left last.
-            var best = trips.GroupBy(t => (t.route, t.call.Start)).Select(g => g.OrderBy(t => t.arrives - t.departs).First());
+            var best = trips.GroupBy(t => (t.Route, t.Call.Start)).Select(g => g.OrderBy(t => t.arrives - t.departs).First());
             best = arrive ? best.OrderByDescending(t => t.arrives).Take(3).OrderBy(t => t.departs) : best.OrderBy(t => t.departs).Take(3);
 
             return best.Select(t =>
             {
-                var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == t.line.NOC);
-                var ride = t.route.Stops.SkipWhile(s => s != t.board).TakeWhile(s => s != t.alight).Append(t.alight).Select(s => store.Stop(s.AtcoCode)).ToList();
+                var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == t.Line.NOC);
+                var ride = t.Route.Stops.SkipWhile(s => s != t.Board).TakeWhile(s => s != t.Alight).Append(t.Alight).Select(s => store.Stop(s.AtcoCode)).ToList();
                 var rideKm = ride.Zip(ride.Skip(1), (a, b) => StopRoutes.Km(a.Latitude, a.Longitude, b.Latitude, b.Longitude)).Sum();
-                var alightAt = t.call.Start.AddMinutes(t.alight.Minutes);
+                var alightAt = t.Call.Start.AddMinutes(t.Alight.Minutes);
                 var steps = new List<object>();
-                if (Km(origin, t.boardStop.Latitude, t.boardStop.Longitude) > 0)
-                    steps.Add(Walk(t.boardStop.Name, origin.Latitude, origin.Longitude, t.boardStop.Latitude, t.boardStop.Longitude));
+                if (t.WalkInKm > 0)
+                    steps.Add(Walk(t.BoardStop.Name, origin.Latitude, origin.Longitude, t.BoardStop.Latitude, t.BoardStop.Longitude));
                 steps.Add(new
                 {
-                    travel_mode = "TRANSIT", html_instructions = $"Bus towards {t.route.Destination}", distance = Distance(rideKm), duration = Duration(alightAt - t.call.At),
-                    start_location = Location(t.boardStop.Latitude, t.boardStop.Longitude), end_location = Location(t.alightStop.Latitude, t.alightStop.Longitude),
+                    travel_mode = "TRANSIT", html_instructions = $"Bus towards {t.Route.Destination}", distance = Distance(rideKm), duration = Duration(alightAt - t.Call.At),
+                    start_location = Location(t.BoardStop.Latitude, t.BoardStop.Longitude), end_location = Location(t.AlightStop.Latitude, t.AlightStop.Longitude),
                     transit_details = new
                     {
-                        departure_stop = new { name = t.boardStop.Name }, arrival_stop = new { name = t.alightStop.Name },
-                        departure_time = Time(t.call.At), arrival_time = Time(alightAt), headsign = t.route.Destination, num_stops = ride.Count - 1,
+                        departure_stop = new { name = t.BoardStop.Name }, arrival_stop = new { name = t.AlightStop.Name },
+                        departure_time = Time(t.Call.At), arrival_time = Time(alightAt), headsign = t.Route.Destination, num_stops = ride.Count - 1,
                         line = new
                         {
-                            name = t.line.Description, short_name = t.line.LineName, color = t.line.Colour, text_color = "#ffffff",
+                            name = t.Line.Description, short_name = t.Line.LineName, color = t.Line.Colour, text_color = "#ffffff",
                             vehicle = new { name = "Bus", type = "BUS", icon = "//maps.gstatic.com/mapfiles/transit/iw2/6/bus2.png" },
                             agencies = new[] { new { name = op?.Name, url = op?.Website } }
                         }
                     }
                 });
-                if (Km(destination, t.alightStop.Latitude, t.alightStop.Longitude) > 0)
-                    steps.Add(Walk(destination.Address, t.alightStop.Latitude, t.alightStop.Longitude, destination.Latitude, destination.Longitude));
-                var km = Km(origin, t.boardStop.Latitude, t.boardStop.Longitude) + rideKm + Km(destination, t.alightStop.Latitude, t.alightStop.Longitude);
-                return (object)new { summary = $"{t.line.LineName} {t.line.Description}", legs = new[] { Leg(origin, destination, t.departs, t.arrives, km, steps) } };
+                if (t.WalkOutKm > 0)
+                    steps.Add(Walk(destination.Address, t.AlightStop.Latitude, t.AlightStop.Longitude, destination.Latitude, destination.Longitude));
+                var km = t.WalkInKm + rideKm + t.WalkOutKm;
+                return (object)new { summary = $"{t.Line.LineName} {t.Line.Description}", legs = new[] { Leg(origin, destination, t.departs, t.arrives, km, steps) } };
             }).ToList();
         }
 
@@ -144,7 +131,7 @@ namespace Backend
                 if (!routes.Any())
                 {
                     var km = Km(from, to.Latitude, to.Longitude);
-                    var walk = TimeSpan.FromMinutes(km * WalkMinutesPerKm);
+                    var walk = TimeSpan.FromMinutes(km * StopRoutes.WalkMinutesPerKm);
                     routes.Add(new { summary = "Walk", legs = new[] { Leg(from, to, arrive ? when - walk : when, arrive ? when : when + walk, km, new List<object> { Walk(to.Address, from.Latitude, from.Longitude, to.Latitude, to.Longitude) }) } });
                 }
                 return Results.Json(new { status = "OK", routes });

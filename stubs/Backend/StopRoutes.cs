@@ -64,7 +64,29 @@ namespace Backend
             return stops.Any() ? (stops.Average(s => s.Latitude), stops.Average(s => s.Longitude)) : null;
         }
 
-        const double WalkKm = 0.8, WalkMinutesPerKm = 12;
+        public const double WalkKm = 0.8, WalkMinutesPerKm = 12;
+
+        /// <summary>A journey of a route from a stop near the origin to a later stop near the destination.</summary>
+        public record Ride(Line Line, Route Route, RouteStop Board, RouteStop Alight, Stop BoardStop, Stop AlightStop, double WalkInKm, double WalkOutKm, Call Call);
+
+        /// <summary>
+        /// The journeys of days that board within walking distance of origin and alight within
+        /// walking distance of destination.
+        /// </summary>
+        public static IEnumerable<Ride> Rides(Store store, (double Latitude, double Longitude) origin, (double Latitude, double Longitude) destination, IEnumerable<DateTime> days) =>
+            from line in store.Lines
+            from route in line.Routes
+            from board in route.Stops
+            let boardStop = store.Stop(board.AtcoCode)
+            let walkIn = Km(origin.Latitude, origin.Longitude, boardStop.Latitude, boardStop.Longitude)
+            where walkIn <= WalkKm
+            from alight in route.Stops.SkipWhile(s => s != board).Skip(1)
+            let alightStop = store.Stop(alight.AtcoCode)
+            let walkOut = Km(destination.Latitude, destination.Longitude, alightStop.Latitude, alightStop.Longitude)
+            where walkOut <= WalkKm
+            from day in days
+            from call in Departures(store, board.AtcoCode, day).Where(c => c.Route == route)
+            select new Ride(line, route, board, alight, boardStop, alightStop, walkIn, walkOut, call);
 
         public static void Map(WebApplication app, Store store)
         {
@@ -142,23 +164,11 @@ namespace Backend
                         return Api.Invalid("Origin", "We cannot find the place you are travelling from.");
                     if (destination == null)
                         return Api.Invalid("Destination", "We cannot find the place you are travelling to.");
-                    double Walk(Stop s, (double Latitude, double Longitude) p) => Km(p.Latitude, p.Longitude, s.Latitude, s.Longitude);
-
-                    var trips = from line in store.Lines
-                                from route in line.Routes
-                                from board in route.Stops
-                                let boardStop = store.Stop(board.AtcoCode)
-                                where Walk(boardStop, origin.Value) <= WalkKm
-                                from alight in route.Stops.SkipWhile(s => s != board).Skip(1)
-                                let alightStop = store.Stop(alight.AtcoCode)
-                                where Walk(alightStop, destination.Value) <= WalkKm
-                                let walkIn = Walk(boardStop, origin.Value)
-                                from call in Departures(store, board.AtcoCode, input.DepartureDate).Where(c => c.Route == route)
-                                where call.At >= input.DepartureDate.AddMinutes(walkIn * WalkMinutesPerKm)
-                                select new { line, route, board, alight, boardStop, alightStop, walkIn, walkOut = Walk(alightStop, destination.Value), call };
+                    var trips = Rides(store, origin.Value, destination.Value, new[] { input.DepartureDate })
+                        .Where(t => t.Call.At >= input.DepartureDate.AddMinutes(t.WalkInKm * WalkMinutesPerKm));
                     // The best stop pair of each journey: the shortest total walk.
-                    var best = trips.GroupBy(t => (t.route, t.call.Start)).Select(g => g.OrderBy(t => t.walkIn + t.walkOut).First())
-                        .OrderBy(t => t.call.Start.AddMinutes(t.alight.Minutes)).Take(5);
+                    var best = trips.GroupBy(t => (t.Route, t.Call.Start)).Select(g => g.OrderBy(t => t.WalkInKm + t.WalkOutKm).First())
+                        .OrderBy(t => t.Call.Start.AddMinutes(t.Alight.Minutes)).Take(5);
 
                     object Walking(double km) => new { WalkInKM = Math.Round((decimal)km, 2), WalkInMinutes = Math.Round((decimal)(km * WalkMinutesPerKm), 1) };
                     return Results.Json(new
@@ -167,18 +177,18 @@ namespace Backend
                         StartLocation = Api.Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Api.Coords(destination.Value.Latitude, destination.Value.Longitude),
                         Routes = best.Select(t =>
                         {
-                            var arrive = t.call.Start.AddMinutes(t.alight.Minutes);
-                            var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == t.line.NOC);
+                            var arrive = t.Call.Start.AddMinutes(t.Alight.Minutes);
+                            var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == t.Line.NOC);
                             return new
                             {
-                                StartWalkDetails = Walking(t.walkIn), EndWalkDetails = Walking(t.walkOut),
-                                LineDetails = new { t.line.Id, Name = t.line.LineName, CompanyName = op?.Name, ServiceId = t.line.Id, Direction = (int)t.route.Direction, t.line.Description },
-                                FromBusStopDetails = StopDetails(t.boardStop), ToBusStopDetails = StopDetails(t.alightStop),
-                                JourneyTiming = new[] { new { LineId = t.line.Id, DepartureTime = t.call.At, ArrivalTime = arrive, OperatorID = t.line.NOC, OperatorName = op?.Name } },
-                                BusStops = t.route.Stops.SkipWhile(s => s != t.board).TakeWhile(s => s != t.alight).Append(t.alight).Select(s => StopDetails(store.Stop(s.AtcoCode))),
-                                OperatorDetails = OperatorView(store, t.line.NOC),
+                                StartWalkDetails = Walking(t.WalkInKm), EndWalkDetails = Walking(t.WalkOutKm),
+                                LineDetails = new { t.Line.Id, Name = t.Line.LineName, CompanyName = op?.Name, ServiceId = t.Line.Id, Direction = (int)t.Route.Direction, t.Line.Description },
+                                FromBusStopDetails = StopDetails(t.BoardStop), ToBusStopDetails = StopDetails(t.AlightStop),
+                                JourneyTiming = new[] { new { LineId = t.Line.Id, DepartureTime = t.Call.At, ArrivalTime = arrive, OperatorID = t.Line.NOC, OperatorName = op?.Name } },
+                                BusStops = t.Route.Stops.SkipWhile(s => s != t.Board).TakeWhile(s => s != t.Alight).Append(t.Alight).Select(s => StopDetails(store.Stop(s.AtcoCode))),
+                                OperatorDetails = OperatorView(store, t.Line.NOC),
                                 StartLocation = Api.Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Api.Coords(destination.Value.Latitude, destination.Value.Longitude),
-                                DepartTime = t.call.At, ArriveTime = arrive
+                                DepartTime = t.Call.At, ArriveTime = arrive
                             };
                         })
                     });
