@@ -23,7 +23,7 @@ namespace Backend
             {
                 var fare = store.Fare(input.TicketId);
                 var ticket = fare == null ? null : store.TicketOf(fare);
-                if (ticket == null || !ticket.CanPurchase || (ticket.EndDate != null && ticket.EndDate <= DateTime.Now))
+                if (ticket == null || !ticket.OnSale(DateTime.Now))
                     return Api.Invalid("TicketId", "This ticket cannot be bought.");
                 if (ticket.GroupId != null && !user.Groups.Any(m => m.GroupId == ticket.GroupId && m.Status == "Confirmed"))
                     return Api.Error(403, "Only members of the group can buy this ticket.");

@@ -286,7 +286,7 @@ namespace Backend
                 var wanted = (tags ?? new string[0]).Where(t => !string.IsNullOrEmpty(t)).ToList();
                 return Results.Json(new
                 {
-                    Objects = store.Tickets.Where(t => t.GroupId == null && t.CanPurchase && (t.EndDate == null || t.EndDate > now)
+                    Objects = store.Tickets.Where(t => t.GroupId == null && t.OnSale(now)
                             && (string.IsNullOrEmpty(region) || t.Region == region)
                             && (string.IsNullOrEmpty(category) || t.Type == TicketType(category))
                             && (string.IsNullOrEmpty(fareType) || t.FareType == fareType)
@@ -299,7 +299,7 @@ namespace Backend
             app.MapGet("/api/v1/tickets/filters", (string region, string category, HttpRequest request) => ForApp(request, a =>
             {
                 var now = DateTime.Now;
-                var tags = store.Tickets.Where(t => t.GroupId == null && t.CanPurchase && (t.EndDate == null || t.EndDate > now)
+                var tags = store.Tickets.Where(t => t.GroupId == null && t.OnSale(now)
                         && (string.IsNullOrEmpty(region) || t.Region == region) && (string.IsNullOrEmpty(category) || t.Type == TicketType(category)))
                     .SelectMany(t => t.Tags).Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(t => t);
                 return Results.Json(new { Objects = new[] { new { Key = "tags", Objects = tags.Select(t => new { Id = t, Name = t }) } } });

@@ -193,6 +193,8 @@ namespace Backend
         public int Order { get; set; }
         public bool CanPurchase { get; set; }
         public DateTime? EndDate { get; set; }
+        /// <summary>Whether it can be bought at the time now.</summary>
+        public bool OnSale(DateTime now) => CanPurchase && (EndDate == null || EndDate > now);
         /// <summary>Default, or DirectDebit for tickets paid by direct debit.</summary>
         public string FareType { get; set; } = "Default";
         /// <summary>Times the ticket can be activated, each activation lasting ValidMinutes.</summary>

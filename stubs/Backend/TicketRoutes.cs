@@ -212,7 +212,7 @@ namespace Backend
         static object TicketsView(IEnumerable<TicketType> tickets, string region, string tags, bool? bus, bool? smart, bool? mobile, string fareType)
         {
             var now = DateTime.Now;
-            var onSale = tickets.Where(t => t.CanPurchase && (t.EndDate == null || t.EndDate > now)
+            var onSale = tickets.Where(t => t.OnSale(now)
                 && (string.IsNullOrEmpty(region) || t.Region == region)
                 && (string.IsNullOrEmpty(tags) || tags.Split(',').Any(tag => t.Tags.Contains(tag.Trim(), StringComparer.OrdinalIgnoreCase)))
                 && (string.IsNullOrEmpty(fareType) || t.FareType == fareType)).OrderBy(t => t.Order).ToList();
