@@ -9,7 +9,6 @@ namespace RiseToolkit.GoogleServices.Entities
     /// <summary>Answer of the place autocomplete request.</summary>
     public class AutocompleteRequestRespModel
     {
-        public string status { get; set; }
         public List<Prediction> predictions { get; set; }
     }
 
@@ -76,7 +75,6 @@ namespace RiseToolkit.GoogleServices.Entities
     {
         public TextValue departure_time { get; set; }
         public TextValue arrival_time { get; set; }
-        public TransitStop departure_stop { get; set; }
         public TransitStop arrival_stop { get; set; }
         public int num_stops { get; set; }
         public TransitLine line { get; set; }

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -72,8 +71,6 @@ namespace Xamarin.Essentials
 
     public class GeolocationRequest
     {
-        public GeolocationRequest() { }
-        public GeolocationRequest(GeolocationAccuracy accuracy) => DesiredAccuracy = accuracy;
         public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
         {
             DesiredAccuracy = accuracy;
@@ -87,9 +84,7 @@ namespace Xamarin.Essentials
     public static class Geolocation
     {
         public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(StandInDevice.Location);
-        public static Task<Location> GetLocationAsync() => Task.FromResult(StandInDevice.Location);
         public static Task<Location> GetLocationAsync(GeolocationRequest request) => Task.FromResult(StandInDevice.Location);
-        public static Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken) => Task.FromResult(StandInDevice.Location);
     }
 
     public enum BrowserLaunchMode { SystemPreferred, External }
@@ -110,7 +105,6 @@ namespace Xamarin.Essentials
         public static List<string> Opened { get; } = new List<string>();
 
         public static Task<bool> OpenAsync(string uri) => OpenAsync(uri, BrowserLaunchMode.SystemPreferred);
-        public static Task<bool> OpenAsync(Uri uri) => OpenAsync(uri.ToString());
         public static Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options) => OpenAsync(uri.ToString(), options);
         public static Task<bool> OpenAsync(string uri, BrowserLaunchMode launchMode) => OpenAsync(uri, new BrowserLaunchOptions { LaunchMode = launchMode });
         public static Task<bool> OpenAsync(string uri, BrowserLaunchOptions options)
@@ -124,7 +118,6 @@ namespace Xamarin.Essentials
     public static class Launcher
     {
         public static Task OpenAsync(string uri) => Browser.OpenAsync(uri);
-        public static Task OpenAsync(Uri uri) => Browser.OpenAsync(uri);
     }
 
     public static class Clipboard
@@ -132,8 +125,6 @@ namespace Xamarin.Essentials
         static string text;
 
         public static event EventHandler<EventArgs> ClipboardContentChanged;
-
-        public static bool HasText => !string.IsNullOrEmpty(text);
 
         public static Task<string> GetTextAsync() => Task.FromResult(text);
 
@@ -164,18 +155,12 @@ namespace Xamarin.Essentials
         public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath));
     }
 
-    public class MediaPickerOptions
-    {
-        public string Title { get; set; }
-    }
-
     /// <summary>The stand-in device has no camera and no photos: picking is not supported.</summary>
     public static class MediaPicker
     {
-        public static bool IsCaptureSupported => false;
-        public static Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null) =>
+        public static Task<FileResult> PickPhotoAsync() =>
             throw new FeatureNotSupportedException("The device has no photos.");
-        public static Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null) =>
+        public static Task<FileResult> CapturePhotoAsync() =>
             throw new FeatureNotSupportedException("The device has no camera.");
     }
 
@@ -188,8 +173,6 @@ namespace Xamarin.Essentials
         {
             public virtual Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(PermissionStatus.Granted);
             public virtual Task<PermissionStatus> RequestAsync() => Task.FromResult(PermissionStatus.Granted);
-            public virtual bool ShouldShowRationale() => false;
-            public virtual void EnsureDeclared() { }
         }
 
         public class BasePlatformPermission : BasePermission
@@ -201,7 +184,6 @@ namespace Xamarin.Essentials
         public class Photos : BasePlatformPermission { }
         public class StorageRead : BasePlatformPermission { }
         public class StorageWrite : BasePlatformPermission { }
-        public class LocationWhenInUse : BasePlatformPermission { }
     }
 
     public class AppAction

@@ -14,7 +14,6 @@ namespace Xamarin.Essentials
         DevicePlatform(string name) => this.name = name;
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
         public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
-        public static DevicePlatform Unknown { get; } = new DevicePlatform("Unknown");
         public bool Equals(DevicePlatform other) => name == other.name;
         public override bool Equals(object obj) => obj is DevicePlatform p && Equals(p);
         public override int GetHashCode() => name?.GetHashCode() ?? 0;
@@ -38,12 +37,6 @@ namespace Xamarin.Essentials
             File.Exists(FilePath)
                 ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) ?? new Dictionary<string, string>()
                 : new Dictionary<string, string>();
-
-        public static Task<string> GetAsync(string key)
-        {
-            lock (gate)
-                return Task.FromResult(Load().TryGetValue(key, out var value) ? value : null);
-        }
 
         public static Task SetAsync(string key, string value)
         {

@@ -32,9 +32,7 @@ namespace Xamarin.Forms.Maps
 
         public double Meters { get; }
         public double Kilometers => Meters / 1000;
-        public double Miles => Meters / MetersPerMile;
 
-        public static Distance FromMeters(double meters) => new Distance(meters);
         public static Distance FromKilometers(double kilometers) => new Distance(kilometers * 1000);
         public static Distance FromMiles(double miles) => new Distance(miles * MetersPerMile);
     }
@@ -42,7 +40,7 @@ namespace Xamarin.Forms.Maps
     /// <summary>A region: its centre and its height and width in degrees.</summary>
     public sealed class MapSpan
     {
-        internal const double EarthRadiusKm = 6371;
+        const double EarthRadiusKm = 6371;
 
         public MapSpan(Position center, double latitudeDegrees, double longitudeDegrees)
         {
@@ -54,17 +52,6 @@ namespace Xamarin.Forms.Maps
         public Position Center { get; }
         public double LatitudeDegrees { get; }
         public double LongitudeDegrees { get; }
-
-        /// <summary>Half of the region's shorter side.</summary>
-        public Distance Radius
-        {
-            get
-            {
-                var heightKm = ToRadians(LatitudeDegrees) * EarthRadiusKm;
-                var widthKm = ToRadians(LongitudeDegrees) * EarthRadiusKm * Math.Cos(ToRadians(Center.Latitude));
-                return Distance.FromKilometers(Math.Min(heightKm, widthKm) / 2);
-            }
-        }
 
         /// <summary>The square region whose sides lie the radius away from the centre.</summary>
         public static MapSpan FromCenterAndRadius(Position center, Distance radius)
