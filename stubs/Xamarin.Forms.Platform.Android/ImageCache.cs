@@ -1,6 +1,5 @@
 // Stand-in of the Android platform's application store, which Forms keeps its downloaded images
-// in: a folder "image-cache" in the stand-in device's data folder (DRALENIX_DATA_DIR, else the
-// Personal folder).
+// in: a folder "image-cache" in the stand-in device's data folder (Xamarin.Essentials' StandInDevice).
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -10,7 +9,7 @@ namespace Xamarin.Forms
 {
     class StandInImageCache : IIsolatedStorageFile
     {
-        readonly string root = Path.Combine(Environment.GetEnvironmentVariable("DRALENIX_DATA_DIR") ?? Environment.GetFolderPath(Environment.SpecialFolder.Personal), "image-cache");
+        readonly string root = Path.Combine(Xamarin.Essentials.StandInDevice.DataFolder, "image-cache");
 
         string Full(string path) => Path.Combine(root, path);
 
