@@ -1,5 +1,5 @@
 // Stand-in of the Android platform's dialogs: alerts, action sheets and prompts are printed and
-// answered as a user pressing the accept (or first) button would, unless told another answer.
+// answered as a user pressing the accept (or first) button would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,12 +15,6 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Where the dialogs are printed.</summary>
         public static TextWriter Out { get; set; } = Console.Out;
 
-        /// <summary>Buttons (or prompt texts) to press in the next dialogs, in order; the accept (or first) button when empty.</summary>
-        public static Queue<string> Answers { get; } = new Queue<string>();
-
-        /// <summary>Each dialog shown, as printed.</summary>
-        public static List<string> Shown { get; } = new List<string>();
-
         internal static void Subscribe()
         {
             if (subscribed)
@@ -28,32 +22,28 @@ namespace Xamarin.Forms.Platform.Android
             subscribed = true;
             MessagingCenter.Subscribe<Page, AlertArguments>(typeof(Alerts), Page.AlertSignalName, (page, args) =>
             {
-                var pressed = Answer(args.Accept ?? args.Cancel);
+                var pressed = args.Accept ?? args.Cancel;
                 Show($"[alert] {args.Title}: {args.Message}", new[] { args.Accept, args.Cancel }, pressed);
-                args.SetResult(args.Accept != null && pressed == args.Accept);
+                args.SetResult(args.Accept != null);
             });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(typeof(Alerts), Page.ActionSheetSignalName, (page, args) =>
             {
                 var buttons = (args.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { args.Destruction, args.Cancel }).ToArray();
-                var pressed = Answer(buttons.FirstOrDefault(b => b != null));
+                var pressed = buttons.FirstOrDefault(b => b != null);
                 Show($"[action sheet] {args.Title}", buttons, pressed);
                 args.SetResult(pressed);
             });
             MessagingCenter.Subscribe<Page, PromptArguments>(typeof(Alerts), Page.PromptSignalName, (page, args) =>
             {
-                var text = Answer(args.InitialValue ?? "");
+                var text = args.InitialValue ?? "";
                 Show($"[prompt] {args.Title}: {args.Message}", new[] { args.Accept, args.Cancel }, text);
                 args.SetResult(text);
             });
         }
 
-        static string Answer(string byDefault) => Answers.Count > 0 ? Answers.Dequeue() : byDefault;
-
         static void Show(string text, IEnumerable<string> buttons, string pressed)
         {
-            var line = text + "  " + string.Join(" ", buttons.Where(b => b != null).Select(b => "[" + b + "]")) + "  -> " + pressed;
-            Shown.Add(line);
-            Out.WriteLine(line);
+            Out.WriteLine(text + "  " + string.Join(" ", buttons.Where(b => b != null).Select(b => "[" + b + "]")) + "  -> " + pressed);
         }
     }
 }
