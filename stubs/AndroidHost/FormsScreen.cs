@@ -445,10 +445,5 @@ namespace AndroidHost
             }
             return null;
         }
-
-        public bool Back()
-        {
-            return Screen.BackPressed(Application.Current);
-        }
     }
 }
