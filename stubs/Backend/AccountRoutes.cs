@@ -72,24 +72,18 @@ namespace Backend
                 }
             });
 
-            app.MapPost("/api/settings/ChangePasswordApp", (PasswordChange input) =>
+            app.MapPost("/api/settings/ChangePasswordApp", (PasswordChange input) => Api.WithUser(store, input.UserId, user =>
             {
-                lock (store.Lock)
-                {
-                    var user = store.User(input.UserId);
-                    if (user == null)
-                        return Api.NotFound("User not found.");
-                    if (user.Password != input.OldPassword)
-                        return Api.Invalid("OldPassword", "The current password is incorrect.");
-                    if ((input.NewPassword ?? "").Length < MinimumPasswordLength)
-                        return Api.Invalid("NewPassword", $"The password must be at least {MinimumPasswordLength} characters long.");
-                    if (input.NewPassword != input.ConfirmPassword)
-                        return Api.Invalid("ConfirmPassword", "The new password and its confirmation do not match.");
-                    user.Password = input.NewPassword;
-                    user.ResetCode = null;
-                    return Results.Ok();
-                }
-            });
+                if (user.Password != input.OldPassword)
+                    return Api.Invalid("OldPassword", "The current password is incorrect.");
+                if ((input.NewPassword ?? "").Length < MinimumPasswordLength)
+                    return Api.Invalid("NewPassword", $"The password must be at least {MinimumPasswordLength} characters long.");
+                if (input.NewPassword != input.ConfirmPassword)
+                    return Api.Invalid("ConfirmPassword", "The new password and its confirmation do not match.");
+                user.Password = input.NewPassword;
+                user.ResetCode = null;
+                return Results.Ok();
+            }));
 
             // Records a reset code on the account, which the e-mail sent to the user carries.
             app.MapPost("/api/settings/ForgotPassword", (Credentials input) =>
@@ -174,14 +168,8 @@ namespace Backend
                 }
             });
 
-            app.MapGet("/api/settings/points", (string userId) =>
-            {
-                lock (store.Lock)
-                {
-                    var user = store.User(userId);
-                    return user == null ? Api.NotFound("User not found.") : Results.Json(new { CurrentBalance = user.Points });
-                }
-            });
+            app.MapGet("/api/settings/points", (string userId) => Api.WithUser(store, userId, user =>
+                Results.Json(new { CurrentBalance = user.Points })));
 
             app.MapGet("/api/rewards", (string userId) =>
             {
@@ -189,16 +177,8 @@ namespace Backend
                     return Results.Json(new { Objects = store.Rewards.Where(r => !(r.ExpiryDate <= DateTime.Now)).Select(r => RewardView(r, null)) });
             });
 
-            app.MapGet("/api/rewards/my", (string userId) =>
-            {
-                lock (store.Lock)
-                {
-                    var user = store.User(userId);
-                    if (user == null)
-                        return Api.NotFound("User not found.");
-                    return Results.Json(new { Objects = user.Rewards.OrderByDescending(c => c.ClaimedDate).Select(c => RewardView(store.Rewards.First(r => r.Id == c.RewardId), c)) });
-                }
-            });
+            app.MapGet("/api/rewards/my", (string userId) => Api.WithUser(store, userId, user =>
+                Results.Json(new { Objects = user.Rewards.OrderByDescending(c => c.ClaimedDate).Select(c => RewardView(store.Rewards.First(r => r.Id == c.RewardId), c)) })));
 
             app.MapPost("/api/rewards/claim", (Claim input) =>
             {

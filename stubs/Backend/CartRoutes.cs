@@ -123,22 +123,16 @@ namespace Backend
                 }
             });
 
-            app.MapPost("/api/payment/free", (FreeInput input) =>
+            app.MapPost("/api/payment/free", (FreeInput input) => Api.WithUser(store, input.UserId, user =>
             {
-                lock (store.Lock)
-                {
-                    var user = store.User(input.UserId);
-                    if (user == null)
-                        return Api.NotFound("User not found.");
-                    if (!user.Cart.Any())
-                        return Api.Error(400, "Your basket is empty.");
-                    var order = NewOrder(store, user);
-                    if (order.SubTotal - order.Discount != 0)
-                        return Api.Error(400, "This basket is not free; it must be paid for.");
-                    Issue(store, order);
-                    return Results.Json(order.Id);
-                }
-            });
+                if (!user.Cart.Any())
+                    return Api.Error(400, "Your basket is empty.");
+                var order = NewOrder(store, user);
+                if (order.SubTotal - order.Discount != 0)
+                    return Api.Error(400, "This basket is not free; it must be paid for.");
+                Issue(store, order);
+                return Results.Json(order.Id);
+            }));
 
             app.MapPost("/api/v2/payment/managementToken", (Credentials input, HttpRequest request) =>
             {
@@ -188,16 +182,8 @@ namespace Backend
         /// <summary>
         /// Runs change on the user's basket and answers with the basket, or with change's refusal.
         /// </summary>
-        static IResult Change(Store store, string userId, Func<User, IResult> change)
-        {
-            lock (store.Lock)
-            {
-                var user = store.User(userId);
-                if (user == null)
-                    return Api.NotFound("User not found.");
-                return change(user) ?? Results.Json(CartView(store, user));
-            }
-        }
+        static IResult Change(Store store, string userId, Func<User, IResult> change) =>
+            Api.WithUser(store, userId, user => change(user) ?? Results.Json(CartView(store, user)));
 
         /// <summary>The promo code's discount on subtotal, nothing once the code has expired.</summary>
         static decimal Discount(Store store, User user, decimal subTotal)

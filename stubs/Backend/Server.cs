@@ -79,6 +79,16 @@ namespace Backend
 
         public static IResult NotFound(string message) => Error(404, message);
 
+        /// <summary>Runs action on the user named by userId under the store's lock, or refuses when there is none.</summary>
+        public static IResult WithUser(Store store, string userId, Func<User, IResult> action)
+        {
+            lock (store.Lock)
+            {
+                var user = store.User(userId);
+                return user == null ? NotFound("User not found.") : action(user);
+            }
+        }
+
         /// <summary>A position as the apps read it: latitude and longitude as invariant text.</summary>
         public static object Coords(double latitude, double longitude) => new { Latitude = latitude.ToString(CultureInfo.InvariantCulture), Longitude = longitude.ToString(CultureInfo.InvariantCulture) };
 

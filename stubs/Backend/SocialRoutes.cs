@@ -17,26 +17,16 @@ namespace Backend
 
         public static void Map(WebApplication app, Store store)
         {
-            // Runs action on the user named by userId, or refuses when there is none.
-            IResult WithUser(string userId, Func<User, IResult> action)
-            {
-                lock (store.Lock)
-                {
-                    var user = store.User(userId);
-                    return user == null ? Api.NotFound("User not found.") : action(user);
-                }
-            }
-
             object FriendView(Friend f, HttpRequest request)
             {
                 var account = store.UserByName(f.EmailAddress);
                 return new { f.Id, Friend = new { account?.Id, f.EmailAddress, f.FirstName, f.LastName, Image = Api.PhotoUrl(account, request) } };
             }
 
-            app.MapGet("/api/friend", (string userId, string searchTerm, HttpRequest request) => WithUser(userId, user =>
+            app.MapGet("/api/friend", (string userId, string searchTerm, HttpRequest request) => Api.WithUser(store, userId, user =>
                 Results.Json(new { Objects = user.Friends.Where(f => Matches(searchTerm, f.FirstName, f.LastName, f.EmailAddress)).Select(f => FriendView(f, request)) })));
 
-            app.MapPost("/api/friend/create", (FriendInput input, HttpRequest request) => WithUser(input.UserId, user =>
+            app.MapPost("/api/friend/create", (FriendInput input, HttpRequest request) => Api.WithUser(store, input.UserId, user =>
             {
                 var email = input.EmailAddress?.Trim();
                 if (email == null || !email.Contains('@'))
@@ -50,10 +40,10 @@ namespace Backend
                 return Results.Json(FriendView(friend, request));
             }));
 
-            app.MapPost("/api/friend/delete", (FriendInput input) => WithUser(input.UserId, user =>
+            app.MapPost("/api/friend/delete", (FriendInput input) => Api.WithUser(store, input.UserId, user =>
                 user.Friends.RemoveAll(f => f.Id == input.FriendId) == 0 ? Api.NotFound("Friend not found.") : Results.Ok()));
 
-            app.MapGet("/api/v2/notifications", (string userId) => WithUser(userId, user => Results.Json(new
+            app.MapGet("/api/v2/notifications", (string userId) => Api.WithUser(store, userId, user => Results.Json(new
             {
                 Objects = user.Notifications.OrderByDescending(n => n.Date).Select(n => new
                 {
@@ -63,10 +53,10 @@ namespace Backend
                 })
             })));
 
-            app.MapGet("/api/v2/notifications/subscriptions", (string userId, string searchTerm) => WithUser(userId, user =>
+            app.MapGet("/api/v2/notifications/subscriptions", (string userId, string searchTerm) => Api.WithUser(store, userId, user =>
                 Results.Json(new { Objects = user.Subscriptions.Where(s => Matches(searchTerm, s.GroupName)) })));
 
-            app.MapPost("/api/v2/notifications/subscriptions/subscribe", (SubscriptionInput input) => WithUser(input.UserId, user =>
+            app.MapPost("/api/v2/notifications/subscriptions/subscribe", (SubscriptionInput input) => Api.WithUser(store, input.UserId, user =>
             {
                 if (string.IsNullOrWhiteSpace(input.GroupName))
                     return Api.Invalid("GroupName", "Please choose what to be told about.");
@@ -75,7 +65,7 @@ namespace Backend
                 return Results.Ok();
             }));
 
-            app.MapPost("/api/v2/notifications/subscriptions/unsubscribe", (SubscriptionInput input) => WithUser(input.UserId, user =>
+            app.MapPost("/api/v2/notifications/subscriptions/unsubscribe", (SubscriptionInput input) => Api.WithUser(store, input.UserId, user =>
                 user.Subscriptions.RemoveAll(s => s.GroupName == input.GroupName && s.Action == input.Action) == 0 ? Api.NotFound("Subscription not found.") : Results.Ok()));
         }
     }

@@ -22,29 +22,15 @@ namespace Backend
                     return Results.Json(TicketsView(store.Tickets.Where(t => t.GroupId == null), regionName, tags, bus, smart, mobile, fareType));
             });
 
-            app.MapGet("/api/tickets/groups", (string userId, string region) =>
-            {
-                lock (store.Lock)
-                {
-                    var user = store.User(userId);
-                    if (user == null)
-                        return Api.NotFound("User not found.");
-                    return Results.Json(new { Groups = store.Groups.Where(g => string.IsNullOrEmpty(region) || g.Region == region).Select(g => GroupView(g, user)) });
-                }
-            });
+            app.MapGet("/api/tickets/groups", (string userId, string region) => Api.WithUser(store, userId, user =>
+                Results.Json(new { Groups = store.Groups.Where(g => string.IsNullOrEmpty(region) || g.Region == region).Select(g => GroupView(g, user)) })));
 
-            app.MapGet("/api/tickets/group", (int groupId, string userId, string regionName, string tags, bool? bus, bool? smart, bool? mobile, string fareType) =>
+            app.MapGet("/api/tickets/group", (int groupId, string userId, string regionName, string tags, bool? bus, bool? smart, bool? mobile, string fareType) => Api.WithUser(store, userId, user =>
             {
-                lock (store.Lock)
-                {
-                    var user = store.User(userId);
-                    if (user == null)
-                        return Api.NotFound("User not found.");
-                    if (!user.Groups.Any(m => m.GroupId == groupId && m.Status == "Confirmed"))
-                        return Api.Error(403, "You are not a member of this group.");
-                    return Results.Json(TicketsView(store.Tickets.Where(t => t.GroupId == groupId), regionName, tags, bus, smart, mobile, fareType));
-                }
-            });
+                if (!user.Groups.Any(m => m.GroupId == groupId && m.Status == "Confirmed"))
+                    return Api.Error(403, "You are not a member of this group.");
+                return Results.Json(TicketsView(store.Tickets.Where(t => t.GroupId == groupId), regionName, tags, bus, smart, mobile, fareType));
+            }));
 
             app.MapPost("/api/tickets/group/join", (GroupJoin input) =>
             {
@@ -78,16 +64,8 @@ namespace Backend
                 }
             });
 
-            app.MapGet("/api/tickets/mytickets", (string userId) =>
-            {
-                lock (store.Lock)
-                {
-                    var user = store.User(userId);
-                    if (user == null)
-                        return Api.NotFound("User not found.");
-                    return Results.Json(new { Tickets = user.Tickets.OrderByDescending(t => t.PurchasedDate).Select(t => Detail(store, t, DateTime.Now)), Cached = (DateTime?)null });
-                }
-            });
+            app.MapGet("/api/tickets/mytickets", (string userId) => Api.WithUser(store, userId, user =>
+                Results.Json(new { Tickets = user.Tickets.OrderByDescending(t => t.PurchasedDate).Select(t => Detail(store, t, DateTime.Now)), Cached = (DateTime?)null })));
 
             app.MapGet("/api/tickets/myticket", (string userId, string ticketCode) =>
             {
