@@ -37,7 +37,7 @@ namespace Backend
                             var live = store.Vehicles.Count(v => v.LineId == l.Id);
                             return new
                             {
-                                l.Id, l.LineName, LineId = l.Id, NationalOperatorCode = l.NOC, OperatorShortName = store.Portal.Operators.FirstOrDefault(o => o.NOC == l.NOC)?.Name,
+                                l.Id, l.LineName, LineId = l.Id, NationalOperatorCode = l.NOC, OperatorShortName = store.Operator(l.NOC)?.Name,
                                 outbound.Origin, outbound.Destination, ServiceDescription = l.Description, Direction = (int)Direction.Outbound, HasLiveBusData = live > 0, LiveBusDataCount = live,
                                 l.TicketerCode, IsInService = running, NextService = running || next == default ? (DateTime?)null : next,
                                 TimetableDaysArray = new[] { "Weekdays", "Saturday", "Sunday" }.Where(k => l.Routes.Any(r => r.Timetable.ContainsKey(k))).ToList()

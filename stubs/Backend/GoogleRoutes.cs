@@ -78,7 +78,7 @@ namespace Backend
 
             return best.Select(t =>
             {
-                var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == t.Line.NOC);
+                var op = store.Operator(t.Line.NOC);
                 var ride = t.Route.Stops.SkipWhile(s => s != t.Board).TakeWhile(s => s != t.Alight).Append(t.Alight).Select(s => store.Stop(s.AtcoCode)).ToList();
                 var rideKm = ride.Zip(ride.Skip(1), (a, b) => StopRoutes.Km(a.Latitude, a.Longitude, b.Latitude, b.Longitude)).Sum();
                 var alightAt = t.Call.Start.AddMinutes(t.Alight.Minutes);

@@ -102,7 +102,7 @@ namespace Backend
         /// <summary>The regions of the app's company.</summary>
         static List<NextStopRegion> Regions(Store store, NextStopApp app)
         {
-            var names = store.Portal.Operators.FirstOrDefault(o => o.NOC == app.NOC)?.Regions.Select(r => r.Name).ToList() ?? new List<string>();
+            var names = store.Operator(app.NOC)?.Regions.Select(r => r.Name).ToList() ?? new List<string>();
             return store.NextStop.Regions.Where(r => names.Contains(r.Name)).ToList();
         }
 

@@ -37,7 +37,7 @@ namespace Backend
 
         public static object OperatorView(Store store, string noc)
         {
-            var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == noc);
+            var op = store.Operator(noc);
             return op == null ? null : new { Id = op.NOC, op.Name, op.NameOnLicence, TradingName = op.Name, op.NOC, op.Logo, HasLogo = op.Logo != null };
         }
 
@@ -178,7 +178,7 @@ namespace Backend
                         Routes = best.Select(t =>
                         {
                             var arrive = t.Call.Start.AddMinutes(t.Alight.Minutes);
-                            var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == t.Line.NOC);
+                            var op = store.Operator(t.Line.NOC);
                             return new
                             {
                                 StartWalkDetails = Walking(t.WalkInKm), EndWalkDetails = Walking(t.WalkOutKm),

@@ -59,6 +59,8 @@ namespace Backend
 
         public Stop Stop(string atcoCode) => Stops.FirstOrDefault(s => s.AtcoCode == atcoCode);
 
+        public Operator Operator(string noc) => Portal.Operators.FirstOrDefault(o => o.NOC == noc);
+
         /// <summary>The company whose region this is.</summary>
         public Operator CompanyOf(string region) => Portal.Operators.FirstOrDefault(o => o.Regions.Any(r => r.Name == region));
 
