@@ -1,7 +1,7 @@
 // Stand-in of more Xamarin.Essentials members the passenger app calls, on the stand-in device:
-// app and device facts, the main thread, positions, the browser and launcher (printed and
-// recorded), the clipboard, the media picker (no camera or photos), permissions (granted), and
-// the home-screen app actions.
+// app and device facts, the main thread, positions, the browser and launcher (printed), the
+// clipboard, the media picker (no camera or photos), permissions (granted), and the home-screen app
+// actions.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -99,18 +99,15 @@ namespace Xamarin.Essentials
         public Xamarin.Forms.Color PreferredControlColor { get; set; }
     }
 
-    /// <summary>Addresses opened on the stand-in device, printed and recorded in Opened.</summary>
+    /// <summary>Addresses opened on the stand-in device are printed.</summary>
     public static class Browser
     {
-        public static List<string> Opened { get; } = new List<string>();
-
         public static Task<bool> OpenAsync(string uri) => OpenAsync(uri, BrowserLaunchMode.SystemPreferred);
         public static Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options) => OpenAsync(uri.ToString(), options);
         public static Task<bool> OpenAsync(string uri, BrowserLaunchMode launchMode) => OpenAsync(uri, new BrowserLaunchOptions { LaunchMode = launchMode });
         public static Task<bool> OpenAsync(string uri, BrowserLaunchOptions options)
         {
             Console.WriteLine("[device] browser: " + uri);
-            lock (Opened) Opened.Add(uri);
             return Task.FromResult(true);
         }
     }
