@@ -61,16 +61,9 @@ namespace Xamarin.Forms.Platform.Android
         {
         }
 
-        public TView Element { get; private set; }
+        public TView Element { get; }
 
-        public TNativeView Control { get; private set; }
-
-        public void SetElement(TView element)
-        {
-            var old = Element;
-            Element = element;
-            OnElementChanged(new ElementChangedEventArgs<TView>(old, element));
-        }
+        public TNativeView Control { get; }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e)
         {
@@ -78,11 +71,6 @@ namespace Xamarin.Forms.Platform.Android
 
         protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-        }
-
-        protected void SetNativeControl(TNativeView control)
-        {
-            Control = control;
         }
     }
 
