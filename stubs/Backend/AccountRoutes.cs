@@ -171,7 +171,7 @@ namespace Backend
             app.MapGet("/api/settings/points", (string userId) => Api.WithUser(store, userId, user =>
                 Results.Json(new { CurrentBalance = user.Points })));
 
-            app.MapGet("/api/rewards", (string userId) =>
+            app.MapGet("/api/rewards", () =>
             {
                 lock (store.Lock)
                     return Results.Json(new { Objects = store.Rewards.Where(r => !(r.ExpiryDate <= DateTime.Now)).Select(r => RewardView(r, null)) });

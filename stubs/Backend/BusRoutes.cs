@@ -73,7 +73,7 @@ namespace Backend
 
             // Stored vehicles of a service (by name or ticketer code), or of every service of the
             // region when none is given.
-            app.MapGet("/api/buses/realtime", (string service, string ticketerCode, string distanceUnit, string region, bool? includeAllOperators) =>
+            app.MapGet("/api/buses/realtime", (string service, string ticketerCode, string distanceUnit, string region) =>
             {
                 lock (store.Lock)
                 {

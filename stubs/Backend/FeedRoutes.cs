@@ -10,7 +10,7 @@ namespace Backend
         public static void Map(WebApplication app, Store store)
         {
             // The feed holds the running offers, newest first.
-            app.MapGet("/api/feed/operatornews", (string userId) =>
+            app.MapGet("/api/feed/operatornews", () =>
             {
                 lock (store.Lock)
                     return Results.Json(new

@@ -139,7 +139,7 @@ namespace Backend
 
             // The stored stops whose name or place has the typed text, nearest the bias point
             // first when one is given, else by name; at most five, as Google gives.
-            app.MapGet("/maps/api/place/autocomplete/json", (string input, string sessiontoken, string locationbias, string key) =>
+            app.MapGet("/maps/api/place/autocomplete/json", (string input, string locationbias, string key) =>
             {
                 if (string.IsNullOrEmpty(key))
                     return Results.Json(new { status = "REQUEST_DENIED", predictions = new object[0] });

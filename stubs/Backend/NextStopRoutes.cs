@@ -233,7 +233,7 @@ namespace Backend
                 return Results.Json(new { Items = items });
             }));
 
-            app.MapGet("/api/v1/vehicle/{vehicleRef}", (string vehicleRef, int? regionId, bool? includeLastCleanedLog, bool? includeLiveOccupancy, bool? includeTimings, bool? includeDepots, HttpRequest request) => ForApp(request, a =>
+            app.MapGet("/api/v1/vehicle/{vehicleRef}", (string vehicleRef, bool? includeLastCleanedLog, bool? includeLiveOccupancy, bool? includeTimings, bool? includeDepots, HttpRequest request) => ForApp(request, a =>
             {
                 var vehicle = store.Vehicles.FirstOrDefault(v => v.VehicleRef == vehicleRef);
                 var details = store.NextStop.Vehicles.FirstOrDefault(d => d.Ref == vehicleRef);

@@ -79,7 +79,7 @@ namespace Backend
                 }
             });
 
-            app.MapGet("/api/v2/tickets/myticket", (string userId, string uniqueCode, string location, int? tripId) =>
+            app.MapGet("/api/v2/tickets/myticket", (string userId, string uniqueCode, int? tripId) =>
             {
                 lock (store.Lock)
                 {
