@@ -15,7 +15,7 @@ namespace Backend
         record Registration(string FirstName, string LastName, string PhoneNumber, string EmailAddress, string Password, string Town, string PostCode, bool Terms, DateTime? DateOfBirth);
         record PasswordChange(string UserId, string OldPassword, string NewPassword, string ConfirmPassword);
         record Details(string UserName, string Password, string FirstName, string LastName, string Telephone, DateTime? DateOfBirth, string Region);
-        record Support(string UserId, string FirstName, string LastName, string EmailAddress, string MobileNumber, int EnquiryTypeCode, string EnquiryType, string Message);
+        record Support(string UserId, string FirstName, string LastName, string EmailAddress, string MobileNumber, string EnquiryType, string Message);
         record TokenInput(string NewToken, string OldToken, string AppId, string UserId, int Type);
         record Claim(string UserId, int RewardId);
 

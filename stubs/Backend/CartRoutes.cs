@@ -13,7 +13,7 @@ namespace Backend
     {
         record CartInput(string UserId, int TicketId, int NewValue, bool RemoveAll, string PromoCode);
         record Credentials(string UserName, string Password, string CardId, string StripeToken, object Card);
-        record FreeInput(string UserId, string PaymentReference);
+        record FreeInput(string UserId);
 
         public static void Map(WebApplication app, Store store)
         {
