@@ -37,7 +37,7 @@ namespace Backend
                             var live = store.Vehicles.Count(v => v.LineId == l.Id);
                             return new
                             {
-                                l.Id, l.LineName, LineId = l.Id, NationalOperatorCode = l.NOC, OperatorShortName = store.Portal.Operators.FirstOrDefault(o => o.NOC == l.NOC)?.Name,
+                                l.Id, l.LineName, LineId = l.Id, NationalOperatorCode = l.NOC, OperatorShortName = store.Operator(l.NOC)?.Name,
                                 outbound.Origin, outbound.Destination, ServiceDescription = l.Description, Direction = (int)Direction.Outbound, HasLiveBusData = live > 0, LiveBusDataCount = live,
                                 l.TicketerCode, IsInService = running, NextService = running || next == default ? (DateTime?)null : next,
                                 TimetableDaysArray = new[] { "Weekdays", "Saturday", "Sunday" }.Where(k => l.Routes.Any(r => r.Timetable.ContainsKey(k))).ToList()
@@ -61,7 +61,7 @@ namespace Backend
                         return Api.NotFound("Service not found.");
                     var route = line.Routes.First(r => r.Direction == (outbound ?? true ? Direction.Outbound : Direction.Inbound));
                     var stops = route.Stops.Select(s => store.Stop(s.AtcoCode)).ToList();
-                    LatLon Position(Stop s) => new LatLon(s.Latitude.ToString(CultureInfo.InvariantCulture), s.Longitude.ToString(CultureInfo.InvariantCulture));
+                    object Position(Stop s) => Api.Coords(s.Latitude, s.Longitude);
                     return Results.Json(new
                     {
                         HasSelected = true, DefaultLocation = Position(stops[0]), Color = line.Colour, Direction = route.Direction.ToString(),
@@ -73,7 +73,7 @@ namespace Backend
 
             // Stored vehicles of a service (by name or ticketer code), or of every service of the
             // region when none is given.
-            app.MapGet("/api/buses/realtime", (string service, string ticketerCode, string distanceUnit, string region, bool? includeAllOperators) =>
+            app.MapGet("/api/buses/realtime", (string service, string ticketerCode, string distanceUnit, string region) =>
             {
                 lock (store.Lock)
                 {
@@ -87,7 +87,7 @@ namespace Backend
             // Stored vehicles within reach of a position, nearest first, optionally of one service.
             app.MapGet("/api/buses/livebuses", (string latitude, string longitude, string service, string distanceUnit) =>
             {
-                if (!double.TryParse(latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) || !double.TryParse(longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
+                if (!Api.TryPosition(latitude, longitude, out var lat, out var lon))
                     return Api.Invalid("Latitude", "A position is needed.");
                 lock (store.Lock)
                     return Results.Json(store.Vehicles
@@ -116,8 +116,6 @@ namespace Backend
                 }
             });
         }
-
-        record LatLon(string Latitude, string Longitude);
 
         /// <summary>A stored vehicle with its service and next stop; distance only when a position was given.</summary>
         static object LiveBus(Store store, Vehicle v, double? km, string distanceUnit)

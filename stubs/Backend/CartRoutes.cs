@@ -13,7 +13,7 @@ namespace Backend
     {
         record CartInput(string UserId, int TicketId, int NewValue, bool RemoveAll, string PromoCode);
         record Credentials(string UserName, string Password, string CardId, string StripeToken, object Card);
-        record FreeInput(string UserId, string PaymentReference);
+        record FreeInput(string UserId);
 
         public static void Map(WebApplication app, Store store)
         {
@@ -23,7 +23,7 @@ namespace Backend
             {
                 var fare = store.Fare(input.TicketId);
                 var ticket = fare == null ? null : store.TicketOf(fare);
-                if (ticket == null || !ticket.CanPurchase || (ticket.EndDate != null && ticket.EndDate <= DateTime.Now))
+                if (ticket == null || !ticket.OnSale(DateTime.Now))
                     return Api.Invalid("TicketId", "This ticket cannot be bought.");
                 if (ticket.GroupId != null && !user.Groups.Any(m => m.GroupId == ticket.GroupId && m.Status == "Confirmed"))
                     return Api.Error(403, "Only members of the group can buy this ticket.");
@@ -83,8 +83,8 @@ namespace Backend
                 }
             });
 
-            // Starts a payment of the basket on the payment page; a stored or new card is charged
-            // by the billing service at once.
+            // Starts a payment of the basket on the payment page. A stored or new card would be
+            // charged at once, but the billing stand-in takes no card payment.
             app.MapPost("/api/payment/", (Credentials input, HttpRequest request) =>
             {
                 lock (store.Lock)
@@ -94,14 +94,9 @@ namespace Backend
                         return AccountRoutes.WrongPassword();
                     if (!user.Cart.Any())
                         return Api.Error(400, "Your basket is empty.");
-                    var order = NewOrder(store, user);
                     if (input.CardId != null || input.StripeToken != null || input.Card != null)
-                    {
-                        if (!Billing.IsPaid(order.Ref))
-                            return Api.Error(402, "The payment was not taken. Please try another card.");
-                        Issue(store, order);
-                        return Results.Json(order.Id);
-                    }
+                        return Api.Error(402, "The payment was not taken. Please try another card.");
+                    var order = NewOrder(store, user);
                     return Results.Json(new { PaymentOptions = new { PaymentUrl = $"{request.Scheme}://{request.Host}/paymentpage/{order.Ref}", SuccessUrl = "", Token = order.Ref } });
                 }
             });
@@ -128,22 +123,16 @@ namespace Backend
                 }
             });
 
-            app.MapPost("/api/payment/free", (FreeInput input) =>
+            app.MapPost("/api/payment/free", (FreeInput input) => Api.WithUser(store, input.UserId, user =>
             {
-                lock (store.Lock)
-                {
-                    var user = store.User(input.UserId);
-                    if (user == null)
-                        return Api.NotFound("User not found.");
-                    if (!user.Cart.Any())
-                        return Api.Error(400, "Your basket is empty.");
-                    var order = NewOrder(store, user);
-                    if (order.SubTotal - order.Discount != 0)
-                        return Api.Error(400, "This basket is not free; it must be paid for.");
-                    Issue(store, order);
-                    return Results.Json(order.Id);
-                }
-            });
+                if (!user.Cart.Any())
+                    return Api.Error(400, "Your basket is empty.");
+                var order = NewOrder(store, user);
+                if (order.SubTotal - order.Discount != 0)
+                    return Api.Error(400, "This basket is not free; it must be paid for.");
+                Issue(store, order);
+                return Results.Json(order.Id);
+            }));
 
             app.MapPost("/api/v2/payment/managementToken", (Credentials input, HttpRequest request) =>
             {
@@ -193,16 +182,8 @@ namespace Backend
         /// <summary>
         /// Runs change on the user's basket and answers with the basket, or with change's refusal.
         /// </summary>
-        static IResult Change(Store store, string userId, Func<User, IResult> change)
-        {
-            lock (store.Lock)
-            {
-                var user = store.User(userId);
-                if (user == null)
-                    return Api.NotFound("User not found.");
-                return change(user) ?? Results.Json(CartView(store, user));
-            }
-        }
+        static IResult Change(Store store, string userId, Func<User, IResult> change) =>
+            Api.WithUser(store, userId, user => change(user) ?? Results.Json(CartView(store, user)));
 
         /// <summary>The promo code's discount on subtotal, nothing once the code has expired.</summary>
         static decimal Discount(Store store, User user, decimal subTotal)

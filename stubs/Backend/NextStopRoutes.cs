@@ -102,12 +102,9 @@ namespace Backend
         /// <summary>The regions of the app's company.</summary>
         static List<NextStopRegion> Regions(Store store, NextStopApp app)
         {
-            var names = store.Portal.Operators.FirstOrDefault(o => o.NOC == app.NOC)?.Regions.Select(r => r.Name).ToList() ?? new List<string>();
+            var names = store.Operator(app.NOC)?.Regions.Select(r => r.Name).ToList() ?? new List<string>();
             return store.NextStop.Regions.Where(r => names.Contains(r.Name)).ToList();
         }
-
-        static object Position(double latitude, double longitude) =>
-            new { Latitude = latitude.ToString(CultureInfo.InvariantCulture), Longitude = longitude.ToString(CultureInfo.InvariantCulture) };
 
         /// <summary>A region with its centre, the middle of the stops its services call at.</summary>
         static object RegionView(Store store, NextStopRegion r)
@@ -116,7 +113,7 @@ namespace Backend
             return new
             {
                 r.Id, r.Name, r.DisplayName, r.Type, r.Country, r.PrimaryColor, r.TwitterHandle, HasPin = r.Pin != null,
-                HasBookableService = false, Location = stops.Any() ? Position(stops.Average(s => s.Latitude), stops.Average(s => s.Longitude)) : null
+                HasBookableService = false, Location = stops.Any() ? Api.Coords(stops.Average(s => s.Latitude), stops.Average(s => s.Longitude)) : null
             };
         }
 
@@ -137,7 +134,7 @@ namespace Backend
             var last = upcoming.Any() ? null : Enumerable.Range(0, 8).Select(d => StopRoutes.Departures(store, stop.AtcoCode, now.Date.AddDays(-d)).LastOrDefault(c => c.At < now)).FirstOrDefault(c => c != null);
             return new
             {
-                Atcocode = stop.AtcoCode, stop.Name, stop.Locality, stop.Indicator, stop.Bearing, Location = Position(stop.Latitude, stop.Longitude),
+                Atcocode = stop.AtcoCode, stop.Name, stop.Locality, stop.Indicator, stop.Bearing, Location = Api.Coords(stop.Latitude, stop.Longitude),
                 Items = includeDepartures ? upcoming.Select(DepartureItem).ToList() : new List<object>(),
                 NextDeparture = includeDepartures ? DepartureItem(next) : null,
                 LastDeparture = includeDepartures ? DepartureItem(last) : null
@@ -189,12 +186,6 @@ namespace Backend
             app.MapGet("/api/v1/region", (HttpRequest request) => ForApp(request, a =>
                 Results.Json(new { Items = Regions(store, a).Select(r => RegionView(store, r)) })));
 
-            app.MapGet("/api/v1/region/{id:int}", (int id, HttpRequest request) => ForApp(request, a =>
-            {
-                var region = Regions(store, a).FirstOrDefault(r => r.Id == id);
-                return region == null ? Error(404, "Region not found.") : Results.Json(RegionView(store, region));
-            }));
-
             app.MapPost("/api/v1/region/{id:int}/auth", (int id, PinInput input, HttpRequest request) => ForApp(request, a =>
             {
                 var region = Regions(store, a).FirstOrDefault(r => r.Id == id);
@@ -209,7 +200,7 @@ namespace Backend
             // The stops nearest the position, nearest first.
             app.MapGet("/api/v1/busstop/nearby", (string latitude, string longitude, bool? includeDepartures, int? take, HttpRequest request) => ForApp(request, a =>
             {
-                if (!double.TryParse(latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) || !double.TryParse(longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
+                if (!Api.TryPosition(latitude, longitude, out var lat, out var lon))
                     return Error(400, "A position is needed.");
                 var now = DateTime.Now;
                 return Results.Json(new
@@ -242,7 +233,7 @@ namespace Backend
                 return Results.Json(new { Items = items });
             }));
 
-            app.MapGet("/api/v1/vehicle/{vehicleRef}", (string vehicleRef, int? regionId, bool? includeLastCleanedLog, bool? includeLiveOccupancy, bool? includeTimings, bool? includeDepots, HttpRequest request) => ForApp(request, a =>
+            app.MapGet("/api/v1/vehicle/{vehicleRef}", (string vehicleRef, bool? includeLastCleanedLog, bool? includeLiveOccupancy, bool? includeTimings, bool? includeDepots, HttpRequest request) => ForApp(request, a =>
             {
                 var vehicle = store.Vehicles.FirstOrDefault(v => v.VehicleRef == vehicleRef);
                 var details = store.NextStop.Vehicles.FirstOrDefault(d => d.Ref == vehicleRef);
@@ -295,7 +286,7 @@ namespace Backend
                 var wanted = (tags ?? new string[0]).Where(t => !string.IsNullOrEmpty(t)).ToList();
                 return Results.Json(new
                 {
-                    Objects = store.Tickets.Where(t => t.GroupId == null && t.CanPurchase && (t.EndDate == null || t.EndDate > now)
+                    Objects = store.Tickets.Where(t => t.GroupId == null && t.OnSale(now)
                             && (string.IsNullOrEmpty(region) || t.Region == region)
                             && (string.IsNullOrEmpty(category) || t.Type == TicketType(category))
                             && (string.IsNullOrEmpty(fareType) || t.FareType == fareType)
@@ -308,7 +299,7 @@ namespace Backend
             app.MapGet("/api/v1/tickets/filters", (string region, string category, HttpRequest request) => ForApp(request, a =>
             {
                 var now = DateTime.Now;
-                var tags = store.Tickets.Where(t => t.GroupId == null && t.CanPurchase && (t.EndDate == null || t.EndDate > now)
+                var tags = store.Tickets.Where(t => t.GroupId == null && t.OnSale(now)
                         && (string.IsNullOrEmpty(region) || t.Region == region) && (string.IsNullOrEmpty(category) || t.Type == TicketType(category)))
                     .SelectMany(t => t.Tags).Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(t => t);
                 return Results.Json(new { Objects = new[] { new { Key = "tags", Objects = tags.Select(t => new { Id = t, Name = t }) } } });

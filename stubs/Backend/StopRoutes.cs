@@ -37,7 +37,7 @@ namespace Backend
 
         public static object OperatorView(Store store, string noc)
         {
-            var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == noc);
+            var op = store.Operator(noc);
             return op == null ? null : new { Id = op.NOC, op.Name, op.NameOnLicence, TradingName = op.Name, op.NOC, op.Logo, HasLogo = op.Logo != null };
         }
 
@@ -45,8 +45,6 @@ namespace Backend
         {
             s.AtcoCode, s.Name, Latitude = s.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = s.Longitude.ToString(CultureInfo.InvariantCulture), s.Locality, s.Indicator, s.Bearing
         };
-
-        static object Coords(double latitude, double longitude) => new { Latitude = latitude.ToString(CultureInfo.InvariantCulture), Longitude = longitude.ToString(CultureInfo.InvariantCulture) };
 
         /// <summary>Great-circle distance in kilometres.</summary>
         public static double Km(double lat1, double lon1, double lat2, double lon2)
@@ -60,13 +58,35 @@ namespace Backend
         static (double Latitude, double Longitude)? Place(Store store, string text)
         {
             var parts = (text ?? "").Split(',');
-            if (parts.Length == 2 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat) && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lon))
+            if (parts.Length == 2 && Api.TryPosition(parts[0], parts[1], out var lat, out var lon))
                 return (lat, lon);
             var stops = store.Stops.Where(s => string.Equals(s.Name, text?.Trim(), StringComparison.OrdinalIgnoreCase) || string.Equals(s.Locality, text?.Trim(), StringComparison.OrdinalIgnoreCase)).ToList();
             return stops.Any() ? (stops.Average(s => s.Latitude), stops.Average(s => s.Longitude)) : null;
         }
 
-        const double WalkKm = 0.8, WalkMinutesPerKm = 12;
+        public const double WalkKm = 0.8, WalkMinutesPerKm = 12;
+
+        /// <summary>A journey of a route from a stop near the origin to a later stop near the destination.</summary>
+        public record Ride(Line Line, Route Route, RouteStop Board, RouteStop Alight, Stop BoardStop, Stop AlightStop, double WalkInKm, double WalkOutKm, Call Call);
+
+        /// <summary>
+        /// The journeys of days that board within walking distance of origin and alight within
+        /// walking distance of destination.
+        /// </summary>
+        public static IEnumerable<Ride> Rides(Store store, (double Latitude, double Longitude) origin, (double Latitude, double Longitude) destination, IEnumerable<DateTime> days) =>
+            from line in store.Lines
+            from route in line.Routes
+            from board in route.Stops
+            let boardStop = store.Stop(board.AtcoCode)
+            let walkIn = Km(origin.Latitude, origin.Longitude, boardStop.Latitude, boardStop.Longitude)
+            where walkIn <= WalkKm
+            from alight in route.Stops.SkipWhile(s => s != board).Skip(1)
+            let alightStop = store.Stop(alight.AtcoCode)
+            let walkOut = Km(destination.Latitude, destination.Longitude, alightStop.Latitude, alightStop.Longitude)
+            where walkOut <= WalkKm
+            from day in days
+            from call in Departures(store, board.AtcoCode, day).Where(c => c.Route == route)
+            select new Ride(line, route, board, alight, boardStop, alightStop, walkIn, walkOut, call);
 
         public static void Map(WebApplication app, Store store)
         {
@@ -113,7 +133,7 @@ namespace Backend
                     {
                         Query = searchTerm,
                         Results = store.Stops.Where(s => !string.IsNullOrWhiteSpace(searchTerm) && $"{s.Name} {s.Locality}".Contains(searchTerm.Trim(), StringComparison.OrdinalIgnoreCase))
-                            .Select((s, i) => new { s.Name, StopIndicator = s.Indicator, StopBearing = s.Bearing, s.AtcoCode, Order = i, Source = "BusStop", Coords = Coords(s.Latitude, s.Longitude), s.Locality, Type = "BusStop" })
+                            .Select((s, i) => new { s.Name, StopIndicator = s.Indicator, StopBearing = s.Bearing, s.AtcoCode, Order = i, Source = "BusStop", Coords = Api.Coords(s.Latitude, s.Longitude), s.Locality, Type = "BusStop" })
                     });
             });
 
@@ -127,7 +147,7 @@ namespace Backend
                     return Results.Json(new
                     {
                         Query = searchTerm,
-                        Results = towns.Select((g, i) => new { Name = g.Key, Order = i, Source = "Locality", Coords = Coords(g.Average(s => s.Latitude), g.Average(s => s.Longitude)), Locality = g.Key, Type = "Town" })
+                        Results = towns.Select((g, i) => new { Name = g.Key, Order = i, Source = "Locality", Coords = Api.Coords(g.Average(s => s.Latitude), g.Average(s => s.Longitude)), Locality = g.Key, Type = "Town" })
                     });
                 }
             });
@@ -144,43 +164,31 @@ namespace Backend
                         return Api.Invalid("Origin", "We cannot find the place you are travelling from.");
                     if (destination == null)
                         return Api.Invalid("Destination", "We cannot find the place you are travelling to.");
-                    double Walk(Stop s, (double Latitude, double Longitude) p) => Km(p.Latitude, p.Longitude, s.Latitude, s.Longitude);
-
-                    var trips = from line in store.Lines
-                                from route in line.Routes
-                                from board in route.Stops
-                                let boardStop = store.Stop(board.AtcoCode)
-                                where Walk(boardStop, origin.Value) <= WalkKm
-                                from alight in route.Stops.SkipWhile(s => s != board).Skip(1)
-                                let alightStop = store.Stop(alight.AtcoCode)
-                                where Walk(alightStop, destination.Value) <= WalkKm
-                                let walkIn = Walk(boardStop, origin.Value)
-                                from call in Departures(store, board.AtcoCode, input.DepartureDate).Where(c => c.Route == route)
-                                where call.At >= input.DepartureDate.AddMinutes(walkIn * WalkMinutesPerKm)
-                                select new { line, route, board, alight, boardStop, alightStop, walkIn, walkOut = Walk(alightStop, destination.Value), call };
+                    var trips = Rides(store, origin.Value, destination.Value, new[] { input.DepartureDate })
+                        .Where(t => t.Call.At >= input.DepartureDate.AddMinutes(t.WalkInKm * WalkMinutesPerKm));
                     // The best stop pair of each journey: the shortest total walk.
-                    var best = trips.GroupBy(t => (t.route, t.call.Start)).Select(g => g.OrderBy(t => t.walkIn + t.walkOut).First())
-                        .OrderBy(t => t.call.Start.AddMinutes(t.alight.Minutes)).Take(5);
+                    var best = trips.GroupBy(t => (t.Route, t.Call.Start)).Select(g => g.OrderBy(t => t.WalkInKm + t.WalkOutKm).First())
+                        .OrderBy(t => t.Call.Start.AddMinutes(t.Alight.Minutes)).Take(5);
 
                     object Walking(double km) => new { WalkInKM = Math.Round((decimal)km, 2), WalkInMinutes = Math.Round((decimal)(km * WalkMinutesPerKm), 1) };
                     return Results.Json(new
                     {
                         FromAddress = input.Origin, ToAddress = input.Destination, DateOfTravel = input.DepartureDate.Date, HourOfTravel = input.DepartureDate.Hour, MinuteOfTravel = input.DepartureDate.Minute,
-                        StartLocation = Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Coords(destination.Value.Latitude, destination.Value.Longitude),
+                        StartLocation = Api.Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Api.Coords(destination.Value.Latitude, destination.Value.Longitude),
                         Routes = best.Select(t =>
                         {
-                            var arrive = t.call.Start.AddMinutes(t.alight.Minutes);
-                            var op = store.Portal.Operators.FirstOrDefault(o => o.NOC == t.line.NOC);
+                            var arrive = t.Call.Start.AddMinutes(t.Alight.Minutes);
+                            var op = store.Operator(t.Line.NOC);
                             return new
                             {
-                                StartWalkDetails = Walking(t.walkIn), EndWalkDetails = Walking(t.walkOut),
-                                LineDetails = new { t.line.Id, Name = t.line.LineName, CompanyName = op?.Name, ServiceId = t.line.Id, Direction = (int)t.route.Direction, t.line.Description },
-                                FromBusStopDetails = StopDetails(t.boardStop), ToBusStopDetails = StopDetails(t.alightStop),
-                                JourneyTiming = new[] { new { LineId = t.line.Id, DepartureTime = t.call.At, ArrivalTime = arrive, OperatorID = t.line.NOC, OperatorName = op?.Name } },
-                                BusStops = t.route.Stops.SkipWhile(s => s != t.board).TakeWhile(s => s != t.alight).Append(t.alight).Select(s => StopDetails(store.Stop(s.AtcoCode))),
-                                OperatorDetails = OperatorView(store, t.line.NOC),
-                                StartLocation = Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Coords(destination.Value.Latitude, destination.Value.Longitude),
-                                DepartTime = t.call.At, ArriveTime = arrive
+                                StartWalkDetails = Walking(t.WalkInKm), EndWalkDetails = Walking(t.WalkOutKm),
+                                LineDetails = new { t.Line.Id, Name = t.Line.LineName, CompanyName = op?.Name, ServiceId = t.Line.Id, Direction = (int)t.Route.Direction, t.Line.Description },
+                                FromBusStopDetails = StopDetails(t.BoardStop), ToBusStopDetails = StopDetails(t.AlightStop),
+                                JourneyTiming = new[] { new { LineId = t.Line.Id, DepartureTime = t.Call.At, ArrivalTime = arrive, OperatorID = t.Line.NOC, OperatorName = op?.Name } },
+                                BusStops = t.Route.Stops.SkipWhile(s => s != t.Board).TakeWhile(s => s != t.Alight).Append(t.Alight).Select(s => StopDetails(store.Stop(s.AtcoCode))),
+                                OperatorDetails = OperatorView(store, t.Line.NOC),
+                                StartLocation = Api.Coords(origin.Value.Latitude, origin.Value.Longitude), FinishLocation = Api.Coords(destination.Value.Latitude, destination.Value.Longitude),
+                                DepartTime = t.Call.At, ArriveTime = arrive
                             };
                         })
                     });

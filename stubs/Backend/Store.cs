@@ -59,6 +59,8 @@ namespace Backend
 
         public Stop Stop(string atcoCode) => Stops.FirstOrDefault(s => s.AtcoCode == atcoCode);
 
+        public Operator Operator(string noc) => Portal.Operators.FirstOrDefault(o => o.NOC == noc);
+
         /// <summary>The company whose region this is.</summary>
         public Operator CompanyOf(string region) => Portal.Operators.FirstOrDefault(o => o.Regions.Any(r => r.Name == region));
 
@@ -193,6 +195,8 @@ namespace Backend
         public int Order { get; set; }
         public bool CanPurchase { get; set; }
         public DateTime? EndDate { get; set; }
+        /// <summary>Whether it can be bought at the time now.</summary>
+        public bool OnSale(DateTime now) => CanPurchase && (EndDate == null || EndDate > now);
         /// <summary>Default, or DirectDebit for tickets paid by direct debit.</summary>
         public string FareType { get; set; } = "Default";
         /// <summary>Times the ticket can be activated, each activation lasting ValidMinutes.</summary>
