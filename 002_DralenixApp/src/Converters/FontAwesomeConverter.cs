@@ -26,7 +26,7 @@ namespace Dralenix.App.Converters
             { "arrow-right", "\uf061" }, { "ban", "\uf05e" }, { "bell", "\uf0f3" }, { "bell-slash", "\uf1f6" },
             { "broom", "\uf51a" }, { "bullhorn", "\uf0a1" }, { "bus", "\uf207" }, { "bus-alt", "\uf55e" },
             { "calendar-alt", "\uf073" }, { "cart-plus", "\uf217" }, { "chair", "\uf6c0" }, { "check", "\uf00c" },
-            { "check-circle", "\uf058" }, { "chevron-right", "\uf054" }, { "cogs", "\uf085" }, { "copy", "\uf0c5" },
+            { "check-circle", "\uf058" }, { "chevronDown", "\uf078" }, { "chevronUp", "\uf077" }, { "cogs", "\uf085" }, { "copy", "\uf0c5" },
             { "credit-card", "\uf09d" }, { "dot-circle", "\uf192" }, { "download", "\uf019" }, { "ellipsis-v", "\uf142" },
             { "exchange-alt", "\uf362" }, { "exclamation-triangle", "\uf071" }, { "eye", "\uf06e" }, { "eye-slash", "\uf070" },
             { "filter", "\uf0b0" }, { "frown", "\uf119" }, { "gift", "\uf06b" }, { "google", "\uf1a0" },
