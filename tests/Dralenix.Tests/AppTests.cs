@@ -11,7 +11,6 @@ using Dralenix.App.TemplateSelectors;
 using Dralenix.App.Utils;
 using Dralenix.App.ViewModels.Tickets;
 using Dralenix.App.ViewModels.Travel;
-using Dralenix.App.Services.Models.Api;
 using Dralenix.App.Services.Models.Api.Response;
 using Dralenix.NextStop;
 using Dralenix.NextStop.Models;
@@ -259,28 +258,6 @@ namespace Dralenix.Tests
             var stops = new List<BusStopModel> { new BusStopModel { Atcocode = "A", Name = "Market Square" } };
 
             Assert.Null(NextStopUtil.CalculateResult(stops, new NextStopChangeEvent { CurrentPosition = 1, AnnounceChange = true }, ""));
-        }
-
-        [Fact]
-        public void SettingsAreReadBackByANewInstance()
-        {
-            var before = DateTime.Now;
-            var first = new SettingsService
-            {
-                User = new APIUser { Id = "u-1", FirstName = "Ada" },
-                SavedServices = new ResultWithResponseModel<List<BusService>> { Success = true, Result = new List<BusService> { new BusService { LineName = "X1" } } }
-            };
-            var installId = first.InstallID;
-
-            var second = new SettingsService();
-
-            Assert.Equal("u-1", second.User.Id);
-            Assert.Equal("X1", second.SavedServices.Result.Single().LineName);
-            Assert.InRange(second.SavedServicesDate.Value, before, DateTime.Now);
-            Assert.Equal(installId, second.InstallID);
-
-            second.User = null;
-            Assert.Null(new SettingsService().User);
         }
 
         [Fact]

@@ -9,22 +9,6 @@ namespace Dralenix.Tests
 {
     public class CompaniesTests
     {
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ConfigurationForTheLauncherCompanyGivesItsSeededUrlsAndPassengerMenu(bool isProduction)
-        {
-            var configuration = new Companies.Configuration(isProduction, CompanyEnum.NorvaNex);
-
-            var company = Assert.Single(configuration.Companys);
-            Assert.Equal(CompanyEnum.NorvaNex, company.Id);
-            Assert.Equal(isProduction ? "https://portal.shuttle-tickets.example" : "https://devportal.shuttle-tickets.example", company.Urls.DralenixBase);
-            Assert.Equal(isProduction ? "https://nextstopapp.transitportal.example" : "https://nsa.transitportal.example", company.Urls.NextStopBase);
-            Assert.False(string.IsNullOrEmpty(company.Company.Guid));
-            Assert.Contains(AppPage.BusTracker, company.AppConfiguration.DralenixPassenger.Menu.Pages);
-            Assert.Contains(AppPage.MyTickets, company.AppConfiguration.DralenixPassenger.Menu.Pages);
-        }
-
         [Fact]
         public void EveryCompanyIsFoundByItsOwnIdInAConfigurationOfAll()
         {

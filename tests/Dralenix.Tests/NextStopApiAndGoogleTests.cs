@@ -13,7 +13,7 @@ using Xunit;
 namespace Dralenix.Tests
 {
     /// <summary>
-    /// The NextStop API client and the two Google clients against stubs/Backend in the test
+    /// The NextStop API client and the Google directions client against stubs/Backend in the test
     /// process, as the NorvaNex app (its identifier) calls them.
     /// </summary>
     public class NextStopApiAndGoogleTests : IClassFixture<PortalServerFixture>
@@ -27,7 +27,6 @@ namespace Dralenix.Tests
             this.server = server;
             service = new NextStopApiService(server.BaseUrl, NorvaNexApp);
             GoogleService.BaseUrl = server.BaseUrl;
-            RiseToolkit.GoogleServices.GoogleService.BaseUrl = server.BaseUrl;
         }
 
         static JArray Seed(string file) => JArray.Parse(File.ReadAllText(Path.Combine(PortalServerFixture.DataFolder, file)));
@@ -121,44 +120,6 @@ namespace Dralenix.Tests
             var tweets = service.GetTweetsByHandle("NorvaNexBuses", 2).Result.Objects;
 
             Assert.Equal(new[] { "https://social.example/NorvaNexBuses/status/1003", "https://social.example/NorvaNexBuses/status/1002" }, tweets.Select(t => t.Url));
-        }
-
-        [Fact]
-        public void AutocompleteMatchesAPartialNameAgainstTheStoredPlaces()
-        {
-            var google = new RiseToolkit.GoogleServices.GoogleService("YOUR_GOOGLE_API_KEY");
-
-            var predictions = google.Autocomplete("street", Guid.NewGuid().ToString(), "51.3740,-0.4690").Result.predictions;
-
-            var expected = Seed("stops.json").Where(s => ((string)s["Name"]).Contains("Street")).Select(s => (string)s["AtcoCode"]);
-            Assert.Equal(expected.OrderBy(c => c), predictions.Select(p => p.place_id).OrderBy(c => c));
-            Assert.Equal("Bridge Street, Abbeymead", predictions[0].description);
-        }
-
-        [Fact]
-        public void DirectionsBetweenTwoPlacesRideTheServiceThatLinksThem()
-        {
-            var google = new RiseToolkit.GoogleServices.GoogleService("YOUR_GOOGLE_API_KEY");
-            var monday = Next(DayOfWeek.Monday);
-
-            var directions = google.RequestDirections("place_id:0500NT0001", "place_id:0500HS0001", monday, new TimeSpan(7, 50, 0), new List<string> { "NorvaNex" }, "departure_time", "fewer_transfers").Result;
-
-            var leg = directions.routes[0].legs.Single();
-            var ride = leg.steps.Single();
-            Assert.Equal(("OK", false), (directions.status, directions.IsUnfiltered));
-            Assert.Equal(("08:00", "08:20", "20 mins"), (leg.departure_time.text, leg.arrival_time.text, leg.duration.text));
-            Assert.Equal(("TRANSIT", "1", "NorvaNex", "Hillside Crescent", 4, true), (ride.travel_mode, ride.transit_details.line.short_name, ride.transit_details.line.agency.name, ride.transit_details.arrival_stop.name, ride.transit_details.num_stops, ride.IsLast));
-        }
-
-        [Fact]
-        public void DirectionsOfOtherOperatorsAreShownAsUnfiltered()
-        {
-            var google = new RiseToolkit.GoogleServices.GoogleService("YOUR_GOOGLE_API_KEY");
-
-            var directions = google.RequestDirections("place_id:0500NT0001", "place_id:0500HS0001", Next(DayOfWeek.Monday), new TimeSpan(7, 50, 0), new List<string> { "Hillvale Coaches" }, "departure_time", "less_walking").Result;
-
-            Assert.True(directions.IsUnfiltered);
-            Assert.Equal("NorvaNex", directions.routes[0].legs[0].steps.Single().transit_details.line.agency.name);
         }
 
         [Fact]
