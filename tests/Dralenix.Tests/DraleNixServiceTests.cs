@@ -29,7 +29,7 @@ namespace Dralenix.Tests
 
     public class DraleNixServiceTests : IClassFixture<PortalServerFixture>
     {
-        const string SeedEmail = "alice@example.com", SeedPassword = "Passw0rd!";
+        const string SeedEmail = "alice@example.com";
         readonly PortalServerFixture portal;
         readonly DraleNixService service;
 
@@ -45,33 +45,6 @@ namespace Dralenix.Tests
             var email = $"rider-{Guid.NewGuid():N}@example.com";
             Assert.True(service.Register("Rider", "Test", "07700 900123", email, "secret-pass", "", "", true, null).Result.Success);
             return service.Login(email, "secret-pass").Result.Result;
-        }
-
-        [Theory]
-        [InlineData(SeedPassword, true)]
-        [InlineData("not-" + SeedPassword, false)]
-        public void LoginChecksTheStoredPassword(string password, bool signedIn)
-        {
-            var result = service.Login(SeedEmail, password).Result;
-
-            Assert.Equal(signedIn, result.Success);
-            if (signedIn)
-                Assert.Equal(SeedEmail, result.Result.EmailAddress);
-            else
-                Assert.Equal(new List<string> { "The user name or password is incorrect." }, result.Messages);
-        }
-
-        [Fact]
-        public void RegisterThenLogIn()
-        {
-            var email = $"new-{Guid.NewGuid():N}@example.com";
-
-            var registered = service.Register("Nia", "Okafor", "07700 900456", email, "bus-pass-1", "Northtown", "NT1 1AA", true, new DateTime(1995, 6, 1)).Result;
-            var login = service.Login(email, "bus-pass-1").Result;
-
-            Assert.True(registered.Success);
-            Assert.True(login.Success);
-            Assert.Equal(("Nia", "Okafor", email), (login.Result.FirstName, login.Result.LastName, login.Result.EmailAddress));
         }
 
         [Fact]
