@@ -48,6 +48,17 @@ namespace Dralenix.Tests
 
         static string Text(View row, int id) => AndroidDevice.Run(() => row.FindViewById<TextView>(id).Text);
 
+        /// <summary>Whether the view and all that hold it are visible.</summary>
+        static bool Shown(int id) => AndroidDevice.Run(() =>
+        {
+            for (var v = View<View>(id); v != null; v = v.Parent as View)
+                if (v.Visibility != ViewStates.Visible)
+                    return false;
+            return true;
+        });
+
+        static GoogleMap Map() => AndroidDevice.Run(() => ((MapFragment)AndroidDevice.Current.FragmentManager.FindFragmentById(R.Id.map)).Map);
+
         static View MenuItem(string text) => AndroidDevice.Run(() =>
             View<ViewGroup>(R.Id.ll_menu_list).Children.Select(row => row.FindViewById<TextView>(R.Id.tv_info)).Single(label => label?.Text == text));
 
@@ -107,9 +118,24 @@ namespace Dralenix.Tests
             Tap(View<View>(R.Id.ll_guest));
 
             Opens<MainActivity>();
-            var map = AndroidDevice.Run(() => ((MapFragment)AndroidDevice.Current.FragmentManager.FindFragmentById(R.Id.map)).Map);
+            var map = Map();
             var buses = Seed("vehicles.json");
             Assert.True(AndroidDevice.WaitFor(() => map.Markers.Count == buses.Count), "markers: " + map.Markers.Count);
+            NoCrash();
+        }
+
+        [Fact]
+        public void TheHomeScreenShowsItsContentAndItsMenuButtonOpensAndClosesTheMenu()
+        {
+            AndroidDevice.Launch(typeof(MainActivity));
+            Opens<MainActivity>();
+            Assert.Equal((true, false), (Shown(R.Id.ll_main), Shown(R.Id.ll_menu_list)));
+
+            Tap(View<View>(R.Id.ll_menu_button));
+            Assert.True(Shown(R.Id.ll_menu_list));
+
+            Tap(View<View>(R.Id.ll_back_menu));
+            Assert.Equal((true, false), (Shown(R.Id.ll_main), Shown(R.Id.ll_menu_list)));
             NoCrash();
         }
     

@@ -6,7 +6,7 @@ using Android.Widget;
 namespace FlyOutMenu
 {
 	/// <summary>
-	/// Holds the menu (first child) and the content (second child); opening slides the content aside
+	/// Holds the content (first child) and the menu (second child); opening slides the content aside
 	/// to show the menu.
 	/// </summary>
 	public class FlyOutContainer : FrameLayout
@@ -19,7 +19,7 @@ namespace FlyOutMenu
 
 		View MenuView
 		{
-			get { return ChildCount > 1 ? GetChildAt(0) : null; }
+			get { return ChildCount > 1 ? GetChildAt(1) : null; }
 		}
 
 		/// <summary>
