@@ -152,7 +152,7 @@ namespace AndroidHost
             return null;
         }
 
-        /// <summary>Types into the edit field whose hint (or id) starts the line; the rest is the text.</summary>
+        /// <summary>Types into the edit field whose hint (or id) starts the line; the rest is the text; then presses the action key.</summary>
         public string Enter(string line)
         {
             if (AndroidDevice.Current == null)
@@ -165,6 +165,8 @@ namespace AndroidHost
                 return $"no field to type in: \"{line}\"";
             var field = fields[0];
             field.View.Text = line.Length > field.Name.Length ? line.Substring(field.Name.Length + 1) : "";
+            // Then the keyboard's action key of the field, which its EditorAction handlers hear (as the Forms search bar searches).
+            field.View.OnEditorAction(field.View.ImeOptions);
             return null;
         }
 

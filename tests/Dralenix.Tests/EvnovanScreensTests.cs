@@ -138,6 +138,23 @@ namespace Dralenix.Tests
             Assert.Equal((true, false), (Shown(R.Id.ll_main), Shown(R.Id.ll_menu_list)));
             NoCrash();
         }
+
+        [Fact]
+        public void TheHomeSearchListsTheStopsOfThePlaceTyped()
+        {
+            const string term = "Abbey";
+            var stops = Seed("stops.json").Where(s => $"{s["Name"]} {s["Locality"]}".Contains(term)).Select(s => (string)s["Name"]);
+            AndroidDevice.Launch(typeof(MainActivity));
+            Opens<MainActivity>();
+            Tap(View<View>(R.Id.ll_show_search));
+
+            Enter(R.Id.et_search, term);
+            AndroidDevice.Run(() => View<EditText>(R.Id.et_search).OnEditorAction(View<EditText>(R.Id.et_search).ImeOptions));
+
+            Opens<HomeSearchResultActivity>();
+            Assert.Equal(stops, Rows(R.Id.ll_bus_stop_list).Select(r => Text(r, R.Id.tv_result_name).Split(" (")[0]));
+            NoCrash();
+        }
     
         [Fact]
         public void BackOnTheHomeScreenTheAppFollowsTheDeviceAgain()
