@@ -1,6 +1,6 @@
 // The stand-in device's part for native Android apps: prints the activity on top with its views
-// (texts, edit fields with their hints, buttons, rows that take taps, map markers and lines), its
-// dialogs and the toasts shown, and hands a typed tap or text to the view that shows it.
+// (texts, edit fields with their hints, buttons, rows that take taps, map markers and lines, a marker's
+// open info window), its dialogs and the toasts shown, and hands a typed tap or text to the view that shows it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,11 +67,21 @@ namespace AndroidHost
             return all;
         }
 
-        static void Map(GoogleMap map, List<Shown> all)
+        void Map(GoogleMap map, List<Shown> all)
         {
             all.Add(new Shown { Line = $"map: {map.Markers.Count} markers, {map.Polylines.Count} lines" });
             foreach (var marker in map.Markers)
+            {
                 all.Add(new Shown { Text = marker.Title, Line = "* " + marker, Depth = 1, Tap = () => map.PerformMarkerClick(marker) });
+                // The open info window's views under its marker; a tap anywhere on it is the map's info-window click.
+                if (marker.Equals(map.InfoWindowMarker) && map.InfoWindowView != null)
+                {
+                    var window = new List<Shown>();
+                    Walk(map.InfoWindowView, 2, window);
+                    window.ForEach(s => s.Tap = map.PerformInfoWindowClick);
+                    all.AddRange(window);
+                }
+            }
         }
 
         void Walk(View view, int depth, List<Shown> all)

@@ -108,6 +108,9 @@ namespace Android.Gms.Maps
             marker.ShowInfoWindow();
         }
 
+        /// <summary>A tap on the open info window: its InfoWindowClick handlers run.</summary>
+        public void PerformInfoWindowClick() => InfoWindowClick?.Invoke(this, new InfoWindowClickEventArgs(InfoWindowMarker));
+
         public interface IInfoWindowAdapter : Runtime.IJavaObject
         {
             View GetInfoContents(Marker marker);

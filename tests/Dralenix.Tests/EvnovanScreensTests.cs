@@ -155,6 +155,26 @@ namespace Dralenix.Tests
             Assert.Equal(stops, Rows(R.Id.ll_bus_stop_list).Select(r => Text(r, R.Id.tv_result_name).Split(" (")[0]));
             NoCrash();
         }
+
+        [Fact]
+        public void ALiveBusMarkerOpensItsInfoWindowWhoseTapShowsTheBusRoute()
+        {
+            var line = Seed("services.json").Single(s => (string)s["NOC"] == EvnovanNoc);
+            var bus = Seed("vehicles.json").Single(v => (int)v["LineId"] == (int)line["Id"]);
+            var stops = line["Routes"].Single(r => (string)r["Direction"] == (string)bus["Direction"])["Stops"].Select(s => (string)s["AtcoCode"]);
+            AndroidDevice.Launch(typeof(MainActivity));
+            Opens<MainActivity>();
+            var map = Map();
+            Assert.True(AndroidDevice.WaitFor(() => map.Markers.Any(m => m.Position.Latitude == (double)bus["Latitude"])));
+
+            AndroidDevice.Run(() => map.PerformMarkerClick(map.Markers.Single(m => m.Position.Latitude == (double)bus["Latitude"])));
+            Assert.Equal((string)line["LineName"], Text(map.InfoWindowView, R.Id.title));
+            AndroidDevice.Run(() => map.PerformInfoWindowClick());
+
+            Opens<BusStopsActivity>();
+            Assert.Equal(stops, Rows(R.Id.ll_defaultList).Select(r => Text(r, R.Id.txt_atcocode)));
+            NoCrash();
+        }
     
         [Fact]
         public void BackOnTheHomeScreenTheAppFollowsTheDeviceAgain()
