@@ -225,13 +225,15 @@ namespace Dralenix.Tests
         }
 
         [Fact]
-        public void JourneyPlannerFindsABusBetweenTwoPlacesAndShowsItsDetail()
+        public void JourneyPlannerFindsABusFromASuggestedPlaceToAPlaceSearchedAndShowsItsDetailAndMap()
         {
             var line = Seed("services.json").Single(s => (string)s["NOC"] == EvnovanNoc);
-            var route = line["Routes"].Single(r => (string)r["Direction"] == "Outbound");
+            var route = line["Routes"].Single(r => (string)r["Direction"] == "Inbound");
+            var stops = route["Stops"].Select(s => (string)s["AtcoCode"]).ToList();
             AndroidDevice.Launch(typeof(JourneyPlannerActivity));
             Opens<JourneyPlannerActivity>();
-            ChoosePlace(R.Id.txt_from, (string)route["Origin"]);
+            Tap(View<View>(R.Id.txt_from));
+            Tap(Rows(R.Id.ll_defaultList).Single(r => Text(r, R.Id.search_item_title) == "Addlestone Train Station"));
             ChoosePlace(R.Id.txt_to, (string)route["Destination"]);
             var weekday = Enumerable.Range(0, 3).Select(i => DateTime.Today.AddDays(i)).First(d => d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday);
             Tap(View<View>(R.Id.ll_date));
@@ -254,6 +256,13 @@ namespace Dralenix.Tests
             Opens<JourneyPlannerResultDisplayActivity>();
             Assert.True(AndroidDevice.WaitFor(() => View<TextView>(R.Id.tv_service1)?.Text == (string)line["LineName"]));
             Assert.Equal(departs, View<TextView>(R.Id.tv_departAt).Text);
+            Tap(View<View>(R.Id.ll_view_map));
+
+            Opens<JourneyMapActivity>();
+            var map = Map();
+            Assert.True(AndroidDevice.WaitFor(() => map.Markers.Count > 1));
+            var called = AndroidDevice.Run(() => map.Markers.Select(m => m.Title).ToList());
+            Assert.Equal(stops.Skip(stops.Count - called.Count), called);
             NoCrash();
         }
 
