@@ -75,7 +75,13 @@ namespace Backend
                     var ticket = user?.Tickets.FirstOrDefault(t => t.Code == ticketCode);
                     if (ticket == null)
                         return Api.NotFound("Ticket not found.");
-                    return Results.Json(TicketView(store, user, ticket, DateTime.Now));
+                    // The native app asks for its ticket when the rider taps Activate, and counts the
+                    // activation itself (BusFileService.SaveTicket): with no trip running, one starts.
+                    var now = DateTime.Now;
+                    var refusal = ActiveTrip(ticket, now) == null ? Activate(store, ticket, now, null) : null;
+                    if (refusal != null)
+                        return Api.Error(400, refusal);
+                    return Results.Json(TicketView(store, user, ticket, now));
                 }
             });
 
@@ -100,18 +106,10 @@ namespace Backend
                     if (ticket == null)
                         return Api.NotFound("Ticket not found.");
                     var now = DateTime.Now;
-                    if (ticket.Paused)
-                        return Api.Error(400, "This ticket is paused. Resume it before activating it.");
-                    if (now >= ticket.ExpiryDate)
-                        return Api.Error(400, "This ticket has expired.");
-                    if (ticket.ActivationsRemaining <= 0)
-                        return Api.Error(400, "This ticket has no activations remaining.");
-
-                    var type = store.TicketOf(store.Fare(ticket.FareId));
-                    var trip = new Trip { Id = store.NewId(), ActivationDate = now, ExpiryDate = Min(now.AddMinutes(type.ValidMinutes), ticket.ExpiryDate), Location = input.Location };
-                    ticket.Trips.Add(trip);
-                    ticket.ActivationsRemaining--;
-                    return Results.Json(new { Ticket = TicketItem(ticket, trip, now) });
+                    var refusal = Activate(store, ticket, now, input.Location);
+                    if (refusal != null)
+                        return Api.Error(400, refusal);
+                    return Results.Json(new { Ticket = TicketItem(ticket, ticket.Trips.Last(), now) });
                 }
             });
 
@@ -182,6 +180,21 @@ namespace Backend
         }
 
         static DateTime Min(DateTime a, DateTime b) => a < b ? a : b;
+
+        /// <summary>Starts a trip of the ticket and takes one activation; or says why it cannot.</summary>
+        static string Activate(Store store, MyTicket ticket, DateTime now, string location)
+        {
+            if (ticket.Paused)
+                return "This ticket is paused. Resume it before activating it.";
+            if (now >= ticket.ExpiryDate)
+                return "This ticket has expired.";
+            if (ticket.ActivationsRemaining <= 0)
+                return "This ticket has no activations remaining.";
+            var type = store.TicketOf(store.Fare(ticket.FareId));
+            ticket.Trips.Add(new Trip { Id = store.NewId(), ActivationDate = now, ExpiryDate = Min(now.AddMinutes(type.ValidMinutes), ticket.ExpiryDate), Location = location });
+            ticket.ActivationsRemaining--;
+            return null;
+        }
 
         /// <summary>
         /// Tickets on sale, split by kind (bus, smartcard, mobile) as asked, in the region and with

@@ -312,5 +312,26 @@ namespace Dralenix.Tests
             Assert.Equal((string)offer["ContactNumber"], View<TextView>(R.Id.txt_special_phone).Text);
             NoCrash();
         }
+
+        [Fact]
+        public void ActivatingATicketShowsTheTripsDateAndValidity()
+        {
+            SignIn();
+            var held = Seed("users.json").Single(u => (string)u["EmailAddress"] == SeedEmail)["Tickets"]
+                .First(t => (bool?)t["Paused"] != true && (DateTime)t["ExpiryDate"] > DateTime.Now && (int)t["ActivationsRemaining"] > 0);
+            var type = Seed("tickets.json").Single(t => t["Fares"].Any(f => (int)f["Id"] == (int)held["FareId"]));
+            AndroidDevice.Launch(typeof(MyTicketsActivity));
+            Opens<MyTicketsActivity>();
+            Tap(Rows(R.Id.ll_defaultList).Single(r => Text(r, R.Id.txt_ticket_type) == (string)type["Name"]));
+            var start = DateTime.Now;
+            Tap(AndroidDevice.Run(() => AndroidDevice.Dialogs.OfType<AlertDialog>().Single().FindViewById<Button>(R.Id.btn_activate)));
+
+            Opens<TicketActivity>();
+            Assert.True(AndroidDevice.WaitFor(() => View<TextView>(R.Id.txt_unique_code)?.Text == (string)held["Code"]));
+            Assert.Equal(start.ToShortDateString(), View<TextView>(R.Id.txt_activated).Text);
+            var expires = DateTime.Parse(View<TextView>(R.Id.txt_expires_at).Text.Replace(" at ", " "));
+            Assert.InRange(expires, start.AddMinutes((int)type["ValidMinutes"] - 1), DateTime.Now.AddMinutes((int)type["ValidMinutes"]));
+            NoCrash();
+        }
     }
 }
