@@ -1,6 +1,6 @@
 // Stand-in of the Android device itself (not part of Mono.Android): its UI thread, the activity stack, what it shows
-// outside the app (toasts, notifications, intents for other apps) and its network and position. The host and the
-// tests drive the device through this class; the app only sees the Android API.
+// outside the app (toasts, notifications, intents for other apps), its network and position, and the push messages
+// that arrive. The host and the tests drive the device through this class; the app only sees the Android API.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Threading;
 using Android.Content;
 using Android.Locations;
+using Android.OS;
 
 namespace Android.App
 {
@@ -68,6 +69,21 @@ namespace Android.App
                 Latitude = double.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture),
                 Longitude = double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)
             };
+        }
+
+        /// <summary>
+        /// A push message arrives (its keys as Firebase sends them: gcm.notification.title, gcm.notification.body
+        /// and the data): the app's service that takes com.google.firebase.MESSAGING_EVENT is started with it.
+        /// </summary>
+        public static void Push(Bundle message)
+        {
+            var action = Firebase.Messaging.FirebaseMessagingService.MessagingEvent;
+            var service = new[] { AppAssembly }.Concat(AppAssembly.GetReferencedAssemblies().Select(Assembly.Load)).SelectMany(a => a.GetTypes())
+                .First(t => t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(action)));
+            var intent = new Intent(action) { ComponentType = service };
+            foreach (var key in message.KeySet())
+                intent.PutExtra(key, message.GetString(key));
+            Application.Context.StartService(intent);
         }
 
         public static bool IsUiThread => uiThread != null && Thread.CurrentThread == uiThread;

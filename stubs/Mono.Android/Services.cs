@@ -145,8 +145,18 @@ namespace Firebase.Messaging
 
     public class FirebaseMessagingService : Service
     {
+        public const string MessagingEvent = "com.google.firebase.MESSAGING_EVENT";
+
         public virtual void OnNewToken(string token) { }
         public virtual void OnMessageReceived(RemoteMessage message) { }
+
+        /// <summary>A message that arrives comes as an intent whose extras are the message (AndroidDevice.Push).</summary>
+        public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
+        {
+            if (intent?.Action == MessagingEvent)
+                OnMessageReceived(new RemoteMessage(intent.Extras ?? new Bundle()));
+            return StartCommandResult.NotSticky;
+        }
     }
 
     /// <summary>A push message, built from its bundle as Firebase does: gcm.notification.title/body make its notification, other keys its data.</summary>

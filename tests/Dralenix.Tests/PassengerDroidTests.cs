@@ -7,8 +7,6 @@ using Dralenix.App.Services.NextStopApi;
 using Dralenix.App.Utils;
 using Dralenix.Companies.Models;
 using Dralenix.PassengerApp;
-using Dralenix.PassengerApp.Droid.Services;
-using Firebase.Messaging;
 using Xamarin.Forms;
 using Xunit;
 using static Dralenix.Tests.PassengerAppTests;
@@ -70,7 +68,8 @@ namespace Dralenix.Tests
                 message.PutString("gcm.notification.body", "Route 1 is diverted");
             }
 
-            AndroidDevice.Run(() => new FirebaseMsgService().OnMessageReceived(new RemoteMessage(message)));
+            AndroidDevice.Push(message);
+            AndroidDevice.WaitIdle();
 
             var posted = AndroidDevice.Notifications.Values.Single();
             Assert.Equal(withNotification ? "Route 1 is diverted" : null, posted.Text);
