@@ -1,6 +1,8 @@
 // Stand-in of Lottie.Forms (Com.Airbnb.Xamarin.Forms.Lottie, not served): an AnimationView that
-// draws nothing; playing it finishes at once and raises OnFinishedAnimation.
+// draws nothing; playing it finishes at once and raises OnFinishedAnimation. What shows beside it while
+// it plays (the texts of its layout) is printed, as the platform prints alerts, since it is gone at once.
 using System;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace Lottie.Forms
@@ -25,6 +27,9 @@ namespace Lottie.Forms
         public void PlayAnimation()
         {
             IsAnimating = true;
+            var texts = (Parent as Layout<View>)?.Children.OfType<Label>().Where(l => l.IsVisible && !string.IsNullOrWhiteSpace(l.Text)).Select(l => l.Text.Trim()).ToList();
+            if (texts?.Count > 0)
+                Console.WriteLine("[shown] " + string.Join(": ", texts));
             IsAnimating = false;
             OnFinishedAnimation?.Invoke(this, EventArgs.Empty);
         }
