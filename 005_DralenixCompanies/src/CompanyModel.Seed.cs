@@ -116,6 +116,7 @@ namespace Dralenix.Companies
                 DralenixPassenger = new DralenixAppSettings
                 {
                     AppCenterIDString = "android=YOUR_ANDROID_APP_SECRET;ios=YOUR_IOS_APP_SECRET;",
+                    HasFares = true,
                     Menu = new AppMenu
                     {
                         Pages = new List<AppPage>

@@ -380,14 +380,20 @@ namespace AndroidHost
             return null;
         }
 
-        /// <summary>Taps what shows text: an exact match first, else the first that contains it.</summary>
+        /// <summary>Taps what shows text: an exact match first, else the first that contains it; "TEXT #N" taps the Nth of them, in the printed order.</summary>
         public string Tap(string text)
         {
+            var nth = System.Text.RegularExpressions.Regex.Match(text, @"^(.*\S)\s+#(\d+)$");
+            var n = nth.Success ? int.Parse(nth.Groups[2].Value) : 1;
+            if (nth.Success)
+                text = nth.Groups[1].Value;
             var all = Collect(Screen.VisiblePage(Application.Current)).Where(s => s.Tap != null && !string.IsNullOrWhiteSpace(s.Text)).ToList();
-            var hit = all.FirstOrDefault(s => string.Equals(s.Text.Trim(), text, StringComparison.OrdinalIgnoreCase))
-                ?? all.FirstOrDefault(s => s.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+            var hits = all.Where(s => string.Equals(s.Text.Trim(), text, StringComparison.OrdinalIgnoreCase)).ToList();
+            if (hits.Count == 0)
+                hits = all.Where(s => s.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+            var hit = hits.ElementAtOrDefault(n - 1);
             if (hit == null)
-                return $"nothing to tap shows \"{text}\"";
+                return $"nothing to tap shows \"{text}\"" + (n > 1 ? $" {n} times ({hits.Count})" : "");
             hit.Tap();
             return null;
         }
