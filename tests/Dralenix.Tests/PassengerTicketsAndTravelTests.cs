@@ -300,6 +300,71 @@ namespace Dralenix.Tests
                 Assert.NotNull(stopPage.NoDepartures);
         }
 
+        /// <summary>The outbound route page of the region's first service, as the bus services list opens it.</summary>
+        static BusStopsPage OpenRoute(JToken line)
+        {
+            var services = Open(() => new BusServicesPage());
+            var list = Model<BusServicesViewModel>(services);
+            Assert.True(Wait(() => list.FilteredItems?.Any() == true));
+            Select(services, AndroidDevice.Run(() => list.FilteredItems.Single(s => s.Service == (string)line["LineName"])));
+            Assert.True(Wait(() => Top() is BusStopTabbedPage));
+            return AndroidDevice.Run(() => ((BusStopTabbedPage)Passenger.Current.MainPage.Navigation.NavigationStack.Last()).Children.OfType<BusStopsPage>().First());
+        }
+
+        [Fact]
+        public void SubscribingToAServiceOnItsRouteIsKeptOnTheServerAndConfirmed()
+        {
+            var user = SignIn();
+            var line = Seed("services.json").First(l => (string)l["Region"] == SeedRegion);
+            var route = OpenRoute(line);
+            var service = Model<BusStopListViewModel>(route).Service;
+            var printed = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(printed);
+            try
+            {
+                Activate(route, string.Format(Dralenix.App.Resources.AppResources.SubscribeToServiceStringFormat, service.Service));
+                Assert.True(Wait(() => printed.ToString().Contains("[shown] Saved!: ")));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            var onServer = Passenger.Current.ApiService.NotificationSubscriptionsAsync(user.Id).Result.Objects;
+            Assert.Contains(onServer, s => s.GroupName == service.TicketerCode && s.Action == AppNotificationActionEnum.Service);
+        }
+
+        [Fact]
+        public void TheRoutesFareItemOpensTheFareCalculatorOnItsService()
+        {
+            SignIn();
+            var line = Seed("services.json").First(l => (string)l["Region"] == SeedRegion);
+            var route = OpenRoute(line);
+
+            AndroidDevice.Run(() => ((IMenuItemController)route.ToolbarItems.First()).Activate());
+
+            Assert.True(Wait(() => Top() is FareCalculatorPage fares && Model<FareCalculatorViewModel>(fares).Locations != null));
+            Assert.Equal(line["FareStages"].Select(s => (string)s["Name"]), Model<FareCalculatorViewModel>(Top()).Locations.Select(l => l.Name));
+        }
+
+        [Fact]
+        public void AStopsBellAlertsTheRiderAsTheDeviceComesNearIt()
+        {
+            SignIn();
+            var route = OpenRoute(Seed("services.json").First(l => (string)l["Region"] == SeedRegion));
+            var stops = Model<BusStopListViewModel>(route).Items;
+            AndroidDevice.Run(() => Xamarin.Essentials.StandInDevice.SetLocation(stops[0].Latitude, stops[0].Longitude));
+            var stop = stops[2];
+
+            var bell = AndroidDevice.Run(() => Find<ImageButton>(((ViewCell)Find<ListView>(route, l => true).TemplatedItems[2]).View, b => true));
+            AndroidDevice.Run(() => ((IButtonController)bell).SendClicked());
+            Assert.True(Wait(() => stop.AlertOnly));
+            AndroidDevice.Run(() => Xamarin.Essentials.StandInDevice.SetLocation(stop.Latitude, stop.Longitude));
+
+            Assert.True(Wait(() => Top() is Dralenix.PassengerApp.Views.NextStopModal));
+            Assert.Equal(stop.Name, Model<NextStopModalViewModel>(Top()).Name);
+        }
+
         [Fact]
         public void JourneyPlannerFindsTheRoutesBetweenTwoPickedPlaces()
         {
