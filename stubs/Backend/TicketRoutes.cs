@@ -77,8 +77,14 @@ namespace Backend
                         return Api.NotFound("Ticket not found.");
                     // The native app asks for its ticket when the rider taps Activate, and counts the
                     // activation itself (BusFileService.SaveTicket): with no trip running, one starts.
+                    // That app knows no pause, so its activation resumes a paused ticket.
                     var now = DateTime.Now;
-                    var refusal = ActiveTrip(ticket, now) == null ? Activate(store, ticket, now, null) : null;
+                    string refusal = null;
+                    if (ActiveTrip(ticket, now) == null)
+                    {
+                        ticket.Paused = false;
+                        refusal = Activate(store, ticket, now, null);
+                    }
                     if (refusal != null)
                         return Api.Error(400, refusal);
                     return Results.Json(TicketView(store, user, ticket, now));
