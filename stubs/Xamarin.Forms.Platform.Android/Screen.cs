@@ -1,6 +1,7 @@
 // Stand-in of the Android platform's page handling: it finds the page on screen (modal stack,
 // navigation stack, flyout, tabs), tells pages they appear and disappear as the renderers do, and
 // marks them as shown so their alerts go out. Not a part of the real library's public surface.
+using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using System.Reflection;
@@ -10,22 +11,27 @@ namespace Xamarin.Forms.Platform.Android
     public static class Screen
     {
         static readonly PropertyInfo isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        static Page shown;
+        static List<Page> shown = new List<Page>();
 
         /// <summary>The page a user sees: the top modal page, else the main page, down through its navigation stack, flyout and tabs.</summary>
-        public static Page VisiblePage(Xamarin.Forms.Application application)
+        public static Page VisiblePage(Xamarin.Forms.Application application) => OnScreen(application).LastOrDefault();
+
+        /// <summary>The pages on screen, outermost first: the top modal page, else the main page, and the pages inside it.</summary>
+        static List<Page> OnScreen(Xamarin.Forms.Application application)
         {
             var page = application?.MainPage;
-            if (page == null)
-                return null;
-            var modal = page.Navigation.ModalStack.LastOrDefault();
-            return Inner(modal ?? page);
+            return page == null ? new List<Page>() : Pages(page.Navigation.ModalStack.LastOrDefault() ?? page);
         }
 
-        public static Page Inner(Page page)
+        public static Page Inner(Page page) => Pages(page).Last();
+
+        /// <summary>The page and the pages shown inside it, outermost first: navigation stack, flyout and tabs.</summary>
+        static List<Page> Pages(Page page)
         {
-            while (true)
+            var pages = new List<Page>();
+            while (page != null)
             {
+                pages.Add(page);
                 if (page is NavigationPage navigation && navigation.CurrentPage != null)
                     page = navigation.CurrentPage;
                 else if (page is FlyoutPage flyout && flyout.Detail != null)
@@ -39,24 +45,28 @@ namespace Xamarin.Forms.Platform.Android
                 else if (page is CarouselPage carousel && carousel.CurrentPage != null)
                     page = carousel.CurrentPage;
                 else
-                    return page;
+                    page = null;
             }
+            return pages;
         }
 
-        /// <summary>Sends Appearing to the page now on screen and Disappearing to the one before, as the renderers do.</summary>
+        /// <summary>Sends Disappearing to the pages no longer on screen and Appearing to those now on it
+        /// (a navigation or tabbed page and the page inside it alike), as the renderers do.</summary>
         public static void Refresh()
         {
-            var page = VisiblePage(Xamarin.Forms.Application.Current);
-            if (page == shown)
+            var pages = OnScreen(Xamarin.Forms.Application.Current);
+            var page = pages.LastOrDefault();
+            if (pages.SequenceEqual(shown))
                 return;
             var before = shown;
-            shown = page;
-            if (before != null)
-                ((IPageController)before).SendDisappearing();
+            shown = pages;
+            foreach (var gone in before.Except(pages))
+                ((IPageController)gone).SendDisappearing();
             for (Element e = page; e != null; e = e.Parent)
                 if (e is VisualElement v)
                     isPlatformEnabled.SetValue(v, true);
-            ((IPageController)page)?.SendAppearing();
+            foreach (var come in pages.Except(before))
+                ((IPageController)come).SendAppearing();
         }
 
         /// <summary>Watches the application's pages so each change of the page on screen is followed by Refresh.</summary>
