@@ -72,12 +72,20 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Watches the application's pages so each change of the page on screen is followed by Refresh.</summary>
         internal static void Watch(Xamarin.Forms.Application application)
         {
-            application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) Changed(); };
+            application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) { DropModals(application); Changed(); } };
             application.ModalPushed += (s, e) => Changed();
             application.ModalPopped += (s, e) => Changed();
             application.DescendantAdded += (s, e) => { Follow(e.Element); Changed(); };
             application.DescendantRemoved += (s, e) => Changed();
             Changed();
+        }
+
+        /// <summary>A new main page is shown alone, as the platform's SetPage starts its navigation afresh: no modal page stays over it.</summary>
+        static void DropModals(Xamarin.Forms.Application application)
+        {
+            var navigation = application.MainPage?.Navigation;
+            while (navigation?.ModalStack.Count > 0)
+                navigation.PopModalAsync(false);
         }
 
         static void Follow(Element element)
