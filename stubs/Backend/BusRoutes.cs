@@ -106,16 +106,19 @@ namespace Backend
                     return Results.Json(new
                     {
                         Title = $"{company?.Name} service updates".Trim(), Link = company?.Website, PublishedDate = updates.Select(x => x.u.PublishedDate).DefaultIfEmpty().Max(),
-                        Items = updates.Select(x => new
-                        {
-                            x.u.Title, x.u.Link, x.u.PublishedDate, x.u.Description, Guid = x.u.Link, x.u.When,
-                            AffectedServices = x.u.Lines.Select(name => store.Lines.First(l => l.LineName == name && l.Region == x.r.Name))
-                                .Select(l => new { Title = l.LineName, TicketerId = l.TicketerCode, DralenixId = l.Id.ToString(), Regions = l.Region })
-                        })
+                        Items = updates.Select(x => UpdateView(store, x.r, x.u))
                     });
                 }
             });
         }
+
+        /// <summary>A service update of a region, with the services it names.</summary>
+        internal static object UpdateView(Store store, Region r, ServiceUpdate u) => new
+        {
+            u.Title, u.Link, u.PublishedDate, u.Description, Guid = u.Link, u.When,
+            AffectedServices = u.Lines.Select(name => store.Lines.First(l => l.LineName == name && l.Region == r.Name))
+                .Select(l => new { Title = l.LineName, TicketerId = l.TicketerCode, DralenixId = l.Id.ToString(), Regions = l.Region })
+        };
 
         /// <summary>A stored vehicle with its service and next stop; distance only when a position was given.</summary>
         static object LiveBus(Store store, Vehicle v, double? km, string distanceUnit)

@@ -49,7 +49,11 @@ namespace Backend
                 {
                     n.Id, n.Type, n.Event, n.Date, Subject = n.Title, Content = n.Message,
                     // Details always comes, holding what the notification is about (the app reads it unchecked).
-                    Details = new { Ticket = n.FareId == null ? null : new { TicketId = n.FareId, TicketName = store.TicketOf(store.Fare(n.FareId.Value)).Name, store.Fare(n.FareId.Value).Price } }
+                    Details = new
+                    {
+                        Ticket = n.FareId == null ? null : new { TicketId = n.FareId, TicketName = store.TicketOf(store.Fare(n.FareId.Value)).Name, store.Fare(n.FareId.Value).Price },
+                        ServiceUpdate = store.Portal.Operators.SelectMany(o => o.Regions).SelectMany(r => r.ServiceUpdates.Where(u => u.Link == n.ServiceUpdate).Select(u => BusRoutes.UpdateView(store, r, u))).FirstOrDefault()
+                    }
                 })
             })));
 

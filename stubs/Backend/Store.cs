@@ -311,6 +311,8 @@ namespace Backend
         public DateTime Date { get; set; }
         /// <summary>Fare on sale, for a TicketSale notification.</summary>
         public int? FareId { get; set; }
+        /// <summary>The Link of the service update an alert tells of.</summary>
+        public string ServiceUpdate { get; set; }
     }
 
     public class Friend
