@@ -1,10 +1,11 @@
 // Stand-in of more Xamarin.Essentials members the passenger app calls, on the stand-in device:
 // app and device facts, the main thread, positions, the browser and launcher (printed), the
-// clipboard, the media picker (no camera or photos), permissions (granted), and the home-screen app
-// actions.
+// clipboard, the media picker (the newest image of the device's Pictures folder), permissions
+// (granted), and the home-screen app actions.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -152,13 +153,20 @@ namespace Xamarin.Essentials
         public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath));
     }
 
-    /// <summary>The stand-in device has no camera and no photos: picking is not supported.</summary>
+    /// <summary>The stand-in device's photos are the images in the Pictures folder of its data folder:
+    /// picking gives the newest, and so does its camera; with none there the rider backed out (null).</summary>
     public static class MediaPicker
     {
-        public static Task<FileResult> PickPhotoAsync() =>
-            throw new FeatureNotSupportedException("The device has no photos.");
-        public static Task<FileResult> CapturePhotoAsync() =>
-            throw new FeatureNotSupportedException("The device has no camera.");
+        public static Task<FileResult> PickPhotoAsync() => Task.FromResult(Newest());
+        public static Task<FileResult> CapturePhotoAsync() => Task.FromResult(Newest());
+
+        static FileResult Newest()
+        {
+            var pictures = new DirectoryInfo(Path.Combine(StandInDevice.DataFolder, "Pictures"));
+            var newest = pictures.Exists ? pictures.GetFiles().Where(f => new[] { ".jpg", ".jpeg", ".png" }.Contains(f.Extension.ToLowerInvariant()))
+                .OrderByDescending(f => f.LastWriteTimeUtc).FirstOrDefault() : null;
+            return newest == null ? null : new FileResult(newest.FullName);
+        }
     }
 
     public enum PermissionStatus { Unknown, Denied, Disabled, Granted, Restricted }
