@@ -4,13 +4,20 @@ using System.Linq;
 using Dralenix.App.Services.Models.Api.Request;
 using APIUser = Dralenix.App.Services.Models.Api.Response.APIUser;
 using Dralenix.App.Services.Models.ApiV2.Response;
+using Dralenix.App.ViewModels;
 using Dralenix.App.ViewModels.Account;
 using Dralenix.App.ViewModels.Notifications;
+using Dralenix.App.ViewModels.Payment;
+using Dralenix.App.ViewModels.Travel;
 using Dralenix.PassengerApp;
 using Dralenix.PassengerApp.ViewModels;
+using Dralenix.PassengerApp.Views;
 using Dralenix.PassengerApp.Views.Account;
 using Dralenix.PassengerApp.Views.Company;
 using Dralenix.PassengerApp.Views.Notifications;
+using Dralenix.PassengerApp.Views.Payments;
+using Dralenix.PassengerApp.Views.Travel;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
 using AndroidDevice = Android.App.AndroidDevice;
@@ -100,6 +107,18 @@ namespace Dralenix.Tests
 
         internal static T Model<T>(Page page) where T : class => AndroidDevice.Run(() => page.BindingContext as T);
 
+        /// <summary>The route page of the region's first service, opened from the Bus services list.</summary>
+        static BusStopsPage OpenRoute()
+        {
+            var services = Model<BusServicesViewModel>(Open(() => new BusServicesPage()));
+            Assert.True(AndroidDevice.WaitFor(() => services.FilteredItems?.Any() == true));
+            AndroidDevice.Run(() => Find<ListView>(Top(), l => l.ItemsSource == services.FilteredItems).SelectedItem = services.FilteredItems.First());
+            Assert.True(AndroidDevice.WaitFor(() => Top() is BusStopTabbedPage));
+            return AndroidDevice.Run(() => (BusStopsPage)((TabbedPage)Top()).CurrentPage);
+        }
+
+        static void Activate(ToolbarItem item) => AndroidDevice.Run(() => ((IMenuItemController)item).Activate());
+
         internal static void Tap(string text) => AndroidDevice.Run(() => ((IButtonController)Find<Button>(Top(), b => b.Text == text)).SendClicked());
 
         static void Enter(string placeholder, string text) => AndroidDevice.Run(() => Find<Entry>(Top(), e => e.Placeholder == placeholder).Text = text);
@@ -182,6 +201,12 @@ namespace Dralenix.Tests
         [Fact]
         public void HelpOpenedForAnIssueIsSentOnceTheRiderSaysWhoTheyAre()
         {
+            // A visitor who skipped signing in and chose a region, on the home page.
+            Tap("SKIP");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is RegionPage && Model<RegionsViewModel>(Top()).Items != null));
+            var region = Model<RegionsViewModel>(Top()).Items.First();
+            AndroidDevice.Run(() => region.SelectedCommand.Execute(region));
+            Assert.True(AndroidDevice.WaitFor(() => Top() is HomePage));
             var help = Open(() => new HelpPage(HelpIssue.LostProperty, "I left a blue umbrella on the 7."));
             var form = Model<HelpViewModel>(help);
             Assert.Equal(HelpIssue.LostProperty, AndroidDevice.Run(() => ((Tuple<HelpIssue, string>)help.FindByName<Picker>("picker").SelectedItem).Item1));
@@ -201,6 +226,86 @@ namespace Dralenix.Tests
             Tap("SEND MESSAGE");
 
             Assert.True(AndroidDevice.WaitFor(() => Top() is MessageModal));
+            Tap("OK");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is HomePage));
+        }
+
+        [Fact]
+        public void PhotoChosenInYourDetailsIsConfirmedAndUploadedSoCheckoutGoesOnToPayment()
+        {
+            var api = Passenger.Current.ApiService;
+            var rider = SignInNewRider();
+            var pictures = Directory.CreateDirectory(Path.Combine(Xamarin.Essentials.StandInDevice.DataFolder, "Pictures")).FullName;
+            File.WriteAllBytes(Path.Combine(pictures, "IMG_0001.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+
+            var details = Open(() => new YourDetailsPage());
+            Tap("Change photo");
+            Assert.True(AndroidDevice.WaitFor(() => Model<RegisterViewModel>(details).ShowConfirmImage));
+            Tap("CONFIRM PHOTO");
+            Assert.True(AndroidDevice.WaitFor(() => Passenger.Current.SettingsService.User.HasImage));
+            Assert.True(api.Login(rider.EmailAddress, "secret-pass").Result.Result.HasImage);
+
+            var fare = (int)JArray.Parse(File.ReadAllText(Path.Combine(PortalServerFixture.DataFolder, "tickets.json")))[0]["Fares"][0]["Id"];
+            Assert.True(api.AddToCart(rider.Id, fare).Result.Success);
+            var basket = Open(() => new CartPage());
+            Assert.True(AndroidDevice.WaitFor(() => Model<CartViewModel>(basket).HasItems));
+            Tap("PROCEED TO CHECKOUT");
+            Assert.True(AndroidDevice.WaitFor(() => Top() is ReviewOrderPage));
+        }
+
+        [Fact]
+        public void StopAndServiceStarredOnTheirPagesAreListedInFavourites()
+        {
+            SignIn();
+            var route = OpenRoute();
+            var line = Model<BusStopListViewModel>(route);
+            Activate(AndroidDevice.Run(() => route.ToolbarItems.Last()));
+            var stop = line.Items[1];
+            AndroidDevice.Run(() => Find<ListView>(route, l => l.ItemsSource == line.Items).SelectedItem = stop);
+            Assert.True(AndroidDevice.WaitFor(() => Top() is BusStopDeparturesPage));
+            Activate(AndroidDevice.Run(() => Top().ToolbarItems.Last()));
+
+            var favourites = Model<FavouriteViewModel>(Open(() => new FavouritesPage()));
+            Assert.True(AndroidDevice.WaitFor(() => !favourites.IsLoading));
+            Assert.Equal(new[] { stop.Atcocode }, favourites.BusStops.Select(s => s.Atcocode));
+            Assert.Equal(new[] { line.Service.Service }, favourites.Services.Select(s => s.Service));
+        }
+
+        [Fact]
+        public void SubscriptionsPageListsTheRidersSubscriptionsWithOneAddedOnARoutePage()
+        {
+            var user = SignIn();
+            var route = OpenRoute();
+            Activate(AndroidDevice.Run(() => route.ToolbarItems.Single(t => t.StyleId == "subscribe")));
+            var ticketerCode = Model<BusStopListViewModel>(route).Service.TicketerCode;
+            Assert.True(AndroidDevice.WaitFor(() => Passenger.Current.SettingsService.SavedSubscriptions.Any(x => x.Key == ticketerCode)));
+
+            var notifications = Open(() => new NotificationsPage());
+            Activate(AndroidDevice.Run(() => notifications.ToolbarItems.Single(t => t.Text == "Timetable")));
+            Assert.True(AndroidDevice.WaitFor(() => Top() is NotificationSettingsPage));
+            var settings = Model<NotificationSettingsViewModel>(Top());
+            var onServer = Passenger.Current.ApiService.NotificationSubscriptionsAsync(user.Id).Result.Objects
+                .Where(s => s.Action != AppNotificationActionEnum.Region).Select(s => s.GroupName).OrderBy(k => k).ToList();
+            Assert.Contains(ticketerCode, onServer);
+            Assert.True(AndroidDevice.WaitFor(() => AndroidDevice.Run(() => settings.MyItems?.Select(x => x.Key).OrderBy(k => k).SequenceEqual(onServer) == true)));
+        }
+
+        [Fact]
+        public void AServiceAlertOpensItsUpdateAndAnotherAlertItsDetails()
+        {
+            SignIn();
+            var page = Open(() => new NotificationsPage());
+            var notifications = Model<NotificationsViewModel>(page);
+            Assert.True(AndroidDevice.WaitFor(() => !notifications.IsLoading && notifications.Items?.Any() == true));
+            var list = AndroidDevice.Run(() => Find<ListView>(page, l => true));
+            var update = notifications.Items.Single(x => x.Event == NotificationEvent.Service && x.Details.ServiceUpdate != null);
+            var other = notifications.Items.Single(x => x.Type == NotificationType.Alert && x.Event != NotificationEvent.Service && x.Event != NotificationEvent.Region);
+
+            AndroidDevice.Run(() => list.SelectedItem = update);
+            Assert.True(AndroidDevice.WaitFor(() => Top() is ServiceUpdatePage shown && Model<ServiceUpdateViewModel>(shown).Title == update.Details.ServiceUpdate.Title));
+            AndroidDevice.Run(() => Passenger.Current.MainPage.Navigation.PopAsync());
+            AndroidDevice.Run(() => list.SelectedItem = other);
+            Assert.True(AndroidDevice.WaitFor(() => Top() is NotificationDetailPage detail && Model<NotificationDetailViewModel>(detail).Content.Subject == other.Subject));
         }
 
         [Fact]
