@@ -108,7 +108,7 @@ namespace Dralenix.Tests
         internal static T Model<T>(Page page) where T : class => AndroidDevice.Run(() => page.BindingContext as T);
 
         /// <summary>The route page of the region's first service, opened from the Bus services list.</summary>
-        static BusStopsPage OpenRoute()
+        internal static BusStopsPage OpenRoute()
         {
             var services = Model<BusServicesViewModel>(Open(() => new BusServicesPage()));
             Assert.True(AndroidDevice.WaitFor(() => services.FilteredItems?.Any() == true));
@@ -231,29 +231,6 @@ namespace Dralenix.Tests
         }
 
         [Fact]
-        public void PhotoChosenInYourDetailsIsConfirmedAndUploadedSoCheckoutGoesOnToPayment()
-        {
-            var api = Passenger.Current.ApiService;
-            var rider = SignInNewRider();
-            var pictures = Directory.CreateDirectory(Path.Combine(Xamarin.Essentials.StandInDevice.DataFolder, "Pictures")).FullName;
-            File.WriteAllBytes(Path.Combine(pictures, "IMG_0001.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
-
-            var details = Open(() => new YourDetailsPage());
-            Tap("Change photo");
-            Assert.True(AndroidDevice.WaitFor(() => Model<RegisterViewModel>(details).ShowConfirmImage));
-            Tap("CONFIRM PHOTO");
-            Assert.True(AndroidDevice.WaitFor(() => Passenger.Current.SettingsService.User.HasImage));
-            Assert.True(api.Login(rider.EmailAddress, "secret-pass").Result.Result.HasImage);
-
-            var fare = (int)JArray.Parse(File.ReadAllText(Path.Combine(PortalServerFixture.DataFolder, "tickets.json")))[0]["Fares"][0]["Id"];
-            Assert.True(api.AddToCart(rider.Id, fare).Result.Success);
-            var basket = Open(() => new CartPage());
-            Assert.True(AndroidDevice.WaitFor(() => Model<CartViewModel>(basket).HasItems));
-            Tap("PROCEED TO CHECKOUT");
-            Assert.True(AndroidDevice.WaitFor(() => Top() is ReviewOrderPage));
-        }
-
-        [Fact]
         public void StopAndServiceStarredOnTheirPagesAreListedInFavourites()
         {
             SignIn();
@@ -276,7 +253,18 @@ namespace Dralenix.Tests
         {
             var user = SignIn();
             var route = OpenRoute();
-            Activate(AndroidDevice.Run(() => route.ToolbarItems.Single(t => t.StyleId == "subscribe")));
+            var printed = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(printed);
+            try
+            {
+                Activate(AndroidDevice.Run(() => route.ToolbarItems.Single(t => t.StyleId == "subscribe")));
+                Assert.True(AndroidDevice.WaitFor(() => printed.ToString().Contains("[shown] Saved!: ")));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
             var ticketerCode = Model<BusStopListViewModel>(route).Service.TicketerCode;
             Assert.True(AndroidDevice.WaitFor(() => Passenger.Current.SettingsService.SavedSubscriptions.Any(x => x.Key == ticketerCode)));
 

@@ -123,7 +123,7 @@ namespace Dralenix.Tests
         }
 
         [Fact]
-        public void CheckoutWithoutAPhotoAsksForOneAndTheDetailsPageThenGoesOnToPayment()
+        public void CheckoutWithoutAPhotoAsksForOneAndTheDetailsPageUploadsItThenGoesOnToPayment()
         {
             var api = Passenger.Current.ApiService;
             var user = SignInNewRider();
@@ -136,7 +136,14 @@ namespace Dralenix.Tests
             Tap("Upload");
 
             Assert.True(Wait(() => Top() is YourDetailsPage));
-            Assert.NotNull(((YourDetailsPage)Top()).PaymentUserDetails);
+            var pictures = Directory.CreateDirectory(Path.Combine(Xamarin.Essentials.StandInDevice.DataFolder, "Pictures")).FullName;
+            File.WriteAllBytes(Path.Combine(pictures, "IMG_0001.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            Tap("Change photo");
+            Assert.True(Wait(() => Model<Dralenix.App.ViewModels.Account.RegisterViewModel>(Top()).ShowConfirmImage));
+            Tap("CONFIRM PHOTO");
+
+            Assert.True(Wait(() => Top() is ReviewOrderPage));
+            Assert.True(api.Login(user.EmailAddress, "secret-pass").Result.Result.HasImage);
         }
 
         [Fact]
@@ -300,46 +307,12 @@ namespace Dralenix.Tests
                 Assert.NotNull(stopPage.NoDepartures);
         }
 
-        /// <summary>The outbound route page of the region's first service, as the bus services list opens it.</summary>
-        static BusStopsPage OpenRoute(JToken line)
-        {
-            var services = Open(() => new BusServicesPage());
-            var list = Model<BusServicesViewModel>(services);
-            Assert.True(Wait(() => list.FilteredItems?.Any() == true));
-            Select(services, AndroidDevice.Run(() => list.FilteredItems.Single(s => s.Service == (string)line["LineName"])));
-            Assert.True(Wait(() => Top() is BusStopTabbedPage));
-            return AndroidDevice.Run(() => ((BusStopTabbedPage)Passenger.Current.MainPage.Navigation.NavigationStack.Last()).Children.OfType<BusStopsPage>().First());
-        }
-
-        [Fact]
-        public void SubscribingToAServiceOnItsRouteIsKeptOnTheServerAndConfirmed()
-        {
-            var user = SignIn();
-            var line = Seed("services.json").First(l => (string)l["Region"] == SeedRegion);
-            var route = OpenRoute(line);
-            var service = Model<BusStopListViewModel>(route).Service;
-            var printed = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(printed);
-            try
-            {
-                Activate(route, string.Format(Dralenix.App.Resources.AppResources.SubscribeToServiceStringFormat, service.Service));
-                Assert.True(Wait(() => printed.ToString().Contains("[shown] Saved!: ")));
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            var onServer = Passenger.Current.ApiService.NotificationSubscriptionsAsync(user.Id).Result.Objects;
-            Assert.Contains(onServer, s => s.GroupName == service.TicketerCode && s.Action == AppNotificationActionEnum.Service);
-        }
-
         [Fact]
         public void TheRoutesFareItemOpensTheFareCalculatorOnItsService()
         {
             SignIn();
-            var line = Seed("services.json").First(l => (string)l["Region"] == SeedRegion);
-            var route = OpenRoute(line);
+            var route = OpenRoute();
+            var line = Seed("services.json").Single(l => (string)l["LineName"] == Model<BusStopListViewModel>(route).Service.Service);
 
             AndroidDevice.Run(() => ((IMenuItemController)route.ToolbarItems.First()).Activate());
 
@@ -351,7 +324,7 @@ namespace Dralenix.Tests
         public void AStopsBellAlertsTheRiderAsTheDeviceComesNearIt()
         {
             SignIn();
-            var route = OpenRoute(Seed("services.json").First(l => (string)l["Region"] == SeedRegion));
+            var route = OpenRoute();
             var stops = Model<BusStopListViewModel>(route).Items;
             AndroidDevice.Run(() => Xamarin.Essentials.StandInDevice.SetLocation(stops[0].Latitude, stops[0].Longitude));
             var stop = stops[2];
