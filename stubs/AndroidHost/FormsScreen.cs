@@ -308,7 +308,7 @@ namespace AndroidHost
                 case SearchBar sb:
                     return Tuple.Create(sb.Placeholder, $"[search {sb.Placeholder}: {sb.Text}]");
                 case Picker p:
-                    return Tuple.Create(p.Title, $"[{p.Title}: {p.SelectedItem} ({string.Join(", ", Choices(p))})]");
+                    return Tuple.Create(p.Title, $"[{p.Title}: {Choices(p).ElementAtOrDefault(p.SelectedIndex)} ({string.Join(", ", Choices(p))})]");
                 case DatePicker dp:
                     return Tuple.Create(dp.AutomationId ?? "date", $"[{dp.AutomationId ?? "date"}: {dp.Date:yyyy-MM-dd}]");
                 case TimePicker tp:
