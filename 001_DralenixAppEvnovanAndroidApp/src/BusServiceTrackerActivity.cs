@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 using Android.App;
 using Android.Content;
@@ -47,6 +48,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
         ImageView img_save;
 
         public static System.Timers.Timer timer;
+        private bool isResumed;
         BusStopMarkerPopupAdapter adapter;
         LinearLayout ll_header;
         List<LiveBusInfoModel> liveBusesOnMap;
@@ -254,8 +256,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
                         StopBearing = busStop.Bearing,
                         Coords = new LatitudeLongitude
                         {
-                            Latitude = busStop.Latitude.ToString(),
-                            Longitude = busStop.Longitude.ToString()
+                            Latitude = busStop.Latitude.ToString(CultureInfo.InvariantCulture),
+                            Longitude = busStop.Longitude.ToString(CultureInfo.InvariantCulture)
                         },
                         StopIndicator = busStop.Indicator
                     }));
@@ -463,7 +465,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 // The route is drawn and the timer started whether or not live data loaded.
                 DisplayRouteOnMap();
 
-                StartTimer();
+                if (isResumed)
+                    StartTimer();
             }
             catch (Exception ex)
             {
@@ -528,9 +531,9 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
             foreach (BusStopDetails busStop in stops)
             {
-                // Coordinates arrive as strings; double.Parse uses the current culture and throws
+                // Coordinates arrive as strings, read in the invariant culture; double.Parse throws
                 // on text it cannot read.
-                var latLong = new LatLng(double.Parse(busStop.Latitude), double.Parse(busStop.Longitude));
+                var latLong = new LatLng(double.Parse(busStop.Latitude, CultureInfo.InvariantCulture), double.Parse(busStop.Longitude, CultureInfo.InvariantCulture));
                 var markerOptions = new MarkerOptions();
                 markerOptions.SetPosition(latLong);
                 markerOptions.SetIcon(BitmapDescriptorFactory.FromResource(Resource.Drawable.pin_busstop_96x96));
@@ -548,7 +551,9 @@ namespace Dralenix.App.Evnovan.AndroidApp
         {
             AddListToMap(result);
 
-            RunOnUiThread(() => ZoomMapsToPoints(this.busesList, this.map));
+            var points = result == null ? new List<LatLng>() :
+                result.Select(x => new LatLng(double.Parse(x.Latitude, CultureInfo.InvariantCulture), double.Parse(x.Longitude, CultureInfo.InvariantCulture))).ToList();
+            RunOnUiThread(() => ZoomMapsToPoints(points, this.map));
         }
 
         private void AddListToMap(List<LiveBusInfoModel> result)
@@ -586,7 +591,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
                                 foreach (LiveBusInfoModel busInfo in result)
                                 {
-                                    var latLong = new LatLng(double.Parse(busInfo.Latitude), double.Parse(busInfo.Longitude));
+                                    var latLong = new LatLng(double.Parse(busInfo.Latitude, CultureInfo.InvariantCulture), double.Parse(busInfo.Longitude, CultureInfo.InvariantCulture));
 
                                     var markerOptions = new MarkerOptions();
                                     markerOptions.SetPosition(latLong);
@@ -803,12 +808,14 @@ namespace Dralenix.App.Evnovan.AndroidApp
         {
             base.OnPause();
             // Stops live refreshes while the screen is not visible; OnResume starts them again.
+            isResumed = false;
             PauseTimer();
         }
 
         protected override void OnResume()
         {
             base.OnResume();
+            isResumed = true;
             ResumeTimer();
         }
 
