@@ -46,9 +46,9 @@ namespace Dralenix.App.Evnovan.AndroidApp
             {
                 var tv_email = FindViewById<TextView>(Resource.Id.textview_email);
 
-                // No MIME type is set on this send intent, so which apps can answer it depends on
-                // the device.
+                // The mail MIME type set on this send intent limits it to apps that handle email.
                 var email = new Intent(Intent.ActionSend);
+                email.SetType("message/rfc822");
                 email.PutExtra(Intent.ExtraEmail, new string[] { tv_email.Text });
                 StartActivity(email);
             };

@@ -104,6 +104,7 @@ namespace Android.Content
 
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public Intent SetType(string type) { Type = type; return this; }
 
         public Intent PutExtra(string name, string value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, string[] value) { extras.Put(name, value); return this; }
