@@ -13,6 +13,14 @@ namespace Dralenix.App.Evnovan.AndroidApp.Fragments
 		private readonly DatePickerDialog.IOnDateSetListener _listener;
 
 		/// <summary>
+		/// Used when Android re-creates the fragment: the dialog opens on today, with no listener.
+		/// </summary>
+		public DatePickerDialogFragment()
+		{
+			_date = DateTime.Now;
+		}
+
+		/// <summary>
 		/// Initializes a new instance of the <see cref="DatePickerDialogFragment"/> class.
 		/// </summary>
 		/// <param name="context">Context.</param>
@@ -34,7 +42,7 @@ namespace Dralenix.App.Evnovan.AndroidApp.Fragments
 		{
 			// DatePickerDialog counts months from zero while DateTime counts from one. For
 			// example, 15 March is passed as month 2.
-			return new DatePickerDialog(_context, _listener, _date.Year, _date.Month - 1, _date.Day);
+			return new DatePickerDialog(_context ?? Activity, _listener, _date.Year, _date.Month - 1, _date.Day);
 		}
 	}
 
