@@ -91,6 +91,7 @@ namespace Android.Widget
         public ImeAction ImeOptions { get; set; }
         public InputTypes InputType { get; set; }
         public bool LinksClickable { get; set; }
+        public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
         public int MaxLines { get; private set; }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
