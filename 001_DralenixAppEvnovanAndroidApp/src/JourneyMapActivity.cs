@@ -284,14 +284,14 @@ namespace Dralenix.App.Evnovan.AndroidApp
                         this.markers = new List<Marker>();
                         PolylineOptions polyLineOpts = null;
                         polyLineOpts = new PolylineOptions();
-                        foreach (var item in result)
+                        foreach (var item in result ?? new List<BusStopDetails>())
                         {
-                            var latitude = double.Parse(item.Latitude);
+                            var latitude = double.Parse(item.Latitude, System.Globalization.CultureInfo.InvariantCulture);
                             // Stops with a latitude of 0.01 or less are left out of both the
                             // markers and the line.
                             if (latitude > 0.01)
                             {
-                                var latlng = new LatLng(latitude, double.Parse(item.Longitude));
+                                var latlng = new LatLng(latitude, double.Parse(item.Longitude, System.Globalization.CultureInfo.InvariantCulture));
                                 var markerOpt = new MarkerOptions().SetPosition(latlng).SetIcon(BitmapDescriptorFactory.FromResource(Resource.Drawable.map_marker_bus_stop));
                                 markerOpt.SetTitle(item.AtcoCode);
                                 markerOpt.SetSnippet("stops");
@@ -351,10 +351,10 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     polyLineOpts = new PolylineOptions();
                     foreach (var item in busStops)
                     {
-                        var latitude = double.Parse(item.Latitude);
+                        var latitude = double.Parse(item.Latitude, System.Globalization.CultureInfo.InvariantCulture);
                         if (latitude > 0.01)
                         {
-                            var latlng = new LatLng(latitude, double.Parse(item.Longitude));
+                            var latlng = new LatLng(latitude, double.Parse(item.Longitude, System.Globalization.CultureInfo.InvariantCulture));
                             points.Add(latlng);
                             polyLineOpts.Add(latlng);
                         }
