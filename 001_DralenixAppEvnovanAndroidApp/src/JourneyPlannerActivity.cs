@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Globalization;
 using Dralenix.App.Evnovan.AndroidApp.Utils;
 using Dralenix.App.Services;
 using Dralenix.App.Services.Models.Api.Request;
@@ -258,10 +259,10 @@ namespace Dralenix.App.Evnovan.AndroidApp
                         if (AppService._currentLocation != null)
                         {
                             txt_from.Text = "Current Location";
-                            FromPosition = new LatitudeLongitude { Latitude = AppService._currentLocation.Latitude.ToString(), Longitude = AppService._currentLocation.Longitude.ToString() };
+                            FromPosition = new LatitudeLongitude { Latitude = AppService._currentLocation.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = AppService._currentLocation.Longitude.ToString(CultureInfo.InvariantCulture) };
                             txt_from_location.Text = FromPosition.ToString();
 
-                            LatLng fromLoc = new LatLng(double.Parse(FromPosition.Latitude), double.Parse(FromPosition.Longitude));
+                            LatLng fromLoc = new LatLng(double.Parse(FromPosition.Latitude, CultureInfo.InvariantCulture), double.Parse(FromPosition.Longitude, CultureInfo.InvariantCulture));
 
                             MarkerOptions marker = new MarkerOptions()
                                                 .SetPosition(fromLoc)
@@ -331,7 +332,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 // whenever a location is known. Its Type "postcode" decides which icon it gets.
                 if (AppService.HasLocation)
                 {
-                    placesResult.Add(new PlacesResult { Name = "Current Location", Coords = new LatitudeLongitude { Latitude = AppService._currentLocation.Latitude.ToString(), Longitude = AppService._currentLocation.Longitude.ToString() }, Type = "postcode" });
+                    placesResult.Add(new PlacesResult { Name = "Current Location", Coords = new LatitudeLongitude { Latitude = AppService._currentLocation.Latitude.ToString(CultureInfo.InvariantCulture), Longitude = AppService._currentLocation.Longitude.ToString(CultureInfo.InvariantCulture) }, Type = "postcode" });
                 }
 
                 placesResult = JourneyUtil.DefaultPlaces(placesResult);
@@ -452,12 +453,11 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     loading = ProgressDialog.Show(this, "Please wait...", "Searching...", true);
                 });
 
-                // Search is async, but this lambda does not await the Task that Search returns.
-                // Task.Run finishes when Search reaches its first await, not when the suggestions
-                // arrive.
+                // The lambda returns the Task from Search, so Task.Run finishes only when the
+                // suggestions have arrived.
                 await Task.Run(() =>
                 {
-                    Search(et_search.Text);
+                    return Search(et_search.Text);
                 });
 
                 RunOnUiThread(() =>
@@ -465,9 +465,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     Loaded();
                 });
 
-                // Thread.Sleep blocks whichever thread resumes after the await. When that is the
-                // UI thread, the screen freezes for the whole second.
-                Thread.Sleep(1000);
+                // Task.Delay waits without blocking the thread that resumes after the await.
+                await Task.Delay(1000);
 
                 searching = false;
             }
@@ -587,10 +586,9 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
                 if (coords.Length == 2)
                 {
-                    // double.Parse uses the current culture. The text comes from Latitude and
-                    // Longitude ToString, which also use the current culture, so the two agree
-                    // only when the culture's decimal separator is not a comma.
-                    LatLng fromLoc = new LatLng(double.Parse(coords[0]), double.Parse(coords[1]));
+                    // double.Parse uses the invariant culture, so the text is read with a point
+                    // as the decimal separator whatever the device culture.
+                    LatLng fromLoc = new LatLng(double.Parse(coords[0], CultureInfo.InvariantCulture), double.Parse(coords[1], CultureInfo.InvariantCulture));
 
                     iconLocations.Add(fromLoc);
 
@@ -611,7 +609,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
                 if (coords.Length == 2)
                 {
-                    LatLng toLoc = new LatLng(double.Parse(coords[0]), double.Parse(coords[1]));
+                    LatLng toLoc = new LatLng(double.Parse(coords[0], CultureInfo.InvariantCulture), double.Parse(coords[1], CultureInfo.InvariantCulture));
 
                     iconLocations.Add(toLoc);
 
