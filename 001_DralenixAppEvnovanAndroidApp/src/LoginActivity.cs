@@ -43,10 +43,10 @@ namespace Dralenix.App.Evnovan.AndroidApp
         private async void StartInit()
         {
             var progress = ProgressDialog.Show(this, "Please wait...", "Checking account info...", true);
-            Init();
+            await Init();
             progress.Hide();
         }
-        private void Init()
+        private async Task Init()
         {
             var user = AuthenticationService.GetCurrentUser();
             if (user != null)
@@ -60,7 +60,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     try
                     {
                         //check current login
-                        ResultWithResponseModel<APIUser> result = AuthenticationService.Login(AppService.user.UserName, AppService.user.Password);
+                        ResultWithResponseModel<APIUser> result = await Task.Run(() => AuthenticationService.Login(AppService.user.UserName, AppService.user.Password));
                         if (result.Success)
                         {
                             result.Result.UserName = user.UserName;
