@@ -169,7 +169,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
         {
             var marker = e.Marker;
             var lineName = selectedItem.PublishedLineName;
-            var service = services.FirstOrDefault(x => x.LineName == lineName);
+            var service = services?.FirstOrDefault(x => x.LineName == lineName);
             if (service == null)
             {
                 // An empty BusService stands in when no line matches, so the fallbacks read null
@@ -423,7 +423,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
         /// </summary>
         private void Img_walk_Click(object sender, EventArgs e)
         {
-            var service = services.FirstOrDefault(x => x.LineName == selectedItem.PublishedLineName);
+            var service = services?.FirstOrDefault(x => x.LineName == selectedItem.PublishedLineName);
             if (service == null)
             {
                 service = new BusService();
