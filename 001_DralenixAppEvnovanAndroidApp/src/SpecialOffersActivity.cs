@@ -165,10 +165,18 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     if (!string.IsNullOrEmpty(image))
                     {
                         ImageView img_image_intro = (ImageView)row.FindViewById(Resource.Id.img_special_display);
-                        // Each logo is downloaded on the UI thread, one after another, so long
-                        // lists block the screen while loading.
-                        Android.Graphics.Bitmap bitmap = GetImageBitmapFromUrl(image);
-                        img_image_intro.SetImageBitmap(bitmap);
+                        // Each logo is downloaded off the UI thread and shown when it arrives.
+                        System.Threading.Tasks.Task.Run(() =>
+                        {
+                            try
+                            {
+                                Android.Graphics.Bitmap bitmap = GetImageBitmapFromUrl(image);
+                                RunOnUiThread(() => img_image_intro.SetImageBitmap(bitmap));
+                            }
+                            catch (Exception)
+                            {
+                            }
+                        });
                     }
 
                     row.Clickable = true;
