@@ -311,14 +311,16 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
         void InitializeList()
         {
-            // The try only covers queuing the callback; exceptions inside the UI-thread lambda are
-            // not caught here.
+            // The outer try covers queuing the callback; exceptions inside the UI-thread lambda are
+            // caught within the lambda.
             if (ticket != null)
             {
                 try
                 {
                     RunOnUiThread(() =>
                     {
+                      try
+                      {
                         txt_name.Text = string.Format("{0} {1}", user.FirstName, user.LastName);
 
                         // The profile picture (when the ticket has one) and barcode are Base64
@@ -358,6 +360,13 @@ namespace Dralenix.App.Evnovan.AndroidApp
                         VisibilityLayout(ll_loading, false);
                         VisibilityLayout(ll_main, true);
                         Loaded();
+                      }
+                      catch (Exception)
+                      {
+                        Loaded();
+                        Toast.MakeText(this, string.Format("Cannot load tickets"), ToastLength.Long).Show();
+                        StartActivity(typeof(MyTicketsActivity));
+                      }
                     });
                 }
                 catch (Exception ex)
