@@ -278,13 +278,13 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 // reset too, so their text view must still have a background.
                 if (txt_fare_name.Background.GetType() == typeof(LayerDrawable))
                 {
-                    LayerDrawable bg = (LayerDrawable)txt_fare_name.Background;
+                    LayerDrawable bg = (LayerDrawable)txt_fare_name.Background.Mutate();
                     GradientDrawable shape = (GradientDrawable)bg.FindDrawableByLayerId(Resource.Id.newItemIndicator_layout);
                     shape.SetColor(newColor);
                 }
                 else if (txt_fare_name.Background.GetType() == typeof(GradientDrawable))
                 {
-                    GradientDrawable bg = (GradientDrawable)txt_fare_name.Background;
+                    GradientDrawable bg = (GradientDrawable)txt_fare_name.Background.Mutate();
                     bg.SetColor(newColor);
                 }
                 txt_fare_name.SetTextColor(fontColor);
@@ -320,7 +320,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             if (fareTotal == 1)
             {
                 txt_fare_name.SetBackgroundResource(Resource.Drawable.btn_trip_ticket_drawable);
-                GradientDrawable gd = (GradientDrawable)txt_fare_name.Background;
+                GradientDrawable gd = (GradientDrawable)txt_fare_name.Background.Mutate();
                 gd.SetColor((int)backgroundColor);
                 gd.SetCornerRadius(4);
                 gd.SetStroke(1, strokeColor);
@@ -328,7 +328,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             else if (currentPosition == 0)
             {
                 txt_fare_name.SetBackgroundResource(Resource.Drawable.btn_trip_start_ticket_drawable);
-                LayerDrawable bg = (LayerDrawable)txt_fare_name.Background;
+                LayerDrawable bg = (LayerDrawable)txt_fare_name.Background.Mutate();
                 GradientDrawable gd = (GradientDrawable)bg.FindDrawableByLayerId(Resource.Id.newItemIndicator_layout);
                 gd.SetColor((int)backgroundColor);
                 gd.SetStroke(1, strokeColor);
@@ -337,7 +337,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             {
                 txt_fare_name.SetBackgroundResource(Resource.Drawable.btn_trip_end_ticket_drawable);
 
-                LayerDrawable bg = (LayerDrawable)txt_fare_name.Background;
+                LayerDrawable bg = (LayerDrawable)txt_fare_name.Background.Mutate();
                 GradientDrawable gd = (GradientDrawable)bg.FindDrawableByLayerId(Resource.Id.newItemIndicator_layout);
                 gd.SetColor((int)backgroundColor);
                 gd.SetStroke(1, strokeColor);
@@ -346,7 +346,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             {
                 txt_fare_name.SetBackgroundResource(Resource.Drawable.btn_trip_middle_ticket_drawable);
 
-                GradientDrawable gd = (GradientDrawable)txt_fare_name.Background;
+                GradientDrawable gd = (GradientDrawable)txt_fare_name.Background.Mutate();
                 gd.SetColor((int)backgroundColor);
                 gd.SetStroke(1, strokeColor);
                 gd.SetCornerRadius(0);
