@@ -22,9 +22,13 @@ namespace Dralenix.App.Controls
         /// wrappers above read and write them only through these fields.
         /// </summary>
         public static readonly BindableProperty _IsTop = BindableProperty.Create(
-            "IsTop", typeof(bool), typeof(bool), default(bool), BindingMode.TwoWay, null, null, null, null, null);
+            "IsTop", typeof(bool), typeof(CustomTabbedPage), default(bool), BindingMode.TwoWay, null, null, null, null, null);
+
+        public static readonly BindableProperty IsTopProperty = _IsTop;
 
         public static readonly BindableProperty _EmulateAndroid = BindableProperty.Create(
-            "EmulateAndroid", typeof(bool), typeof(bool), default(bool), BindingMode.TwoWay, null, null, null, null, null);
+            "EmulateAndroid", typeof(bool), typeof(CustomTabbedPage), default(bool), BindingMode.TwoWay, null, null, null, null, null);
+
+        public static readonly BindableProperty EmulateAndroidProperty = _EmulateAndroid;
     }
 }
