@@ -10,9 +10,9 @@ namespace Dralenix.App.Extensions
             if (l == null)
                 return null;
 
-            // Numbers use the current culture, so a comma decimal separator would add extra
-            // commas.
-            return $"{l.Latitude},{l.Longitude}";
+            // Numbers use the invariant culture, so the only comma is the one between
+            // latitude and longitude.
+            return System.FormattableString.Invariant($"{l.Latitude},{l.Longitude}");
         }
 	}
 }
