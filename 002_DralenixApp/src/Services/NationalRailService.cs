@@ -15,13 +15,13 @@ namespace Dralenix.App.Services
         }
 
         /// <summary>
-        /// The body blocks on the service call, so the returned task is already complete; a service
-        /// exception is stored in it and rethrown when awaited.
+        /// The body awaits the service call without blocking the caller; a service
+        /// exception is stored in the returned task and rethrown when awaited.
         /// </summary>
         public async Task<ResultWithResponseModel<NationalRailModel>> Get(string stationCode)
         {
             var result = new ResultWithResponseModel<NationalRailModel>();
-            Task.Run(async () => { result = await service.NationRailDepartures(stationCode); }).GetAwaiter().GetResult();
+            result = await service.NationRailDepartures(stationCode);
             return  result;
 
         }
