@@ -46,9 +46,13 @@ namespace Dralenix.App.ViewModels
     /// </summary>
     public class BindableObservableCollection<T> : System.Collections.ObjectModel.ObservableCollection<T>, INotifyPropertyChanged
     {
-        protected void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        protected void OnPropertyChanged(string name) => base.OnPropertyChanged(new PropertyChangedEventArgs(name));
 
-        public event PropertyChangedEventHandler PropertyChanged;
+        public new event PropertyChangedEventHandler PropertyChanged
+        {
+            add { base.PropertyChanged += value; }
+            remove { base.PropertyChanged -= value; }
+        }
 
         public void RaisePropertyChanged<TProperty>(Expression<Func<TProperty>> property)
         {
