@@ -123,7 +123,7 @@ namespace Dralenix.App.Services.Base
         {
             var client = new HttpClient();
 
-            client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+            client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue(json ? "application/json" : "application/xml"));
             client.DefaultRequestHeaders.Add("api-key", "YOUR_API_KEY");
 
             if (BHAnalytics != null && BHAnalytics.Items != null)
