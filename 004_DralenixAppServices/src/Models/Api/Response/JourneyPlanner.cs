@@ -340,7 +340,7 @@ namespace Dralenix.App.Services.Models.Api.Response
         }
 
         /// <summary>
-        /// Direction 1 takes the first description entry; any other value takes the last. An empty
+        /// Direction 2 takes the first description entry; any other value takes the last. An empty
         /// or null list gives an empty string.
         /// </summary>
         public string Origin
@@ -349,7 +349,7 @@ namespace Dralenix.App.Services.Models.Api.Response
             {
                 if (DescriptionList != null && DescriptionList.Any())
                 {
-                    return Direction == 1 ? DescriptionList.FirstOrDefault() : DescriptionList.LastOrDefault();
+                    return Direction == 2 ? DescriptionList.FirstOrDefault() : DescriptionList.LastOrDefault();
                 }
 
                 else return string.Empty;
@@ -362,7 +362,7 @@ namespace Dralenix.App.Services.Models.Api.Response
 
         /// <summary>
         /// Direction 2 takes the last description entry; any other value takes the first. For
-        /// Direction 1 and a list "A, B", Origin is A and Towards is A as well.
+        /// Direction 1 and a list "A, B", Origin is B and Towards is A.
         /// </summary>
         public string Towards
         {
