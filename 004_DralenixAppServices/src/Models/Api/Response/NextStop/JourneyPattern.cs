@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Dralenix.App.Services.Helpers;
 using Dralenix.App.Services.Models.ApiV2.Request;
@@ -296,8 +297,8 @@ namespace Dralenix.App.Services.Models.Api.Response.NextStop
 
             // A value that fails to parse becomes 0, so bad input turns into a point at 0,0 with
             // no error.
-            double.TryParse(latitude, out var x);
-            double.TryParse(longitude, out var y);
+            double.TryParse(latitude, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var x);
+            double.TryParse(longitude, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var y);
 
             Latitude = x;
             Longitude = y;
