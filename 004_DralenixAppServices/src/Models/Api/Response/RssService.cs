@@ -37,7 +37,7 @@ namespace Dralenix.App.Services.Models.Api.Response
             {
               Title = feed.title,
               Link = feed.link,
-              Description = Regex.Replace(feed.description, "<[^>]*>", string.Empty),
+              Description = feed.description == null ? null : Regex.Replace(feed.description, "<[^>]*>", string.Empty),
               Image = feed.image,
               PublishedDateString =  feed.pubDate
             })
