@@ -840,8 +840,8 @@ namespace Dralenix.App.Services.NextStopApi
 
         #region Services
         /// <summary>
-        /// Only null date or canBook values are dropped from the query. includeRunBy is a plain
-        /// bool, so it is always sent.
+        /// Only null date or canBook values are dropped from the query. includeRunBy and
+        /// includeWaypoints are plain bools, so they are always sent.
         /// </summary>
         public async Task<NextStopServicesModel> GetServicesForRegionAsync(int regionId, DateTime? date = null, bool? canBook = null, bool includeRunBy = false, bool includeWaypoints = false)
         {
@@ -852,6 +852,7 @@ namespace Dralenix.App.Services.NextStopApi
                     .SetQueryParam("includeRunBy", includeRunBy, NullValueHandling.Remove)
                     .SetQueryParam("date", date, NullValueHandling.Remove)
                     .SetQueryParam("canBook", canBook, NullValueHandling.Remove)
+                    .SetQueryParam("includeWaypoints", includeWaypoints, NullValueHandling.Remove)
                     .WithHeader("identifier", appIdentifier).AddBHAnalytics(BHAnalytics)
                     .GetJsonAsync<NextStopServicesModel>();
             }
