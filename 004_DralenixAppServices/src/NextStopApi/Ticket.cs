@@ -45,10 +45,9 @@ namespace Dralenix.App.Services.NextStopApi
         {
             try
             {
-                // BHAnalytics is dereferenced without a null check, so a service built with the
-                // default null analytics throws NullReferenceException here, and that exception is
-                // not caught below.
-                BHAnalytics.UpdateLocation(location);
+                // BHAnalytics may be null when the service is built with the default, so the
+                // location is only updated when analytics is present.
+                BHAnalytics?.UpdateLocation(location);
 
                 return await baseUrl
                              .AppendPathSegments("api/v1/tickets/myticket/activate")
@@ -75,7 +74,7 @@ namespace Dralenix.App.Services.NextStopApi
         {
             try
             {
-                BHAnalytics.UpdateLocation(location);
+                BHAnalytics?.UpdateLocation(location);
 
                 await baseUrl
                 .AppendPathSegments("api/v1/tickets/myticket/resume")
@@ -102,7 +101,7 @@ namespace Dralenix.App.Services.NextStopApi
         {
             try
             {
-                BHAnalytics.UpdateLocation(location);
+                BHAnalytics?.UpdateLocation(location);
                 return await baseUrl
                              .AppendPathSegment($"api/v1/tickets/myticket/" + uniqueCode, false)
                              .WithOAuthBearerToken(authToken)
