@@ -825,7 +825,7 @@ namespace Dralenix.Companies
                 DefaultLocation = new Location()
                 {
                     Latitude = 52.20260509,
-                    Longitude = 3.034847561
+                    Longitude = -3.034847561
                 },
                 Contacts = new List<Contact> { new Contact
                 {
