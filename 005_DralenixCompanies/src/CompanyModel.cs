@@ -673,7 +673,7 @@ namespace Dralenix.Companies
         NextStopBase = isProduction ? "https://api-v3.transitapp.example" : "https://booking-nsa.transithub.example",
         DralenixBase = isProduction ? "https://portal.westerncoachline.example" : "https://dev-westerncoachline.transithub.example",
         Website = isProduction ? "https://www.westerncoachline.example" : "https://www.westerncoachline.example",
-        Websockets = isProduction ? "https://staging-dashboard.transithub.example" : "https://devdashboard.transithub.example",
+        Websockets = isProduction ? "https://dashboard.transithub.example" : "https://devdashboard.transithub.example",
       };
       this.AppConfiguration = new Apps
       {
