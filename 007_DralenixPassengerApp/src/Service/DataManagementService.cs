@@ -97,12 +97,13 @@ namespace Dralenix.PassengerApp.Service
             App.Current.SettingsService.SavedMyTickets = null;
         }
 
+        private Tuple<string, string> _savedFriendsKey;
+
         internal async Task<List<Friend>> Friends(string id, string searchTerm)
         {
             var savedFriends = App.Current.SettingsService.SavedFriends;
-            // Friends are reused for one minute whatever id or search term is passed, so a
-            // different search inside that minute returns the earlier list.
-            if (savedFriends != null && App.Current.SettingsService.SavedFriendDate.HasValue && App.Current.SettingsService.SavedFriendDate.Value.AddMinutes(1) > DateTime.Now)
+            // Friends are reused for one minute, only for the same id and search term.
+            if (savedFriends != null && Tuple.Create(id, searchTerm).Equals(_savedFriendsKey) && App.Current.SettingsService.SavedFriendDate.HasValue && App.Current.SettingsService.SavedFriendDate.Value.AddMinutes(1) > DateTime.Now)
             {
                 return savedFriends;
             }
@@ -125,6 +126,7 @@ namespace Dralenix.PassengerApp.Service
                 friendsList = friendsList == null ? new System.Collections.Generic.List<Dralenix.App.ViewModels.Account.Friend>() : friendsList;
                 App.Current.SettingsService.SavedFriends = friendsList;
                 App.Current.SettingsService.SavedFriendDate = DateTime.Now;
+                _savedFriendsKey = Tuple.Create(id, searchTerm);
                 return friendsList;
             }
             else
