@@ -163,7 +163,7 @@ namespace Dralenix.PassengerApp.ViewModels
             // first entry whose key falls in hour 7.
             var timeBasedData = HistoricalData.Data.Where(x => x.Key.TimeOfDay.Hours == TimeSpan.FromHours(Time).Hours).FirstOrDefault();
 
-            var direction = Service.Where(x => x.IsActive).First();
+            var direction = Service.Where(x => x.IsActive).FirstOrDefault();
 
             // A default KeyValuePair has a null Value when no hour matched, which ends the update
             // and leaves the previous colouring.
