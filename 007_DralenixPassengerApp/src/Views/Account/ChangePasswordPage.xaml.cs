@@ -41,6 +41,14 @@ namespace Dralenix.PassengerApp.Views.Account
                     await App.Current.DisplayErrorMessage("Your password has not been changed", "Please complete the form", "ok");
                 });
             }
+            else if (ViewModel.NewPassword != PasswordConfirm.Text)
+            {
+                ViewModel.IsBusy = false;
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await App.Current.DisplayErrorMessage("Your password has not been changed", "Your new passwords need to match", "ok");
+                });
+            }
             else
             {
 
