@@ -19,14 +19,13 @@ namespace Dralenix.PassengerApp.Views.Account
         public bool Registered { get; internal set; }
         private HomeViewModel ViewModel { get => (HomeViewModel)BindingContext; }
 
-        public HomePage()
+        public HomePage() : this(false)
         {
-            InitializeComponent();
         }
 
         /// <summary>
-        /// A bare new HomePage() resolves to the parameterless constructor, which sets no
-        /// BindingContext, so this one runs only when an argument is passed.
+        /// A bare new HomePage() resolves to the parameterless constructor, which chains to
+        /// this one with false.
         /// </summary>
         public HomePage(bool justRegistered = false)
         {
