@@ -59,6 +59,7 @@ namespace Dralenix.PassengerApp.Views.Account
                                     }
                                     else
                                     {
+                                        register = false;
                                         ((RegisterViewModel) BindingContext).IsBusy = false;
                                         
                                         Device.BeginInvokeOnMainThread(async () =>
