@@ -216,6 +216,8 @@ namespace Dralenix.PassengerApp.Views.Account
                 return;
 
             ViewModel.IsLoading = true;
+            try
+            {
 
             // The image is shrunk with DownSample(200) and re-encoded as JPEG before upload.
             // LoadStream takes a factory, so it is handed the already-open upload stream instead
@@ -256,6 +258,12 @@ namespace Dralenix.PassengerApp.Views.Account
                     await DisplayAlert("Photo Uploaded", "Photo upload succcessful. You can now continue with your purchase.", "OK");
                     await NavigationHelper.PaymentPage();
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                await App.Current.DisplayErrorMessage(Dralenix.App.Resources.ErrorResources.Error, ex.Message,
+                    "OK");
             }
             ViewModel.IsLoading = false;
         }
