@@ -36,20 +36,20 @@ namespace Dralenix.PassengerApp.Views.Company
         public RegionPage(IEnumerable<RegionModel> itemsList, bool registered)
         {
             Registered = registered;
+            region = App.Current.SettingsService.Region;
+            var viewModel = new ViewModels.RegionsViewModel();
             var p = ViewModels.RegionsViewModel.List(itemsList).ToList();
             foreach (var item in p)
             {
                 item.ItemSelected = region?.Id.ToString() == item.Id;
                 if (item.ItemSelected)
                 {
-                    ((ViewModels.RegionsViewModel) BindingContext).Selected = item;
+                    viewModel.Selected = item;
                 }
             }
 
-            BindingContext = new ViewModels.RegionsViewModel
-            {
-                Items = p.ToObservableCollection()
-            };
+            viewModel.Items = p.ToObservableCollection();
+            BindingContext = viewModel;
             InitializeComponent();
         }
         
