@@ -430,28 +430,32 @@ namespace Dralenix.PassengerApp.Views.Components
 
         async Task CloseCommandAsync(bool r)
         {
-            // The hide and the result are both posted to the main thread, hide first, so the
-            // overlay starts hiding before the awaiting caller resumes.
-            Device.BeginInvokeOnMainThread(() => {
+            // The dialog's task is taken at the tap, so a tap completes only the dialog it was
+            // made on, not one opened while the overlay was hiding.
+            var successTask = this.SuccessTask;
 
-                this.Backdrop(false);
+            // The hide and the result both run on the main thread, hide first, so the
+            // overlay is fully hidden before the awaiting caller resumes.
+            await Device.InvokeOnMainThreadAsync(async () => {
+
+                await this.Backdrop(false);
             });
 
-            if (this.SuccessTask != null && !this.SuccessTask.Task.IsCompleted)
+            if (successTask != null && !successTask.Task.IsCompleted)
             {
 
                 Device.BeginInvokeOnMainThread(() => {
                 
                     if (r)
                     {
-                        this.SuccessTask.SetResult(true);
+                        successTask.TrySetResult(true);
                     }
                     else
                     {
                         // Cancel faults the task instead of returning false, so a caller awaiting
                         // Confirm sees the "Cancelled" exception and must catch it to tell cancel
                         // from confirm.
-                        this.SuccessTask.SetException(new Exception("Cancelled"));
+                        successTask.TrySetException(new Exception("Cancelled"));
                     }
                 
                 });
