@@ -46,7 +46,15 @@ namespace Dralenix.PassengerApp.Views.Payments
 		{
 			// OnAppearing fires every time the page becomes visible, so a new link is requested
 			// each time.
-			GetManageToken();
+			GetManageToken().ContinueWith(t =>
+			{
+				var error = t.Exception;
+				Device.BeginInvokeOnMainThread(async () =>
+				{
+					ViewModel.IsLoading = false;
+					await App.Current.DisplayErrorMessage("Cannot Manage Payment Methods", "You cannot manage payment methods at this time. Please try again", "OK");
+				});
+			}, TaskContinuationOptions.OnlyOnFaulted);
 			base.OnAppearing();
 		}
 
