@@ -139,7 +139,9 @@ namespace Dralenix.PassengerApp.Views.Tickets
 				}
 			}
 			catch (Exception)
-			{ }
+			{
+				ViewModel.Prices = null;
+			}
 			finally
 			{
 				ViewModel.IsLoading = false;
