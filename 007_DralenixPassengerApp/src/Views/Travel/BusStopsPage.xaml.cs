@@ -40,6 +40,7 @@ namespace Dralenix.PassengerApp.Views.Travel
         public DisplayInfo mainDisplayInfo { get; set; }
         private BusStopListViewModel ViewModel => (BusStopListViewModel)BindingContext;
         bool isShowingPage = true;
+        int liveBusesTimerGeneration;
         public BusStopsPage()
         {
             Dralenix.App.Utils.Notifications.NextStopAlertEnabled = true;
@@ -178,6 +179,7 @@ namespace Dralenix.PassengerApp.Views.Travel
             MyMap.StartEnd = null;
             MyMap.Pins.Clear();
             isShowingPage = false;
+            liveBusesTimerGeneration++;
             MessagingCenter.Unsubscribe<App, NextStopResult>(this, "NextStop_Changed");
             MessagingCenter.Unsubscribe<App, BusStopDistanceModel>(this, "NextStop_Entered");
             MessagingCenter.Unsubscribe<App, BusStopDistanceModel>(this, "NextStop_Update_UI_Location");
@@ -351,7 +353,8 @@ namespace Dralenix.PassengerApp.Views.Travel
             // Device.StartTimer fires once here because the callback returns false. The timer is
             // set again only after GetLiveBuses finishes, so fetches never overlap and the real
             // gap is 15 seconds plus the fetch time. Once isShowingPage is false, nothing sets the
-            // timer again.
+            // timer again, and a chain started before the page last disappeared ends there too.
+            var generation = liveBusesTimerGeneration;
             Device.StartTimer(TimeSpan.FromSeconds(15), () =>
             {
                 Task.Factory.StartNew(async () =>
@@ -361,7 +364,7 @@ namespace Dralenix.PassengerApp.Views.Travel
                     {
                         // isShowingPage is read on the main thread, the same thread OnAppearing
                         // and OnDisappearing run on.
-                        if (isShowingPage)
+                        if (isShowingPage && generation == liveBusesTimerGeneration)
                         {
                             StartLiveBusesTimer();
                         }
