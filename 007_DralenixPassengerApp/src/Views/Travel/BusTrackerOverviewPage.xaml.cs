@@ -32,6 +32,7 @@ namespace Dralenix.PassengerApp.Views.Travel
         GeolocationRequest _GeoRequest;
         BusServicesViewModel ViewModel => (BusServicesViewModel)BindingContext;
         bool isShowingPage;
+        int liveBusesGeneration;
 
         /*
          * This avoids the bounds map jumping on data updates
@@ -76,6 +77,7 @@ namespace Dralenix.PassengerApp.Views.Travel
                 Menu.HighlightMenu("travel");
             });
 
+            liveBusesGeneration++;
             StartLiveBusesTimer();
             ItemList.HeightRequest = 0;
             
@@ -98,6 +100,7 @@ namespace Dralenix.PassengerApp.Views.Travel
             // Device.StartTimer runs the callback once here because it returns false; the next
             // tick is scheduled only after GetLiveData finishes, so a slow request never overlaps
             // the next one and ticks cannot pile up.
+            int generation = liveBusesGeneration;
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
                 // Load the data, then restart the timer
@@ -107,7 +110,7 @@ namespace Dralenix.PassengerApp.Views.Travel
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         // Only continue the timer whilst showing the page
-                        if (isShowingPage)
+                        if (isShowingPage && generation == liveBusesGeneration)
                             StartLiveBusesTimer();
                     });
                 });
