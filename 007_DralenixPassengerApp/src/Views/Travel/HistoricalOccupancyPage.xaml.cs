@@ -62,9 +62,12 @@ namespace Dralenix.PassengerApp.Views.Travel
 
         void DirectionChanged(object sender, PositionChangedEventArgs e)
         {
-            // This assumes the carousel already holds a DirectionItemViewModel; an empty or
-            // unloaded service makes this cast fail.
-            var waypoints = ((DirectionItemViewModel)carouselView.CurrentItem).Waypoints;
+            // The carousel may be empty or not yet loaded, in which case there is no
+            // direction to show.
+            var direction = carouselView.CurrentItem as DirectionItemViewModel;
+            if (direction == null)
+                return;
+            var waypoints = direction.Waypoints;
 
             Device.BeginInvokeOnMainThread(() =>
             {
