@@ -181,11 +181,12 @@ namespace Dralenix.PassengerApp.Views.Travel
 
                 try
                 {
-                    // Position is a task that may still be running or may have faulted; reading
-                    // Result blocks until it finishes and rethrows any failure, so a failed lookup
+                    // Position is a task that may still be running or may have faulted; awaiting
+                    // it waits without blocking and rethrows any failure, so a failed lookup
                     // only drops the bias and never stops autocomplete.
-                    locationBias = this.Position?.Result != null
-                        ? FormattableString.Invariant($"{this.Position.Result.Latitude},{this.Position.Result.Longitude}")
+                    Xamarin.Essentials.Location position = this.Position != null ? await this.Position : null;
+                    locationBias = position != null
+                        ? FormattableString.Invariant($"{position.Latitude},{position.Longitude}")
                         : null;
                 }
                 catch (Exception) { }
