@@ -39,6 +39,7 @@ namespace Dralenix.PassengerApp.Droid.CustomRenderers
 
             if (mapView != null)
             {
+                routeCoordinates = (mapView as BusTrackerMap)?.RouteCoordinates;
                 Control.GetMapAsync(this);
             }
         }
