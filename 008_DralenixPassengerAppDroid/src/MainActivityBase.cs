@@ -64,6 +64,14 @@ public class MainActivityBase : Xamarin.Forms.Platform.Android.FormsAppCompatAct
         System.Threading.Tasks.TaskScheduler.UnobservedTaskException += TaskSchedulerOnUnobservedTaskException;
     }
 
+    protected override void OnDestroy()
+    {
+        AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
+        AppDomain.CurrentDomain.UnhandledException -= CurrentDomainOnUnhandledException;
+        System.Threading.Tasks.TaskScheduler.UnobservedTaskException -= TaskSchedulerOnUnobservedTaskException;
+        base.OnDestroy();
+    }
+
     protected override void OnStart()
     {
         base.OnStart();
