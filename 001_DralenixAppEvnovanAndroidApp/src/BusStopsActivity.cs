@@ -502,7 +502,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                             Name = stop.Name,
                             AtcoCode = stop.AtcoCode,
                             StopBearing = stop.Bearing,
-                            Coords = new LatitudeLongitude { Latitude = stop.Latitude.ToString(), Longitude = stop.Longitude.ToString() },
+                            Coords = new LatitudeLongitude { Latitude = stop.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture), Longitude = stop.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) },
                             StopIndicator = stop.Indicator
                         }));
             }
@@ -516,7 +516,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                             Name = stop.Name,
                             AtcoCode = stop.AtcoCode,
                             StopBearing = stop.Bearing,
-                            Coords = new LatitudeLongitude { Latitude = stop.Latitude.ToString(), Longitude = stop.Longitude.ToString() },
+                            Coords = new LatitudeLongitude { Latitude = stop.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture), Longitude = stop.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) },
                             StopIndicator = stop.Indicator
                         }));
             }

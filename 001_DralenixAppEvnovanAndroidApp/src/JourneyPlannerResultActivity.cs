@@ -259,8 +259,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
                             Name = "Current Location",
                             Coords = new Services.Models.Api.Response.LatitudeLongitude
                             {
-                                Latitude = AppService._currentLocation.Latitude.ToString(),
-                                Longitude = AppService._currentLocation.Longitude.ToString()
+                                Latitude = AppService._currentLocation.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                Longitude = AppService._currentLocation.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture)
                             },
                             Type = PlaceLocation
                         });

@@ -292,7 +292,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                             markers = new List<Marker>();
                             foreach (var item in result)
                             {
-                                var latLng = new LatLng(Double.Parse(item.Latitude), Double.Parse(item.Longitude));
+                                var latLng = new LatLng(Double.Parse(item.Latitude, System.Globalization.CultureInfo.InvariantCulture), Double.Parse(item.Longitude, System.Globalization.CultureInfo.InvariantCulture));
                                 MarkerOptions markerOpt1 = new MarkerOptions().SetPosition(latLng).SetIcon(BitmapDescriptorFactory.FromResource(Resource.Drawable.map_marker_bus_current_location));
                                 // The running index z becomes the title; Map_MarkerClick parses it
                                 // back into an int.
@@ -339,7 +339,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 // Zoom in to at least level 12, but keep the current zoom if the user is already
                 // closer. For example, at zoom 15 the camera only recentres, and at zoom 9 it goes
                 // in to 12.
-                CameraUpdate cameraUpdate = CameraUpdateFactory.NewLatLngZoom(new LatLng(Convert.ToDouble(selectedItem.Latitude), Convert.ToDouble(selectedItem.Longitude)), zoomLevel < map.CameraPosition.Zoom ? map.CameraPosition.Zoom : zoomLevel);
+                CameraUpdate cameraUpdate = CameraUpdateFactory.NewLatLngZoom(new LatLng(Convert.ToDouble(selectedItem.Latitude, System.Globalization.CultureInfo.InvariantCulture), Convert.ToDouble(selectedItem.Longitude, System.Globalization.CultureInfo.InvariantCulture)), zoomLevel < map.CameraPosition.Zoom ? map.CameraPosition.Zoom : zoomLevel);
                 if (map != null)
                 {
                     map.MoveCamera(cameraUpdate);

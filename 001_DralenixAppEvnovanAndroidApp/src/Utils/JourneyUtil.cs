@@ -67,8 +67,8 @@ namespace Dralenix.App.Evnovan.AndroidApp.Utils
 			{
 				AtcoCode = stop.AtcoCode,
 				Name = stop.Name,
-				Latitude = stop.Latitude.ToString(),
-				Longitude = stop.Longitude.ToString(),
+				Latitude = stop.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture),
+				Longitude = stop.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture),
 				Locality = stop.Locality,
 				Indicator = stop.Indicator,
 				Bearing = stop.Bearing

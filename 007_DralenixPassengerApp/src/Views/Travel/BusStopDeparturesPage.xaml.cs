@@ -122,7 +122,7 @@ namespace Dralenix.PassengerApp.Views.Travel
         {
             try
             {
-                BusStopListModel departures = await App.Current.NextStopApiService.StopsNearbyAsync(ThisStop.Position.Latitude.ToString(), ThisStop.Position.Longitude.ToString(), false, 5);
+                BusStopListModel departures = await App.Current.NextStopApiService.StopsNearbyAsync(ThisStop.Position.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture), ThisStop.Position.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture), false, 5);
 
                 if (departures.Items.Any())
                 {
