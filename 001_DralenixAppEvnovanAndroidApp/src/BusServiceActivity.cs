@@ -48,6 +48,11 @@ namespace Dralenix.App.Evnovan.AndroidApp
 			InitializeLoading();
             StartInit();
 		}
+		protected override void OnDestroy()
+		{
+			AppDomain.CurrentDomain.UnhandledException -= GlobalError;
+			base.OnDestroy();
+		}
 		private void InitializeLoading()
 		{
 			loading = ProgressDialog.Show(this, "Please wait...", "Loading...", true);
