@@ -85,12 +85,15 @@ namespace Dralenix.App.ViewModels.Travel
         /// LastRefreshed is set when the timer starts, the tick at 18 s is the first to report
         /// true, because 15 s is not greater than 15.
         /// </summary>
+        int timerGeneration;
         public void StartTimer()
         {
             IsTimerRunning = true;
+            var generation = ++timerGeneration;
 
-            // Each call starts another timer. All running timers stop once IsTimerRunning is
-            // false, because the callback's return value decides whether it repeats.
+            // Each call starts another timer, and ends the one started before it. All running
+            // timers stop once IsTimerRunning is false, because the callback's return value
+            // decides whether it repeats.
             Device.StartTimer(new TimeSpan(0, 0, 3), () =>
             {
                 // If LastRefreshed was never set it is DateTime.MinValue, so the first tick
@@ -99,7 +102,7 @@ namespace Dralenix.App.ViewModels.Travel
                 RaisePropertyChanged(() => NeedsFrefreshing);
                 RaisePropertyChanged(() => LastRefreshed);
 
-                return IsTimerRunning;
+                return IsTimerRunning && generation == timerGeneration;
             });
         }
 
