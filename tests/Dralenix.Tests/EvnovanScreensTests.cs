@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Android.App;
@@ -224,8 +225,24 @@ namespace Dralenix.Tests
             NoCrash();
         }
 
-        [Fact]
-        public void JourneyPlannerFindsABusFromASuggestedPlaceToAPlaceSearchedAndShowsItsDetailAndMap()
+        [Theory]
+        [InlineData("en-GB")]
+        [InlineData("fr-FR")]
+        public void JourneyPlannerFindsABusFromASuggestedPlaceToAPlaceSearchedAndShowsItsDetailAndMap(string culture)
+        {
+            var before = AndroidDevice.Run(() => CultureInfo.CurrentCulture);
+            AndroidDevice.Run(() => CultureInfo.CurrentCulture = new CultureInfo(culture));
+            try
+            {
+                FindABusOnTheJourneyPlanner();
+            }
+            finally
+            {
+                AndroidDevice.Run(() => CultureInfo.CurrentCulture = before);
+            }
+        }
+
+        void FindABusOnTheJourneyPlanner()
         {
             var line = Seed("services.json").Single(s => (string)s["NOC"] == EvnovanNoc);
             var route = line["Routes"].Single(r => (string)r["Direction"] == "Inbound");
