@@ -300,14 +300,15 @@ namespace Dralenix.Tests
             var page = Open(() => new ChangePasswordPage());
             string Told() => Model<GenericTextViewModel>(Top())?.Message;
 
-            foreach (var (old, told) in new[] { ("wrong-pass", "Your password has not been changed. Please check it is secure enough"), ("secret-pass", "Your password has successfully changed") })
+            foreach (var (old, confirm, told) in new[] { ("secret-pass", "second-pasz", "Your new passwords need to match"),
+                ("wrong-pass", "second-pass", "Your password has not been changed. Please check it is secure enough"), ("secret-pass", "second-pass", "Your password has successfully changed") })
             {
                 AndroidDevice.Run(() =>
                 {
                     var form = (ChangePasswordViewModel)page.BindingContext;
                     form.OldPassword = old;
                     form.NewPassword = "second-pass";
-                    page.FindByName<Entry>("PasswordConfirm").Text = "second-pass";
+                    page.FindByName<Entry>("PasswordConfirm").Text = confirm;
                 });
                 Tap("Change password");
                 Assert.True(AndroidDevice.WaitFor(() => Told() == told));
