@@ -278,9 +278,7 @@ namespace Dralenix.NextStop
 
                     if (nextStop != null)
                     {
-                        // Despite its name, this is the length of the leg from the current stop to
-                        // the next stop.
-                        var distPreviousCurrentStops = DistanceUtil.calculateDistance(currStop.Lat, currStop.Lon, nextStop.Lat, nextStop.Lon);
+                        var distBetweenCurrentAndNextStops = DistanceUtil.calculateDistance(currStop.Lat, currStop.Lon, nextStop.Lat, nextStop.Lon);
 
                         var distCurrentNextStop = DistanceUtil.calculateDistance(currentLat, currentLon, nextStop.Lat, nextStop.Lon);
                         var distCurrentStop = DistanceUtil.calculateDistance(currentLat, currentLon, currStop.Lat, currStop.Lon);
@@ -297,7 +295,7 @@ namespace Dralenix.NextStop
                             {
                                 canMoveToNextStop = true;
                             }
-                            else if (distCurrentStop > (distPreviousCurrentStops * AmountToDetermineGoingTheWrongWay))
+                            else if (distCurrentStop > (distBetweenCurrentAndNextStops * AmountToDetermineGoingTheWrongWay))
                             {
                                 // If no stop is within range, closestStop stays at -1 and the
                                 // service drops back to its unstarted state.
@@ -315,7 +313,7 @@ namespace Dralenix.NextStop
                         // DistanceAfterCurrentStopBeforeAnnouncingNextStop closer to the next stop
                         // than the current stop is. With a 300 m leg and a 30 m threshold, it
                         // advances once it is under 270 m from the next stop.
-                        if (canMoveToNextStop && (distPreviousCurrentStops - distCurrentNextStop) > DistanceAfterCurrentStopBeforeAnnouncingNextStop)
+                        if (canMoveToNextStop && (distBetweenCurrentAndNextStops - distCurrentNextStop) > DistanceAfterCurrentStopBeforeAnnouncingNextStop)
                         {
                             if (!circular)
                             {
@@ -326,7 +324,7 @@ namespace Dralenix.NextStop
                                 changed = true;
                                 annouceChange = true;
                             }
-                            else if ((distPreviousCurrentStops - distCurrentNextStop) > DistanceAfterCurrentStopBeforeAnnouncingNextStopWhenCircular)
+                            else if ((distBetweenCurrentAndNextStops - distCurrentNextStop) > DistanceAfterCurrentStopBeforeAnnouncingNextStopWhenCircular)
                             {
                                 // A loop wrap moves to index 1 but does not set changed, so no
                                 // event is raised for it.
@@ -336,7 +334,7 @@ namespace Dralenix.NextStop
                                 canMoveToNextStop = false;
                             }
                         }
-                        else if (distCurrentStop > (distPreviousCurrentStops * AmountToDetermineGoingTheWrongWay))
+                        else if (distCurrentStop > (distBetweenCurrentAndNextStops * AmountToDetermineGoingTheWrongWay))
                         {
                             SetClostestStop(BusStops, currentLat, currentLon, ref bestDist, ref closestStop);
 
