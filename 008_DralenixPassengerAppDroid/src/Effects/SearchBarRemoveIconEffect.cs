@@ -19,8 +19,8 @@ namespace Dralenix.PassengerApp.Droid.Effects
             Context context = global::Android.App.Application.Context;
 
             var searchView = Control as SearchView;
-            int searchCloseIconId = context.Resources.GetIdentifier("android:id/search_mag_icon", null, null);
-            ImageView magImage = searchView.FindViewById<ImageView>(searchCloseIconId);
+            int searchMagIconId = context.Resources.GetIdentifier("android:id/search_mag_icon", null, null);
+            ImageView magImage = searchView.FindViewById<ImageView>(searchMagIconId);
             // Clearing the drawable alone leaves its space behind, so the size is also set to zero
             // below.
             magImage.SetImageDrawable(null);

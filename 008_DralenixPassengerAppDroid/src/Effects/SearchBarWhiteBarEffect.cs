@@ -19,15 +19,14 @@ namespace Dralenix.PassengerApp.Droid.Effects
             Context context = global::Android.App.Application.Context;
 
             var searchView = Control as SearchView;
-            // Looks up the search text field by its framework ID. The variable name does not match
-            // the view it finds.
-            int searchCloseButtonId = context.Resources.GetIdentifier("android:id/search_src_text", null, null);
-            EditText searchEditText = searchView.FindViewById<EditText>(searchCloseButtonId);
+            // Looks up the search text field by its framework ID.
+            int searchTextId = context.Resources.GetIdentifier("android:id/search_src_text", null, null);
+            EditText searchEditText = searchView.FindViewById<EditText>(searchTextId);
             searchEditText.SetBackgroundColor(Color.White.ToAndroid());
-            int searchCloseIconId = context.Resources.GetIdentifier("android:id/search_plate", null, null);
-            Android.Views.View searchCloseIcon = searchView.FindViewById(searchCloseIconId);
+            int searchPlateId = context.Resources.GetIdentifier("android:id/search_plate", null, null);
+            Android.Views.View searchPlate = searchView.FindViewById(searchPlateId);
             // Making the search plate transparent removes the underline drawn below the text.
-            searchCloseIcon.SetBackgroundColor(Android.Graphics.Color.Transparent);
+            searchPlate.SetBackgroundColor(Android.Graphics.Color.Transparent);
         }
 
         protected override void OnDetached()
