@@ -34,7 +34,6 @@ namespace Dralenix.PassengerApp.Droid.CustomRenderers
         {
             base.OnElementChanged(e);
 
-            var oldMapView = e.OldElement;
             var mapView = e.NewElement;
 
             if (mapView != null)
@@ -54,11 +53,11 @@ namespace Dralenix.PassengerApp.Droid.CustomRenderers
             }
 
             // The cast needs this renderer to be used only for BusTrackerMap elements.
-            var l = (BusTrackerMap)Element;
+            var busTrackerMap = (BusTrackerMap)Element;
 
             if (e.PropertyName == BusTrackerMap.RouteCoordinatesProperty.PropertyName)
             {
-                routeCoordinates = l.RouteCoordinates;
+                routeCoordinates = busTrackerMap.RouteCoordinates;
                 DrawRouteCoordinates();
             }
 
@@ -72,10 +71,10 @@ namespace Dralenix.PassengerApp.Droid.CustomRenderers
 
         private void NativeMap_CameraIdle(object sender, EventArgs e)
         {
-            BusTrackerMap l = (BusTrackerMap)Element;
+            BusTrackerMap busTrackerMap = (BusTrackerMap)Element;
 
             // Scrolls by the offset in screen pixels from where the camera stopped.
-            NativeMap.AnimateCamera(CameraUpdateFactory.ScrollBy(l.OffsetCentre.Item1, l.OffsetCentre.Item2));
+            NativeMap.AnimateCamera(CameraUpdateFactory.ScrollBy(busTrackerMap.OffsetCentre.Item1, busTrackerMap.OffsetCentre.Item2));
             NativeMap.CameraIdle -= NativeMap_CameraIdle;
         }
 

@@ -109,12 +109,12 @@ namespace Dralenix.PassengerApp.Droid.Services
 
         internal static async Task<String> GetToken()
         {
-            var tcs = new FirebaseListener();
+            var listener = new FirebaseListener();
 
             // The listener is attached before the await, so the result is caught even if the task
             // has already finished.
-            await FirebaseMessaging.Instance.GetToken().AddOnCompleteListener(tcs);
-            var result = await tcs.GetToken();
+            await FirebaseMessaging.Instance.GetToken().AddOnCompleteListener(listener);
+            var result = await listener.GetToken();
             Log.Debug(TAG, "FCM push token:'" + result + "'");
             return result;
         }
