@@ -570,8 +570,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 if (map != null)
                 {
                     int id = 0;
-                    bool addStartEndMarkers = map != null;
-                    if (addStartEndMarkers)
+                    if (map != null)
                     {
 
                         RunOnUiThread(() =>

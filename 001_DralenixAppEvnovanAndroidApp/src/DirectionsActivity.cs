@@ -235,8 +235,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             readyClass.MapReadyAction += delegate (GoogleMap googleMap)
             {
                 direction_map = googleMap;
-                var hasMap = direction_map != null;
-                if (hasMap)
+                if (direction_map != null)
                 {
                     RunOnUiThread(() =>
                     {

@@ -275,8 +275,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             ready.MapReadyAction += delegate (GoogleMap googleMap)
             {
                 map = googleMap;
-                bool mapReady = map != null;
-                if (mapReady)
+                if (map != null)
                 {
                     RunOnUiThread(() =>
                     {
