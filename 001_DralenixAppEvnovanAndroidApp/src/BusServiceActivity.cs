@@ -67,7 +67,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
         {
             InitBack();
             rl_1 = FindViewById<LinearLayout>(Resource.Id.include_footer);
-            InitBottomBar(rl_1, 0);
+            InitBottomBar(rl_1, (int)Pages.NONE);
 
             ll_defaultList = FindViewById<LinearLayout>(Resource.Id.busServicesDefaultList);
 

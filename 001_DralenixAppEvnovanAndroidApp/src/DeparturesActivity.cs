@@ -124,7 +124,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             InitBack();
 
             rl_1 = FindViewById<LinearLayout>(Resource.Id.include_bottom_bar);
-            InitBottomBar(rl_1, 0);
+            InitBottomBar(rl_1, (int)Pages.NONE);
 
             ll_defaultList = FindViewById<LinearLayout>(Resource.Id.ll_defaultList);
             InitializeList();

@@ -136,7 +136,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 				ll_saved_tab.Visibility = ViewStates.Gone;
 
 				rl_1 = FindViewById<LinearLayout> (Resource.Id.rl_1);
-				InitBottomBar (rl_1, 4);
+				InitBottomBar (rl_1, (int)Pages.Favourites);
 			});
 		}
 

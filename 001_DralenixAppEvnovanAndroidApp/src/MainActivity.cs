@@ -862,7 +862,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     UpdateMenuDetails();
 
                     rl_1 = FindViewById<LinearLayout>(Resource.Id.linearLayout1);
-                    InitBottomBar(rl_1, 1);
+                    InitBottomBar(rl_1, (int)Pages.Home);
 
                 });
             }

@@ -115,7 +115,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
         {
             RunOnUiThread(() => {
                 rl_1 = FindViewById<LinearLayout>(Resource.Id.rl_1);
-                InitBottomBar(rl_1, 0);
+                InitBottomBar(rl_1, (int)Pages.NONE);
             });
             InitializeDisplay();
         }

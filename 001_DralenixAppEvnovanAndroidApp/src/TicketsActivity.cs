@@ -102,7 +102,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 TextView header = FindViewById<TextView>(Resource.Id.txt_section_header);
                 header.Text = "All tickets & fares";
                 rl_1 = FindViewById<LinearLayout>(Resource.Id.rl_1);
-                InitBottomBar(rl_1, 0);
+                InitBottomBar(rl_1, (int)Pages.NONE);
             });
             ll_defaultList = FindViewById<LinearLayout>(Resource.Id.ll_defaultList);
             InitializeList();
