@@ -52,7 +52,7 @@ namespace Dralenix.App.Evnovan.AndroidApp.Service
                             // The recent list holds at most ten entries. When a new line arrives
                             // at ten, the entry with the earliest DateAdded is dropped first, so
                             // the count stays at ten after the add.
-                            if (service_list.Count >= 10)
+                            if (service_list.Count >= Constants.AppLimit.RecentRoutes)
                             {
                                 // If several entries share the earliest DateAdded, only the first
                                 // of them in list order is removed.
@@ -116,7 +116,7 @@ namespace Dralenix.App.Evnovan.AndroidApp.Service
                         // The recent-stops list is capped at ten, like the services list. The
                         // earliest DateAdded is evicted before the eleventh distinct stop is
                         // added.
-                        if (place_list.Count >= 10)
+                        if (place_list.Count >= Constants.AppLimit.RecentStops)
                         {
                             var oldest = place_list.OrderBy(x => x.DateAdded).FirstOrDefault();
 
