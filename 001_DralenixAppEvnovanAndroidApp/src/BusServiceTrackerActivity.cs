@@ -211,7 +211,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
                         // Fallback centre for the first camera move; zoom level 8 shows a regional
                         // view.
-                        var defaultLocation = new LatLng(51.377736, -0.475099);
+                        var defaultLocation = new LatLng(Constants.DraleNix.DefaultLatitude, Constants.DraleNix.DefaultLongitude);
                         var location = PlotMyLocation(defaultLocation);
                         var camera = CameraUpdateFactory.NewLatLngZoom(location, 8);
 

@@ -147,7 +147,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                         map.MapClick += Map_MapClick;
 
                         //default location in case not found
-                        LatLng defaultLocation = new LatLng(51.377736, -0.475099);
+                        LatLng defaultLocation = new LatLng(Constants.DraleNix.DefaultLatitude, Constants.DraleNix.DefaultLongitude);
 
                         //zoom the map to the plotted location
                         LatLng focus = PlotMyLocation(defaultLocation);
@@ -217,7 +217,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             DraleNixService service = new DraleNixService("https://api.bustracker.example", "YOUR_API_KEY");
             // Coordinates go out as strings from ToString, so their format follows the current
             // culture.
-            ResultWithResponseModel<List<LiveBusInfoModel>> result = AppService.HasLocation ? await service.LiveBuses(AppService._currentLocation.Latitude.ToString(), AppService._currentLocation.Longitude.ToString(), string.Empty, "km") : await service.LiveBuses(51.377736.ToString(), (-0.475099).ToString(), string.Empty, "km");
+            ResultWithResponseModel<List<LiveBusInfoModel>> result = AppService.HasLocation ? await service.LiveBuses(AppService._currentLocation.Latitude.ToString(), AppService._currentLocation.Longitude.ToString(), string.Empty, "km") : await service.LiveBuses(Constants.DraleNix.DefaultLatitude.ToString(), Constants.DraleNix.DefaultLongitude.ToString(), string.Empty, "km");
 
             if (result.Success)
             {
@@ -475,7 +475,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             try
             {
                 DraleNixService service = new DraleNixService("https://api.bustracker.example", "YOUR_API_KEY");
-                ResultWithResponseModel<List<LiveBusInfoModel>> result = AppService.HasLocation ? await service.LiveBuses(AppService._currentLocation.Latitude.ToString(), AppService._currentLocation.Longitude.ToString(), string.Empty, "km") : await service.LiveBuses(51.377736.ToString(), (-0.475099).ToString(), string.Empty, "km");
+                ResultWithResponseModel<List<LiveBusInfoModel>> result = AppService.HasLocation ? await service.LiveBuses(AppService._currentLocation.Latitude.ToString(), AppService._currentLocation.Longitude.ToString(), string.Empty, "km") : await service.LiveBuses(Constants.DraleNix.DefaultLatitude.ToString(), Constants.DraleNix.DefaultLongitude.ToString(), string.Empty, "km");
                 if (result.Success)
                 {
                     liveBuses = result.Result;
@@ -821,8 +821,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
         /// </summary>
         private void WalkingDirections(string latitude, string longitude)
         {
-            string originLatitude = AppService.HasLocation ? AppService._currentLocation.Latitude.ToString() : 51.377736.ToString();
-            string originLongitude = AppService.HasLocation ? AppService._currentLocation.Longitude.ToString() : (-0.475099).ToString();
+            string originLatitude = AppService.HasLocation ? AppService._currentLocation.Latitude.ToString() : Constants.DraleNix.DefaultLatitude.ToString();
+            string originLongitude = AppService.HasLocation ? AppService._currentLocation.Longitude.ToString() : Constants.DraleNix.DefaultLongitude.ToString();
 
             Intent routeActivity = new Intent(this, typeof(DirectionsActivity));
 

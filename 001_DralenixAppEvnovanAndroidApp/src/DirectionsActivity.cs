@@ -102,7 +102,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                         direction_map.MapType = GoogleMap.MapTypeNormal;
                         // This is the fallback camera target, shown at zoom 8 before any route is
                         // drawn.
-                        LatLng defaultLocation = new LatLng(51.377736, -0.475099);
+                        LatLng defaultLocation = new LatLng(Constants.DraleNix.DefaultLatitude, Constants.DraleNix.DefaultLongitude);
                         LatLng location = PlotMyLocation(defaultLocation);
                         CameraUpdate cameraUpdate = CameraUpdateFactory.NewLatLngZoom(location, 8);
                         if (direction_map != null)
@@ -322,7 +322,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     if (direction_map != null && direction_map != null)
                     {
                         direction_map.MapType = GoogleMap.MapTypeNormal;
-                        LatLng defaultLocation = new LatLng(51.377736, -0.475099);
+                        LatLng defaultLocation = new LatLng(Constants.DraleNix.DefaultLatitude, Constants.DraleNix.DefaultLongitude);
                         LatLng location = PlotMyLocation(defaultLocation);
                         CameraUpdate cameraUpdate = CameraUpdateFactory.NewLatLngZoom(location, 8);
                         if (direction_map != null)

@@ -103,7 +103,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                         map.UiSettings.CompassEnabled = false;
 
                         // Fixed default centre, shown at zoom 4 before the stop markers arrive.
-                        var surreyCoords = new LatLng(51.377736, -0.475099);
+                        var surreyCoords = new LatLng(Constants.DraleNix.DefaultLatitude, Constants.DraleNix.DefaultLongitude);
                         var location = PlotMyLocation(surreyCoords);
                         ZoomMapsToLocation(location, map, 4);
 

@@ -247,7 +247,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
                         // This fixed point is only the starting view at zoom level 4, used until a
                         // current location is known.
-                        var cLocation = new Android.Gms.Maps.Model.LatLng(51.377736, -0.475099);
+                        var cLocation = new Android.Gms.Maps.Model.LatLng(Constants.DraleNix.DefaultLatitude, Constants.DraleNix.DefaultLongitude);
                         var current = PlotMyLocation(cLocation);
 
                         ZoomMapsToLocation(current, map, 4);

@@ -137,7 +137,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
                         // Fixed start point for the first camera move. It goes through
                         // PlotMyLocation, which also turns on the my-location layer.
-                        var latLng = new LatLng(51.377736, -0.475099);
+                        var latLng = new LatLng(Constants.DraleNix.DefaultLatitude, Constants.DraleNix.DefaultLongitude);
                         var myLocation = PlotMyLocation(latLng);
 
                         // Zoom to current location
