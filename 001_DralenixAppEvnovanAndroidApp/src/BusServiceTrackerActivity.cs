@@ -695,8 +695,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
         public async void OnClick(View v)
         {
-            TextView txtSOr = (TextView)v.FindViewById(Resource.Id.txt_latitude);
-            TextView txtDes = (TextView)v.FindViewById(Resource.Id.txt_longitude);
+            TextView txtLatitude = (TextView)v.FindViewById(Resource.Id.txt_latitude);
+            TextView txtLongitude = (TextView)v.FindViewById(Resource.Id.txt_longitude);
         }
 
 

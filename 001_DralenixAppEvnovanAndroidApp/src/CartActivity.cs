@@ -177,10 +177,10 @@ namespace Dralenix.App.Evnovan.AndroidApp
             tv_validity.SetText(item.Name, TextView.BufferType.Normal);
             TextView tv_name = (TextView)view.FindViewById(Resource.Id.tv_name);
             tv_name.SetText(item.Type, TextView.BufferType.Normal);
-            TextView tv_order_id = (TextView)view.FindViewById(Resource.Id.tv_price);
-            tv_order_id.SetText(StringHelper.ToCurrency(item.Price), TextView.BufferType.Normal);
-            TextView tv_date = (TextView)view.FindViewById(Resource.Id.tv_quantity);
-            tv_date.SetText(string.Format("{0}", item.Quantity), TextView.BufferType.Normal);
+            TextView tv_price = (TextView)view.FindViewById(Resource.Id.tv_price);
+            tv_price.SetText(StringHelper.ToCurrency(item.Price), TextView.BufferType.Normal);
+            TextView tv_quantity = (TextView)view.FindViewById(Resource.Id.tv_quantity);
+            tv_quantity.SetText(string.Format("{0}", item.Quantity), TextView.BufferType.Normal);
             var ll_color = view.FindViewById<LinearLayout>(Resource.Id.ll_icon_view);
             if (!string.IsNullOrEmpty(item.Image))
             {

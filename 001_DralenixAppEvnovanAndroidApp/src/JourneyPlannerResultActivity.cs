@@ -760,13 +760,12 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
                             if (search.EndWalkDetails == null || search.EndWalkDetails.WalkInMinutes < 2)
                             {
-                                // The end2 and end1 views are both hidden here, so the swapped
-                                // names do not change the result.
-                                var indicator_end1 = view.FindViewById<ImageView>(Resource.Id.indicator_end2);
-                                indicator_end1.Visibility = ViewStates.Gone;
-
-                                var indicator_end2 = view.FindViewById<ImageView>(Resource.Id.indicator_end1);
+                                // The end2 and end1 views are both hidden here.
+                                var indicator_end2 = view.FindViewById<ImageView>(Resource.Id.indicator_end2);
                                 indicator_end2.Visibility = ViewStates.Gone;
+
+                                var indicator_end1 = view.FindViewById<ImageView>(Resource.Id.indicator_end1);
+                                indicator_end1.Visibility = ViewStates.Gone;
                             }
 
                             var startBusLine1 = view.FindViewById<TextView>(Resource.Id.out_bus_linename1);

@@ -401,11 +401,11 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 txtDestination.SetText(destination, TextView.BufferType.Normal);
                 destinationLayout.Visibility = ViewStates.Visible;
             }
-            TextView txtStopCode = (TextView)view.FindViewById(Resource.Id.txt_latitude);
-            txtStopCode.SetText(item.Latitude, TextView.BufferType.Normal);
+            TextView txtLatitude = (TextView)view.FindViewById(Resource.Id.txt_latitude);
+            txtLatitude.SetText(item.Latitude, TextView.BufferType.Normal);
 
-            TextView txtBusStopIndicator = (TextView)view.FindViewById(Resource.Id.txt_longitude);
-            txtBusStopIndicator.SetText(item.Longitude, TextView.BufferType.Normal);
+            TextView txtLongitude = (TextView)view.FindViewById(Resource.Id.txt_longitude);
+            txtLongitude.SetText(item.Longitude, TextView.BufferType.Normal);
 
             var img_walk = view.FindViewById<ImageView>(Resource.Id.img_walk);
             view.Clickable = true;
@@ -572,11 +572,11 @@ namespace Dralenix.App.Evnovan.AndroidApp
                 destinationLayout.Visibility = ViewStates.Visible;
             }
 
-            TextView txtStopCode = (TextView)view.FindViewById(Resource.Id.txt_latitude);
-            txtStopCode.SetText(item.Latitude, TextView.BufferType.Normal);
+            TextView txtLatitude = (TextView)view.FindViewById(Resource.Id.txt_latitude);
+            txtLatitude.SetText(item.Latitude, TextView.BufferType.Normal);
 
-            TextView txtBusStopIndicator = (TextView)view.FindViewById(Resource.Id.txt_longitude);
-            txtBusStopIndicator.SetText(item.Longitude, TextView.BufferType.Normal);
+            TextView txtLongitude = (TextView)view.FindViewById(Resource.Id.txt_longitude);
+            txtLongitude.SetText(item.Longitude, TextView.BufferType.Normal);
 
             if (clickable)
             {
