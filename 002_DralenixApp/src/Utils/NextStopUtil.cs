@@ -20,7 +20,7 @@ namespace Dralenix.App.Utils
 
             // True only when the stop at the new position differs by name from the one last
             // spoken.
-            var where = false;
+            var stopChanged = false;
 
             // Starts from the stop already spoken, so an unchanged stop carries the same name back
             // to the caller.
@@ -35,7 +35,7 @@ namespace Dralenix.App.Utils
             // treated as no change and are not announced again.
             if (currentlySpokenStop != model.Name)
             {
-                where = true;
+                stopChanged = true;
                 result.CurrentlySpokenStop = model.Name;
             }
 
@@ -46,7 +46,7 @@ namespace Dralenix.App.Utils
 
             // Announces only when the event asks for it and the stop has actually changed; either
             // one alone is not enough.
-            result.AnounceMe = e.AnnounceChange && where;
+            result.AnounceMe = e.AnnounceChange && stopChanged;
 
             return result;
         }
@@ -55,12 +55,12 @@ namespace Dralenix.App.Utils
         /// Builds view models from a sample route, marking the first stop as start and the last as
         /// end.
         /// </summary>
-        public static List<BusStopViewModel> DummyData(bool fake2 = false)
+        public static List<BusStopViewModel> DummyData(bool nearFenmenix = false)
         {
             List<BusStopViewModel> busStopViewModels = new List<BusStopViewModel>();
 
             // The default is the office route; passing true switches to the other sample list.
-            List<BusStopModel> busStops = fake2 ? TestData.GetBusStopModelsNearFenmenix : TestData.GetBusStopModelsAroundOffice;
+            List<BusStopModel> busStops = nearFenmenix ? TestData.GetBusStopModelsNearFenmenix : TestData.GetBusStopModelsAroundOffice;
 
             for (int i = 0; i < busStops.Count; i++)
             {
