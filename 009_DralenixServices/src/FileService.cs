@@ -30,9 +30,9 @@ namespace Dralenix.Services
         /// <summary>
         /// Creates the file or replaces all its text.
         /// </summary>
-        public static void Overwrite(string filename, string currentService)
+        public static void Overwrite(string filename, string text)
         {
-            File.WriteAllText(filename, currentService);
+            File.WriteAllText(filename, text);
         }
 
         private static string TamperWithFileName(string filename)
