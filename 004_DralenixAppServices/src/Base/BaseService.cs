@@ -138,15 +138,15 @@ namespace Dralenix.App.Services.Base
 
             if(userAgents!=null && userAgents.Count>0)
             {
-                foreach (var postTitle in userAgents)
+                foreach (var userAgent in userAgents)
                 {
                     try
                     {
                         // Spaces are removed from the key because a product token cannot contain
                         // them. An entry that is still invalid, such as a value with a space, is
                         // skipped without failing the request.
-                        var pting = new ProductInfoHeaderValue(new ProductHeaderValue(postTitle.Key.Replace(" ",""), postTitle.Value));
-                        client.DefaultRequestHeaders.UserAgent.Add(pting);
+                        var productInfo = new ProductInfoHeaderValue(new ProductHeaderValue(userAgent.Key.Replace(" ",""), userAgent.Value));
+                        client.DefaultRequestHeaders.UserAgent.Add(productInfo);
                     }
                     catch { }
                 }
