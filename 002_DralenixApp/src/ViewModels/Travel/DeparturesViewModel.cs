@@ -33,7 +33,6 @@ namespace Dralenix.App.ViewModels.Travel
             // first, as Where throws on null.
             get
             {
-                var Direction = this.Direction;
                 if (Service == null)
                     return this._Departures;
 
