@@ -218,13 +218,13 @@ namespace Dralenix.App.ViewModels.Tickets
 			SearchString = query;
 		}
 
-		public void SetTicketsValues(TicketsConfigurationModel ticketTask)
+		public void SetTicketsValues(TicketsConfigurationModel ticketsConfiguration)
 		{
 			// Runs on the UI thread because the setters raise property-changed events bound to the
 			// view.
 			Device.BeginInvokeOnMainThread(() =>
 			{
-				var tsModels = ticketTask.Objects;
+				var tsModels = ticketsConfiguration.Objects;
 
 				var tsvms = new List<TicketViewModel>();
 				// Each model may expand into several view models; they are flattened into one list
