@@ -73,9 +73,9 @@ namespace MSAL
             {
                 // Only the first cached account is tried; with none cached the silent call cannot
                 // succeed and falls through to interactive login.
-                var accounts = (await _pca.GetAccountsAsync()).FirstOrDefault();
+                var account = (await _pca.GetAccountsAsync()).FirstOrDefault();
 
-                authResult = await _pca.AcquireTokenSilent(Scopes, accounts).ExecuteAsync();
+                authResult = await _pca.AcquireTokenSilent(Scopes, account).ExecuteAsync();
 
                 // The token is stored before returning, so later reads of "AccessToken" see the
                 // newest token.
