@@ -108,7 +108,7 @@ namespace Dralenix.App.Services.NextStopApi
         {
             try
             {
-                var rep = await baseUrl
+                var response = await baseUrl
                     .AppendPathSegment("api/v1/contact/requestPickUp")
                     .WithOAuthBearerToken(authToken)
                     .WithHeader("identifier", appIdentifier).AddBHAnalytics(BHAnalytics)
@@ -122,7 +122,7 @@ namespace Dralenix.App.Services.NextStopApi
 
                 // Any non-2xx status already throws inside Flurl and reaches the catch, so in
                 // practice a return here is true.
-                return rep.StatusCode < 300;
+                return response.StatusCode < 300;
             }
             catch (FlurlHttpException ex)
             {
