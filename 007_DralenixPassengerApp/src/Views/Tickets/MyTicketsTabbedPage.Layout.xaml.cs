@@ -49,7 +49,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
             resources.Add("TicketTemplatePurchased", ticketTemplatePurchased);
 
             var ticketTemplatePending = new DataTemplate();
-            ((IDataTemplate)ticketTemplatePending).LoadTemplate = new gl
+            ((IDataTemplate)ticketTemplatePending).LoadTemplate = new PendingTicketTemplate
             {
                 parentValues = new object[] { ticketTemplatePending, resources, this },
                 root = this
@@ -57,7 +57,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
             resources.Add("TicketTemplatePending", ticketTemplatePending);
 
             var ticketTemplatePaused = new DataTemplate();
-            ((IDataTemplate)ticketTemplatePaused).LoadTemplate = new gm
+            ((IDataTemplate)ticketTemplatePaused).LoadTemplate = new PausedTicketTemplate
             {
                 parentValues = new object[] { ticketTemplatePaused, resources, this },
                 root = this

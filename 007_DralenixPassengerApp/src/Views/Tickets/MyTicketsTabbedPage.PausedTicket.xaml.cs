@@ -7,7 +7,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
 {
     public partial class MyTicketsTabbedPage : Dralenix.App.Controls.CustomTabbedPage
     {
-        private sealed partial class gm
+        private sealed partial class PausedTicketTemplate
         {
             internal object[] parentValues;
             internal MyTicketsTabbedPage root;

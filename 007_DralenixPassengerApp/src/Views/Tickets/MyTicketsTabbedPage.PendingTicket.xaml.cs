@@ -5,7 +5,7 @@ using Xamarin.Forms;
 
 namespace Dralenix.PassengerApp.Views.Tickets {
 	public partial class MyTicketsTabbedPage {
-		private sealed partial class gl {
+		private sealed partial class PendingTicketTemplate {
 			internal object[] parentValues;
 			internal MyTicketsTabbedPage root;
 
