@@ -17,7 +17,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
         /// <summary>
         /// A ticket card, reaching the page through its name scope.
         /// </summary>
-        private object LoadTicketTemplate() => new ia { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
+        private object LoadTicketTemplate() => new TicketCardTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate();
 
         /// <summary>
         /// Builds the page in code; Resources is replaced here, so FindStaticResource only finds

@@ -9,7 +9,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
 {
     public partial class TicketsPage : ContentPage
     {
-        private sealed partial class ia
+        private sealed partial class TicketCardTemplate
         {
             internal object[] parentValues;
             internal TicketsPage root;
