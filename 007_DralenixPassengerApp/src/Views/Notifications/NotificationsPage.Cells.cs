@@ -6,7 +6,7 @@ using Xamarin.Forms;
 namespace Dralenix.PassengerApp.Views.Notifications
 {
     /// <summary>
-    /// The cells the page's InitializeComponent (NotificationsPage.2) builds its list from, one per
+    /// The cells the page's InitializeComponent (NotificationsPage.Layout) builds its list from, one per
     /// kind of notification: the pieces' cells where they hold one, else a row with the kind's
     /// icon, the notification's subject and text, and its date.
     /// </summary>
