@@ -405,10 +405,10 @@ namespace Dralenix.PassengerApp
             }
             catch (Exception ex)
             {
-                var currentUserId2 = SettingsService.User?.Id;
+                var currentUserId = SettingsService.User?.Id;
                 // The expiry is set 30 minutes in the past so the next call sees ExpiryDate < Now
                 // and retries, even though Token already equals newToken.
-                SettingsService.FirebaseToken = new UserTokenModel() { ExpiryDate = DateTime.Now.AddMinutes(-30), Token = newToken, UserId = currentUserId2 };
+                SettingsService.FirebaseToken = new UserTokenModel() { ExpiryDate = DateTime.Now.AddMinutes(-30), Token = newToken, UserId = currentUserId };
             }
         }
 
@@ -452,8 +452,8 @@ namespace Dralenix.PassengerApp
                         var message = JsonConvert.DeserializeObject<NextStopErrorMessage>(message1);
 
                         var dict = message?.ModelState;
-                        var message2 = message?.Message;
-                        var message3 = message?.error_description;
+                        var errorMessage = message?.Message;
+                        var errorDescription = message?.error_description;
                         //did we determine the message in the model state?
                         if (dict != null)
                         {
@@ -464,13 +464,13 @@ namespace Dralenix.PassengerApp
                             }
                         }
 
-                        if (!string.IsNullOrEmpty(message2))
+                        if (!string.IsNullOrEmpty(errorMessage))
                         {
-                            return message2;
+                            return errorMessage;
                         }
-                        if (!string.IsNullOrEmpty(message3))
+                        if (!string.IsNullOrEmpty(errorDescription))
                         {
-                            return message3;
+                            return errorDescription;
                         }
                     }
                     catch { }
@@ -530,8 +530,7 @@ namespace Dralenix.PassengerApp
 
                 // A quick 100 ms fix seeds CurrentPosition so StartNextStop can place the rider
                 // before the first PositionChanged event.
-                var xx = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromMilliseconds(100));
-                CurrentPosition = xx;
+                CurrentPosition = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromMilliseconds(100));
 
                 CrossGeolocator.Current.PositionChanged += Current_PositionChanged;
                 CrossGeolocator.Current.PositionError += Current_PositionError;
