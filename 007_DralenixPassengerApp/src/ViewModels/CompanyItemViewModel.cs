@@ -12,16 +12,16 @@ namespace Dralenix.PassengerApp.ViewModels
     /// </summary>
     public class CompanyItemViewModel : ExtendedBindableObject
     {
-        bool _ISel;
+        bool _ItemSelected;
         string _Name;
         string _Description;
 
         public bool ItemSelected
         {
-            get { return _ISel; }
+            get { return _ItemSelected; }
             set
             {
-                _ISel = value;
+                _ItemSelected = value;
                 base.RaisePropertyChanged(() => ItemSelected);
             }
         }

@@ -20,17 +20,17 @@ namespace Dralenix.PassengerApp.ViewModels
     /// </summary>
     public class RegionItemViewModel : ExtendedBindableObject
     {
-        bool _ISel;
+        bool _ItemSelected;
         string _Region;
         string _id;
         string _Country;
 
         public bool ItemSelected
         {
-            get { return _ISel; }
+            get { return _ItemSelected; }
             set
             {
-                _ISel = value;
+                _ItemSelected = value;
                 base.RaisePropertyChanged(() => ItemSelected);
             }
         }

@@ -204,15 +204,15 @@ namespace Dralenix.PassengerApp.Views.Tickets
             // other value shows it again.
             var translation = Searchbar.TranslationY == 0 ? -100 : 0;
 
-            var from60 = translation == 0;
+            var isShowing = translation == 0;
 
             // The animations are not awaited, so the height change and focus happen at once while
             // the slide and fade run.
-            Searchbar.FadeTo(from60 ? 1 : 0.5, 300);
+            Searchbar.FadeTo(isShowing ? 1 : 0.5, 300);
             Searchbar.TranslateTo(0, translation, 300, Easing.CubicInOut);
-            Searchbar.HeightRequest = from60 ? 60 : 0;
+            Searchbar.HeightRequest = isShowing ? 60 : 0;
 
-            if (from60)
+            if (isShowing)
             {
                 Searchbar.Focus();
             }

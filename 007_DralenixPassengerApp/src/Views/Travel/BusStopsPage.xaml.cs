@@ -75,12 +75,12 @@ namespace Dralenix.PassengerApp.Views.Travel
             MyMap = new BusTrackerMap();
             Title = service.Service;
 
-            var busStopPodels = new List<BusStopViewModel>();
+            var busStopModels = new List<BusStopViewModel>();
             for (int index = 0; index < list.Count; index++)
             {
                 // The flags mark the first and last stops. With 3 stops, index 0 is the start and
                 // index 2 is the end.
-                busStopPodels.Add(BusStopViewModel.Convert(list[index], index == 0, index + 1 == list.Count, canBook));
+                busStopModels.Add(BusStopViewModel.Convert(list[index], index == 0, index + 1 == list.Count, canBook));
             }
 
             var end = list.LastOrDefault();
@@ -92,7 +92,7 @@ namespace Dralenix.PassengerApp.Views.Travel
 
             BindingContext = new BusStopListViewModel
             {
-                Items = busStopPodels.ToObservableCollection(),
+                Items = busStopModels.ToObservableCollection(),
                 Service = service,
                 Towards = title,
                 Waypoints = waypoints?.ToObservableCollection(),
@@ -725,10 +725,10 @@ namespace Dralenix.PassengerApp.Views.Travel
                     // The item is found by the StyleId that SetSubscribedStatus sets. Updating it
                     // in finally keeps the icon matching IsSubscribed even after a failed call,
                     // which leaves the flag unchanged.
-                    var bool1 = ToolbarItems.FirstOrDefault(x => x.StyleId == "subscribe");
-                    if (bool1 != null)
+                    var subscribeItem = ToolbarItems.FirstOrDefault(x => x.StyleId == "subscribe");
+                    if (subscribeItem != null)
                     {
-                        bool1.IconImageSource = new FontAwesomeConverter().Convert(ViewModel.IsSubscribed ? "fas, bell" : "fa, bell", null, Color.White, CultureInfo.CurrentCulture) as ImageSource;
+                        subscribeItem.IconImageSource = new FontAwesomeConverter().Convert(ViewModel.IsSubscribed ? "fas, bell" : "fa, bell", null, Color.White, CultureInfo.CurrentCulture) as ImageSource;
                     }
                     ViewModel.IsBusy = false;
                 }
