@@ -320,7 +320,7 @@ namespace Dralenix.PassengerApp.Views.Components
             if (icon != null && Application.Current.Resources.TryGetValue("ColorPrimary", out color))
             {
 
-                this.Image = (ImageSource)(new FontAwesomeConverter().Convert((string)icon, null, color, System.Globalization.CultureInfo.CurrentCulture));
+                this.Image = (ImageSource)(new FontAwesomeConverter().Convert(icon, null, color, System.Globalization.CultureInfo.CurrentCulture));
             }
 
 
@@ -363,7 +363,7 @@ namespace Dralenix.PassengerApp.Views.Components
             if (icon != null && Application.Current.Resources.TryGetValue("ColorPrimary", out color))
             {
 
-                this.Image = (ImageSource)(new FontAwesomeConverter().Convert((string)icon, null, color, System.Globalization.CultureInfo.CurrentCulture));
+                this.Image = (ImageSource)(new FontAwesomeConverter().Convert(icon, null, color, System.Globalization.CultureInfo.CurrentCulture));
             }
 
             this.HideAllModals();
@@ -400,7 +400,7 @@ namespace Dralenix.PassengerApp.Views.Components
             if (icon != null && Application.Current.Resources.TryGetValue("ColorPrimary", out color))
             {
 
-                this.Image = (ImageSource)(new FontAwesomeConverter().Convert((string)icon, null, color, System.Globalization.CultureInfo.CurrentCulture));
+                this.Image = (ImageSource)(new FontAwesomeConverter().Convert(icon, null, color, System.Globalization.CultureInfo.CurrentCulture));
             }
 
             this.HideAllModals();

@@ -494,7 +494,7 @@ namespace Dralenix.PassengerApp.Views.Travel
 
                 if (item.IsNextStop)
                 {
-                    ItemList.ScrollTo((object)item, ScrollToPosition.Center, true); ;
+                    ItemList.ScrollTo(item, ScrollToPosition.Center, true); ;
                 }
             }
         }
@@ -511,7 +511,7 @@ namespace Dralenix.PassengerApp.Views.Travel
                 if (!hasChanged && item.IsNextStop)
                 {
                     hasChanged = true;
-                    ItemList.ScrollTo((object)item, ScrollToPosition.Center, true); ;
+                    ItemList.ScrollTo(item, ScrollToPosition.Center, true); ;
                 }
             }
         }
