@@ -18,23 +18,28 @@ namespace Dralenix.App.Evnovan.AndroidApp
 	{
 		public BaseActivityWithLocation ()
 		{
-			// Handlers attach only once LocationServiceConnected fires, not here.
+			// Handlers attach once LocationServiceConnected fires, or here when the service is
+			// already bound.
 			SetUpLocation ();
 		}
 
 		void SetUpLocation ()
 		{
-			App.Current.LocationServiceConnected += (object sender, ServiceConnectedEventArgs e) =>
-			{
-				// notifies us of location changes from the system
-				App.Current.LocationService.LocationChanged += HandleLocationChanged;
-				//notifies us of user changes to location provider (Wifi, GPS)
-				App.Current.LocationService.ProviderDisabled += HandleProviderDisabled;
-				//notifies us of user changes to location provider (Wifi, GPS)
-				App.Current.LocationService.ProviderEnabled += HandleProviderEnabled;
-				//notifies us of location provider status changes
-				App.Current.LocationService.StatusChanged += HandleStatusChanged;
-			};
+			App.Current.LocationServiceConnected += HandleLocationServiceConnected;
+			if (App.Current.LocationService != null)
+				HandleLocationServiceConnected (this, null);
+		}
+
+		void HandleLocationServiceConnected (object sender, ServiceConnectedEventArgs e)
+		{
+			// notifies us of location changes from the system
+			App.Current.LocationService.LocationChanged += HandleLocationChanged;
+			//notifies us of user changes to location provider (Wifi, GPS)
+			App.Current.LocationService.ProviderDisabled += HandleProviderDisabled;
+			//notifies us of user changes to location provider (Wifi, GPS)
+			App.Current.LocationService.ProviderEnabled += HandleProviderEnabled;
+			//notifies us of location provider status changes
+			App.Current.LocationService.StatusChanged += HandleStatusChanged;
 		}
 
 		public void HandleLocationChanged (object sender, LocationChangedEventArgs e)
@@ -71,16 +76,26 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		protected override void OnResume ()
 		{
 			base.OnResume ();
-			// Resuming registers for the next LocationServiceConnected and restarts the updates
-			// that OnPause stopped (once the service is bound).
-			SetUpLocation ();
+			// Resuming restarts the updates that OnPause stopped (once the service is bound); the
+			// handlers set up at construction still listen.
 			App.Current.LocationService?.StartLocationUpdates ();
 		}
 
 		protected override void OnDestroy ()
 		{
 			base.OnDestroy ();
-			App.Current.LocationService?.StopLocationUpdates ();
+			// Updates were stopped when this screen paused; the screen shown now may have started
+			// them again, so they are left running. The app-wide App and service let go of this
+			// screen's handlers.
+			App.Current.LocationServiceConnected -= HandleLocationServiceConnected;
+			var service = App.Current.LocationService;
+			if (service != null)
+			{
+				service.LocationChanged -= HandleLocationChanged;
+				service.ProviderDisabled -= HandleProviderDisabled;
+				service.ProviderEnabled -= HandleProviderEnabled;
+				service.StatusChanged -= HandleStatusChanged;
+			}
 		}
 	}
 }

@@ -187,6 +187,10 @@ namespace Dralenix.Tests
             Opens<HelpActivity>();
             AndroidDevice.Back();
             Opens<MainActivity>();
+            Tap(View<View>(R.Id.ll_pod4));
+            Opens<FavouritesActivity>();
+            AndroidDevice.Back();
+            Opens<MainActivity>();
 
             AndroidDevice.SetLocation(51.3, -0.45);
             Tap(MenuItem("Journey planner"));
