@@ -34,8 +34,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		List<BusService> recentServices;
 
 		/// <summary>
-		/// The loading dialog is shown before StartInit so views found on the background thread are
-		/// hidden until ViewLoaded runs.
+		/// The loading dialog is shown before StartInit and stays until ViewLoaded runs.
 		/// </summary>
 		protected override void OnCreate(Bundle bundle)
 		{
@@ -52,7 +51,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
 		/// <summary>
 		/// Saved lists are rebuilt on every resume so changes made in other screens appear; recent
-		/// lists are not reloaded here.
+		/// lists are loaded once, by Init.
 		/// </summary>
 		protected override void OnResume ()
 		{
@@ -126,8 +125,9 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
 			ll_recent_view = FindViewById<LinearLayout> (Resource.Id.ll_recent_view);
 
-			// Visibility and the bottom bar are set on the UI thread because Init itself runs off
-			// it.
+			InitializeRecentBusStops ();
+			InitializeRecentBusServices ();
+
 			RunOnUiThread (() => {
 				ll_saved_view.Visibility = ViewStates.Visible;
 				ll_recent_view.Visibility = ViewStates.Gone;
@@ -420,8 +420,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
 		}
 
 		/// <summary>
-		/// Climbs five parents to read the Id, unlike the saved-stop handler, which stops at two;
-		/// this depends on the row layout nesting.
+		/// Climbs two parents to read the Id, as the saved-stop handler does; recent and saved
+		/// rows share the row layout.
 		/// </summary>
 		private void bus_stop_recent_delete_Click (object sender, EventArgs e)
 		{
@@ -431,13 +431,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
 			var item = (ViewGroup)delete.Parent;
 
-			var ll_bl = (ViewGroup)item.Parent;
-
-			var ll_main2 = (ViewGroup)ll_bl.Parent;
-
-			var ll_main = (ViewGroup)ll_main2.Parent;
-
-			var itemId = ll_main.Id;
+			var itemId = item.Id;
 
 			this.recentPlaces = AppStorageService.Buses.Delete (recentPlaces[itemId], false);
 

@@ -90,6 +90,27 @@ namespace Dralenix.Tests
         }
 
         [Fact]
+        public void FavouritesRecentTabListsTheStopsOpenedAndDeletesTheOneAsked()
+        {
+            AppStorageService.Buses.Add(new PlacesResult { Name = "Addlestone Station", AtcoCode = "4000SU0001" }, false);
+            var recent = AppStorageService.Buses.Add(new PlacesResult { Name = "Chertsey Bridge", AtcoCode = "4000SU0002" }, false).Select(p => p.DisplayName).ToList();
+            string[] Shown() => AndroidDevice.Run(() => View<ViewGroup>(R.Id.ll_bus_stop_list).Children.Select(r => r.FindViewById<TextView>(R.Id.txt_name)?.Text).ToArray());
+            AndroidDevice.Launch(typeof(FavouritesActivity));
+            Opens<FavouritesActivity>();
+
+            Tap(View<View>(R.Id.ll_recent));
+            Assert.Equal(ViewStates.Visible, View<View>(R.Id.ll_recent_view).Visibility);
+            Assert.True(AndroidDevice.WaitFor(() => Shown().SequenceEqual(recent)), "recent stops: " + string.Join(", ", Shown()));
+
+            var row = AndroidDevice.Run(() => View<ViewGroup>(R.Id.ll_bus_stop_list).Children.Last());
+            Tap(AndroidDevice.Run(() => row.FindViewById<View>(R.Id.ll_saved_delete)));
+            recent.RemoveAt(recent.Count - 1);
+            Assert.True(AndroidDevice.WaitFor(() => Shown().SequenceEqual(recent)), "recent stops: " + string.Join(", ", Shown()));
+            Assert.Equal(recent, AppStorageService.Buses.GetRecentBusStops().Select(p => p.DisplayName));
+            NoCrash();
+        }
+
+        [Fact]
         public void MyTicketsOfflineListsTheSavedTicketsAndActivationNeedsTheNetwork()
         {
             var user = new APIUser { Id = "u2", UserName = "bob@example.com", Password = "pw" };
