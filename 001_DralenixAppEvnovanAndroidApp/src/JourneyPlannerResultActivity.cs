@@ -428,9 +428,9 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     Loaded();
                 });
 
-                // This sleep blocks whichever thread resumes after the await before the flag is
-                // cleared.
-                Thread.Sleep(1000);
+                // The delay is awaited, so the thread that resumes here (the UI thread, when the
+                // search came from the editor) is not blocked while the flag stays set.
+                await Task.Delay(1000);
                 searching = false;
             }
         }

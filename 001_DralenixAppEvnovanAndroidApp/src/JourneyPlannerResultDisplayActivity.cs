@@ -115,10 +115,13 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
         /// <summary>
         /// Builds the single summary row with times, services, duration and origin stop, and shows
-        /// only the walk and service icons that apply.
+        /// only the walk and service icons that apply. Nothing is added while there is no journey.
         /// </summary>
         private void AddSummary()
         {
+            if (currentJourney == null)
+                return;
+
             ll_journey_result = FindViewById<LinearLayout>(Resource.Id.ll_journey_result);
             var inflater = LayoutInflater.From(this);
             var rowMain = inflater.Inflate(Resource.Layout.JpResult, null, false);
@@ -205,8 +208,9 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     int i = 0;
 
                     // START WALK
-                    decimal current_start_walking = currentJourney.StartWalkDetails.WalkInMinutes;
-                    decimal current_end_walking = currentJourney.EndWalkDetails.WalkInMinutes;
+                    // A journey with no walk details at an end has no walk there, as in the summary.
+                    decimal current_start_walking = currentJourney.StartWalkDetails?.WalkInMinutes ?? 0;
+                    decimal current_end_walking = currentJourney.EndWalkDetails?.WalkInMinutes ?? 0;
                     // A start walk row appears for any walk above 0 minutes. The summary hides its
                     // walk icons below 2 minutes, so a 1-minute walk shows here but not in the
                     // summary.
@@ -381,7 +385,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     // The arrival row time is the bus arrival plus the end walk, with the minutes
                     // truncated. For example, 10:47 plus 4.6 minutes shows 10:51. The text is set
                     // but the view is hidden.
-                    timeDest = timeDest.AddMinutes((int)currentJourney.EndWalkDetails.WalkInMinutes);
+                    timeDest = timeDest.AddMinutes((int)current_end_walking);
                     string whenToTime = timeDest.ToString("HH:mm");
                     tv_depart3.Visibility = ViewStates.Gone;
                     tv_depart3.SetText(whenToTime, TextView.BufferType.Normal);
@@ -431,17 +435,16 @@ namespace Dralenix.App.Evnovan.AndroidApp
             Intent intent = new Intent(this, typeof(JourneyMapActivity));
             intent.PutExtra("currentJourney", JsonConvert.SerializeObject(currentJourney));
 
-            // List<T> is a reference, so this is the journey's own BusStops list and AddRange
-            // changes it in place. Leg 2 stops therefore reach the serialized "busStops" extra
-            // below, and each further tap appends them again.
-            List<BusStopDetails> newBusStopDetails = currentJourney.BusStops;
+            // A copy of the journey's BusStops, so the journey itself is left as it is and each tap
+            // sends leg 1's stops followed by leg 2's once.
+            List<BusStopDetails> newBusStopDetails = new List<BusStopDetails>(currentJourney.BusStops);
 
             if (currentJourney.Leg2BusStops != null && currentJourney.Leg2BusStops.Count() > 0)
             {
                 newBusStopDetails.AddRange(currentJourney.Leg2BusStops);
             }
 
-            intent.PutExtra("busStops", JsonConvert.SerializeObject(currentJourney.BusStops));
+            intent.PutExtra("busStops", JsonConvert.SerializeObject(newBusStopDetails));
             intent.PutExtra("service", currentJourney.LineDetails.LineFriendlyName);
             StartActivity(intent);
         }
