@@ -89,8 +89,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 			get
 			{
 				var task = CheckInternet();
-				// Result waits for the background probe, up to the 5000 ms timeout; exceptions
-				// other than UnknownHostException arrive wrapped in AggregateException.
+				// Result waits for the background probe, up to the 5000 ms timeout.
 				return task.Result;
 			}
 		} 
@@ -108,10 +107,13 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
 				try
 				{
-					// The timeout is in milliseconds; an unresolvable host counts as unreachable.
-					return InetAddress.GetByName(host).IsReachable(5000);
+					// A connection to the host's web port, as an echo request needs a rooted device;
+					// the timeout is in milliseconds, and a host that can't be resolved or reached
+					// counts as unreachable.
+					using (var client = new System.Net.Sockets.TcpClient())
+						return client.ConnectAsync(host, 443).Wait(5000);
 				}
-				catch (UnknownHostException)
+				catch (AggregateException)
 				{
 					return false;
 				}

@@ -265,7 +265,10 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     else
                         inboundBusStops = b;
 
-                    LoadList(b, ll_defaultList);
+                    // A direction tapped while the request ran has its own rows; these stops are
+                    // drawn only while their direction is still the one shown.
+                    if (outbound == JourneyUtil.IsOutbound(direction))
+                        LoadList(b, ll_defaultList);
                 }
                 else
                 {

@@ -215,9 +215,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
             // Queries around the current location when one is known, otherwise around the same
             // fallback point the map opens on.
             DraleNixService service = new DraleNixService("https://api.bustracker.example", "YOUR_API_KEY");
-            // Coordinates go out as strings from ToString, so their format follows the current
-            // culture.
-            ResultWithResponseModel<List<LiveBusInfoModel>> result = AppService.HasLocation ? await service.LiveBuses(AppService._currentLocation.Latitude.ToString(), AppService._currentLocation.Longitude.ToString(), string.Empty, "km") : await service.LiveBuses(Constants.DraleNix.DefaultLatitude.ToString(), Constants.DraleNix.DefaultLongitude.ToString(), string.Empty, "km");
+            // Coordinates go out as strings in the invariant culture, which the server reads.
+            ResultWithResponseModel<List<LiveBusInfoModel>> result = AppService.HasLocation ? await service.LiveBuses(AppService._currentLocation.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture), AppService._currentLocation.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty, "km") : await service.LiveBuses(Constants.DraleNix.DefaultLatitude.ToString(System.Globalization.CultureInfo.InvariantCulture), Constants.DraleNix.DefaultLongitude.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty, "km");
 
             if (result.Success)
             {
@@ -475,7 +474,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
             try
             {
                 DraleNixService service = new DraleNixService("https://api.bustracker.example", "YOUR_API_KEY");
-                ResultWithResponseModel<List<LiveBusInfoModel>> result = AppService.HasLocation ? await service.LiveBuses(AppService._currentLocation.Latitude.ToString(), AppService._currentLocation.Longitude.ToString(), string.Empty, "km") : await service.LiveBuses(Constants.DraleNix.DefaultLatitude.ToString(), Constants.DraleNix.DefaultLongitude.ToString(), string.Empty, "km");
+                ResultWithResponseModel<List<LiveBusInfoModel>> result = AppService.HasLocation ? await service.LiveBuses(AppService._currentLocation.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture), AppService._currentLocation.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty, "km") : await service.LiveBuses(Constants.DraleNix.DefaultLatitude.ToString(System.Globalization.CultureInfo.InvariantCulture), Constants.DraleNix.DefaultLongitude.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty, "km");
                 if (result.Success)
                 {
                     liveBuses = result.Result;
@@ -561,7 +560,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
                         foreach (var point in result)
                         {
                             //displays the current bus position
-                            LatLng location = new LatLng(double.Parse(point.Latitude), double.Parse(point.Longitude));
+                            LatLng location = new LatLng(double.Parse(point.Latitude, System.Globalization.CultureInfo.InvariantCulture), double.Parse(point.Longitude, System.Globalization.CultureInfo.InvariantCulture));
                             map.AddMarker(new MarkerOptions().SetPosition(location).SetIcon(BitmapDescriptorFactory.FromResource(Resource.Drawable.busBeyond)).SetTitle(id.ToString()));
                             latLngList.Add(location);
                             id++;
@@ -572,7 +571,8 @@ namespace Dralenix.App.Evnovan.AndroidApp
                     });
                 }
             };
-            mapFrag.GetMapAsync((IOnMapReadyCallback)mapCall);
+            // The map is asked for on the UI thread, as the initial load reaches here from a worker.
+            RunOnUiThread(() => mapFrag.GetMapAsync((IOnMapReadyCallback)mapCall));
         }
 
         /// <summary>
@@ -616,7 +616,7 @@ namespace Dralenix.App.Evnovan.AndroidApp
 
 
             LiveBusInfoModel item = liveBusesOnMap[int.Parse(busIcon.Title)];
-            LatLng location = new LatLng(Convert.ToDouble(item.Latitude), Convert.ToDouble(item.Longitude));
+            LatLng location = new LatLng(Convert.ToDouble(item.Latitude, System.Globalization.CultureInfo.InvariantCulture), Convert.ToDouble(item.Longitude, System.Globalization.CultureInfo.InvariantCulture));
             //Zoom to the selected route
             CameraUpdate mapLocation = CameraUpdateFactory.NewLatLngZoom(location, 15);
             if (map != null)
