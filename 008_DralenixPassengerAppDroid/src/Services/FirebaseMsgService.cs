@@ -112,8 +112,8 @@ namespace Dralenix.PassengerApp.Droid.Services
             var listener = new FirebaseListener();
 
             // The listener is attached before the await, so the result is caught even if the task
-            // has already finished.
-            await FirebaseMessaging.Instance.GetToken().AddOnCompleteListener(listener);
+            // has already finished; a failed task reaches it as a null token.
+            FirebaseMessaging.Instance.GetToken().AddOnCompleteListener(listener);
             var result = await listener.GetToken();
             Log.Debug(TAG, "FCM push token:'" + result + "'");
             return result;

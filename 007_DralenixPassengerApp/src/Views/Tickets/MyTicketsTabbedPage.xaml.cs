@@ -172,7 +172,8 @@ namespace Dralenix.PassengerApp.Views.Tickets
                 }
                 else if (ticket.Status == TicketStatus.Active)
                 {
-                    await OpenTicket(ticket.TicketCode);
+                    // IsBusy is held here already, so the ticket is opened directly.
+                    await NavigationHelper.OpenTicket(ticket.TicketCode, tripId: null);
                 }
                 else if (ticket.Status == TicketStatus.Purchased && ticket.DateCanActivateState == DateCanActivateState.OK)
                 {
@@ -217,8 +218,7 @@ namespace Dralenix.PassengerApp.Views.Tickets
 
         private async Task OpenTicket(string ticketCode, int? tripId = null)
         {
-            // Callers from TicketTapped already hold IsBusy, so this guard skips navigation when
-            // reached from there.
+            // A tap while another action runs is ignored.
             if (!IsBusy)
             {
                 IsBusy = true;
